@@ -1,0 +1,21 @@
+using System.Windows.Forms;
+
+namespace DalsaVio._Controls
+{
+    public enum ListViewColoration
+    {
+        /// <summary>
+        /// CustomAndTwoLine is listed as its own value, not as Custom | TwoLineColoration.
+        /// </summary>
+        None = 0,
+        Custom,
+        TwoLineColoration,
+        CustomAndTwoLine,
+    };
+
+    /// <summary>
+    /// Returns a sign as the usual comparers do: negative, zero or positive.
+    /// </summary>
+    public delegate int ListViewColumnCompareEventHandler(object obj1, object obj2);
+
+}

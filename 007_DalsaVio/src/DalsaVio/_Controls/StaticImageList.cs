@@ -1,0 +1,632 @@
+namespace DalsaVio._Controls {
+  using System.Drawing;
+  using System.Collections;
+  using DalsaVio._Utils;
+  using DalsaVio._Types;
+
+  /// <summary>
+  /// A list that shares one set of images, loaded on first construction, with every instance.
+  /// </summary>
+  [ToolboxBitmap(typeof(System.Windows.Forms.ImageList))]
+  public sealed class StaticImageList : ImageListEx {
+    /// <summary>
+    /// Keys into _Animations. Each name is also the resource name passed to Drawing.LoadAnimation.
+    /// </summary>
+    public enum eAnimations {
+      Connect,
+      FromInternet
+    };
+
+    /// <summary>
+    /// Each value is the slot index in _Images and each name is the resource name, so renaming a
+    /// member changes which resource is loaded. Values are mostly implicit, so inserting a member
+    /// in the middle shifts every later index.
+    /// </summary>
+    public enum eImages {
+      /// <summary>
+      /// Marks no image. It is never loaded, because the constructor has no call for it.
+      /// </summary>
+      None = -1,
+
+      check_grey_4,
+      check_red_0,
+      check_green_1,
+      warning_1,
+
+      arrow_right_blue_1,
+      arrow_left_blue_1,
+
+      network_and_system_0,
+      system_0,
+      network_0,
+      normalrule,
+      negaterule,
+      negaterule_and_normalrule,
+      Information_1,
+      Error_0,
+      setting_level_low,
+      /// <summary>
+      /// The explicit 16 skips 15, so slot 15 is never filled. setting_level_critical then becomes
+      /// 17.
+      /// </summary>
+      setting_level_high = 16,
+      setting_level_critical,
+      /// <summary>
+      /// The explicit 19 skips 18. rank_0 then continues from 20.
+      /// </summary>
+      network_card = 19,
+
+      rank_0,
+      toolbar_add,
+      toolbar_remove,
+      toolbar_check,
+      toolbar_save,
+      toolbar_up,
+      toolbar_down,
+      group_1,
+      group_2,
+      computer,
+      laptop,
+      time,
+      lock_gold,
+      database,
+      syslog,
+      database_connected,
+      database_disconnected,
+      settings,
+      toolbar_graph,
+      DalsaVio,
+      toolbar_createDB,
+      toolbar_resetDB,
+      toolbar_uninstallDB,
+      toolbar_connectDB,
+      toolbar_disconnectDB,
+      plus_0,
+      plus_1,
+      plus_2,
+      minus_0,
+      minus_1,
+      minus_2,
+      unknown,
+      toolbar_new_service,
+
+
+      protocol,
+      checkbox,
+      checkbox_checked,
+      checkbox_hover,
+      checkbox_hoverchecked,
+      switchimage,
+      comunity,
+      group_4,
+      group_4_big,
+      computer_big,
+      computer_big_1,
+      laptop_big,
+
+      configuration_big_hover,
+
+      acrobat,
+      activesync,
+      apache ,
+      cmd,
+      excel,
+      explorer,
+      explorer2,
+      firefox,
+      flashfxp,
+      flashget,
+      frontpg,
+      hh,
+      iexplore,
+      infopath,
+      lotus,
+      mozilla,
+      msaccess,
+      msimn,
+      msn,
+      mspub,
+      nero,
+      notepad,
+      onenote,
+      outlook,
+      palm,
+      powerpnt,
+      powerpoint,
+      publisher,
+      quicktime,
+      sunbird,
+      thunderbird,
+      visio,
+      wab,
+      winhelp,
+      winproj,
+      winrar,
+      winword,
+      wordpad,
+
+      unknown_application,
+      installation,
+      removable_media,
+      camembert_1,
+      active_directory,
+      service,
+      refresh,
+      stickbutton_on,
+      stickbutton_off,
+      graph,
+      stats,
+      firewall,
+      firewall_network,
+      firewall_system,
+
+      ini,
+      binnary,
+      register,
+      message,
+      
+      Shadow_Horizontal,
+      Shadow,
+      RightArrow,
+      LeftArrow,
+      process,
+      brushedmetal,
+      bmetal,
+      bmetal1,
+      debug,
+      debug1,
+      perms,
+      crown,
+      runtime,
+      ftp,
+      http,
+      master,
+      slave,
+      france,
+      us,
+      ru,
+      england,
+      p2p,
+      mail,
+      /// <summary>
+      /// Several members share this line. They still count on one by one: trusted_application is
+      /// 145 and shield16 is 152.
+      /// </summary>
+      trusted_application,dll,keylogging,arrow_both_blue_1,environment_1,u_environment,a_environment,shield16
+      ,
+      adhoc,
+      allow_removable_media,
+      allow_software,
+      com_autoswitch,
+      com_wpa2,
+      com_wpapsk,
+      com_open,
+      com_shared,
+      com_unknow,
+      com_wpa,
+      com_wpa2psk,
+      com_wpaone,
+      cpu_control,
+      drop_fragmented_header,
+      elevation_privilege,
+      ethernet,
+      icmp,
+      ipv4,
+      key_logger,
+      reboot_protection,
+      silent_on_scan,
+      stateful,
+      tcp,
+      udp,
+      wifi,
+      overflow,
+      extension,
+      babel,
+      unassignednetworks,
+      assignednetworks,
+      network2,
+      check,
+      close,
+      import,
+      undo,
+      policies,
+      policies2,
+      expand,
+      shrink,
+      agents,
+      working,
+      appcode,
+      barcode,
+      config2,
+      fullscreen,
+      groupup,
+      task,
+      protectdoc,
+      protectreg,
+      device,
+      accept,
+      name,
+      register2,
+      protectreg2,
+      sort,
+      /// <summary>
+      /// The explicit values from here down re-use the gaps left after sort (207). The order is
+      /// sort 207, order 208, events 209, outted 210 to checkbox_disabled 216, db_outted 217,
+      /// db_locked 218, db_none 219, fillup 220, filldown 221, agent_on 222. Every index stays
+      /// unique, but any new member added before agent_on must be checked against these numbers.
+      /// </summary>
+      fillup = 220,
+      events = 209,
+      outted,
+      pc_config,
+      app_dos,
+      file_script3,
+      file_structure,
+      db,
+      checkbox_disabled,
+      db_locked = 218,
+      db_none,
+      filldown = 221,
+      order = 208,
+      db_outted = 217,
+      /// <summary>
+      /// Counting resumes from 222, so audit4 ends at 258.
+      /// </summary>
+      agent_on = 222,
+      agent_off,
+      env_and_lock,
+      hotspot,
+      pc_cipher,
+      extension_cipher,
+      folder_cipher,
+      option_ok,
+      option_ko,
+      config,
+      audit0,
+      audit1,
+      audit2,
+      audit3,
+      pc_protect,
+      user_protect,
+      antivirus,
+      forbidden_ext,
+      burn,
+      atom,
+      setting_level_advanced,
+      certificate,
+      ask,
+      arrow_down,
+      arrow_up,
+      realtime,
+      ssmon,
+      gpo,
+      plugin_bloom,
+      /// <summary>
+      /// Members appended on these lines take the highest indices, check_blue at 252 through audit4
+      /// at 258. Added after the last explicit value, they cannot collide.
+      /// </summary>
+      plugin_tradeshield,check_blue,toggle_show,toggle_hide,identifier,toolbar_right,
+      setting_level_disabled,audit4,
+    };
+
+    /// <summary>
+    /// Set once by the first constructor and never cleared. Later instances skip loading and reuse
+    /// whatever was loaded then.
+    /// </summary>
+    public static bool _init=false;
+    /// <summary>
+    /// One collection for the whole process. Every instance's Images points at this same object.
+    /// </summary>
+    public static BitmapExCollection _Images=new BitmapExCollection();
+    /// <summary>
+    /// Keyed by eAnimations values. A failed load is stored as whatever LoadAnimation returned.
+    /// </summary>
+    public static Hashtable _Animations=new Hashtable();
+
+    /// <summary>
+    /// Loads from the default resource location, using an empty prefix.
+    /// </summary>
+    static void LoadBitmap(eImages file) {
+      LoadBitmap(string.Empty,file);
+    }
+    /// <summary>
+    /// pathdir is a prefix placed before the member name, for example "applications." with acrobat.
+    /// A null result leaves the slot untouched, so a missing resource does not replace an image
+    /// already stored there.
+    /// </summary>
+    static void LoadBitmap(string pathdir,eImages file) {
+      BitmapEx img=Drawing.LoadBitmap(pathdir,file.ToString());
+      if(null==img) return;
+      // The enum value is the slot index, for example cmd is written to slot 69.
+      _Images[(int)file]=img;
+    }
+    public StaticImageList() {
+      if(!_init) {
+        // Set before loading, so any instance built while this block runs would not load a second
+        // time.
+        _init=true;
+        _Animations[eAnimations.Connect]=Drawing.LoadAnimation(eAnimations.Connect.ToString());
+        _Animations[eAnimations.FromInternet]=Drawing.LoadAnimation(eAnimations.FromInternet.ToString());
+        
+        // These icons live under the "applications." prefix, unlike the main list below.
+        LoadBitmap("applications.",eImages.acrobat);
+        LoadBitmap("applications.",eImages.activesync);
+        LoadBitmap("applications.",eImages.apache );
+        LoadBitmap("applications.",eImages.cmd);
+        LoadBitmap("applications.",eImages.excel);
+        LoadBitmap("applications.",eImages.explorer);
+        LoadBitmap("applications.",eImages.explorer2);
+        LoadBitmap("applications.",eImages.firefox);
+        LoadBitmap("applications.",eImages.flashfxp);
+        LoadBitmap("applications.",eImages.flashget);
+        LoadBitmap("applications.",eImages.frontpg);
+        LoadBitmap("applications.",eImages.hh);
+        LoadBitmap("applications.",eImages.iexplore);
+        LoadBitmap("applications.",eImages.infopath);
+        LoadBitmap("applications.",eImages.lotus);
+        LoadBitmap("applications.",eImages.mozilla);
+        LoadBitmap("applications.",eImages.msaccess);
+        LoadBitmap("applications.",eImages.msimn);
+        LoadBitmap("applications.",eImages.msn);
+        LoadBitmap("applications.",eImages.mspub);
+        LoadBitmap("applications.",eImages.nero);
+        LoadBitmap("applications.",eImages.notepad);
+        LoadBitmap("applications.",eImages.onenote);
+        LoadBitmap("applications.",eImages.outlook);
+        LoadBitmap("applications.",eImages.palm);
+        LoadBitmap("applications.",eImages.powerpnt);
+        LoadBitmap("applications.",eImages.powerpoint);
+        LoadBitmap("applications.",eImages.publisher);
+        LoadBitmap("applications.",eImages.quicktime);
+        LoadBitmap("applications.",eImages.sunbird);
+        LoadBitmap("applications.",eImages.thunderbird);
+        LoadBitmap("applications.",eImages.visio);
+        LoadBitmap("applications.",eImages.wab);
+        LoadBitmap("applications.",eImages.winhelp);
+        LoadBitmap("applications.",eImages.winproj);
+        LoadBitmap("applications.",eImages.winrar);
+        LoadBitmap("applications.",eImages.winword);
+        LoadBitmap("applications.",eImages.wordpad);
+        // The tab-control images use their own prefix. Their slots are 122 to 125.
+        LoadBitmap("TabControl.",eImages.Shadow_Horizontal);
+        LoadBitmap("TabControl.",eImages.Shadow);
+        LoadBitmap("TabControl.",eImages.RightArrow);
+        LoadBitmap("TabControl.",eImages.LeftArrow);
+
+        // The order of calls does not matter to the result, because each image lands at its own
+        // enum index. Only repeated calls for the same member overwrite.
+        LoadBitmap(eImages.check_grey_4);
+        LoadBitmap(eImages.check_red_0);
+        LoadBitmap(eImages.check_green_1);
+        LoadBitmap(eImages.warning_1);
+        LoadBitmap(eImages.check_blue);
+        LoadBitmap(eImages.toggle_show);
+        LoadBitmap(eImages.toggle_hide);
+        LoadBitmap(eImages.identifier);
+        LoadBitmap(eImages.arrow_right_blue_1);
+        LoadBitmap(eImages.arrow_left_blue_1);
+        LoadBitmap(eImages.network_and_system_0);
+        LoadBitmap(eImages.system_0);
+        LoadBitmap(eImages.network_0);
+        LoadBitmap(eImages.normalrule);
+        LoadBitmap(eImages.negaterule);
+        LoadBitmap(eImages.negaterule_and_normalrule);
+        LoadBitmap(eImages.Information_1);
+        LoadBitmap(eImages.Error_0);
+        LoadBitmap(eImages.network_card);
+        LoadBitmap(eImages.rank_0);
+        LoadBitmap(eImages.toolbar_add);
+        LoadBitmap(eImages.toolbar_remove);
+        LoadBitmap(eImages.toolbar_check);
+        LoadBitmap(eImages.toolbar_save);
+        LoadBitmap(eImages.toolbar_up);
+        LoadBitmap(eImages.toolbar_down);
+        LoadBitmap(eImages.toolbar_right);
+        
+        LoadBitmap(eImages.group_1);
+        LoadBitmap(eImages.group_2);
+        LoadBitmap(eImages.computer);
+        LoadBitmap(eImages.laptop);
+        LoadBitmap(eImages.time);
+        LoadBitmap(eImages.lock_gold);
+        // notepad was already loaded above with the "applications." prefix. When this unprefixed
+        // load succeeds it replaces that image, and otherwise the earlier one stays.
+        LoadBitmap(eImages.notepad);
+        LoadBitmap(eImages.database);
+        LoadBitmap(eImages.syslog);
+        LoadBitmap(eImages.database_connected);
+        LoadBitmap(eImages.database_disconnected);
+        LoadBitmap(eImages.settings);
+        LoadBitmap(eImages.toolbar_graph);
+        LoadBitmap(eImages.DalsaVio);
+        LoadBitmap(eImages.toolbar_createDB);
+        LoadBitmap(eImages.toolbar_resetDB);
+        LoadBitmap(eImages.toolbar_uninstallDB);
+        LoadBitmap(eImages.toolbar_connectDB);
+        LoadBitmap(eImages.toolbar_disconnectDB);
+        LoadBitmap(eImages.plus_0);
+        LoadBitmap(eImages.plus_1);
+        LoadBitmap(eImages.plus_2);
+        LoadBitmap(eImages.minus_0);
+        LoadBitmap(eImages.minus_1);
+        LoadBitmap(eImages.minus_2);
+        LoadBitmap(eImages.unknown);
+        LoadBitmap(eImages.toolbar_new_service);
+        
+        LoadBitmap(eImages.protocol);
+        LoadBitmap(eImages.checkbox);
+        LoadBitmap(eImages.checkbox_checked);
+        LoadBitmap(eImages.checkbox_hover);
+        LoadBitmap(eImages.checkbox_hoverchecked);
+        LoadBitmap(eImages.switchimage);
+        LoadBitmap(eImages.comunity);
+        LoadBitmap(eImages.group_4);
+        LoadBitmap(eImages.group_4_big);
+        LoadBitmap(eImages.computer_big);
+        LoadBitmap(eImages.computer_big_1);
+        LoadBitmap(eImages.laptop_big);
+        
+        LoadBitmap(eImages.configuration_big_hover);
+        LoadBitmap(eImages.unknown_application);
+        LoadBitmap(eImages.installation);
+
+        LoadBitmap(eImages.removable_media);
+        LoadBitmap(eImages.camembert_1);
+        LoadBitmap(eImages.active_directory);
+        LoadBitmap(eImages.service);
+        LoadBitmap(eImages.refresh);
+        LoadBitmap(eImages.stickbutton_on);
+        LoadBitmap(eImages.stickbutton_off);
+        LoadBitmap(eImages.graph);
+        LoadBitmap(eImages.stats);
+        LoadBitmap(eImages.firewall);
+        LoadBitmap(eImages.firewall_network);
+        LoadBitmap(eImages.firewall_system);
+        LoadBitmap(eImages.ini);
+        LoadBitmap(eImages.binnary);
+        LoadBitmap(eImages.register);
+        LoadBitmap(eImages.message);
+        LoadBitmap(eImages.process);
+        LoadBitmap(eImages.brushedmetal);
+        LoadBitmap(eImages.bmetal);
+        LoadBitmap(eImages.bmetal1);
+        LoadBitmap(eImages.debug);
+        LoadBitmap(eImages.debug1);
+        LoadBitmap(eImages.perms);
+        LoadBitmap(eImages.crown);
+        LoadBitmap(eImages.runtime);
+        LoadBitmap(eImages.ftp);
+        LoadBitmap(eImages.http);
+        LoadBitmap(eImages.master);
+        LoadBitmap(eImages.slave);
+        LoadBitmap(eImages.france);
+        LoadBitmap(eImages.us);
+        LoadBitmap(eImages.ru);
+        LoadBitmap(eImages.england);
+        LoadBitmap(eImages.p2p);
+        LoadBitmap(eImages.mail);
+        LoadBitmap(eImages.trusted_application);
+        LoadBitmap(eImages.dll);
+        LoadBitmap(eImages.keylogging);
+        LoadBitmap(eImages.arrow_both_blue_1);
+        LoadBitmap(eImages.environment_1);
+        LoadBitmap(eImages.u_environment);
+        LoadBitmap(eImages.a_environment);
+        LoadBitmap(eImages.shield16);
+
+        LoadBitmap(eImages.adhoc);
+        LoadBitmap(eImages.allow_removable_media);
+        LoadBitmap(eImages.allow_software);
+        LoadBitmap(eImages.com_autoswitch);
+        LoadBitmap(eImages.com_wpa2);
+        LoadBitmap(eImages.com_wpapsk);
+        LoadBitmap(eImages.com_open);
+        LoadBitmap(eImages.com_shared);
+        LoadBitmap(eImages.com_unknow);
+        LoadBitmap(eImages.com_wpa);
+        LoadBitmap(eImages.com_wpa2psk);
+        LoadBitmap(eImages.com_wpaone);
+        LoadBitmap(eImages.cpu_control);
+        LoadBitmap(eImages.drop_fragmented_header);
+        LoadBitmap(eImages.elevation_privilege);
+        LoadBitmap(eImages.ethernet);
+        LoadBitmap(eImages.icmp);
+        LoadBitmap(eImages.ipv4);
+        LoadBitmap(eImages.key_logger);
+        LoadBitmap(eImages.reboot_protection);
+        LoadBitmap(eImages.silent_on_scan);
+        LoadBitmap(eImages.stateful);
+        LoadBitmap(eImages.tcp);
+        LoadBitmap(eImages.udp);
+        LoadBitmap(eImages.wifi);
+        LoadBitmap(eImages.overflow);
+        LoadBitmap(eImages.extension);
+        LoadBitmap(eImages.babel);
+        LoadBitmap(eImages.unassignednetworks);
+        LoadBitmap(eImages.assignednetworks);
+        LoadBitmap(eImages.network2);
+        LoadBitmap(eImages.check);
+        LoadBitmap(eImages.close);
+        LoadBitmap(eImages.import);
+        LoadBitmap(eImages.undo);
+        LoadBitmap(eImages.policies);
+        LoadBitmap(eImages.policies2);
+        LoadBitmap(eImages.expand);
+        LoadBitmap(eImages.shrink);
+        LoadBitmap(eImages.agents);
+        LoadBitmap(eImages.working);
+        LoadBitmap(eImages.appcode);
+        LoadBitmap(eImages.barcode);
+        LoadBitmap(eImages.config2);
+        LoadBitmap(eImages.fullscreen);
+        LoadBitmap(eImages.groupup);
+        LoadBitmap(eImages.task);
+        LoadBitmap(eImages.protectdoc);
+        LoadBitmap(eImages.protectreg);
+        LoadBitmap(eImages.device);
+        LoadBitmap(eImages.accept);
+        LoadBitmap(eImages.name);
+        LoadBitmap(eImages.register2);
+        LoadBitmap(eImages.protectreg2);
+        LoadBitmap(eImages.sort);
+        // fillup, events, order and the other explicitly numbered members load into their fixed
+        // slots. Their order in this list is not the order of their indices.
+        LoadBitmap(eImages.fillup);
+        LoadBitmap(eImages.events);
+        LoadBitmap(eImages.outted);
+        LoadBitmap(eImages.pc_config);
+        LoadBitmap(eImages.app_dos);
+        LoadBitmap(eImages.file_script3);
+        LoadBitmap(eImages.file_structure);
+        LoadBitmap(eImages.db);
+        LoadBitmap(eImages.checkbox_disabled);
+        LoadBitmap(eImages.db_locked);
+        LoadBitmap(eImages.db_none);
+        LoadBitmap(eImages.filldown);
+        LoadBitmap(eImages.order);
+        LoadBitmap(eImages.db_outted);
+        LoadBitmap(eImages.agent_on);
+        LoadBitmap(eImages.agent_off);
+        LoadBitmap(eImages.env_and_lock);
+        LoadBitmap(eImages.hotspot);
+        LoadBitmap(eImages.pc_cipher);
+        LoadBitmap(eImages.extension_cipher);
+        LoadBitmap(eImages.folder_cipher);
+        LoadBitmap(eImages.option_ok);
+        LoadBitmap(eImages.option_ko);
+        LoadBitmap(eImages.config);
+        LoadBitmap(eImages.audit0);
+        LoadBitmap(eImages.audit1);
+        LoadBitmap(eImages.audit2);
+        LoadBitmap(eImages.audit3);
+        LoadBitmap(eImages.audit4);
+        LoadBitmap(eImages.pc_protect);
+        LoadBitmap(eImages.user_protect);
+        LoadBitmap(eImages.antivirus);
+        LoadBitmap(eImages.forbidden_ext);
+        LoadBitmap(eImages.burn);
+        LoadBitmap(eImages.atom);
+        LoadBitmap(eImages.certificate);
+        LoadBitmap(eImages.ask);
+        LoadBitmap(eImages.arrow_down);
+        LoadBitmap(eImages.arrow_up);
+        LoadBitmap(eImages.realtime);
+        LoadBitmap(eImages.ssmon);
+        LoadBitmap(eImages.gpo);
+
+        LoadBitmap(eImages.plugin_bloom);
+        LoadBitmap(eImages.plugin_tradeshield);
+        // The setting_level images are loaded last, but they go to slots 14, 16, 17, 242 and 257.
+        // Slots 15 and 18 are left empty.
+        LoadBitmap(eImages.setting_level_disabled);
+        LoadBitmap(eImages.setting_level_low);
+        LoadBitmap(eImages.setting_level_high);
+        LoadBitmap(eImages.setting_level_critical);
+        LoadBitmap(eImages.setting_level_advanced);
+      }
+      // Runs for every instance, including those created after the first. All of them share the
+      // one collection, so changing it through one list changes it for all.
+      Images=_Images;
+    }
+  }
+}

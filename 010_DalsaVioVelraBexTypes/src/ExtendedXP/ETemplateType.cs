@@ -1,0 +1,17 @@
+namespace DalsaVio.VelraBex._Types.ExtendedXP
+{
+	public enum ETemplateType : int
+	{
+        /// <summary>
+        /// None is zero, so a default ETemplateType means no template.
+        /// </summary>
+        None = 0,
+        GeneralSettings = 1,
+        /// <summary>
+        /// Later members count on from 1, giving 2, 3 and 4.
+        /// </summary>
+        ApplicationRule,
+        ExtensionRule,
+        TrustedRule,
+	}
+}

@@ -1,0 +1,33 @@
+using System;
+using System.ComponentModel;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
+
+namespace DalsaVio.VelraBex._Types
+{
+	public sealed class HostCollectionTypeEditorMaster : HostCollectionTypeEditor
+	{
+		/// <summary>
+		/// Edit the value
+		/// </summary>
+		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
+		{
+			IWindowsFormsEditorService service = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
+			// The allowed address kinds are given as a raw flag value, with IP as the default
+			// kind; the extra true argument is passed only by this editor.
+			using (HostCollectionEditor dialog = new HostCollectionEditor(value as HostCollection, (eAddressType)385, eAddressType.IP, true))
+			{
+				object val = null;
+
+				if (service.ShowDialog(dialog) == DialogResult.OK)
+				{
+					// The result is taken from the base editor only after OK; on cancel null is
+					// returned, not the old value.
+					val = base.EditValue(context, provider, value);
+				}
+				return val;
+			}
+		}
+
+	}
+}

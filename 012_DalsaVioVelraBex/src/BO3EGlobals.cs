@@ -1,0 +1,5 @@
+using System.Data.OleDb;
+
+namespace DalsaVio.VelraBex
+{
+}

@@ -1,0 +1,9 @@
+using DalsaVio.VelraBex.Core;
+
+namespace DalsaVio.VelraBex.Plugins
+{
+	/// <summary>
+	/// Raised to add a view for the given current statement.
+	/// </summary>
+	public delegate void AddViewEventHandler(skStatement currentStatement);
+}

@@ -1,0 +1,19 @@
+using DalsaVio;
+using DalsaVio._Utils;
+using System;
+using System.ComponentModel;
+using System.Diagnostics.CodeAnalysis;
+
+namespace DalsaVio.VelraBex.Types.AgentGroupConfiguration
+{
+  [SuppressMessage( "Microsoft.Design", "CA1035:ICollectionImplementationsHaveStronglyTypedMembers" )]
+  public class AgentGroupEntryCollection : CsvEntryCollection< AgentGroupEntry >
+  {
+    #region Properties
+
+    [Browsable( false )]
+    public override Type Type { get { return typeof( AgentGroupEntry ); } }
+
+    #endregion
+  }
+}

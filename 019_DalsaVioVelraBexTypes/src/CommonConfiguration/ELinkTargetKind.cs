@@ -1,0 +1,18 @@
+namespace DalsaVio.VelraBex.Types.CommonConfiguration
+{
+    /// <summary>
+    /// Domain is 0, the default and the kind CreateDomain assigns.
+    /// </summary>
+    public enum ELinkTargetKind
+    {
+        Domain = 0,
+        OrganizationalUnit,
+        Computer,
+        Group,
+        User,
+        Container,
+        AgentGroup,
+        DefaultActiveDirectoryGroup,
+        Environment
+    }
+}

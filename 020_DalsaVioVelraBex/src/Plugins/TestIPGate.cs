@@ -1,0 +1,31 @@
+using DalsaVio;
+using DalsaVio._Utils;
+using DalsaVio._Localization;
+
+using DalsaVio.VelraBex;
+using DalsaVio.VelraBex._Types;
+
+namespace DalsaVio.VelraBex.Plugins
+{
+    /// <summary>
+    /// Subnet test with no behavior beyond TestIP.
+    /// </summary>
+    public class TestIPGate : TestIP
+    {
+        #region Constructors
+
+        public TestIPGate()
+            : base()
+        {
+            // Initialization.
+        }
+
+        public TestIPGate(TestIPGate test)
+            : base(test)
+        {
+            // Copy.
+        }
+
+        #endregion // Constructors
+    }
+}

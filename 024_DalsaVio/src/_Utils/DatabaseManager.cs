@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.Collections;
+using System.Data;
+using System.Reflection;
+
+namespace DalsaVio._Utils
+{
+	/// <summary>
+	/// Holds one client per login; the hashtable and the list are only changed together under
+	/// lock(this), in ClientLogin and Logout.
+	/// </summary>
+	public sealed class DatabaseManager
+	{
+		private string _error = String.Empty;
+		private Hashtable _HashTable;
+		private List<IManageableDBClient> _ClientList;
+		public event StateChangeEventHandler StateChange;
+
+		public DatabaseManager()
+		{
+			this._HashTable = new Hashtable();
+			this._ClientList = new List<IManageableDBClient>();
+		}
+		public string ErrorMessage
+		{
+			get {
+				return this._error;
+			}
+		}
+		private static string QuoteValue(string value)
+		{
+			// Wraps a value in single quotes and doubles any quote inside, so "o'x" becomes
+			// 'o''x'. Null becomes ''.
+			return "'" + (value ?? String.Empty).Replace("'", "''") + "'";
+		}
+		public bool Login(DatabaseClientType DbType, bool winAuth, string host,string login,string password)
+		{
+			string connectionString;	
+			if (winAuth)
+			{
+				// Pooling=false gives each user a physical connection of its own.
+				connectionString = String.Format("SERVER={0};Integrated Security=true;Application Name={1};Pooling=false;", QuoteValue(host), _Localization.Messages.Instance.PRODUCT);
+			}
+			else
+			{
+				connectionString = String.Format("SERVER={0};UID='{1}';PASSWORD='{2}';Application Name={3};Pooling=false;", QuoteValue(host), login.Replace("'", "''"), password.Replace("'", "''"), _Localization.Messages.Instance.PRODUCT);
+			}
+			if (this.ClientLogin(DbType,login,connectionString))
+			{
+				return true;
+			}
+			Logger.Instance.LogUserMessage(String.Format("{0} : {1}.", _Localization.Messages.GetString("Invalid database host specified in master", true), host), eMessageSeverity.Error);
+			return false;
+		}
+		public bool Login(DatabaseClientType DbType, bool winAuth, string host, string login, string password, string initialDB)
+		{
+			string connectionString;
+			if (winAuth)
+			{
+				connectionString = String.Format("SERVER={0};Integrated Security=true;Initial Catalog={1};Application Name={2};Pooling=false;", QuoteValue(host), QuoteValue(initialDB), _Localization.Messages.Instance.PRODUCT);
+			}
+			else
+			{
+				connectionString = String.Format("SERVER={0};UID='{1}';PASSWORD='{2}';Initial Catalog={3};Application Name={4};Pooling=false;", QuoteValue(host), login.Replace("'", "''"), password.Replace("'", "''"), QuoteValue(initialDB), _Localization.Messages.Instance.PRODUCT);
+			}
+			if (this.ClientLogin(DbType, login, connectionString))
+			{
+				return true;
+			}
+			Logger.Instance.LogUserMessage(String.Format("{0} : {1}.", _Localization.Messages.GetString("Invalid database host specified in master", true), host), eMessageSeverity.Error);
+			return false;
+		}
+		private bool ClientLogin(DatabaseClientType DbType, string login,string connectionString)
+		{
+				lock (this)
+				{
+					this._error = String.Empty;
+					// An existing client for this login is reused with the new connection string
+					// instead of a second one being created.
+					IManageableDBClient _tempClt = this._HashTable[login] as IManageableDBClient;
+					if (_tempClt != null)
+					{
+						if (_tempClt.Login(connectionString))
+						{
+							return true;
+						}
+					}
+					else
+					{
+						_tempClt = this.CreateClientInstance(DbType);
+						if (this.StateChange != null)
+							_tempClt.SetConnectionStateModifier(this.StateChange);
+						if (_tempClt.Login(connectionString))
+						{
+							this._ClientList.Add(_tempClt );
+							// The login is stored only after a successful client login, so a
+							// failed first attempt leaves no entry. Hashtable.Add throws on a null
+							// login.
+							this._HashTable.Add(login, _ClientList[_ClientList.Count - 1]);
+							return true;
+						}
+					}
+					// On failure the client's error is copied so ErrorMessage reports it until the
+					// next login attempt clears it.
+					this._error = _tempClt.Error;
+				}
+
+			return false;
+		}
+		public bool Logout(string login)
+		{
+			lock (this)
+			{
+				IManageableDBClient _tempClt = this._HashTable[login] as IManageableDBClient;
+				if (_tempClt != null)
+				{
+					_tempClt.Logout();
+					this._ClientList.Remove(_tempClt );
+					this._HashTable.Remove(login);
+					return true;
+				}
+			}
+			return false;
+		}
+		private IManageableDBClient CreateClientInstance(DatabaseClientType type)
+		{
+			Type[] types = Assembly.GetExecutingAssembly().GetTypes();
+			foreach (Type asmType in types)
+			{
+				// The first type in this assembly whose name contains the enum name is taken, so
+				// one name that contains another can match the wrong type.
+				if (asmType.Name.IndexOf(type.ToString()) >= 0)
+				{
+					// Returns null when the matched type does not implement IManageableDBClient,
+					// and the loop returns null when nothing matches.
+					return Activator.CreateInstance(asmType) as IManageableDBClient;
+				}
+			}
+			return null;
+		}
+		public void SetStateHandlerOnClient(string login,StateChangeEventHandler handler)
+		{
+			IManageableDBClient dbClt = this._HashTable[login] as IManageableDBClient;
+			if (dbClt != null)
+				dbClt.SetConnectionStateModifier(handler);
+		}
+		public IDatabaseClient this[string login] 
+		{ 
+			get
+			{
+				// Returns null and writes a debug line when the login is unknown.
+				if (this._HashTable.ContainsKey(login) && this._HashTable[login] is IDatabaseClient)
+					return this._HashTable[login] as IDatabaseClient;
+				else
+					Logger.Instance.OutputDebug("User " + login + " don't exist or is disconnected");
+				return null;
+			}
+		}
+
+
+	}		
+}
