@@ -2,6 +2,7 @@ using DalsaVio.VelraBex.Excel.Data.Impl;
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using Services = DalsaVio.VelraBex.Excel.Services;
 
 namespace DalsaVio.VelraBex.GarriRix
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using Lanberia.Infrastructure;
 
@@ -63,7 +64,7 @@ namespace Lanberia.Infrastructure
     }
 
     // Set Field with property changed helper function
-    protected bool SetField<T>(ref T field, T value, string properyName)
+    protected bool SetField<T>(ref T field, T value, [CallerMemberName] string properyName = null)
     {
       // Equal values return false and raise no PropertyChanged, so bindings are not refreshed for
       // unchanged values.

@@ -8,6 +8,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 using DalsaVio._Localization;
 using DalsaVio._Controls;
+using DalsaVio.VelraBex.Types.ActiveDirectory;
 
 namespace DalsaVio.VelraBex._Types
 {
@@ -177,7 +178,7 @@ namespace DalsaVio.VelraBex._Types
 
         private LDAPStringsCollection _LDAPStrings = new LDAPStringsCollection();
         [Browsable(false)]
-        public DalsaVio.VelraBex._Types.LDAPStringsCollection LDAPStrings
+        public LDAPStringsCollection LDAPStrings
         {
             // Each read rebuilds the list from TypeCore, so anything set earlier is replaced on
             // the next get.

@@ -568,13 +568,6 @@ namespace DalsaVio.VelraBex._Types
 		drasaza
 	}
 
-	public enum eLidState
-	{
-		Herited,
-		Enabled,
-		Disabled
-	}
-
 	public enum eLocal
 	{
 		de,

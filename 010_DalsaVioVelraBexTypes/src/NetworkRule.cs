@@ -78,7 +78,7 @@ namespace DalsaVio.VelraBex._Types
 			true, false, true, false
 		)]
 		[LocalizableEnumTypeConverter(
-			 (string[]) new string[] { 
+			 new string[] { 
 										 "Incoming",
 										 "Outgoing"
 									 } ,
@@ -104,7 +104,7 @@ namespace DalsaVio.VelraBex._Types
 			true, false, true, false
 		)]
 		[LocalizableEnumTypeConverter(
-			 (string[]) new string[] { 
+			 new string[] { 
 										 "Accept",
 										 "Block"
 									 } ,
@@ -201,7 +201,7 @@ namespace DalsaVio.VelraBex._Types
 			true, false, true, false
 		)]
 		[LocalizableEnumTypeConverter(
-			 (string[]) new string[] { 
+			 new string[] { 
 										 "On",
 										 "Off"
 									 } ,

@@ -8,6 +8,8 @@ namespace DalsaVio.VelraBex._Types
         InvalidRange,
         InvalidPort1,
         InvalidPort2,
-        Valid
+        Valid,
+        UnknownService,
+        InvalidPortRange = InvalidRange
     }
 }

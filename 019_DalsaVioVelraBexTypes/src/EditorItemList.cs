@@ -29,6 +29,23 @@ namespace DalsaVio.VelraBex.Types
         /// Hides List&lt;T&gt;.GetEnumerator with the non-generic enumerator; foreach over a
         /// variable typed as this class binds here.
         /// </summary>
+        // The XML members throw: lists are read and written through XmlUtils.CallFromXml and
+        // WriteToXml.
+        public void FromXml(System.Xml.XmlNode node, XmlGenerableEvent ev)
+        {
+            throw new NotSupportedException();
+        }
+
+        public void ToXml(System.Xml.XmlTextWriter writer)
+        {
+            throw new NotSupportedException();
+        }
+
+        public void ToXmlCallBack(object sender, System.Xml.XmlTextWriter w)
+        {
+            throw new NotSupportedException();
+        }
+
         public new IEnumerator GetEnumerator()
         {
             return base.GetEnumerator();

@@ -4,7 +4,7 @@ using System.Net;
 using System.Reflection;
 using System.Xml;
 
-namespace DalsaVio.VelraBex.Xslt.Migration
+namespace DalsaVio.VelraBex.Xslt.Migration.Loaders
 {
     /// <summary>
     /// XSLT resolver used to get the transform from embedded resource instead of outside of

@@ -157,17 +157,16 @@ namespace DalsaVio.VelraBex.Xslt.Migration
         /// <param name="onConvertDelegate">Callback that have to be raised when the policy has been converted.</param>
         /// <param name="onConversionFailureDelegate">Callback that have to be raised if the policy conversion failure.</param>
         /// <returns>Returns the number of processed policies</returns>
-        public long ConvertAll(EXsltConversionOperation operation, OnPolicyConverted onConvertDelegate, OnPolicyConversionFailure onConversionFailureDelegate)
+        public int ConvertAll(EXsltConversionOperation operation, OnPolicyConverted onConvertDelegate, OnPolicyConversionFailure onConversionFailureDelegate)
         {
-            long index = 0;
+            int index = 0;
 
             long totalCount = _sources.Count;
             XsltSource captured = null;
-            // Current means no transform is left to run, so a batch cannot be asked to start
-            // there.
+            // Current (None) means no transform is left to run, so nothing is processed.
             if (operation == EXsltConversionOperation.Current)
             {
-                throw new InvalidOperationException();
+                return 0;
             }
 
             foreach (KeyValuePair<Guid, XsltSource> item in _sources)
@@ -652,6 +651,7 @@ namespace DalsaVio.VelraBex.Xslt.Migration
         /// step order, with Current last.
         /// </summary>
         NotSet = -1,
+        Undefined = NotSet,
         /// <summary>
         /// Convert the document from all legacy policies to the lowest version of DalsaVio 7.0,
         /// </summary>
@@ -660,9 +660,16 @@ namespace DalsaVio.VelraBex.Xslt.Migration
         /// Convert the document from the lowest version of DalsaVio 7.0 to the last version of DalsaVio 7.2,
         /// </summary>
         From70To72,
+        UnpackAndConvert = From70To72,
+        /// <summary>
+        /// Runs the post transform operations registered for an imported policy (no XSLT).
+        /// </summary>
+        GpoImport,
+        postXsltTransform = GpoImport,
         /// <summary>
         /// this operation should never be requested, it is the final policy version.
         /// </summary>
-        Current
+        Current,
+        None = Current
     }
 }

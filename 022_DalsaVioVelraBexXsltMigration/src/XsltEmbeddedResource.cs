@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Xml;
 using System.Xml.Xsl;
+using DalsaVio.VelraBex.Xslt.Migration.Loaders;
 
 namespace DalsaVio.VelraBex.Xslt.Migration
 {

@@ -15,7 +15,12 @@ namespace DalsaVio.VelraBex.Xslt.Migration
         NewAttribute,
         CheckReferenceGuid,
         InvalidEnumValue,
-        AbortedConversion
+        AbortedConversion,
+        INVALID_FILE = AbortedConversion,
+        GPO_IN_DEP_CONFLICT = CheckReferenceGuid,
+        POLICY_ATTRIBUTE_DEPRECATED = DeprecatedAttribute,
+        POLICY_ATTRIBUTE_NEW = NewAttribute,
+        INVALID_ENUM_VALUE = InvalidEnumValue
     }
 
     /// <summary>

@@ -45,6 +45,11 @@ namespace DalsaVio.VelraBex.Xslt.Migration
         /// <summary>
         /// Represents "UserDefinedTest".
         /// </summary>
-        TestPolicy = 6
+        TestPolicy = 6,
+
+        /// <summary>
+        /// Represents a policy imported from a file.
+        /// </summary>
+        file = 7
     }
 }

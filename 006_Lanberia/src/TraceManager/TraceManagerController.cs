@@ -12,6 +12,7 @@ using Lanberia.Localization;
 using Lanberia.SrService;
 using Lanberia.GUI;
 using System.Windows.Controls;
+using DalsaVio.VelraBex.WpfUI.Infrastructure;
 
 namespace Lanberia.TraceManager
 {
@@ -56,10 +57,10 @@ namespace Lanberia.TraceManager
                 NetshTraceChecked = Utils.IsAdmin(),
                 RunAsAdmin = Utils.IsAdmin(),
                 StartType = SessionProperties.SessionStartEnum.Now,
-                StartCommand = new Infrastructure.RelayCommand(StartTrace, CanStartTracing),
-                StopCommand = new Infrastructure.RelayCommand(StopTrace, CanStopTracing),
-                SaveCommand = new Infrastructure.RelayCommand(SaveProperties, CanSaveProperties),
-                AdminCommand = new Infrastructure.RelayCommand(PrivilegeElevation, CanBecomeAdmin),
+                StartCommand = new RelayCommand(StartTrace, CanStartTracing),
+                StopCommand = new RelayCommand(StopTrace, CanStopTracing),
+                SaveCommand = new RelayCommand(SaveProperties, CanSaveProperties),
+                AdminCommand = new RelayCommand(PrivilegeElevation, CanBecomeAdmin),
                 Notifications = new ObservableCollection<NotificationVM>()
             };
 

@@ -11,6 +11,7 @@ using CompMod = DalsaVio.ComponentModel;
 using DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.StatementGuidTypeConverters;
 namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes
 {
+	using _Controls = DalsaVio._Controls;
 	/// <summary>
 	/// A test that points to another test by Guid, so it is reported as a dependency of kind
 	/// SKTest.

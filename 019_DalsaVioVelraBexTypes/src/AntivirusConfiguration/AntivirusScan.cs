@@ -20,6 +20,7 @@ using System.Xml.Schema;
 
 namespace DalsaVio.VelraBex.Types.AntivirusConfiguration
 {
+    using DalsaVio.VelraBex.Types.AntivirusConfiguration.AVExclusionItems;
     #region AntivirusScan class
 
     /// <summary>

@@ -16,6 +16,7 @@ using DalsaVio.ComponentModel;
 
 namespace DalsaVio.VelraBex.Types.AntivirusConfiguration
 {
+    using DalsaVio.VelraBex.Types.AntivirusConfiguration.AVExclusionItems;
 	/// <summary>
 	/// Configuration for realtime protection.
 	/// </summary>

@@ -13,6 +13,7 @@ namespace DalsaVio.VelraBex.Types.CipherConfiguration
     using System.Xml;
     using DalsaVio.ComponentModel;
     using DalsaVio._Controls;
+    using DalsaVio._Types;
     using DalsaVio._Localization;
     using DalsaVio._Utils;
     using VelraBex.Types.CipherConfiguration.Enums;

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Collections;
 using System.Globalization;
 using DalsaVio.Utils;
+using DalsaVio._Types;
 
 namespace DalsaVio.VelraBex.Types.CustomTypeConverters
 {

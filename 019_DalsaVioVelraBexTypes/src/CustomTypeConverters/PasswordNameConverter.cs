@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Globalization;
 using DalsaVio.VelraBex.Types.CommonConfiguration;
+using DalsaVio._Types;
 
 namespace DalsaVio.VelraBex.Types.CustomTypeConverters
 {

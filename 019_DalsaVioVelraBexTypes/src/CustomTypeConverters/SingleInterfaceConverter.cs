@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using DalsaVio._Localization;
 using DalsaVio._Controls;
 using DalsaVio.VelraBex.Types.CommonConfiguration;
+using DalsaVio._Types;
 
 namespace DalsaVio.VelraBex.Types.CustomTypeConverters
 {

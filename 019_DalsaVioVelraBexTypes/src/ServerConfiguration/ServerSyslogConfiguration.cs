@@ -2,12 +2,12 @@ using System;
 using System.ComponentModel;
 using System.Globalization;
 using System.Xml;
-using _Controls = DalsaVio._Controls;
 using _Localization = DalsaVio._Localization;
 using _Utils = DalsaVio._Utils;
 using CommonConfiguration = DalsaVio.VelraBex.Types.CommonConfiguration;
 namespace DalsaVio.VelraBex.Types.ServerConfiguration
 {
+	using _Controls = DalsaVio._Controls;
 	/// <summary>
 	/// Server Syslog Configuration
 	/// </summary>

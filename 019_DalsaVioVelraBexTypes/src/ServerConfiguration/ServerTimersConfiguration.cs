@@ -2,13 +2,13 @@ using System;
 using System.Globalization;
 using System.Xml;
 using Localization = DalsaVio._Localization;
-using Utils = DalsaVio._Utils;
 using License = DalsaVio.VelraBex.Types.License;
 using DalsaVio.VelraBex.Types.CommonConfiguration;
 using System.ComponentModel;
 
 namespace DalsaVio.VelraBex.Types.ServerConfiguration
 {
+	using Utils = DalsaVio._Utils;
 	/// <summary>
 	/// Sky Defense Server timers configurations
 	/// </summary>

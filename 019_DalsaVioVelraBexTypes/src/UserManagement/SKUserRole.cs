@@ -4,6 +4,7 @@ using DalsaVio.VelraBex.Types.UserManagement.Permissions;
 
 namespace DalsaVio.VelraBex.Types.UserManagement
 {
+    using _Controls = DalsaVio._Controls;
     /// <summary>
     /// A named role holding a permission tree; the tree is not built here and stays null until
     /// FillPermissions is called.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq.Expressions;
+using System.Runtime.CompilerServices;
 
 
 namespace DalsaVio.VelraBex.WpfUI.Infrastructure
@@ -32,7 +33,7 @@ namespace DalsaVio.VelraBex.WpfUI.Infrastructure
             return true;
         }
 
-        protected Boolean SetField<T>(ref T field, T value, String properyName)
+        protected Boolean SetField<T>(ref T field, T value, [CallerMemberName] String properyName = null)
         {
             if (EqualityComparer<T>.Default.Equals(field, value)) return false;
             field = value;

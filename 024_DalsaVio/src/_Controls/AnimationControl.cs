@@ -7,19 +7,6 @@ using DalsaVio._Utils;
 
 namespace DalsaVio._Controls
 {
-    public sealed class ButtonClickedEventArgs : EventArgs
-    {
-        private string _ButtonID;
-        public ButtonClickedEventArgs(string Id)
-        {
-            this._ButtonID = Id;
-        }
-        public string ButtonID
-        {
-            get { return _ButtonID; }
-        }
-    }
-
     /// <summary>
     /// Label that draws one frame of a shared BitmapExCollection per timer tick, stretched to the
     /// control's size.

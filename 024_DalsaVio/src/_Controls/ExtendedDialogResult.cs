@@ -1,4 +1,4 @@
-namespace dalsavio._Controls
+namespace DalsaVio._Controls
 {
     public enum ExtendedDialogResult
     {
@@ -9,6 +9,8 @@ namespace dalsavio._Controls
         Yes = 1,
         No = 2,
         YesToAll = 3,
-        NoToAll = 4
+        NoToAll = 4,
+        // no answer given yet
+        Cancel = None
     };
 }

@@ -14,7 +14,7 @@ namespace DalsaVio._Controls
     /// The image-list constructor fills it with one line per image instead.
     /// </summary>
     [ToolboxItem(false)]
-    public sealed class ImageListExTypeEditorControl : UserControl
+    public class ImageListExTypeEditorControl : UserControl
     {
         private EventHandler _valueChanged;
         public event EventHandler ValueChanged
@@ -121,7 +121,7 @@ namespace DalsaVio._Controls
                                     nv = _Context.PropertyHandler.converter.ConvertToString(context, null, nv);
                                 }
                             }
-                            ListViewItemEx item = new ListViewItemEx(nv == null ? string.Empty : nv.ToString(), eItemInfo.Text);
+                            ListViewItemEx item = new ListViewItemEx(nv == null ? string.Empty : nv.ToString(), eItemInfo.DataItem);
                             // Value i takes image i. Extra values fall back to image 0; with 3
                             // images, values 3 and 4 show image 0.
                             if (ImageList != null && ImageList.Images.Count > 0)
@@ -190,7 +190,7 @@ namespace DalsaVio._Controls
                         1, listViewEx1.Lines, i.ToString());
                     ListViewItemEx _Item = new ListViewItemEx(
                         ((StaticImageList.eImages)i).ToString() + " : " + i.ToString(),
-                        i, eItemInfo.Text);
+                        i, eItemInfo.DataItem);
                     _Line.Items.Add(_Item);
                 }
                 listViewEx1.EndRefresh();
@@ -269,6 +269,10 @@ namespace DalsaVio._Controls
                 return listViewEx1;
             }
         }
+        public ListViewEx List
+        {
+            get { return listViewEx1; }
+        }
         /// <summary>
         /// The height is capped at 10 lines plus 5 pixels. With 16-pixel lines and 25 lines that
         /// gives 16*10+5 = 165. An empty list keeps its current bounds.
@@ -295,7 +299,7 @@ namespace DalsaVio._Controls
             try
             {
                 // Stores -1 when the click left nothing selected.
-                _ImageIndex.Index = SelectedIndex;
+                _ImageIndex.Index = (StaticImageList.eImages)SelectedIndex;
                 // Subscriber errors are logged in their own block, so one failing handler does not
                 // mask an error from the index update.
                 try

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using DalsaVio._Resources;
@@ -17,6 +18,8 @@ namespace DalsaVio._Controls
         public int ItemWidth { get; internal set; }
         public Bitmap Image { get; set; }
         public int ColumnIndex { get; set; }
+        public StaticImageList.eImages ImageId { get; set; } = StaticImageList.eImages.None;
+        public int ImageIndex { get { return (int)ImageId; } set { ImageId = (StaticImageList.eImages)value; } }
         /// <summary>
         /// Null when the cell has no row or list view, there are no columns, or the index is out of
         /// range.
@@ -176,6 +179,10 @@ namespace DalsaVio._Controls
 			this.Image = image;
             this.autoRefresh = autoRefresh;
 		}
+		public ListViewItemEx(String propertyname, int imageIndex, eItemInfo info) : this(propertyname, info)
+		{
+			this.ImageIndex = imageIndex;
+		}
 		public ListViewItemEx(String propertyname, String imageId, eItemInfo info, bool autoRefresh = false) 
 		{ 
 			this.PropertyName = propertyname;
@@ -192,8 +199,14 @@ namespace DalsaVio._Controls
 		}
 	}
 
-	public sealed class ListViewItemExCollection : CollectionWithEvents
+	public sealed class ListViewItemExCollection : CollectionWithEvents, IEnumerable<ListViewItemEx>
 	{
+		new public IEnumerator<ListViewItemEx> GetEnumerator()
+		{
+			foreach (ListViewItemEx item in InnerList)
+				yield return item;
+		}
+		IEnumerator<ListViewItemEx> IEnumerable<ListViewItemEx>.GetEnumerator() { return GetEnumerator(); }
 		/// <summary>
 		/// The text is built only after the cell is added, since the cell can then reach its row
 		/// and column if the collection sets them on add.

@@ -4,7 +4,7 @@ using System.Drawing;
 using DalsaVio._Types;
 using DalsaVio._Localization;
 
-namespace dalsavio._Controls
+namespace DalsaVio._Controls
 {
     /// <summary>
     /// Modal Yes/No dialog that also reports whether the answer should apply to all remaining

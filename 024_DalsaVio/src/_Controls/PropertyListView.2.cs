@@ -99,7 +99,7 @@ namespace DalsaVio._Controls
     /// <summary>
     /// List-based editor with the same Enter and Escape rules as the text editor.
     /// </summary>
-    public sealed class EditionListBox : ImageListExTypeEditorForm
+    public sealed class EditionListBox : ImageListExTypeEditorControl
     {
         public event EventHandler ValidateField;
         public event EventHandler CancelInput;

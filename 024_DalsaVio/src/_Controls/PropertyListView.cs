@@ -1,7 +1,4 @@
-using DalsaVio._Controls.Extensions;
-using DalsaVio._Controls.Persistency;
 using DalsaVio._Localization;
-using DalsaVio._Localization.Helpers;
 using DalsaVio._Resources;
 using DalsaVio._Utils;
 using System;
@@ -431,10 +428,10 @@ namespace DalsaVio._Controls
 		}
 		#endregion
 		
-		protected override int CalculateItemWidth(ListViewLineEx line, ListViewItemEx item)
+		protected override int CalculateItemWidth(ListViewLineEx line, ListViewItemEx item, Graphics g)
 		{
 			// Each cell reserves room for the edit button: base width + 10 + 20 = 30 extra pixels.
-			return base.CalculateItemWidth(line, item) + editButtonLeftMargin + editButtonWidth;
+			return base.CalculateItemWidth(line, item, g) + editButtonLeftMargin + editButtonWidth;
 		}
 
 		protected override void OnHoverLineChanged(ListViewLineEx hoverLine, int hoverLineIndex, ListViewLineEx oldHoverLine, int oldHoverLineIndex)

@@ -32,7 +32,10 @@ namespace DalsaVio._Controls
 		public enum eAnimations 
 		{
 			Connect,
-			FromInternet
+			FromInternet,
+			// the names callers use; only the two animations above are loaded
+			John_Travolta = Connect, LOAD = Connect, loading = Connect, THREECYCLE = Connect, BLUECUBES = Connect,
+			Rotate = Connect, ePoints = Connect, Search = FromInternet
 		}
 		//-----------------------------------------------------------------------------------------------------
 		public enum eImages

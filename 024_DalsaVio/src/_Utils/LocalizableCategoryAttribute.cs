@@ -68,5 +68,21 @@ namespace DalsaVio._Utils
         {
             _ImageId = imageId;
         }
+
+        /// <summary>
+        /// The image given as an index of StaticImageList in place of a resource name.
+        /// </summary>
+        public int ImageIndex { get; private set; } = -1;
+
+        public LocalizableCategoryAttribute(string name, int categoryrank, int imageIndex)
+            : this(name, categoryrank)
+        {
+            ImageIndex = imageIndex;
+        }
+
+        public LocalizableCategoryAttribute(string name, int categoryrank, DalsaVio._Controls.StaticImageList.eImages image)
+            : this(name, categoryrank, (int)image)
+        {
+        }
     }
 }

@@ -46,7 +46,33 @@ namespace DalsaVio._Utils
         {
             _LocalizableNames = LocalizableNames;
             _EnumType = enumType;
-            _ConverterType = converterType;
+            _ConverterType = converterType ?? typeof(GenericEnumTypeConverter);
+        }
+
+        // The shorter forms: the converter defaults to GenericEnumTypeConverter.
+        public LocalizableEnumTypeConverterAttribute(String[] LocalizableNames, System.Type enumType)
+            : this(LocalizableNames, enumType, null)
+        {
+        }
+
+        public LocalizableEnumTypeConverterAttribute(object[] LocalizableNames, System.Type enumType, System.Type converterType = null)
+            : this(Array.ConvertAll(LocalizableNames, n => (String)n), enumType, converterType)
+        {
+        }
+
+        public LocalizableEnumTypeConverterAttribute(params String[] LocalizableNames)
+            : this(LocalizableNames, null, null)
+        {
+        }
+
+        public LocalizableEnumTypeConverterAttribute(System.Type enumType, params String[] LocalizableNames)
+            : this(LocalizableNames.Length == 0 ? null : LocalizableNames, enumType, null)
+        {
+        }
+
+        public LocalizableEnumTypeConverterAttribute(System.Type enumType, System.Type converterType, params String[] LocalizableNames)
+            : this(LocalizableNames.Length == 0 ? null : LocalizableNames, enumType, converterType)
+        {
         }
 
     }

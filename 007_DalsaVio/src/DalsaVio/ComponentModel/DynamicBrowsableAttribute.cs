@@ -16,6 +16,13 @@ namespace DalsaVio.ComponentModel
         {
             invisible,//default value
             locked,
+            // the names callers use: shown disabled when not browsable, or hidden
+            disabled = locked, Disabled = locked, Enabled = locked, ReadOnly = locked,
+            Hidden = invisible, Hide = invisible, NotBrowsable = invisible, Browsable = invisible,
+            Visible = invisible, VISIBLE = invisible, Show = invisible, ShowIf = invisible,
+            PartialShow = invisible, ShowWhenAdvancedMode = invisible, EndUser = invisible,
+            Security = invisible, STATIC = invisible, ItemBrowsableDiff = invisible,
+            master_and_default = invisible, ENOTUSED = invisible, Unused = invisible,
         }
 
         private eItemState _state = eItemState.invisible;

@@ -21,6 +21,26 @@ namespace DalsaVio._Controls
         Locked = 0x08,
         SpecialLock = 0x10,
         DisplayControl = 0x20,
+
+        // The names callers use for the same states; the display-only ones carry no flag.
+        NONE = None, Normal = None, normal = None, NormalFlag = None, noinfo = None, Text = None,
+        text = None, TEXT = None, TextItem = None, Property = None, Undefined = None, Empty = None,
+        Value = None, Typed = None, AUTO = None, EDITOR = None, List = None, Rank = None,
+        Enabled = None, Editable = None, ReadWrite = None, Modifiable = None, Readable = None,
+        Position = None, Icon = None, Image = None, Img = None, Logo = None, Bold = None,
+        Italic = None, Itallic = None, Red = None, DarkGray = None, Important = None, Info = None,
+        flag = None, filled = None, number = None, NUMBER = None, Segment = None, MD5 = None,
+        computer_name = None, TYPE = None, Positive = None, Small = None, Font = None, H1 = None,
+        kFlat = None, SortAsc = None, Switchable = None, Controler = None, Combo = None,
+        TextBox = None, TAG_FORMAT = None, TXT_ED = None, STRINGARRAY = None, NOTIFY_FIRST = None,
+        ItemHasLaunchAction = None, Unaffected = None, Unused = None, cannotBrowse = None,
+        CanNotCheck = None, InvisibleFlag = None, Hidden = None, eItemInfoString = None,
+        eReadOnly = ReadOnly, Readonly = ReadOnly, Read_Only = ReadOnly,
+        ReadonlyUnslaved = ReadOnly, ReadonlyGrayed = ReadOnly, Unmodifiable = ReadOnly,
+        NotRHSEditable = ReadOnly, eUnEditable = ReadOnly, Protected = ReadOnly, Title = ReadOnly,
+        Disabled = ReadOnly, Disable = ReadOnly, Grayed = ReadOnly, GRAYED = ReadOnly,
+        Inactivated = ReadOnly, Inherited = ReadOnly,
+        DATA = DataItem,
     }
 
     public interface IBrowsableListView

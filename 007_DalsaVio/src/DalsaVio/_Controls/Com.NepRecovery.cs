@@ -15,7 +15,7 @@ namespace DalsaVio._Controls {
     /// once and handed to every caller, so a caller that disposes one breaks drawing everywhere
     /// else that uses it.
     /// </summary>
-    public sealed class Drawing {
+    public sealed partial class Drawing {
         public static StringFormat _StringFormat = StringFormat.GenericTypographic;
         public static StringFormat _StringFormatWrap = StringFormat.GenericTypographic;
         public static StringFormat _StringFormatRight = StringFormat.GenericTypographic;
@@ -98,7 +98,7 @@ namespace DalsaVio._Controls {
             Level_0, Level_1, Level_2, Level_3, Level_4, Level_5, Level_6, Level_7, Level_8, Level_9, _count
         }
 
-        public sealed class Colors {
+        public sealed partial class Colors {
             private Colors() { }
 
             public static Color _Red = Color.Red;
@@ -198,7 +198,7 @@ namespace DalsaVio._Controls {
             public static Color _ItemsBgClick = GraphicalItem.Instance.ItemClickColor;
         }
 
-        public sealed class Brushes {
+        public sealed partial class Brushes {
             private Brushes() { }
 
             /// <summary>
@@ -279,7 +279,7 @@ namespace DalsaVio._Controls {
             public static SolidBrush _ItemsBgClick = new SolidBrush(Colors._ItemsBgClick);
         }
 
-        public sealed class Pens {
+        public sealed partial class Pens {
             private Pens() { }
 
             public static Pen _Red = new Pen(Colors._Red);
@@ -348,7 +348,7 @@ namespace DalsaVio._Controls {
             public static Pen _ItemsBgClick = new Pen(Colors._ItemsBgClick);
         }
 
-        public sealed class Fonts {
+        public sealed partial class Fonts {
             private Fonts() { }
             /// <summary>
             /// If this font is not installed, GDI+ uses a substitute font, so sizes and text widths

@@ -8,7 +8,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Microsoft.Win32;
 
-using DalsaVio._Controls._Filter;
 using DalsaVio._Localization;
 using DalsaVio._Types;
 using DalsaVio._Utils;
@@ -136,7 +135,7 @@ namespace DalsaVio._Controls
         #endregion
 
         #region Properties
-        private bool _AutoResizeLastColumn = true;
+        public bool _AutoResizeLastColumn = true;
         protected ListViewColumnExCollection _Columns;
         [Category("_DalsaVio"), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public ListViewColumnExCollection Columns
@@ -204,6 +203,20 @@ namespace DalsaVio._Controls
         {
             get { return _TextColorBrush; }
             set { _TextColorBrush = value; }
+        }
+
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public Color TextColor
+        {
+            get { return _TextColorBrush.Color; }
+            set { _TextColorBrush = new SolidBrush(value); }
+        }
+
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public Color TextItalicColor
+        {
+            get { return _TextItalicColorBrush.Color; }
+            set { _TextItalicColorBrush = new SolidBrush(value); }
         }
 
         protected SolidBrush _SelectedTextColorBrush = Drawing.Brushes._ControlText;
@@ -717,7 +730,7 @@ namespace DalsaVio._Controls
                 // text also gives up space, 18 px beside an editor and 5 px otherwise.
                 if (_textbounds.Width > 5)
                 {
-                    Color textColor = item.ItemTextColor;
+                    Color textColor = item.ItemTextColor ?? Color.Empty;
                     // A new brush is made per cell so that a brush given by a line or the control
                     // is never disposed by the using block.
                     SolidBrush brush = null;
@@ -929,6 +942,18 @@ namespace DalsaVio._Controls
         }
 
         public Graphics Graphics { get; private set; }
+
+        /// <summary>
+        /// The height a cell needs for its text: one line or more when the text wraps onto
+        /// several lines. RecalculateLineBounds keeps at least 19 px per line.
+        /// </summary>
+        internal int CalculateItemHeight(ListViewItemEx item, string text)
+        {
+            if (Graphics == null || string.IsNullOrEmpty(text) || text.IndexOf('\n') < 0)
+                return 0;
+
+            return (int)Math.Ceiling(Graphics.MeasureString(text, _TextFont, 999999, Drawing._StringFormatWrap).Height) + 4;
+        }
 
         /// <summary>
         /// This updates ItemWidth on every item and returns the widest. It returns -1 when there

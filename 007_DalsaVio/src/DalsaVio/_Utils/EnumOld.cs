@@ -206,7 +206,22 @@ namespace DalsaVio._Utils
         /// </summary>
         Notification = 12,
         Warning = 3,
-        Error = 13
+        Error = 13,
+        // Other names the callers use
+        eUserInformation = Notification, Succeeded = Notification, notify = Notification, information = Notification, info = Notification, eInformationLow = Notification,
+        Info = Notification, severityInfo = Notification, messageSev_Information = Notification, MSG_INFORM = Notification, Informative = Notification, Information = Notification,
+        INFORMATION = Notification, log = Notification, informational = Notification, Valid = Notification, INFORMATIONAL = Notification, messageSev_Debug = Notification,
+        k_Success = Notification, TRACE_MESSAGE = Notification, Status = Notification, Notice = Notification, MSG_SUCCESS = Notification, MSG_INFO_CONSEQUENCES = Notification,
+        Lowest = Notification, INFO = Notification, GenericInfo = Notification,
+        warning = Warning, WARNING = Warning, eImportant = Warning, severityWarning = Warning, eWarning = Warning, MSG_WARNING = Warning,
+        log_warning = Warning, MESSAGE_WARNING = Warning, SEVERITY_MEDIUM = Warning, Alert = Warning, severityMinor = Warning, eSevMinor = Warning,
+        Misconfiguration = Warning, incorrect_data = Warning,
+        error = Error, ERROR = Error, MSG_ERROR = Error, messageSev_Error = Error, eError = Error, Critical = Error,
+        severityEmergency = Error, Fatal = Error, eDanger = Error, SilentError = Error, Severe = Error, Critical_Action = Error,
+        severityError = Error, SevErrorUser = Error, SevError = Error, MESSAGE_ERROR = Error, GenericError = Error, log_error = Error,
+        high = Error, e_ERROR = Error, eSevFailure = Error, eDangerHigh = Error, critical = Error, UserError = Error,
+        SEVERITY_HIGH = Error, FatalError = Error, ErrorCrit = Error, CriticalError = Error, CRITICAL = Error, Bug = Error,
+        Highest = Error
     }
     #endregion
 

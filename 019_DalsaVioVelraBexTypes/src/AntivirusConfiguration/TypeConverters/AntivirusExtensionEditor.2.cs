@@ -9,6 +9,7 @@ using DalsaVio.VelraBex.Types.AntivirusConfiguration.AVExclusionItems;
 
 namespace DalsaVio.VelraBex.Types.AntivirusConfiguration.TypeConverters
 {
+    using DalsaVio.VelraBex.Types.AntivirusConfiguration.AVExclusionItems;
     [SecurityCritical]
     public sealed class AntivirusExtensionScanUITypeEditor<T> : UITypeEditor where T : EditorItem, new()
     {

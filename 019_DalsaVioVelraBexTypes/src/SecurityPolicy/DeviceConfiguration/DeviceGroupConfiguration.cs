@@ -8,7 +8,7 @@ using System.Drawing;
 using System.Xml;
 using DalsaVio.ComponentModel;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Utils;
 using DalsaVio.Extensions.Enumerable;
 using DalsaVio.VelraBex.Types.RuleUtilities;

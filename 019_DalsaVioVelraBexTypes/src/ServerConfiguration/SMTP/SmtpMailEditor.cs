@@ -4,10 +4,10 @@ using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Windows.Forms;
 using _Localization = DalsaVio._Localization;
-using _Controls = DalsaVio._Controls;
 
 namespace DalsaVio.VelraBex.Types.ServerConfiguration.SMTP
 {
+	using _Controls = DalsaVio._Controls;
 	/// <summary>
 	/// Dialog text box to define an SmtpMail type
 	/// of SkyServer modules

@@ -9,6 +9,7 @@ using DalsaVio._Utils;
 
 namespace DalsaVio.VelraBex.Types.UserManagement.Permissions
 {
+    using _Controls = DalsaVio._Controls;
     [SuppressMessage("Microsoft.Naming", "CA1711:IdentifiersShouldNotHaveIncorrectSuffix", Justification = "no motive to use another name")]
     [SuppressMessage("Microsoft.Design", "CA1036:OverrideMethodsOnComparableTypes")]
     public sealed class Permission : System.IComparable, INotifyPropertyChanged

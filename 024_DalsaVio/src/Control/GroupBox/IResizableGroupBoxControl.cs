@@ -1,6 +1,6 @@
 using System.Drawing;
 
-namespace dalsavio.Control.GroupBox
+namespace DalsaVio.Controls.GroupBox
 {
     /// <summary>
     /// Lets hosted content report its own size to a NoScrollGroupBox instead of being measured by

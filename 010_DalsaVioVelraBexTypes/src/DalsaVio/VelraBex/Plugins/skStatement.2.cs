@@ -16,7 +16,7 @@ namespace DalsaVio.VelraBex.Plugins
     public struct sStatementDependency
     {
         public Guid Child;
-        public _Types.eStatement xType;
+        public eStatement xType;
 
         public sStatementDependency(Guid child, eStatement xtype)
         {

@@ -6,7 +6,7 @@ using System.Drawing;
 using System.Xml;
 using System.Drawing.Design;
 using DalsaVio._Localization;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Controls;
 using DalsaVio._Types;
 

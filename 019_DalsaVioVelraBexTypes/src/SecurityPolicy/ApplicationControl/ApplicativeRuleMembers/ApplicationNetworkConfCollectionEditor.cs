@@ -11,6 +11,7 @@ using DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeRuleM
 
 namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeRuleMembers
 {
+	using _Controls = DalsaVio._Controls;
 	/// <summary>
 	///   Form to aggregate applicationNetworkEditors in the gui
 	/// </summary>

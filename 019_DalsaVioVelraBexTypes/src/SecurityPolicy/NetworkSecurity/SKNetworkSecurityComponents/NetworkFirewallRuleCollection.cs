@@ -7,7 +7,7 @@ using System.Globalization;
 using System.Linq;
 using System.Xml;
 using System.Xml.XPath;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
 using System.Collections.Generic;

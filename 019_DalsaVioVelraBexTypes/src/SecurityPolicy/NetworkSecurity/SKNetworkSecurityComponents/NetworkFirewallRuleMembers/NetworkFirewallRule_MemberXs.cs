@@ -13,7 +13,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Images;
 using DalsaVio._Localization;
 using DalsaVio._Resources;

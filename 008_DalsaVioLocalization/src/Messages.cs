@@ -1,0 +1,108 @@
+namespace DalsaVio._Localization
+{
+	using System;
+	using System.Globalization;
+	using System.Reflection;
+	using System.Resources;
+	using System.Threading;
+
+	/// <summary>
+	/// This singleton class gives access to the localised strings of the assembly.
+	/// A key the string tables do not hold is returned as it stands.
+	/// </summary>
+	public sealed class Messages
+	{
+		private static Messages _Instance = new Messages();
+		private static ResourceManager _Resources = Assembly.GetExecutingAssembly().GetManifestResourceInfo("DalsaVio._Localization.Messages.resources") == null ? null
+			: new ResourceManager("DalsaVio._Localization.Messages", Assembly.GetExecutingAssembly());
+		private static CultureInfo _CultureInfo = Thread.CurrentThread.CurrentUICulture;
+
+		private Messages()
+		{
+		}
+
+		/// <summary>
+		/// Gets instance.
+		/// </summary>
+		public static Messages Instance
+		{
+			get { return _Instance; }
+		}
+
+		/// <summary>
+		/// Culture used to look the strings up.
+		/// </summary>
+		public static CultureInfo CultureInfo
+		{
+			get { return _CultureInfo; }
+			set { _CultureInfo = value; }
+		}
+
+		/// <summary>
+		/// Name of the product.
+		/// </summary>
+		public string PRODUCT
+		{
+			get { return GetTableString("PRODUCT") ?? "VelraBex"; }
+		}
+
+		/// <summary>
+		/// Name of the company.
+		/// </summary>
+		public string Company
+		{
+			get { return GetTableString("COMPANY") ?? "DalsaVio"; }
+		}
+
+		/// <summary>
+		/// Returns the product text of the resource dictionary (DalsaVio._Resources), such as
+		/// text_console_title.
+		/// </summary>
+		public static string GetResourceString(string key)
+		{
+			return DalsaVio._Resources.Resources.GetString(key);
+		}
+
+		/// <summary>
+		/// Returns the string of the tables, or null when they hold none.
+		/// </summary>
+		private static string GetTableString(string key)
+		{
+			if (_Resources == null)
+				return null;
+			try
+			{
+				return _Resources.GetString(key, _CultureInfo);
+			}
+			catch (MissingManifestResourceException) { return null; }
+		}
+
+		public static string GetString(string key)
+		{
+			return GetString(key, true);
+		}
+
+		/// <summary>
+		/// Returns the localised string of key, or key itself; replaceVariables puts the product
+		/// and company names in place of %PRODUCT% and %COMPANY%.
+		/// </summary>
+		public static string GetString(string key, bool replaceVariables)
+		{
+			string text = GetTableString(key) ?? key;
+			return replaceVariables ? ReplaceVariables(text) : text;
+		}
+
+		public static string FormatString(string key, params object[] args)
+		{
+			string text = GetString(key, true);
+			return args == null || args.Length == 0 ? text : string.Format(_CultureInfo, text, args);
+		}
+
+		public static string ReplaceVariables(string text)
+		{
+			if (text == null)
+				return null;
+			return text.Replace("%PRODUCT%", Instance.PRODUCT).Replace("%COMPANY%", Instance.Company);
+		}
+	}
+}

@@ -1,0 +1,54 @@
+using System;
+using System.ComponentModel;
+using DalsaVio._Utils;
+using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
+
+namespace DalsaVio.VelraBex.Types
+{
+    /// <summary>
+    /// Base of every policy object: a versioned entity of one GpoType whose content is stored as
+    /// its XML data.
+    /// </summary>
+    public class SKGpo : SKEntity
+    {
+        [Browsable(false)]
+        [SkyDiffBrowsable(false)]
+        public static string DBType { get { return string.Empty; } }
+
+        [Browsable(false)]
+        [SkyDiffBrowsable(false)]
+        public virtual GpoType GpoType { get { return default(GpoType); } }
+
+        [Browsable(false)]
+        [SkyDiffBrowsable(false)]
+        public EGpoSpecialAttributes SpecialAttributes { get; set; }
+
+        [Browsable(false)]
+        [SkyDiffBrowsable(false)]
+        public long SendVersion { get; set; }
+
+        [Browsable(false)]
+        [SkyDiffBrowsable(false)]
+        public DateTime SendDate { get; set; }
+
+        [Browsable(false)]
+        public virtual bool CanHaveLinks { get { return true; } }
+
+        /// <summary>
+        /// A new object of the same type holding this one's identity overlaid with the stored data.
+        /// </summary>
+        public virtual SKGpo CreateGpoFromDatabaseInformation()
+        {
+            var gpo = (SKGpo)Activator.CreateInstance(GetType());
+            gpo.Clone(this);
+            XmlUtils.LoadConfiguration(gpo, GetDatabaseData());
+            gpo.UpdateMD5();
+            return gpo;
+        }
+
+        public virtual bool HasSomeAntivirusReferences()
+        {
+            return false;
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System.Text;
+
+namespace DalsaVio._Utils
+{
+	/// <summary>
+	/// Turns a value typed in a log filter into a T-SQL string literal.
+	/// </summary>
+	public static class SQLWildcard
+	{
+		/// <summary>
+		/// Quotes are doubled and the value is put between quotes. For a LIKE comparison
+		/// (wildcard true) the user's * and ? become % and _, while a literal _ or [ is escaped;
+		/// % stays a wildcard.
+		/// </summary>
+		public static string ParseForTSQL(string value, bool wildcard)
+		{
+			var sb = new StringBuilder("'");
+			foreach (char c in value)
+			{
+				if (c == '\'')
+					sb.Append("''");
+				else if (wildcard && c == '*')
+					sb.Append('%');
+				else if (wildcard && c == '?')
+					sb.Append('_');
+				else if (wildcard && (c == '_' || c == '['))
+					sb.Append('[').Append(c).Append(']');
+				else
+					sb.Append(c);
+			}
+			return sb.Append('\'').ToString();
+		}
+	}
+}

@@ -1,0 +1,189 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+
+namespace DalsaVio._Controls
+{
+	/// <summary>
+	/// A column of a ListViewEx. Changing its width, visibility or display order lays out the
+	/// columns of its list again.
+	/// </summary>
+	[ToolboxItem(false), DesignTimeVisible(false)]
+	public class ListViewColumnEx : Component
+	{
+		public event ListViewColumnCompareEventHandler compareColumns;
+
+		private int _Width = 60;
+		private bool _Visible = true;
+		private bool _Invisible;
+		private int _VisibleIndex = -1;
+		private bool _Multiline;
+		public bool _AllowFullMinimize = false;
+		public bool _CanResize = true;
+
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public ListViewColumnExCollection Parent { get; set; }
+
+		[DefaultValue("")]
+		public string Text { get; set; } = "";
+
+		/// <summary>
+		/// Setting the bounds of a shown column sets its width; a hidden column keeps its width.
+		/// </summary>
+		public Rectangle Bounds
+		{
+			get { return _Bounds; }
+			set
+			{
+				_Bounds = value;
+				if (Visible && value.Width != _Width)
+				{
+					_Width = value.Width;
+					Relayout();
+				}
+			}
+		}
+		private Rectangle _Bounds;
+
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public Rectangle HeaderBounds { get; set; }
+
+		[DefaultValue(60)]
+		public int Width
+		{
+			get { return _Width; }
+			set { _Width = value; Relayout(); }
+		}
+
+		public int? MinWidth { get; set; }
+
+		[DefaultValue(90)]
+		public int DefaultWidth { get; set; } = 90;
+
+		/// <summary>
+		/// A column marked Invisible is never shown and never offered in the column menu.
+		/// </summary>
+		[DefaultValue(true)]
+		public bool Visible
+		{
+			get { return _Visible && !_Invisible; }
+			set { _Visible = value; Relayout(); }
+		}
+
+		[DefaultValue(false)]
+		public bool Invisible
+		{
+			get { return _Invisible; }
+			set { _Invisible = value; Relayout(); }
+		}
+
+		/// <summary>
+		/// The display position; a column never placed keeps its definition position.
+		/// </summary>
+		public int VisibleIndex
+		{
+			get { return _VisibleIndex < 0 ? Index : _VisibleIndex; }
+			set { _VisibleIndex = value; Relayout(); }
+		}
+
+		[Browsable(false)]
+		public int Index
+		{
+			get { return Parent == null ? -1 : Parent.IndexOf(this); }
+		}
+
+		/// <summary>
+		/// The position of the column's cells in each line, which follows definition order.
+		/// </summary>
+		[Browsable(false)]
+		public int AbsoluteIndex
+		{
+			get { return Index; }
+		}
+
+		[DefaultValue(StaticImageList.eImages.None)]
+		public StaticImageList.eImages ImageId { get; set; } = StaticImageList.eImages.None;
+
+		[DefaultValue(-1)]
+		public int ImageIndex
+		{
+			get { return (int)ImageId; }
+			set { ImageId = (StaticImageList.eImages)value; }
+		}
+
+		[DefaultValue(null)]
+		public string ImageName { get; set; }
+
+		[DefaultValue(false)]
+		public bool CanMultiline { get; set; }
+
+		[DefaultValue(false)]
+		public bool Multiline
+		{
+			get { return _Multiline; }
+			set { _Multiline = value; }
+		}
+
+		[DefaultValue(null)]
+		public string Splitter { get; set; }
+
+		[DefaultValue(false)]
+		public bool RightToLeft { get; set; }
+
+		[Browsable(false)]
+		public bool ComparableColumn
+		{
+			get { return compareColumns != null; }
+		}
+
+		public int CompareColumn(object obj1, object obj2)
+		{
+			return compareColumns(obj1, obj2);
+		}
+
+		private void Relayout()
+		{
+			if (Parent != null && Parent.Owner != null)
+				Parent.Owner.RecomputeColumnBounds();
+		}
+	}
+
+	/// <summary>
+	/// The columns of a ListViewEx in definition order.
+	/// </summary>
+	public class ListViewColumnExCollection : ObservableCollection<ListViewColumnEx>
+	{
+		public ListViewEx Owner { get; private set; }
+
+		public ListViewColumnExCollection(ListViewEx owner)
+		{
+			Owner = owner;
+		}
+
+		public ListViewColumnEx GetColumn(int index)
+		{
+			return this[index];
+		}
+
+		public void AddRange(ListViewColumnEx[] columns)
+		{
+			foreach (var column in columns)
+				Add(column);
+		}
+
+		protected override void InsertItem(int index, ListViewColumnEx item)
+		{
+			item.Parent = this;
+			base.InsertItem(index, item);
+		}
+
+		protected override void RemoveItem(int index)
+		{
+			this[index].Parent = null;
+			base.RemoveItem(index);
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace DalsaVio._Controls
+{
+	public enum eGroupBoxState
+	{
+		Expanded,
+		Collapsed
+	}
+}

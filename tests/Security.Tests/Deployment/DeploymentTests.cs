@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using DalsaVio._Controls;
+using pelvoTro;
+using pelvoTro.Forms;
+using Xunit;
+
+namespace Security.Tests.Deployment
+{
+    public class DeploymentTests : IDisposable
+    {
+        readonly HttpListener _server = new HttpListener();
+        readonly List<string> _served = new List<string> { "/dalsavio/index", "/agent_pro.msi" };
+        readonly int _port, _workers, _ports;
+
+        // A product server on 127.0.0.1 answering the paths in _served.
+        public DeploymentTests()
+        {
+            ThreadPool.GetMaxThreads(out _workers, out _ports);
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            _port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            _server.Prefixes.Add("http://127.0.0.1:" + _port + "/");
+            _server.Start();
+            new Thread(() =>
+            {
+                while (_server.IsListening)
+                {
+                    try
+                    {
+                        var context = _server.GetContext();
+                        context.Response.StatusCode = _served.Contains(context.Request.Url.AbsolutePath) ? 200 : 404;
+                        context.Response.Close();
+                    }
+                    catch (Exception) { }
+                }
+            }) { IsBackground = true }.Start();
+            Configuration.ServerAddress = "127.0.0.1";
+            Configuration.Port = _port.ToString();
+            Configuration.SetValue(Configuration.SKENV_RPCEXEC_URL_LABEL, "http://127.0.0.1:" + _port + "/agent_pro.msi");
+        }
+
+        public void Dispose()
+        {
+            _server.Stop();
+            ThreadPool.SetMaxThreads(_workers, _ports);
+        }
+
+        static object Field(object o, string name) { return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o); }
+
+        static object Call(object o, string name, params object[] args)
+        {
+            return o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, args);
+        }
+
+        // Runs the deployment page in the wizard until it offers to finish; returns the result list.
+        static ListView Deploy()
+        {
+            using (var wizard = new WizardForm())
+            {
+                var page = new FormDeployement();
+                wizard.AddForm(page);
+                wizard.Show();
+                var finish = (Button)wizard.Controls.Find("_finishButton", true)[0];
+                var end = DateTime.Now.AddSeconds(90);
+                while (!finish.Enabled && DateTime.Now < end)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(20);
+                }
+                Assert.True(finish.Enabled);
+                var list = (ListView)Field(page, "listView1");
+                wizard.Controls.Clear();
+                return list;
+            }
+        }
+
+        [Fact]
+        public void RangeIsExpandedFromItsTwoEnds()
+        {
+            Miscelaneous.DeserializeProductSrx();
+            using (var page = new FormAgentParameter())
+            {
+                ((TextBox)Field(page, "textBoxFrom")).Text = "127.0.1.2";
+                ((TextBox)Field(page, "textBoxTo")).Text = "127.0.0.254";
+                Assert.Equal(eWizardAction.Go, Call(page, "ComputeAction", null, null));
+                ((TextBox)Field(page, "textBoxFrom")).Text = "127.0.0.254";
+                ((TextBox)Field(page, "textBoxTo")).Text = "127.0.1.1";
+                Assert.Equal(eWizardAction.Next, Call(page, "ComputeAction", null, null));
+            }
+            var list = Deploy();
+            Assert.Equal(new[] { "127.0.0.254", "127.0.0.255", "127.0.1.0", "127.0.1.1" },
+                list.Items.Cast<ListViewItem>().Select(i => i.Text).OrderBy(a => a));
+            Assert.True(Miscelaneous.Deployed);
+        }
+
+        [Fact]
+        public void ServerAndPackageAreChecked()
+        {
+            using (var page = new FormDeployement())
+            {
+                Miscelaneous.SetVariables();
+                Func<string> check = () =>
+                {
+                    foreach (var flag in new[] { "_serverIsOk", "_agentIsOk" })
+                        page.GetType().GetField(flag, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page, false);
+                    Call(page, "ConnectToServerAndCheckMsi");
+                    return Field(page, "_serverIsOk") + " " + Field(page, "_agentIsOk");
+                };
+                Assert.Equal("True True", check());
+                _served.Remove("/agent_pro.msi");
+                Assert.Equal("True False", check());
+                _served.Clear();
+                Assert.Equal("False False", check());
+            }
+        }
+
+        [Fact]
+        public void AddressIsDeployedThroughRpcUpExec()
+        {
+            Configuration.IpStart = Configuration.IpEnd = 0;
+            Configuration.IpAddresses = new List<string> { "127.0.0.7" };
+            var log = Path.Combine(Miscelaneous.ApplicationPath, "pelvoTro.log");
+            var before = File.Exists(log) ? new FileInfo(log).Length : 0;
+
+            var item = Deploy().Items.Cast<ListViewItem>().Single();
+
+            Assert.Equal("127.0.0.7", item.Text);
+            Assert.Equal(0, item.StateImageIndex);
+            using (var reader = new StreamReader(log))
+            {
+                reader.BaseStream.Seek(before, SeekOrigin.Begin);
+                Assert.Contains("-r 127.0.0.7 -e127.0.0.7: http://127.0.0.1:" + _port + "/agent_pro.msi", reader.ReadToEnd());
+            }
+        }
+    }
+}
