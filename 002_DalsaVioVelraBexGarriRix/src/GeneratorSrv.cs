@@ -75,6 +75,8 @@ namespace DalsaVio.VelraBex.GarriRix
             }
             var message = new MailMessage();
             message.Subject = definition.Title;
+            // Empty, as .NET reads a null body; Mono fails on a null body with attachments.
+            message.Body = string.Empty;
             // Only the keys are used. Recipients are keyed by address, so duplicates are already
             // collapsed.
             foreach (var recipient in reportRecipients.Keys)

@@ -4,6 +4,7 @@ using System.Text;
 using System.Xml;
 
 using DalsaVio._Utils;
+using DalsaVio._Controls;
 using DalsaVio.VelraBex._Types.AntiVirus;
 
 using sl;

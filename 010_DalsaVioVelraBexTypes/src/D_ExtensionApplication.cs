@@ -7,6 +7,7 @@ using System.Xml;
 
 using DalsaVio.VelraBex._Types;
 using DalsaVio._Controls;
+using DalsaVio._Types;
 using DalsaVio._Data;
 using DalsaVio._Localization;
 using System.Windows.Forms.Design;

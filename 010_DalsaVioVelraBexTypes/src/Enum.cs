@@ -113,7 +113,9 @@ namespace DalsaVio.VelraBex._Types
 		All = 63,
 		NoRange = 128,
 		NoList = 256,
-		Null = 512
+		Null = 512,
+		// names the callers use
+		Host = Name
 	}
 
 	public enum eAgentMode
@@ -235,14 +237,18 @@ namespace DalsaVio.VelraBex._Types
 	{
 		Denied,
 		Read,
-		Write
+		Write,
+		// names the callers use
+		Disabled = Denied
 	}
 
 	public enum eDeviceEnrollmentType
 	{
 		all,
 		enrolled,
-		trusted
+		trusted,
+		// names the callers use
+		All = all
 	}
 
 	public enum eDeviceFamily
@@ -251,7 +257,9 @@ namespace DalsaVio.VelraBex._Types
 		usb_activesync,
 		usb_other,
 		pcmcia,
-		cd_dvd
+		cd_dvd,
+		// names the callers use
+		removable = mass_storage
 	}
 
 	public enum eDeviceType
@@ -280,7 +288,9 @@ namespace DalsaVio.VelraBex._Types
 	{
 		none,
 		syslog,
-		smtp
+		smtp,
+		// names the callers use
+		compatible = syslog
 	}
 
 	public enum eFileRights
@@ -524,7 +534,9 @@ namespace DalsaVio.VelraBex._Types
 	{
 		Allowed,
 		Denied,
-		Critical
+		Critical,
+		// names the callers use
+		authorized = Allowed, None = Allowed
 	}
 
 	public enum eKernelProtection
@@ -739,7 +751,8 @@ namespace DalsaVio.VelraBex._Types
 	public enum eState
 	{
 		Enabled,
-		Disabled
+		Disabled,
+		Empty
 	}
 
 	public enum eStatus
@@ -752,7 +765,9 @@ namespace DalsaVio.VelraBex._Types
 	public enum eStatusVersion
 	{
 		KO,
-		OK
+		OK,
+		// names the callers use
+		Invalid = KO
 	}
 
 	/// <summary>

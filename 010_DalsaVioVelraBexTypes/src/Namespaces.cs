@@ -13,7 +13,6 @@ namespace DalsaVio.VelraBex._Configuration { }
 namespace DalsaVio.VelraBex._Forms { }
 namespace DalsaVio.VelraBex._Hosts { }
 namespace DalsaVio.VelraBex._Kernel { }
-namespace DalsaVio.VelraBex._Localization { }
 namespace DalsaVio.VelraBex._Types.Policy { }
 namespace DalsaVio.VelraBex._UIO { }
 namespace DalsaVio._Catalogs { }

@@ -207,7 +207,7 @@ namespace DalsaVio.VelraBex._Types
     {
       // The default arguments allow installs with a zero value and no extra data; this overload
       // only supplies them and forwards.
-      DalsaVio.VelraBex._Configuration.SystemConfigurationArgs args = new SystemConfigurationArgs(eInstallsoft.Allowed, 0, null);
+      SystemConfigurationArgs args = new SystemConfigurationArgs(eInstallsoft.Allowed, 0, null);
       this.ToConfXml(writer, args);
       return;
     }

@@ -65,7 +65,8 @@ namespace DalsaVio.VelraBex._Types
 
 		//util
 		Full					= 0xFFFF,
-		#endregion
-
+		#endregion,
+		// names the callers use
+		ALL = Full, IntrusionDetection = EndpointSecurityAgentExtension
 	}
 }

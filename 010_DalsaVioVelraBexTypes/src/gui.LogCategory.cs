@@ -104,7 +104,7 @@ namespace DalsaVio.VelraBex._Types {
         /// </summary>
         public void GenerateDump(List<FilterDump> collection) {
             foreach(FilterParams filter in _Filters) {
-                if(filter.State == eFilterState.Enabled)
+                if(filter.State == eState.Enabled)
                     filter.GenerateFilterDump(collection, _ColumnLength);
             }
         }
@@ -116,7 +116,7 @@ namespace DalsaVio.VelraBex._Types {
         public void ToConfBuffer(ref string buffer, string loc) {
             try {
                 foreach(FilterParams filter in _Filters) {
-                    if(filter.State == eFilterState.Enabled)
+                    if(filter.State == eState.Enabled)
                         filter.ToConfBuffer(ref buffer, loc, _ColumnLength);
                 }
             } catch(Exception e) { Logger.Instance.ShowException(e, Logger.eLogMode.LOG_MSGBOX_USER); }

@@ -1,6 +1,7 @@
 namespace DalsaVio.VelraBex._Types
 {
     using DalsaVio._Utils;
+    using DalsaVio._Types;
     using System;
     using System.Collections;
     using System.ComponentModel;

@@ -2,8 +2,6 @@ using System.DirectoryServices;
 using System.Drawing.Design;
 using System.Security.Principal;
 using DalsaVio.VelraBex._Controls;
-using DalsaVio.VelraBex._Localization;
-using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex.Plugins;
 using DalsaVio.VelraBex.StudioCore;
 

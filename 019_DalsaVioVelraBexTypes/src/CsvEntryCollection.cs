@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
+using DalsaVio._Utils;
 using DalsaVio._Utils.Csv;
 namespace DalsaVio.VelraBex.Types
 {

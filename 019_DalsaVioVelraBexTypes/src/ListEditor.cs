@@ -8,6 +8,7 @@ using DalsaVio._Utils;
 using DalsaVio.VelraBex.Types;
 using DalsaVio._Localization;
 using System.Diagnostics.CodeAnalysis;
+using GroupBox = DalsaVio._Controls.GroupBox;
 
 #endregion
 

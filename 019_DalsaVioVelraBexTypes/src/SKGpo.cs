@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using DalsaVio._Utils;
 using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
+using DalsaVio.VelraBex.Types.Environment;
 
 namespace DalsaVio.VelraBex.Types
 {
@@ -33,6 +34,25 @@ namespace DalsaVio.VelraBex.Types
 
         [Browsable(false)]
         public virtual bool CanHaveLinks { get { return true; } }
+
+        [Browsable(false)]
+        [SkyDiffBrowsable(false)]
+        public SKEnvironment Environment { get; set; }
+
+        /// <summary>
+        /// True once the policy's data was read from the database (or it needs none).
+        /// </summary>
+        [Browsable(false)]
+        [SkyDiffBrowsable(false)]
+        public bool IsGpoAlreadyLoadedFromDatabase { get; set; }
+
+        /// <summary>
+        /// Reads the policy's configuration from its stored XML data.
+        /// </summary>
+        public bool LoadConfiguration(byte[] data)
+        {
+            return XmlUtils.LoadConfiguration(this, data);
+        }
 
         /// <summary>
         /// A new object of the same type holding this one's identity overlaid with the stored data.

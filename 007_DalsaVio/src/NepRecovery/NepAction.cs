@@ -12,7 +12,7 @@ namespace NepRecovery
    /// <summary>
    /// Represent the capacity of performing an action, such as performing a recovery.
    /// </summary>
-   public interface INepAction
+   internal interface INepAction
    {
       /// <summary>
       /// Triggered when the action is finished.
@@ -32,6 +32,11 @@ namespace NepRecovery
       /// </div>.
       /// </summary>
       string ActionType { get; }
+
+      /// <summary>
+      /// Result of the native library after Start.
+      /// </summary>
+      NepRecoveryFile.ERecoveryFileResult NativeErrorCode { get; }
 
       /// <summary>
       /// Start the action

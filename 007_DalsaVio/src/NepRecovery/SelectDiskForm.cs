@@ -73,7 +73,7 @@ namespace NepRecovery
         {
             StringBuilder sb = new StringBuilder();
             sb.Append(Messages.FormatString("__g_nep_recovery_title__"));
-            if (NepRecoveryFile.GlobalFlags != NepRecoveryFile.InitializationFlags.None)
+            if (NepRecoveryFile.GlobalFlags != NepGlobalFlags.None)
                 sb.AppendFormat(" [Mode : {0}]", NepRecoveryFile.GlobalFlags.ToString());
             Text = sb.ToString();
 

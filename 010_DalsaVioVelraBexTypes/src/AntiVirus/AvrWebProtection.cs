@@ -5,6 +5,7 @@ using System.ComponentModel;
 using DalsaVio._Localization;
 using DalsaVio._Logging;
 using DalsaVio._Utils;
+using DalsaVio._Controls;
 using DalsaVio.ComponentModel;
 using DalsaVio.VelraBex._Common;
 using DalsaVio.VelraBex._Types;

@@ -423,24 +423,24 @@ namespace DalsaVio.VelraBex._Types.Cipher
             foreach (CipherExtension lExt in lsorted)
             {
                 // Disabled entries are skipped entirely, not sent with a flag.
-                if (lExt.State == eEnabledDisabledSetting.Enabled)
+                if (lExt.State == eState.Enabled)
                     WriteXmlPathNode(w, lExt.ExtensionName, true, (uint)lExt.EncryptionKeyType);
             }
             lsorted.Clear();
             lExplorator = new CipherDirectoryCollection(this.EncryptedPaths.DirectoryCollection);
             lExplorator.Reverse();
             foreach (CipherDirectory lPath in lExplorator)
-                if (lPath.State == eEnabledDisabledSetting.Enabled)
+                if (lPath.State == eState.Enabled)
                     WriteXmlPathNode(w, lPath.Path, true, (uint)lPath.EncryptionKeyType);
             lExplorator.Clear();
             lExplorator = new CipherDirectoryCollection(this.UnencryptedPaths.DirectoryCollection);
             lExplorator.Reverse();
             foreach (CipherDirectory lPath in lExplorator)
-                if (lPath.State == eEnabledDisabledSetting.Enabled)
+                if (lPath.State == eState.Enabled)
                     WriteXmlPathNode(w, lPath.Path, false, (uint)lPath.EncryptionKeyType);
             lExplorator.Clear();
             foreach (CipherDirectory lPath in this.UnencryptedPaths.ImplicitRules)
-                if (lPath.State == eEnabledDisabledSetting.Enabled)
+                if (lPath.State == eState.Enabled)
                     WriteXmlPathNode(w, lPath.Path, false, (uint)lPath.EncryptionKeyType);
             // The system drive exclusion is added only when filtering is on and the mode is
             // dual_encryption. Under file-only mode it is never written.

@@ -24,6 +24,11 @@ namespace DalsaVio.VelraBex._Utils
 		/// bytes with a request from another method.
 		/// </summary>
 		private object m_objLock = new object();
+
+		public NetworkConnection(eSecureProtocol protocol)
+			: base(protocol)
+		{
+		}
 		
 		/// <summary>
 		/// Periodic poll started by GetModCertInfo; it takes the same lock so its exchange never
@@ -236,9 +241,9 @@ namespace DalsaVio.VelraBex._Utils
 		/// Reports Unknown unless the reply is exactly one byte; a value of 1 means True, any other
 		/// value means False.
 		/// </summary>
-		public ServersObjects.ERootCertRenewed CheckRootRenewal()
+		public Types.ServersObjects.ERootCertRenewed CheckRootRenewal()
 		{
-			ServersObjects.ERootCertRenewed res = ServersObjects.ERootCertRenewed.Unknown;
+			Types.ServersObjects.ERootCertRenewed res = Types.ServersObjects.ERootCertRenewed.Unknown;
 			lock (m_objLock)
 			{
 				using (ModPeers command = new ModPeers(eModNames.modrootcert, eModFunctions.get_cert_renewed, eModFunctions.receive_vmessage))
@@ -254,7 +259,7 @@ namespace DalsaVio.VelraBex._Utils
 					byte[] data = answer.getParamMessage();
 					if (data.Length == 1)
 					{
-						res = data[0] == 1 ? ServersObjects.ERootCertRenewed.True : ServersObjects.ERootCertRenewed.False;
+						res = data[0] == 1 ? Types.ServersObjects.ERootCertRenewed.True : Types.ServersObjects.ERootCertRenewed.False;
 					}
 				}
 			}

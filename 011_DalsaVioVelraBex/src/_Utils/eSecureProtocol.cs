@@ -10,6 +10,10 @@ namespace DalsaVio.VelraBex._Utils
   public enum eSecureProtocol
   {
     SSL3 = (int)System.Security.Authentication.SslProtocols.Ssl3,
-    TLS = (int)System.Security.Authentication.SslProtocols.Tls
+    TLS = (int)System.Security.Authentication.SslProtocols.Tls,
+    SecureTLS = (int)System.Security.Authentication.SslProtocols.Tls12,
+    ONE_WAY = SecureTLS,
+    RMTP_SSL_over_TCP = SecureTLS,
+    Cryptoki_DontUse_Agent = SecureTLS
   }
 }

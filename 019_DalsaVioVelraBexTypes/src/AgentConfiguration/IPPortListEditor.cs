@@ -14,7 +14,7 @@ namespace DalsaVio.VelraBex.Types.AgentConfiguration
     /// Dialog for editing IP:port entries. It keeps the caller's list itself, not a copy, so edits
     /// go straight into that list.
     /// </summary>
-    public class IPPortListEditor : BasePanelOkCancel
+    public class IPPortListEditor : DalsaVio.VelraBex._Types.BasePanelOkCancel
     {
         private readonly EditorItemList<IPPortItem> _collection;
         private IContainer components;

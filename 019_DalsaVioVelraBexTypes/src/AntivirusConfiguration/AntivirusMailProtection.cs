@@ -1,5 +1,6 @@
 using System;
 using DalsaVio._Utils;
+using DalsaVio._Controls;
 using System.ComponentModel;
 using DalsaVio._Localization;
 using System.Xml;

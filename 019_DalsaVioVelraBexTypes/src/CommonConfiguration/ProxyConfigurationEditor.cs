@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 namespace DalsaVio.VelraBex.Types.CommonConfiguration
 {
-    public partial class ProxyConfigurationEditor : BasePanelOkCancel
+    public partial class ProxyConfigurationEditor : DalsaVio.VelraBex._Types.BasePanelOkCancel
     {
         /// <summary>
         /// The instance being edited. The public constructor replaces this placeholder with the

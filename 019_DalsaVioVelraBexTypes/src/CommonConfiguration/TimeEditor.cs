@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using DalsaVio._Controls;
 using DalsaVio._Localization;
 using DalsaVio._Utils;
+using GroupBox = DalsaVio._Controls.GroupBox;
 
 namespace DalsaVio.VelraBex.Types.CommonConfiguration
 {

@@ -8,6 +8,7 @@ namespace DalsaVio.VelraBex.Types.GpoIndexConfiguration
 		Undefined,
 		ActiveDirectory,
 		InternalDirectory,
-		ActiveAndInternalDirectory
+		ActiveAndInternalDirectory,
+		Unknown = Undefined
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using DalsaVio.VelraBex.Types.CommonConfiguration.Rules;
 
 namespace DalsaVio.VelraBex.Types.RuleUtilities
 {
@@ -11,6 +12,33 @@ namespace DalsaVio.VelraBex.Types.RuleUtilities
 	{
 		int _rank = -1;
 		long _rid = -1;
+
+		/// <summary>
+		/// How the rule's actions are logged.
+		/// </summary>
+		protected RuleLid _Lid = new RuleLid();
+
+		protected Rule()
+		{
+		}
+
+		protected Rule(IGroup parentGroup, string description)
+		{
+			ParentGroup = parentGroup;
+			Description = description;
+		}
+
+		/// <summary>
+		/// Copies description and rank; the subclasses copy the rest. A null source copies nothing.
+		/// </summary>
+		protected Rule(Rule source)
+		{
+			if (source != null)
+			{
+				Description = source.Description;
+				Rank = source.Rank;
+			}
+		}
 
 		[Browsable(false)]
 		[SkyDiffBrowsable(false)]

@@ -170,7 +170,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy
 
 		public override void ToXmlCallBack(object sender, System.Xml.XmlTextWriter w)
 		{
-			Version version = Version;
+			long version = Version;
 			XmlUtils.WriteAttribute(this, "Version", version.ToString(), w);
 			// The date is the time of writing, formatted with the invariant culture, so writing
 			// the same policy twice can give different output.

@@ -55,8 +55,8 @@ namespace DalsaVio.VelraBex.Types.ServerConfiguration
 		private TimeValue _CheckUpdate = new TimeValue(10800, ETimeValueFormats.HMS);
 
 		[LocalizableName("__g_server_config_local_path__")]
-		[TypeConverter(typeof(PatchLocationTypeConverter))]
-		[Editor(typeof(PatchLocationTypeEditor), typeof(UITypeEditor))]
+		[TypeConverter(typeof(DalsaVio.VelraBex._Types.LocationTypeConverter))]
+		[Editor(typeof(DalsaVio.VelraBex._Types.LocationTypeEditor), typeof(UITypeEditor))]
 		[Rank(4)]
 		public string Location
 		{

@@ -1,7 +1,6 @@
    namespace DalsaVio.VelraBex.Types.ServerConfiguration
 {
 
-   using SsmC = DalsaVio.VelraBex._Localization.Strings;
 
    /// <summary>
    /// Resource keys for the SMTP configuration screen, resolved through the localization strings.

@@ -7,6 +7,7 @@ using DalsaVio._Controls;
 using DalsaVio._Localization;
 using DalsaVio._Utils;
 using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
+using GroupBox = DalsaVio._Controls.GroupBox;
 
 namespace DalsaVio.VelraBex.Types.ServerConfiguration
 {

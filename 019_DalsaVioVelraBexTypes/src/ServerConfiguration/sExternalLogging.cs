@@ -1,6 +1,5 @@
 namespace DalsaVio.VelraBex.Types.ServerConfiguration
       {
-   using SsmC = DalsaVio.VelraBex._Localization.Strings;
 
    /// <summary>
    /// Labels for external report applications. REPORT_LABEL is literal text, unlike the two

@@ -12,6 +12,10 @@ namespace DalsaVio.VelraBex.Types.ServersObjects
 	{
 		NotChecked,
 		Renewed,
-		NotRenewed
+		NotRenewed,
+		NotSet = NotChecked,
+		Unknown = NotChecked,
+		True = Renewed,
+		False = NotRenewed
 	}
 }

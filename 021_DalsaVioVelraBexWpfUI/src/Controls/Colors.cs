@@ -1,5 +1,5 @@
 using System.Windows.Media;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 
 
 namespace DalsaVio.VelraBex.WpfUI.Controls

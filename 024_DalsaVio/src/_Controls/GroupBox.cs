@@ -41,7 +41,6 @@ namespace DalsaVio._Controls
 		{
 			SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.DoubleBuffer | ControlStyles.ResizeRedraw, true);
 			HeaderFont = Drawing.Fonts._TitleMediumBold;
-			FontColor = Drawing.Colors._ControlText;
 			FontColor2 = Drawing.Colors._GrayDark;
 			Label2Offset = 5;
 		}
@@ -86,7 +85,22 @@ namespace DalsaVio._Controls
 		}
 
 		public Font HeaderFont { get; set; }
-		public Color FontColor { get; set; }
+		/// <summary>
+		/// The label colour: the box's own, else the container's _FontBrush, else the text colour.
+		/// </summary>
+		public Color FontColor
+		{
+			get
+			{
+				if (!_FontColor.IsEmpty)
+					return _FontColor;
+				if (_ParentContainer != null && _ParentContainer._FontBrush != null)
+					return _ParentContainer._FontBrush.Color;
+				return Drawing.Colors._ControlText;
+			}
+			set { _FontColor = value; }
+		}
+		private Color _FontColor;
 		public Color FontColor2 { get; set; }
 
 		/// <summary>

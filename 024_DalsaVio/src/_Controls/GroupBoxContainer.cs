@@ -24,6 +24,7 @@ namespace DalsaVio._Controls
 		public bool _ForceMargin			= false;
 		public bool _DisableSelectionColorChange = true;
 		public bool _AutoResize				= true;
+		public SolidBrush _FontBrush		= null;
 		private GroupBoxCollection _GroupBoxes;
 		private LinearGradientMode _GradientMode; 
 		private bool use_gradient;

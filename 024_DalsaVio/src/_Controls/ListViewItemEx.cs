@@ -179,6 +179,11 @@ namespace DalsaVio._Controls
 			this.Image = image;
             this.autoRefresh = autoRefresh;
 		}
+		/// <summary>
+		/// A cell that cannot be edited when edit is false.
+		/// </summary>
+		public ListViewItemEx(String propertyname, eItemInfo info, bool edit, bool autoRefresh = false)
+			: this(propertyname, edit ? info : info | eItemInfo.ReadOnly, autoRefresh) { }
 		public ListViewItemEx(String propertyname, int imageIndex, eItemInfo info) : this(propertyname, info)
 		{
 			this.ImageIndex = imageIndex;

@@ -100,6 +100,8 @@ namespace DalsaVio._Controls
 
 		public int LastPosition { get; set; } = 200;
 
+		public object Data { get; set; }
+
 		private bool Horizontal
 		{
 			get { return _DockDirection == DockStyle.Left || _DockDirection == DockStyle.Right; }

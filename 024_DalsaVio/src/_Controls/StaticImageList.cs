@@ -311,11 +311,43 @@ namespace DalsaVio._Controls
 			/// Added at the end, after audit members, so earlier indexes keep their values.
 			/// </summary>
 			setting_level_disabled,
-			audit4
+			audit4,
+			// the names callers use, onto the images above
+			Allowed = check_green_1, Denied = check_red_0, LIST_NOTCHECKED = checkbox, LIST_CHECKED = checkbox_checked, Enabled = option_ok, Disabled = option_ko,
+			ImgListRedCross = check_red_0, ImgListGreenCheck = check_green_1, DRMUnprotected = option_ko, DRMProtected = protectdoc, Shield_right_Component = shield16,
+			Shield_Wrong_Component = check_red_0, OnOff = switchimage, Off = option_ko, Deny = check_red_0, Ok = check_green_1, UNCHECKEDCHECKBOX = checkbox, RedCircle = check_red_0,
+			OrangeCircle = warning_1, NOk = check_red_0, CHECKEDCHECKBOX = checkbox_checked, BlackCircle = check_grey_4, valid = check_green_1, invalid = check_red_0,
+			StatusInformation = Information_1, Low = setting_level_low, High = setting_level_high, GreenCircle = check_green_1, GrayCircle = check_grey_4,
+			Critical = setting_level_critical, ActionBtnNo = check_red_0, iePCUnselected = computer, ieMethodRemove = toolbar_remove, ieAutomatic = refresh, Tick = check_green_1,
+			ENABLED = option_ok, DISABLED = option_ko, ActionBtnYes = check_green_1, checkmark_allcolors_24_inactive = check_grey_4, checkmark_16x16_32 = check_green_1,
+			ImageList_2 = check_green_1, ImageList_0 = check_grey_4, ForbiddenSymbolRed = forbidden_ext, radio_18 = checkbox_checked, radio_06 = checkbox, action_lock = lock_gold,
+			SRX = DalsaVio, MASTER = master, EnabledButton = option_ok, Empty = None, DisabledButton = option_ko, DeviceMonitoringDeactivated = option_ko,
+			DeviceMonitoringConnection = device, tokey = certificate, rule_drop = check_red_0, redcross = check_red_0, lock11 = lock_gold, list_bullets = order,
+			img_SkyrecratelogogreySmall = check_grey_4, img_SkyrecratelogoSmall = DalsaVio, img_G_SkymasterListe = master, image_inactive = option_ko, image_active = option_ok,
+			group = group_1, greenvalidation = check_green_1, correctIndex = check_green_1, checkbox_on = checkbox_checked, checkbox_off = checkbox,
+			arrow_right = arrow_right_blue_1, arrow_left = arrow_left_blue_1, a_global_policy = policies, a_configuration = config, UserBlue1 = user_protect, USER_GROUP = group_2,
+			ThirdPartyForbidden = check_red_0, ThirdPartyAllowed = check_green_1, Test = check_blue, Stateless = udp, Stateful = stateful, Settings_Menu = settings,
+			ServerImageIndex = master, SOFTWARE_GROUP = group_4, RULE_OUT = outted, RULE_ENABLED_ALLOW = check_green_1, RULE_DISABLED_ALLOW = check_grey_4,
+			KernelTrusted = check_green_1, KernelBlocked = check_red_0, ImgListVelraBex = DalsaVio, Except = negaterule, Error = Error_0, ENCRYPTION_UC_USER = user_protect,
+			ENCRYPTION_UC_COMPUTER = pc_cipher, DirectionOut = arrow_right_blue_1, DirectionIn = arrow_left_blue_1, DeviceMonitoringWrite = toolbar_save,
+			DeviceMonitoringRead = import, Computer2 = computer, Block = check_red_0, Batch = file_script3, Ask = ask, Administration = perms, ActionBtnBlock = check_red_0,
+			AV = antivirus, ADDRESS_GROUP = network_0
 		}
 		//-----------------------------------------------------------------------------------------------------
 		
 		//-----------------------------------------------------------------------------------------------------
+		/// <summary>
+		/// The resource name of an image is the first name declared for its value; the aliases
+		/// that follow share the value, so ToString could give any of them.
+		/// </summary>
+		private static string ResourceName(eImages file)
+		{
+			foreach (System.Reflection.FieldInfo field in typeof(eImages).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+				if ((eImages)field.GetValue(null) == file)
+					return field.Name;
+			return file.ToString();
+		}
+
 		private static void LoadBitmap(eImages file)
 		{
 			LoadBitmap(string.Empty, file);
@@ -323,7 +355,7 @@ namespace DalsaVio._Controls
 		//-----------------------------------------------------------------------------------------------------
 		private static void LoadBitmap(string pathdir, eImages file)
 		{
-			BitmapEx bmp = Drawing.LoadBitmap(pathdir, file.ToString());
+			BitmapEx bmp = Drawing.LoadBitmap(pathdir, ResourceName(file));
 			// A missing resource leaves the slot untouched instead of storing null, so that index
 			// keeps whatever it held before.
 			if (bmp == null) return;
@@ -344,8 +376,8 @@ namespace DalsaVio._Controls
 				// second load.
 				_init = true;
 			
-				_Animations[eAnimations.Connect] = Drawing.LoadAnimation(eAnimations.Connect.ToString());
-				_Animations[eAnimations.FromInternet] = Drawing.LoadAnimation(eAnimations.FromInternet.ToString());
+				_Animations[eAnimations.Connect] = Drawing.LoadAnimation(nameof(eAnimations.Connect));
+				_Animations[eAnimations.FromInternet] = Drawing.LoadAnimation(nameof(eAnimations.FromInternet));
 				
 			
 				
@@ -662,5 +694,6 @@ namespace DalsaVio._Controls
 		{
 			this.ImageIndex = imageIndex;
 		}
+		public ImageIndexAttribute(int imageIndex) : this((StaticImageList.eImages)imageIndex) { }
 	}
 }

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using DalsaVio._Resources;
 
 namespace DalsaVio._Controls
 {
@@ -28,9 +27,9 @@ namespace DalsaVio._Controls
 		public TextBoxSearch()
 		{
 			AutomaticMode = true;
-			InitButton(_SearchButton, "generic_action_search", DockStyle.Right);
-			InitButton(_ClearButton, "generic_action_delete", DockStyle.Right);
-			InitButton(_MenuButton, "generic_action_search_menu", DockStyle.Left);
+			InitButton(_SearchButton, DockStyle.Right, DrawSearchGlyph);
+			InitButton(_ClearButton, DockStyle.Right, DrawClearGlyph);
+			InitButton(_MenuButton, DockStyle.Left, DrawMenuGlyph);
 			_ClearButton.Visible = false;
 			_TextBox.BorderStyle = BorderStyle.None;
 			_TextBox.Dock = DockStyle.Fill;
@@ -55,14 +54,31 @@ namespace DalsaVio._Controls
 			};
 		}
 
-		private static void InitButton(Button button, string image, DockStyle dock)
+		private static void InitButton(Button button, DockStyle dock, Action<Graphics, Point> glyph)
 		{
 			button.FlatStyle = FlatStyle.Flat;
 			button.FlatAppearance.BorderSize = 0;
-			button.Image = Resources.GetBitmap(image);
 			button.Width = 20;
 			button.Dock = dock;
 			button.TabStop = false;
+			button.Paint += (s, e) => glyph(e.Graphics, new Point(button.Width / 2, button.Height / 2));
+		}
+
+		private static void DrawSearchGlyph(Graphics g, Point c)
+		{
+			g.DrawEllipse(Drawing.Pens._ControlDarkDark, c.X - 5, c.Y - 5, 8, 8);
+			g.DrawLine(Drawing.Pens._ControlDarkDark, c.X + 2, c.Y + 2, c.X + 5, c.Y + 5);
+		}
+
+		private static void DrawClearGlyph(Graphics g, Point c)
+		{
+			g.DrawLine(Drawing.Pens._ControlDarkDark, c.X - 3, c.Y - 3, c.X + 3, c.Y + 3);
+			g.DrawLine(Drawing.Pens._ControlDarkDark, c.X - 3, c.Y + 3, c.X + 3, c.Y - 3);
+		}
+
+		private static void DrawMenuGlyph(Graphics g, Point c)
+		{
+			g.FillPolygon(Drawing.Brushes._ControlDarkDark, new[] { new Point(c.X - 4, c.Y - 2), new Point(c.X + 5, c.Y - 2), new Point(c.X, c.Y + 3) });
 		}
 
 		/// <summary>

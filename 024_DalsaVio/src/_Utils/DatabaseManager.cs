@@ -125,12 +125,22 @@ namespace DalsaVio._Utils
 		}
 		private IManageableDBClient CreateClientInstance(DatabaseClientType type)
 		{
-			Type[] types = Assembly.GetExecutingAssembly().GetTypes();
+			Type[] types;
+			try
+			{
+				types = Assembly.GetExecutingAssembly().GetTypes();
+			}
+			catch (ReflectionTypeLoadException e)
+			{
+				// Where WPF is missing (Mono) its controls in this assembly can't load; the
+				// others are still searched.
+				types = e.Types;
+			}
 			foreach (Type asmType in types)
 			{
 				// The first type in this assembly whose name contains the enum name is taken, so
 				// one name that contains another can match the wrong type.
-				if (asmType.Name.IndexOf(type.ToString()) >= 0)
+				if (asmType != null && asmType.Name.IndexOf(type.ToString()) >= 0)
 				{
 					// Returns null when the matched type does not implement IManageableDBClient,
 					// and the loop returns null when nothing matches.

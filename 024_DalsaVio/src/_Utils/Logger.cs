@@ -120,7 +120,7 @@ namespace DalsaVio._Utils
 			switch (mode)
 			{
 				case eLogMode.Debug:
-					OutputDebug(ex.ToString());
+					Debug.WriteLine(ex.ToString());
 					break;
 				case eLogMode.UserMessage:
 					RaiseUserMessage(message, eMessageSeverity.Error);

@@ -23,6 +23,7 @@ namespace DalsaVio._Utils
 		public const string RootName = "DalsaVio";
 		public const string ConsoleAttribute = "Console";
 		public const string ConsoleVersion = "7.2.0.4";
+		public const string KeyAttribute = "Key";
 
 		private static readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();
 
@@ -153,6 +154,7 @@ namespace DalsaVio._Utils
 		public static void WriteObjectoToXml(IXmlGenerable obj, XmlTextWriter w)
 		{
 			w.WriteStartElement(obj.GetType().Name);
+			WriteAttribute(obj, KeyAttribute, obj.Key, w);
 			obj.ToXmlCallBack(obj, w);
 			w.WriteEndElement();
 		}
@@ -165,7 +167,10 @@ namespace DalsaVio._Utils
 			w.WriteStartElement(collection.GetType().Name);
 			IXmlGenerableCollection generable = collection as IXmlGenerableCollection;
 			if (generable != null)
+			{
+				WriteAttribute(generable, KeyAttribute, generable.Key, w);
 				generable.ToXmlCallBack(collection, w);
+			}
 			foreach (object item in collection)
 				ToXml(item, w);
 			w.WriteEndElement();
@@ -457,15 +462,20 @@ namespace DalsaVio._Utils
 		}
 
 		/// <summary>
-		/// Reads obj from the first element of document named by its type.
+		/// Reads obj from the first element of document named by its type that has its Key.
 		/// </summary>
 		public static bool LoadSingleConfiguration(object obj, XmlDocument document)
 		{
-			XmlNodeList nodes = document.GetElementsByTagName(obj.GetType().Name);
-			if (nodes.Count == 0)
-				return false;
-			FromXml(obj, nodes[0]);
-			return true;
+			string key = obj is IXmlGenerable ? ((IXmlGenerable)obj).Key : obj is IXmlGenerableCollection ? ((IXmlGenerableCollection)obj).Key : null;
+			foreach (XmlElement element in document.GetElementsByTagName(obj.GetType().Name))
+			{
+				if (key == null || element.GetAttribute(KeyAttribute) == key)
+				{
+					FromXml(obj, element);
+					return true;
+				}
+			}
+			return false;
 		}
 
 		public static T CloneXmlGenerable<T>(T obj) where T : IXmlGenerable

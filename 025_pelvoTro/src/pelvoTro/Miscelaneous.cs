@@ -43,7 +43,7 @@ namespace pelvoTro
             Messages.Instance.Company,
             "pelvoTro");
 
-        public static readonly string RpcUpExecPath = Path.Combine(Path.GetDirectoryName(typeof(Miscelaneous).Assembly.Location), "RpcUpExec.exe");
+        public static readonly string RpcUpExecPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RpcUpExec.exe");
 
         public static AgentTypeItem ProType = new AgentTypeItem();
         public static AgentTypeItem SecureType = new AgentTypeItem();

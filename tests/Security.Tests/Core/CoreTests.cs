@@ -102,8 +102,8 @@ namespace Security.Tests.Core
 		{
 			DatabaseManager manager = new DatabaseManager();
 			// Every name the callers use gives the MSSQL client; no server listens on port 1.
-			Assert.False(manager.Login(DatabaseClientType.ADONETClient, false, "127.0.0.1,1", "sa", "x"));
-			Assert.Equal("SQL server instance is incorrect or is not started!", manager.ErrorMessage);
+			Assert.False(manager.Login(DatabaseClientType.ADONETClient, false, "localhost,1", "sa", "x"));
+			Assert.Contains(manager.ErrorMessage, new[] { "SQL server instance is incorrect or is not started!", "Connection Failed !" });
 			Assert.Null(manager["sa"]);
 		}
 

@@ -14,6 +14,7 @@ using Xunit;
 
 namespace Security.Tests.Deployment
 {
+    [Collection("WinForms")]
     public class DeploymentTests : IDisposable
     {
         readonly HttpListener _server = new HttpListener();

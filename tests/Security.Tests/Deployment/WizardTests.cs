@@ -4,6 +4,7 @@ using Xunit;
 
 namespace Security.Tests.Deployment
 {
+    [Collection("WinForms")]
     public class WizardTests
     {
         // A page whose answers the test sets.

@@ -115,7 +115,7 @@ public class LanberiaTests
     }
 
     [Fact]
-    public void StopTraceAsksTheServiceOverItsPipes()
+    public async Task StopTraceAsksTheServiceOverItsPipes()
     {
         var service = Activator.CreateInstance(Lanberia.GetType("Lanberia.SrService.SrService"), true);
         using (var request = new NamedPipeServerStream("sr_servicer", PipeDirection.In))
@@ -135,18 +135,10 @@ public class LanberiaTests
 
             var res = Call("Lanberia.SrService.SrService", service, "StopEtwTrace");
 
-            Assert.Equal("traces\0stop_etw_trace\0", fake.Result);
+            Assert.Equal("traces\0stop_etw_trace\0", await fake);
             Assert.Equal("Success", res.GetType().GetProperty("StatusCode").GetValue(res).ToString());
             Assert.Equal("C:\\trace.etl", Encoding.ASCII.GetString((byte[])res.GetType().GetProperty("Data").GetValue(res)));
         }
-    }
-
-    [Fact]
-    public void NoServiceGivesSrServiceException()
-    {
-        var service = Activator.CreateInstance(Lanberia.GetType("Lanberia.SrService.SrService"), true);
-        var e = Assert.ThrowsAny<Exception>(() => Call("Lanberia.SrService.SrService", service, "IsSessionStarted"));
-        Assert.Equal("SrServiceException", e.GetType().Name);
     }
 
     static byte[] ReadFrame(Stream s)

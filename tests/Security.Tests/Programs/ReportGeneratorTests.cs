@@ -115,17 +115,12 @@ namespace Security.Tests.Programs
                 {
                     writer.WriteLine("220 localhost");
                     bool data = false;
-                    for (string line; (line = reader.ReadLine()) != null;)
+                    for (string line; (line = reader.ReadLine()) != null && !line.StartsWith("QUIT");)
                     {
                         received.AppendLine(line);
-                        if (data)
-                            data = line != "." || Reply(writer, "250 OK");
-                        else if (line.StartsWith("DATA"))
-                            data = Reply(writer, "354 go");
-                        else if (line.StartsWith("QUIT"))
-                            break;
-                        else
-                            Reply(writer, "250 OK");
+                        if (!data || line == ".")
+                            writer.WriteLine(!data && line.StartsWith("DATA") ? "354 go" : "250 OK");
+                        data = data ? line != "." : line.StartsWith("DATA");
                     }
                     writer.WriteLine("221 bye");
                 }
@@ -149,12 +144,6 @@ namespace Security.Tests.Programs
             Assert.Contains("RCPT TO:<b@localhost>", mail);
             Assert.Contains("Subject: Blocked Files", mail);
             Assert.Contains("BlockedFiles.csv", mail);
-        }
-
-        static bool Reply(StreamWriter writer, string text)
-        {
-            writer.WriteLine(text);
-            return false;
         }
     }
 }

@@ -3335,6 +3335,41 @@ namespace DalsaVio._Controls
             get { return vScrollBar; }
         }
 
+        [Browsable(false)]
+        public VScrollBar VerticalScollBar
+        {
+            get { return vScrollBar; }
+        }
+
+        [Browsable(false)]
+        public HScrollBar HorizontalScollBar
+        {
+            get { return hScrollBar; }
+        }
+
+        [Category("_DalsaVio"), DefaultValue(true)]
+        public bool ShowHeaderMenu
+        {
+            get { return ShowHearderMenu; }
+            set { ShowHearderMenu = value; }
+        }
+
+        [Category("_DalsaVio"), DefaultValue(false)]
+        public bool ActiveClipboardCopy
+        {
+            get { return activeClipboardCopy; }
+            set { activeClipboardCopy = value; }
+        }
+
+        /// <summary>
+        /// Scrolls so that the first selected line shows.
+        /// </summary>
+        public void ScrollSelectionIntoView()
+        {
+            if (HasSelection())
+                ShowLineAt(SelectedLines[0].Index);
+        }
+
         #region Component Designer generated code
 
         private void InitializeComponent()

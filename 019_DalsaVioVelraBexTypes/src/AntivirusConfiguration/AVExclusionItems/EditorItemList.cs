@@ -134,7 +134,7 @@ namespace DalsaVio.VelraBex.Types.AntivirusConfiguration.AVExclusionItems
         /// Gets or sets the element at the specified index. In C#, this property is the indexer.
         /// </summary>
         /// <param name="index"></param>
-        public object this[int index]
+        object IXmlGenerableCollection.this[int index]
         {
             // The getter returns the item typed as object.
             get { return base[index]; }

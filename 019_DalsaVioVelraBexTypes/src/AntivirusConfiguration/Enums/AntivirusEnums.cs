@@ -62,7 +62,8 @@ namespace DalsaVio.VelraBex.Types.AntivirusConfiguration.Enums
         None = 0,
         Monthly,
         Weekly,
-        Daily
+        Daily,
+        Never = None
     }
 
     [SuppressMessage("Microsoft.Naming", "CA1702:CompoundWordsShouldBeCasedCorrectly", MessageId = "EMail")]

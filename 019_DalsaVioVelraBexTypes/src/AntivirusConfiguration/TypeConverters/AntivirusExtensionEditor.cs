@@ -6,7 +6,7 @@ using Message = DalsaVio._Localization.Messages;
 
 namespace DalsaVio.VelraBex.Types.AntivirusConfiguration.TypeConverters
 {
-    public class AntivirusExtensionEditor<T> : BasePanelOkCancel where T : AVExclusionItems.EditorItem, new()
+    public class AntivirusExtensionEditor<T> : DalsaVio.VelraBex._Types.BasePanelOkCancel where T : AVExclusionItems.EditorItem, new()
     {
         private readonly AVExclusionItems.EditorItemList<T> _mItem;
         private IContainer components;

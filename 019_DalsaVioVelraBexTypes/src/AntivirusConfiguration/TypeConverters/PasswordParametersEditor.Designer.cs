@@ -10,7 +10,7 @@ namespace DalsaVio.VelraBex.Types.AntivirusConfiguration.TypeConverters
     /// <summary>
     /// designer class for the password parameters form
     /// </summary>
-    public class PasswordParametersEditor : DalsaVio._Controls.BasePanelOkCancel
+    public class PasswordParametersEditor : DalsaVio.VelraBex._Types.BasePanelOkCancel
     {
         #region protected
 

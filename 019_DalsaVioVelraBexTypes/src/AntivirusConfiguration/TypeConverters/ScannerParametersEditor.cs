@@ -11,7 +11,7 @@ using DalsaVio._Localization;
 
 namespace DalsaVio.VelraBex.Types.AntivirusConfiguration.TypeConverters
 {
-	public sealed class ScannerParametersEditor : BasePanelOkCancel
+	public sealed class ScannerParametersEditor : DalsaVio.VelraBex._Types.BasePanelOkCancel
 	{
 		private readonly AntivirusScanParameter _infos;
 		private System.ComponentModel.IContainer components;

@@ -14,7 +14,7 @@ namespace DalsaVio.VelraBex.Types.Monitoring.Logs
     /// </summary>
     public sealed class LogFilterManager : XmlGenerable
     {
-        private DateValue _StartPeriod = new DateValue(DateTime.Now.Subtract(TimeSpan.FromHours(1)));
+        private DateValue _StartPeriod = new DateValue(DateTime.Now.Subtract(System.TimeSpan.FromHours(1)));
         private DateValue _EndPeriod = new DateValue(DateTime.Now);
 
         [TypeConverter(typeof(DateTypeConverter))]

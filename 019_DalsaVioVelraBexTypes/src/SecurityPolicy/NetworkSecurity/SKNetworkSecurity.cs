@@ -9,7 +9,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity
     using System.Xml;
     using System.Linq;
 
-    using _Controls;
+    using DalsaVio._Controls;
     using ComponentModel;
     using SecurityPolicy.NetworkSecurity.SKNetworkSecurityComponents;
     using RuleUtilities;

@@ -44,7 +44,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.SystemBehaviorConfiguration
             if (b != null)
                 {
                 // Level 0 of Loki enables the kernel rules; any other level disables them.
-                this.KernelRuleCollection.State = b.Loki == 0 ? SecurityPolicy.EEnableState.Enabled : SecurityPolicy.EEnableState.Disabled;
+                this.KernelRuleCollection.State = b.Loki == 0 ? EEnableState.Enabled : EEnableState.Disabled;
                 }
             }
 

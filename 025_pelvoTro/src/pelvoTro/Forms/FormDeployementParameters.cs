@@ -3,7 +3,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using GroupBox = System.Windows.Forms.GroupBox;
+using static DalsaVio._Controls.Drawing;
 
 namespace pelvoTro.Forms
 {

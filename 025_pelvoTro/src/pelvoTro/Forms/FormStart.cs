@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using pelvoTro.Properties;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using System.IO;
 
 namespace pelvoTro.Forms

@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Controls;
 using System;
 

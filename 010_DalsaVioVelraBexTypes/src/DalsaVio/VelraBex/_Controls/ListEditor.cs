@@ -22,7 +22,7 @@ namespace DalsaVio.VelraBex._Controls
         private List<T> m_collection;
         
         private IContainer components;
-        private GroupBox groupBoxControl;
+        private System.Windows.Forms.GroupBox groupBoxControl;
         private Panel panel1;
         private ToolBarEx toolBarEx1;
         private StaticImageList staticImageList1;

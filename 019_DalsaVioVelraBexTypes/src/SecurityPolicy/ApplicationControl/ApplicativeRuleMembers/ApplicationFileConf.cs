@@ -33,7 +33,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeR
 
         #region Attributes (RWU)
         [SuppressMessage("Microsoft.Globalization", "CA1308:NormalizeStringsToUppercase")]
-        [TypeConverter(typeof(FileNameTypeConverter))]
+        [TypeConverter(typeof(DalsaVio.VelraBex._Types.FilenameTypeConverter))]
         [SkyDiffKey]
         [LocalizableName("__g_column_name__")]
         [Rank(2)]

@@ -57,7 +57,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeR
 		private string _keyName = string.Empty;
 		
 		[SuppressMessage("Microsoft.Globalization", "CA1308:NormalizeStringsToUppercase")]
-		[TypeConverter(typeof(RegistryFileNameTypeConverter))]
+		[TypeConverter(typeof(DalsaVio.VelraBex._Types.RegistryFilenameTypeConverter))]
 		[LocalizableName("__g_column_regkey__")]
 		[Rank(3)]
 		

@@ -28,6 +28,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.DeviceConfiguration.Enums
 		/// <summary>
 		/// CD-DVD burners.
 		/// </summary>
-		CDDvd
+		CDDvd,
+		NA
 	};
 }

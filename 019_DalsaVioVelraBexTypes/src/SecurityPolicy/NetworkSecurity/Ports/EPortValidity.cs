@@ -23,6 +23,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.Ports
 		/// <summary>
 		/// Port or range are correctly set and are valid port values.
 		/// </summary>
-		Valid
+		Valid,
+		NoPorts
 	};
 }

@@ -7,6 +7,7 @@ using System.Diagnostics.CodeAnalysis;
 using DalsaVio._Localization;
 using DalsaVio._Types;
 using DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecurityComponents;
+using NetworkFirewallRuleMembers = DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecurityComponents.NetworkFirewallRuleMembers;
 
 namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.Ports
 {

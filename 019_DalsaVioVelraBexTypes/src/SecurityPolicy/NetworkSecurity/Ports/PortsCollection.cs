@@ -534,6 +534,13 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.Ports {
     ///     Represent a generic Over XX item
     /// </summary>
     public class OverXXProtocol : XmlGenerable {
+        // The numbers of the protocols the rules test: IPv4 over Ethernet, then ICMP, TCP and UDP
+        // over IP.
+        public const int IP = 0x0800;
+        public const int ICMP = 1;
+        public const int TCP = 6;
+        public const int UDP = 17;
+
         #region members
 
 #pragma warning disable 169

@@ -6,8 +6,8 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecuri
     using System.Drawing.Design;
     using System.Windows.Forms;
     using System.Xml;
-    using _Controls;
-    using _Localization;
+    using DalsaVio._Controls;
+    using DalsaVio._Localization;
     using _Utils;
     using CommonConfiguration.Enums;
     using CommonConfiguration.Rules;

@@ -786,7 +786,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecuri
                 if (host == null) { return; }
                 // A host of type host_none means no address constraint, so nothing is written for
                 // it.
-                if (Host.EImplicitHost.host_none == host.Type) { return; }
+                if (HostConfiguration.Enums.EHostType.All == host.Type) { return; }
 
                 string ipstring;
                 ipstring = host.strHost;

@@ -7,6 +7,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.SystemBehaviorConfiguration.Enu
     {
         Allowed  = 0,
         Denied   = 1,
-        Critical = 2
+        Critical = 2,
+        NoProtection = Allowed
     }
 }

@@ -12,6 +12,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeR
 		/// </summary>
 		ReadOnly,
 		Denied,
-		Allowed
+		Allowed,
+		Nothing = ReadOnly
 	}
 }
