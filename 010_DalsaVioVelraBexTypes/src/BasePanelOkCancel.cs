@@ -85,6 +85,20 @@ namespace DalsaVio.VelraBex._Types
 		}
 
 		[Browsable(false)]
+		public System.Drawing.Bitmap Image
+		{
+			get { return this.groupBox1.Image; }
+			set { this.groupBox1.Image = value; }
+		}
+
+		[Browsable(false)]
+		public StaticImageList.eImages ImageId
+		{
+			get { return this.groupBox1.ImageId; }
+			set { this.groupBox1.ImageId = value; }
+		}
+
+		[Browsable(false)]
 		protected String ButtonOKText
 		{
 			get

@@ -122,6 +122,11 @@ namespace DalsaVio.VelraBex._Types
 		    set { _elgamalkey = value;}
 	    }
 
+        /// <summary>
+        /// Key of the console certificate; empty while none is loaded.
+        /// </summary>
+        public string ConsoleKey { get; set; }
+
         public LicenceManager LicManager
 	    {
             get { return LicenceManager.Instance; }

@@ -41,6 +41,7 @@ namespace DalsaVio.VelraBex
 		public XmlGenerableHashtable LayoutTable { get; private set; }
 
 		public IDatabaseClient DatabaseConnection { get; set; }
+		public IDatabaseClient databaseConnection { get { return DatabaseConnection; } }
 
 		public object DbConnecHandler { get; set; }
 		public DatabaseManager DatabaseManager { get; set; }

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 
 using DalsaVio;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using DalsaVio._Types;
 using DalsaVio._Utils;

@@ -9,7 +9,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using DalsaVio._Utils;
 using DalsaVio.ComponentModel;

@@ -14,7 +14,7 @@ using DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Plugins;
 using DalsaVio._Utils;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 
 #endregion

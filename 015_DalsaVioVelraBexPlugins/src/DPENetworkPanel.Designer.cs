@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using DalsaVio.VelraBex._Types;
 

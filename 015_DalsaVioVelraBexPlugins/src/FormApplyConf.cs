@@ -1,7 +1,7 @@
 using Microsoft.Win32;
 using DalsaVio;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using DalsaVio._Resources;
 using DalsaVio._Utils;

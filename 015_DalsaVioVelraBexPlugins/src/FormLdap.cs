@@ -6,7 +6,7 @@ using System.Text;
 using System.Windows.Forms;
 
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using DalsaVio.VelraBex.Directory.Data;
 using DalsaVio.VelraBex.DirectoryInterface;

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using DalsaVio._Localization;
 using DalsaVio._Utils;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio.ComponentModel;
 using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex._Types;

@@ -12,7 +12,7 @@ using System.Windows.Forms;
 using System.Windows.Media.Imaging;
 using System.Xml;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using DalsaVio._Resources;
 using DalsaVio._Utils;

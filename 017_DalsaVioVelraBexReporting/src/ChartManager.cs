@@ -7,7 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Dundas.Charting.WinControl;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using DalsaVio._Utils;
 using PaintEventHandler = Dundas.Charting.WinControl.PaintEventHandler;

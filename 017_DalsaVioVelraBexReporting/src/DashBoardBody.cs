@@ -7,7 +7,7 @@ using DalsaVio.VelraBex.Core.DAL.Reporting;
 using DalsaVio._Utils;
 using Dundas.Charting.WinControl;
 using System.Collections.Generic;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio.VelraBex.Core.DAL;
 using System.Threading;
 using DalsaVio._Localization;

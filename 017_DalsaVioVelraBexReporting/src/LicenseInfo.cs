@@ -6,7 +6,7 @@ using System.Xml;
 using DalsaVio._Localization;
 using DalsaVio._Utils;
 using DalsaVio._Controls.Winform;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Controls.Drawing.Interfaces;
 using DalsaVio._Controls.Winform.Colors;
 using DalsaVio._Controls.Winform.Paging;

@@ -3,7 +3,7 @@ using System.Drawing;
 
 using DalsaVio._Localization;
 using DalsaVio._Utils;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Controls.Winform;
 using DalsaVio.VelraBex.Interfaces;
 using DalsaVio.VelraBex.Types.CommonConfiguration;

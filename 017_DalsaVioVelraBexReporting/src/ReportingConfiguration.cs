@@ -8,7 +8,7 @@ using System.Data;
 
 using DalsaVio._Localization;
 using DalsaVio._Utils;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Interfaces;
 using WinInterfaces = DalsaVio.VelraBex._Interfaces;

@@ -21,13 +21,5 @@ namespace DalsaVio.VelraBex.Types
         Action = 9,
         ActionOnDetection = 10,
         Antivirus = 3,
-        Conf = Script,
-        GPT_CHALLENGE = Script,
-        GPT_ACTIONS = TemporaryActions,
-        Agent = SecurityPolicy,
-        stAgentActionRule = AgentConfiguration,
-        stScriptRule = Action,
-        SKTest = Test,
-        GPO_userDefinedTest = Test,
     }
 }

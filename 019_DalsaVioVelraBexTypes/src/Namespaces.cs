@@ -14,7 +14,6 @@ namespace DalsaVio.VelraBex.Managers { }
 namespace DalsaVio.VelraBex.Types.AntivirusConfiguration.References { }
 namespace DalsaVio.VelraBex.Types.AntivirusConfiguration.UIEditors { }
 namespace DalsaVio.VelraBex.Types.CodeItems { }
-namespace DalsaVio.VelraBex.Types.CommonConfiguration.Statements.Lists { }
 namespace DalsaVio.VelraBex.Types.CommonConfiguration.TypeConverters { }
 namespace DalsaVio.VelraBex.Types.CommonConfiguration.UIEditors { }
 namespace DalsaVio.VelraBex.Types.CommonConfiguration.UITypeEditors { }

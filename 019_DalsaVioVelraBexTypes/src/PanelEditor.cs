@@ -1143,7 +1143,7 @@ namespace DalsaVio.VelraBex.Types
             this._propertyListViewPanelEditor.ContextMenuLine = this.customContextMenu;
             this._propertyListViewPanelEditor.Dock = System.Windows.Forms.DockStyle.Fill;
             this._propertyListViewPanelEditor.Location = new System.Drawing.Point(10, 67);
-            this._propertyListViewPanelEditor.Module = ((ulong)(0ul));
+            this._propertyListViewPanelEditor.Module = ((long)(0));
             this._propertyListViewPanelEditor.Name = "_propertyListViewPanelEditor";
             this._propertyListViewPanelEditor.Object = null;
             this._propertyListViewPanelEditor.Padding = new System.Windows.Forms.Padding(1, 24, 1, 1);

@@ -9,7 +9,7 @@ using System.Threading;
 using DalsaVio;
 using DalsaVio.VelraBex;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using DalsaVio.VelraBex.DBInstaller;
 

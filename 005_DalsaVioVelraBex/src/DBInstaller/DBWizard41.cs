@@ -5,7 +5,7 @@ using System.Security.Principal;
 using System.Text;
 using System.Windows.Forms;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Types;
 using DalsaVio._Utils;
 

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using System.Threading;
 
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Types;
 using DalsaVio._Utils;
 

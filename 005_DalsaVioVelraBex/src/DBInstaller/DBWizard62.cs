@@ -10,7 +10,7 @@ using DalsaVio.VelraBex.Types;
 using DalsaVio._Utils;
 using DalsaVio._Localization;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 
 #endregion
 

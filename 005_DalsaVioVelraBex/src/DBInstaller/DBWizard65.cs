@@ -10,7 +10,7 @@ using System.Threading;
 using DalsaVio._Utils;
 using DalsaVio.VelraBex.Types;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using System.Diagnostics;
 

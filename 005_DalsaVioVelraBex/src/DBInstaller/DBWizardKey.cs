@@ -9,7 +9,7 @@ using DalsaVio._Utils;
 using DalsaVio._Controls;
 using DalsaVio._Localization;
 using DalsaVio.VelraBex.DBInstaller.Wizards.AutoInstall;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 
 
 namespace DalsaVio.VelraBex.DBInstaller

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 
 

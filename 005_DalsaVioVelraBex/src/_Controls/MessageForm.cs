@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 using DalsaVio._Resources;
 using DalsaVio._Localization;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using System.Drawing;
 using DalsaVio._Controls;
 

@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 
 namespace NepRecovery

@@ -11,6 +11,7 @@ using System.Reflection;
 using DalsaVio._Controls;
 using DalsaVio._Utils;
 using DalsaVio._Localization;
+using GroupBox = System.Windows.Forms.GroupBox;
 
 namespace NepRecovery
 {

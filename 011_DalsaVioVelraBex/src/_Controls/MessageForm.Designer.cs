@@ -213,7 +213,7 @@ namespace DalsaVio.VelraBex._Controls
         #endregion
 
         private PictureBox pictureBox1;
-        private GroupBox groupBox1;
+        private System.Windows.Forms.GroupBox groupBox1;
         private Label labelMessage;
         private Panel panel1;
         private Panel panel2;

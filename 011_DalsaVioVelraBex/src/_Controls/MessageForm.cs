@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Resources;
 using System.Globalization;
 using DalsaVio._Localization;

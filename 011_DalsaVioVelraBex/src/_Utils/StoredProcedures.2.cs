@@ -13,7 +13,7 @@ using DalsaVio.VelraBex.Types.UserManagement.Permissions;
 namespace DalsaVio.VelraBex._Utils
 {
 	// class for calls to stored procedures
-	public static class StoredProcedures
+	public static partial class StoredProcedures
 	{
 		// Save the configuration in database
 		public static int SaveConfiguration(IDatabaseClient db, byte[] config)

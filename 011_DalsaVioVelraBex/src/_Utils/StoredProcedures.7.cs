@@ -11,7 +11,7 @@ using DalsaVio.VelraBex.Types.UserManagement.Permissions;
 
 namespace DalsaVio.VelraBex._Utils
 {
-   public static class StoredProcedures
+   public static partial class StoredProcedures
    {
       /// <summary>
       /// When the procedure returns several rows, the count comes from the last one. With no rows

@@ -109,7 +109,7 @@ namespace DalsaVio.VelraBex.Settings
     [LocalizableCategory("__dashboard_AgentStatus__", 0, "generic_action_settings")]
     [LocalizableEnumTypeConverter(new string[] { "On", "Off" }, typeof(EOnOff), typeof(GenericEnumTypeConverter))]
     [LocalizableName("__dashboard_logarithmic_scale__")]
-    [EnumDisplayControl(new string[] { "generic_notification_enabled", "generic_notification_disabled" }, typeof(EOnOff), typeof(_Controls.EnumDisplayControl), true, false, true, false)]
+    [EnumDisplayControl(new string[] { "generic_notification_enabled", "generic_notification_disabled" }, typeof(EOnOff), typeof(DalsaVio._Controls.EnumDisplayControl), true, false, true, false)]
     public EOnOff AgentStatusScale
     {
       get { return _AgentStatusScale; }
@@ -136,7 +136,7 @@ namespace DalsaVio.VelraBex.Settings
     [LocalizableCategory("__dashboard_lastEvents__", 1, "generic_action_settings")]
     [LocalizableName("__dashboard_logarithmic_scale__")]
     [LocalizableEnumTypeConverter(new string[] { "On", "Off" }, typeof(EOnOff), typeof(GenericEnumTypeConverter))]
-    [EnumDisplayControl(new string[] { "generic_notification_enabled", "generic_notification_disabled" }, typeof(EOnOff), typeof(_Controls.EnumDisplayControl), true, false, true, false)]
+    [EnumDisplayControl(new string[] { "generic_notification_enabled", "generic_notification_disabled" }, typeof(EOnOff), typeof(DalsaVio._Controls.EnumDisplayControl), true, false, true, false)]
     public EOnOff LastEventScale
     {
       get { return _LastEventScale; }
@@ -180,7 +180,7 @@ namespace DalsaVio.VelraBex.Settings
     [LocalizableCategory("__dashboard_MostEvents__", 2, "generic_action_settings")]
     [LocalizableName("__dashboard_logarithmic_scale__")]
     [LocalizableEnumTypeConverter(new string[] { "On", "Off" }, typeof(EOnOff), typeof(GenericEnumTypeConverter))]
-    [EnumDisplayControl(new string[] { "generic_notification_enabled", "generic_notification_disabled" }, typeof(EOnOff), typeof(_Controls.EnumDisplayControl), true, false, true, false)]
+    [EnumDisplayControl(new string[] { "generic_notification_enabled", "generic_notification_disabled" }, typeof(EOnOff), typeof(DalsaVio._Controls.EnumDisplayControl), true, false, true, false)]
     public EOnOff MostEventScale
     {
       get { return _MostEventScale; }
@@ -215,7 +215,7 @@ namespace DalsaVio.VelraBex.Settings
     [LocalizableCategory("__dashboard_lastDays__", 3, "generic_action_settings")]
     [LocalizableName("__dashboard_logarithmic_scale__")]
     [LocalizableEnumTypeConverter(new string[] { "On", "Off" }, typeof(EOnOff), typeof(GenericEnumTypeConverter))]
-    [EnumDisplayControl(new string[] { "generic_notification_enabled", "generic_notification_disabled" }, typeof(EOnOff), typeof(_Controls.EnumDisplayControl), true, false, true, false)]
+    [EnumDisplayControl(new string[] { "generic_notification_enabled", "generic_notification_disabled" }, typeof(EOnOff), typeof(DalsaVio._Controls.EnumDisplayControl), true, false, true, false)]
     public EOnOff LastDaysScale
     {
       get { return _LastDaysScale; }
@@ -247,7 +247,7 @@ namespace DalsaVio.VelraBex.Settings
     [LocalizableCategory("__dashboard_options__", 3, "generic_action_settings")]
     [LocalizableEnumTypeConverter(new string[] { "On", "Off" }, typeof(EOnOff), typeof(GenericEnumTypeConverter))]
     [LocalizableName("__dashboard_Refresh__")]
-    [EnumDisplayControl(new string[] { "generic_notification_enabled", "generic_notification_disabled" }, typeof(EOnOff), typeof(_Controls.EnumDisplayControl), true, false, true, false)]
+    [EnumDisplayControl(new string[] { "generic_notification_enabled", "generic_notification_disabled" }, typeof(EOnOff), typeof(DalsaVio._Controls.EnumDisplayControl), true, false, true, false)]
     public EOnOff AutoRefresh
     {
       get { return _AutoRefresh; }

@@ -24,7 +24,6 @@ using DalsaVio.VelraBex.Types.CommonConfiguration;
 using DalsaVio.VelraBex.Types.Environment;
 using DalsaVio.Utils.ActiveDirectory;
 
-using Res = DalsaVio._Resources.Strings;
 using Msgs = DalsaVio._Localization.Messages;
 
 namespace DalsaVio.VelraBex.Directory.Data

@@ -6,7 +6,7 @@ using DalsaVio._Resources;
 using System;
 using DalsaVio.VelraBex.Directory;
 using DalsaVio.VelraBex.DirectoryInterface.Entities;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 
 namespace DalsaVio.VelraBex.Directory.Forms

@@ -6,7 +6,7 @@ using DalsaVio._Resources;
 using DalsaVio._Utils;
 using DalsaVio.VelraBex.Directory.Data;
 using DalsaVio.VelraBex.DirectoryInterface;
-using Core = DalsaVio.VelraBex.Core.Core;
+using Core = DalsaVio.VelraBex.Core;
 
 namespace DalsaVio.VelraBex.Directory.Forms
 {

@@ -367,21 +367,21 @@ namespace DalsaVio.VelraBex.Directory.Forms
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(AdSearchForm));
-            groupBoxContainer = new _Controls.GroupBoxContainer();
-            groupBox = new _Controls.GroupBox();
-            groupboxTopPanel = new _Controls.GroupBox();
+            groupBoxContainer = new DalsaVio._Controls.GroupBoxContainer();
+            groupBox = new DalsaVio._Controls.GroupBox();
+            groupboxTopPanel = new DalsaVio._Controls.GroupBox();
             labelNoResults = new System.Windows.Forms.Label();
             listboxAdObject = new System.Windows.Forms.ListBox();
             searchPanel = new System.Windows.Forms.Panel();
             comboBoxSearchBase = new System.Windows.Forms.ComboBox();
             labelSearchIn = new System.Windows.Forms.Label();
-            browseSearchDNButtonEx = new _Controls.ButtonEx();
-            textBoxSearchGroups = new _Controls.TextBoxSearch();
+            browseSearchDNButtonEx = new DalsaVio._Controls.ButtonEx();
+            textBoxSearchGroups = new DalsaVio._Controls.TextBoxSearch();
             GrouSearchLabel = new System.Windows.Forms.Label();
             panel = new System.Windows.Forms.Panel();
             deletedGroupsLabel = new System.Windows.Forms.Label();
-            buttonExOK = new _Controls.ButtonEx();
-            buttonExCancel = new _Controls.ButtonEx();
+            buttonExOK = new DalsaVio._Controls.ButtonEx();
+            buttonExCancel = new DalsaVio._Controls.ButtonEx();
             groupBoxContainer.SuspendLayout();
             groupBox.SuspendLayout();
             groupboxTopPanel.SuspendLayout();
@@ -394,7 +394,7 @@ namespace DalsaVio.VelraBex.Directory.Forms
             groupBoxContainer.Controls.Add(groupBox);
             resources.ApplyResources(groupBoxContainer, "groupBoxContainer");
             groupBoxContainer.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
-            groupBoxContainer.GroupBoxes.AddRange(new _Controls.GroupBox[] { groupBox });
+            groupBoxContainer.GroupBoxes.AddRange(new DalsaVio._Controls.GroupBox[] { groupBox });
             groupBoxContainer.Name = "groupBoxContainer";
             groupBoxContainer.TabStop = false;
             // 
@@ -521,16 +521,16 @@ namespace DalsaVio.VelraBex.Directory.Forms
 
         private System.ComponentModel.IContainer components;
 
-        private _Controls.GroupBoxContainer groupBoxContainer;
+        private DalsaVio._Controls.GroupBoxContainer groupBoxContainer;
         private System.Windows.Forms.Panel panel;
-        private _Controls.GroupBox groupBox;
-        private _Controls.ButtonEx buttonExOK;
-        private _Controls.ButtonEx buttonExCancel;
-        private _Controls.GroupBox groupboxTopPanel;
+        private DalsaVio._Controls.GroupBox groupBox;
+        private DalsaVio._Controls.ButtonEx buttonExOK;
+        private DalsaVio._Controls.ButtonEx buttonExCancel;
+        private DalsaVio._Controls.GroupBox groupboxTopPanel;
         private System.Windows.Forms.Panel searchPanel;
-        private _Controls.TextBoxSearch textBoxSearchGroups;
+        private DalsaVio._Controls.TextBoxSearch textBoxSearchGroups;
         private System.Windows.Forms.Label GrouSearchLabel;
-        private _Controls.ButtonEx browseSearchDNButtonEx;
+        private DalsaVio._Controls.ButtonEx browseSearchDNButtonEx;
         private System.Windows.Forms.Label labelSearchIn;
         private System.Windows.Forms.ComboBox comboBoxSearchBase;
         private System.Windows.Forms.Label deletedGroupsLabel;

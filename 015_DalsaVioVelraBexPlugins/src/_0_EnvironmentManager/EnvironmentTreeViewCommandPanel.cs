@@ -1,5 +1,5 @@
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using DalsaVio.VelraBex;
 using DalsaVio.VelraBex._Controls;

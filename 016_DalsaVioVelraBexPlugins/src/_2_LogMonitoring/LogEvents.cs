@@ -1,4 +1,4 @@
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Utils;
 using System;
 using System.Collections.Generic;

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using DalsaVio._Controls;
 using DalsaVio._Localization;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Utils;
 using DalsaVio.VelraBex.DirectoryInterface;
 using DalsaVio.VelraBex.DirectoryInterface.Entities;

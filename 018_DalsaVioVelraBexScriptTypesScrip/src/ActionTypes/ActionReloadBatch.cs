@@ -92,7 +92,7 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.ActionTypes
         [VelraBex.Types.SkyDiffBrowsable(false)]
         public GpoType DependencyType
         {
-            get { return GpoType.Conf; }
+            get { return GpoType.Script; }
         }
 
 

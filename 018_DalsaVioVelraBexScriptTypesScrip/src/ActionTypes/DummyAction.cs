@@ -124,7 +124,7 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.ActionTypes
 		{
 			get
 			{
-				return GpoType.stScriptRule;
+				return GpoType.Action;
 			}
 		}
 

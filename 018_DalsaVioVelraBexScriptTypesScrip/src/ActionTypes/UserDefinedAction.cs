@@ -86,7 +86,7 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.ActionTypes
 		{
 			get
 			{
-				return GpoType.stScriptRule;
+				return GpoType.Action;
 			}
 		}
 

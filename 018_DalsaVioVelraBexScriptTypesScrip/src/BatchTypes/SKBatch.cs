@@ -61,7 +61,7 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.BatchTypes
                                      "{0} : {1}, {2} : {3}",
                                      Messages.GetString("__g_desc_statementbatch__", true),
                                      Name,
-                                     Messages.GetString("Modified On", true), UpdateDate.ToLocalTime().ToString(ConsoleConfiguration.TimeFormat, CultureInfo.CurrentCulture));
+                                     Messages.GetString("Modified On", true), UpdateDate.ToLocalTime().ToString(DalsaVio.VelraBex._Types.ConsoleConfiguration.sTimeFormat, CultureInfo.CurrentCulture));
             }
         }
 

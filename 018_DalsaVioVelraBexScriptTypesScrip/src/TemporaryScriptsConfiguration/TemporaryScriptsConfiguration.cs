@@ -44,7 +44,7 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TemporaryScriptsConf
 
         public override GpoType GpoType
         {
-            get { return GpoType.GPT_ACTIONS; }
+            get { return GpoType.TemporaryActions; }
         }
 
         /// <summary>
@@ -97,19 +97,19 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TemporaryScriptsConf
         public ICollection<StatementDependency> ListAllDependencies()
         {
             List<StatementDependency> listStatements = new List<StatementDependency>();
-            StatementDependency statement1 = new StatementDependency(TemporaryActions.Challenge1, GpoType.GPT_CHALLENGE);
+            StatementDependency statement1 = new StatementDependency(TemporaryActions.Challenge1, GpoType.Script);
             if (TemporaryActions.Challenge1 != Guid.Empty)
                 listStatements.Add(statement1);
-            StatementDependency statement2 = new StatementDependency(TemporaryActions.Challenge2, GpoType.GPT_CHALLENGE);
+            StatementDependency statement2 = new StatementDependency(TemporaryActions.Challenge2, GpoType.Script);
             if (TemporaryActions.Challenge2 != Guid.Empty && (!listStatements.Contains(statement2)))
                 listStatements.Add(statement2);
-            StatementDependency statement3 = new StatementDependency(TemporaryActions.Challenge3, GpoType.GPT_CHALLENGE);
+            StatementDependency statement3 = new StatementDependency(TemporaryActions.Challenge3, GpoType.Script);
             if (TemporaryActions.Challenge3 != Guid.Empty && (!listStatements.Contains(statement3)))
                 listStatements.Add(statement3);
-            StatementDependency statement4 = new StatementDependency(TemporaryActions.Challenge4, GpoType.GPT_CHALLENGE);
+            StatementDependency statement4 = new StatementDependency(TemporaryActions.Challenge4, GpoType.Script);
             if (TemporaryActions.Challenge4 != Guid.Empty && (!listStatements.Contains(statement4)))
                 listStatements.Add(statement4);
-            StatementDependency statement5 = new StatementDependency(TemporaryActions.Challenge5, GpoType.GPT_CHALLENGE);
+            StatementDependency statement5 = new StatementDependency(TemporaryActions.Challenge5, GpoType.Script);
             if (TemporaryActions.Challenge5 != Guid.Empty && (!listStatements.Contains(statement5)))
                 listStatements.Add(statement5);
             return listStatements;

@@ -63,7 +63,7 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes
 
 		[Browsable(false)]
 		[SkyDiffBrowsable(false)]
-		public GpoType DependencyType { get { return GpoType.SKTest; } }
+		public GpoType DependencyType { get { return GpoType.Test; } }
 
 		[Browsable(false)]
 		private IStackable _DependsOn;

@@ -7,6 +7,7 @@ using DalsaVio._Types;
 using DalsaVio._Utils;
 using DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.Enums;
 using DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes.File;
+using DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.ActionTypes.File.UIFileEditor;
 using DalsaVio.VelraBex.Wizards.BatchPanel.Converter;
 
 namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes

@@ -108,7 +108,7 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes
 		{
 			get
 			{
-				return GpoType.GPO_userDefinedTest;
+				return GpoType.Test;
 			}
 		}
 

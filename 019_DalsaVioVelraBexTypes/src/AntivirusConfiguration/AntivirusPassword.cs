@@ -66,7 +66,7 @@ namespace DalsaVio.VelraBex.Types.AntivirusConfiguration
 
 				// Setting a password requires a console key, even though UpdateEncodedPassword
 				// could instead encrypt with the software id.
-				if(string.IsNullOrEmpty(dalsavio.Utils.TypeCore.Instance.ConsoleKey))
+				if(string.IsNullOrEmpty(DalsaVio.VelraBex._Types.TypeCore.Instance.ConsoleKey))
 				throw new DalsaVioException(Messages.GetString("__g_error_console_antivirus_password__", true));
 				
 				// When the text is unchanged, no new Password is created and nothing is
@@ -229,14 +229,14 @@ namespace DalsaVio.VelraBex.Types.AntivirusConfiguration
 			// The password is decrypted only with the console key, even when it was encrypted
 			// using a software id; with no key or no stored value, the in-memory password is kept
 			// as is.
-			if (!string.IsNullOrEmpty(dalsavio.Utils.TypeCore.Instance.ConsoleKey) && !string.IsNullOrEmpty(AVEncodedPassword))
-				_avPassword.PasswordString = AesTools.DecryptAesString(AVEncodedPassword, dalsavio.Utils.TypeCore.Instance.ConsoleKey);
+			if (!string.IsNullOrEmpty(DalsaVio.VelraBex._Types.TypeCore.Instance.ConsoleKey) && !string.IsNullOrEmpty(AVEncodedPassword))
+				_avPassword.PasswordString = AesTools.DecryptAesString(AVEncodedPassword, DalsaVio.VelraBex._Types.TypeCore.Instance.ConsoleKey);
 		}
 
 		private void UpdateEncodedPassword()
 		{
 			string id = this._modCertSoftwareId;
-			string consoleKey = dalsavio.Utils.TypeCore.Instance.ConsoleKey;
+			string consoleKey = DalsaVio.VelraBex._Types.TypeCore.Instance.ConsoleKey;
 
 			// A software id, when set, takes precedence over the console key; when there is
 			// neither, AVEncodedPassword keeps its previous value.

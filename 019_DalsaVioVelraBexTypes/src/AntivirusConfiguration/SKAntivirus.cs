@@ -264,7 +264,7 @@ namespace DalsaVio.VelraBex.Types.AntivirusConfiguration
                         e.Browsable = (ScanSettings.ScanSchedule == Enums.EAntivirusSchedule.Weekly);
                         break;
                     case nameof(AntivirusScan.ScheduleHour):
-                        e.Browsable = (ScanSettings.ScanSchedule != Enums.EAntivirusSchedule.Never);
+                        e.Browsable = (ScanSettings.ScanSchedule != Enums.EAntivirusSchedule.None);
                         break;
                 }
             }

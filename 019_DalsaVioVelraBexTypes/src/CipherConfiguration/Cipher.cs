@@ -147,7 +147,7 @@ namespace DalsaVio.VelraBex.Types.CipherConfiguration
         {
             // Returns null when no hardware CSP list is available, which gives the grid no list of
             // choices.
-            return TypeCore.Instance.HardwareCSPs != null ? new StandardValuesCollection(TypeCore.Instance.HardwareCSPs) : null;
+            return DalsaVio.VelraBex._Types.TypeCore.Instance.HardwareCSPs != null ? new StandardValuesCollection(DalsaVio.VelraBex._Types.TypeCore.Instance.HardwareCSPs) : null;
         }
     }
 

@@ -61,7 +61,7 @@ namespace DalsaVio.VelraBex.Types.CommonConfiguration
 		/// <returns></returns>
 		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
 		{
-			return (value as DateValue).ToString(ConsoleConfiguration.TimeFormat);
+			return (value as DateValue).ToString(DalsaVio.VelraBex._Types.ConsoleConfiguration.sTimeFormat);
 		}
 		/// <summary>
 		/// Cannot convert from localized string, only invariant culture allowed.

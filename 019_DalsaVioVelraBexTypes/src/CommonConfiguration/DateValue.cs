@@ -46,7 +46,7 @@ namespace DalsaVio.VelraBex.Types.CommonConfiguration
 		/// <returns>localized text of the current time</returns>
 		public override string ToString()
 		{
-			return ToString(ConsoleConfiguration.TimeFormat);
+			return ToString(DalsaVio.VelraBex._Types.ConsoleConfiguration.sTimeFormat);
 		}
 		/// <summary>
 		/// Get the localized time/date representation of the current time

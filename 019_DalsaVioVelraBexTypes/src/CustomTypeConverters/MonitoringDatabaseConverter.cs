@@ -61,7 +61,7 @@ namespace DalsaVio.VelraBex.Types.CustomTypeConverters
 		/// <returns>Returns a new collection of TypeCore.Instance.DBCredential</returns>
 		public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
 		{
-			return TypeCore.Instance.DbCredentials != null ? new StandardValuesCollection((ICollection)TypeCore.Instance.DbCredentials) : null;
+			return DalsaVio.VelraBex._Types.TypeCore.Instance.DbCredentials != null ? new StandardValuesCollection((ICollection)DalsaVio.VelraBex._Types.TypeCore.Instance.DbCredentials) : null;
 		}
 	}
 	/// <summary>
@@ -76,7 +76,7 @@ namespace DalsaVio.VelraBex.Types.CustomTypeConverters
 		/// <returns>Returns a new collection of TypeCore.Instance.DBCredential</returns>
 		public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
 		{
-			return TypeCore.Instance.DbKeyCredentials != null ? new StandardValuesCollection((ICollection)TypeCore.Instance.DbKeyCredentials) : null;
+			return DalsaVio.VelraBex._Types.TypeCore.Instance.DbKeyCredentials != null ? new StandardValuesCollection((ICollection)DalsaVio.VelraBex._Types.TypeCore.Instance.DbKeyCredentials) : null;
 		}
 	}
 }

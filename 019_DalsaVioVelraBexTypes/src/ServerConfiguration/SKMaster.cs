@@ -126,6 +126,9 @@ namespace DalsaVio.VelraBex.Types.ServerConfiguration
         [Rank(11)]
         public ServerCgiConfiguration WanServerCgiConfiguration { get; set; }
 
+        [Browsable(false)]
+        public ServerAntivirusConfiguration AntivirusConfiguration { get; set; }
+
         public override GpoType GpoType => GpoType.ServerConfiguration;
 
         #region public_method
@@ -144,6 +147,7 @@ namespace DalsaVio.VelraBex.Types.ServerConfiguration
             WanMasterClusterConfiguration = new MasterClusterConfiguration();
             WanMasterUpdateConfiguration = new MasterUpdateConfiguration();
             WanServerCgiConfiguration = new ServerCgiConfiguration();
+            AntivirusConfiguration = new ServerAntivirusConfiguration();
         }
 
         public override void Clone(SKEntity entity)
@@ -177,6 +181,7 @@ namespace DalsaVio.VelraBex.Types.ServerConfiguration
             XmlUtils.CallFromXmlFor(DatabaseConfiguration, node);
             XmlUtils.CallFromXmlFor(DatabaseKeyConfiguration, node);
             XmlUtils.CallFromXmlFor(CipherConfiguration, node);
+            XmlUtils.CallFromXmlFor(AntivirusConfiguration, node);
         }
 
         public override void ToXmlCallBack(object sender, XmlTextWriter w)
@@ -224,6 +229,7 @@ namespace DalsaVio.VelraBex.Types.ServerConfiguration
             DatabaseConfiguration.ToXml(w);
             DatabaseKeyConfiguration.ToXml(w);
             CipherConfiguration.ToXml(w);
+            AntivirusConfiguration.ToXml(w);
 
             // This runs after the sections are written, so the updated reporting locale appears
             // only in later output.

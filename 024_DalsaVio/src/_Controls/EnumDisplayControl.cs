@@ -46,7 +46,7 @@ namespace DalsaVio._Controls
 					string name = image as string;
 					if (image != null && name == null)
 					{
-						_ImageList.Images.Add(StaticImageList._Images[Convert.ToInt32(image)]);
+						_ImageList.Images.Add(Drawing._Images[Convert.ToInt32(image)]);
 						continue;
 					}
 					Bitmap bitmap = string.IsNullOrEmpty(name) ? null : Resources.GetBitmap(name);

@@ -4,6 +4,8 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
+using System.Xml;
+using DalsaVio._Utils;
 
 namespace DalsaVio._Controls
 {
@@ -17,7 +19,7 @@ namespace DalsaVio._Controls
 		public event ListViewColumnCompareEventHandler compareColumns;
 
 		private int _Width = 60;
-		private bool _Visible = true;
+		internal bool _Visible = true;
 		private bool _Invisible;
 		private int _VisibleIndex = -1;
 		private bool _Multiline;
@@ -152,11 +154,67 @@ namespace DalsaVio._Controls
 	}
 
 	/// <summary>
-	/// The columns of a ListViewEx in definition order.
+	/// The columns of a ListViewEx in definition order. Its XML holds the layout the user made
+	/// (shown, width, display order, wrapping, alignment), applied back by column index.
 	/// </summary>
-	public class ListViewColumnExCollection : ObservableCollection<ListViewColumnEx>
+	public class ListViewColumnExCollection : ObservableCollection<ListViewColumnEx>, IXmlGenerable
 	{
 		public ListViewEx Owner { get; private set; }
+
+		public string Key { get; set; }
+		public byte[] Data { get; set; }
+		public bool FromXmlSuccessful { get; set; }
+
+		/// <summary>
+		/// The columns by their Index, as ColumnClick reports it.
+		/// </summary>
+		public ListViewColumnExCollection Map
+		{
+			get { return this; }
+		}
+
+		public void ToXml(XmlTextWriter writer)
+		{
+			writer.WriteStartElement(GetType().Name);
+			if (Key != null)
+				writer.WriteAttributeString("Key", Key);
+			ToXmlCallBack(this, writer);
+			writer.WriteEndElement();
+		}
+
+		public void ToXmlCallBack(object sender, XmlTextWriter w)
+		{
+			foreach (ListViewColumnEx column in this)
+			{
+				w.WriteStartElement("Column");
+				w.WriteAttributeString("Index", XmlConvert.ToString(column.Index));
+				w.WriteAttributeString("Visible", XmlConvert.ToString(column._Visible));
+				w.WriteAttributeString("Width", XmlConvert.ToString(column.Width));
+				w.WriteAttributeString("VisibleIndex", XmlConvert.ToString(column.VisibleIndex));
+				w.WriteAttributeString("Multiline", XmlConvert.ToString(column.Multiline));
+				w.WriteAttributeString("RightToLeft", XmlConvert.ToString(column.RightToLeft));
+				w.WriteEndElement();
+			}
+		}
+
+		public void FromXml(XmlNode node, XmlGenerableEvent xmlevent)
+		{
+			foreach (XmlNode child in node.ChildNodes)
+			{
+				if (child.NodeType != XmlNodeType.Element || child.Attributes["Index"] == null)
+					continue;
+				int index = XmlConvert.ToInt32(child.Attributes["Index"].Value);
+				if (index < 0 || index >= Count)
+					continue;
+				ListViewColumnEx column = this[index];
+				column.Visible = XmlConvert.ToBoolean(child.Attributes["Visible"].Value);
+				column.Width = XmlConvert.ToInt32(child.Attributes["Width"].Value);
+				column.VisibleIndex = XmlConvert.ToInt32(child.Attributes["VisibleIndex"].Value);
+				column.Multiline = XmlConvert.ToBoolean(child.Attributes["Multiline"].Value);
+				column.RightToLeft = XmlConvert.ToBoolean(child.Attributes["RightToLeft"].Value);
+			}
+			FromXmlSuccessful = true;
+		}
 
 		public ListViewColumnExCollection(ListViewEx owner)
 		{

@@ -1,4 +1,6 @@
+using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Xml;
 
 namespace DalsaVio._Utils
@@ -16,6 +18,17 @@ namespace DalsaVio._Utils
 		[Browsable(false)]
 		[DefaultValue(true)]
 		public bool FromXmlSuccessful
+		{
+			get { return _FromXmlSuccessful; }
+			set { _FromXmlSuccessful = value; }
+		}
+
+		/// <summary>
+		/// The name the older types use for FromXmlSuccessful.
+		/// </summary>
+		[Browsable(false)]
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public bool IsValide
 		{
 			get { return _FromXmlSuccessful; }
 			set { _FromXmlSuccessful = value; }
@@ -52,6 +65,26 @@ namespace DalsaVio._Utils
 
 		public virtual void ToXmlCallBack(object sender, XmlTextWriter w)
 		{
+		}
+
+		/// <summary>
+		/// A setting as the agent configuration writes it: "1" for the first member of its enum
+		/// (Enabled, Allowed...), else "0".
+		/// </summary>
+		public static string getOnOff(Enum value)
+		{
+			return Convert.ToInt32(value, CultureInfo.InvariantCulture) == 0 ? "1" : "0";
+		}
+
+		/// <summary>
+		/// Writes &lt;name attribute="1|0" rid="rid"/&gt; to the agent configuration.
+		/// </summary>
+		public static void WriteValue(string name, string attribute, Enum value, string rid, XmlTextWriter writer)
+		{
+			writer.WriteStartElement(name);
+			writer.WriteAttributeString(attribute, getOnOff(value));
+			writer.WriteAttributeString("rid", rid);
+			writer.WriteEndElement();
 		}
 	}
 }

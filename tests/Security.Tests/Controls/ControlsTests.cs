@@ -1,6 +1,8 @@
 using System;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
+using System.Xml;
 using DalsaVio._Controls;
 using DalsaVio._Utils;
 using Xunit;
@@ -76,6 +78,30 @@ namespace Security.Tests.Controls
 				Assert.Equal(new[] { "a", "c", "d" }, list.Lines.Select(l => ((Host)l.Tag).Name));
 				Assert.Equal(new[] { 0, 1, 2 }, list.Lines.Select(l => l.Index));
 				Assert.Empty(list.SelectedLines);
+			}
+		}
+
+		[Fact]
+		public void ListViewEx_ColumnLayoutRoundTripsThroughXml()
+		{
+			var text = new StringWriter();
+			using (var list = FilledList("a"))
+			{
+				list.Columns[0].Width = 140;
+				list.Columns[1].Visible = false;
+				list.Columns[1].VisibleIndex = 0;
+				list.Columns[0].VisibleIndex = 1;
+				using (var w = new XmlTextWriter(text))
+					list.Columns.ToXml(w);
+			}
+			var doc = new XmlDocument();
+			doc.LoadXml("<Panel>" + text + "</Panel>");
+			using (var list = FilledList("a"))
+			{
+				Assert.True(DalsaVio._Utils.XmlUtils.CallFromXmlFor(list.Columns, doc.DocumentElement));
+				Assert.Equal(140, list.Columns[0].Width);
+				Assert.False(list.Columns[1].Visible);
+				Assert.Equal(new[] { 1, 0 }, list.Columns.Select(c => c.VisibleIndex));
 			}
 		}
 

@@ -1,6 +1,6 @@
 using System;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using DalsaVio.ComponentModel;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel;

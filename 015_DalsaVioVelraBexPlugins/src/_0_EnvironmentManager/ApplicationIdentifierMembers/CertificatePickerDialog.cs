@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio.VelraBex.Types.ApplicationIdentifierConfiguration;
 using DalsaVio.VelraBex.Types.Certificates;
 using DalsaVio._Localization;

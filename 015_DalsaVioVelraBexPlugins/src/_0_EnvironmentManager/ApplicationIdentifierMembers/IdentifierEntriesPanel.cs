@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 using DalsaVio._Controls;
 using DalsaVio._Controls.Collections;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using DalsaVio._Utils;
 using DalsaVio.ComponentModel;

@@ -8,7 +8,7 @@ using System.Linq;
 using DalsaVio._Utils;
 using DalsaVio._Localization;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 
 using DalsaVio.VelraBex.Types;
 using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;

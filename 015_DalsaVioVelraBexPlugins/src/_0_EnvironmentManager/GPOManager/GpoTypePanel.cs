@@ -9,7 +9,7 @@ using DalsaVio._Controls;
 using DalsaVio.ComponentModel;
 using DalsaVio.VelraBex.Types;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio.VelraBex.WpfUI;
 using DalsaVio.VelraBex.Services;
 

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 using DalsaVio._Controls;
 using DalsaVio.ComponentModel;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio.VelraBex.Types.Environment;
 using DalsaVio.VelraBex.PluginsArea.Resources;
 using DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels;

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 using DalsaVio.Logs;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using DalsaVio.VelraBex.Services.Agent.API;
 using DalsaVio.VelraBex.PluginsArea.Dialogs;

@@ -1,7 +1,7 @@
 namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPanel
 {
     using DalsaVio._Controls;
-    using DalsaVio._Controls.Drawing;
+    using static DalsaVio._Controls.Drawing;
     using DalsaVio._Localization;
     using DalsaVio._Resources;
     using DalsaVio._Utils;

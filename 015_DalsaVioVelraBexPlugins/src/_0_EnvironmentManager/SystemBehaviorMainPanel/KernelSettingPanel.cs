@@ -3,7 +3,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.SystemBehaviorMainPane
     using DalsaVio.VelraBex.Types.SecurityPolicy.SystemBehaviorConfiguration;
     using DalsaVio.VelraBex.Types.SecurityPolicy.SystemBehaviorConfiguration.KernelComponents;
     using DalsaVio._Controls;
-    using DalsaVio._Controls.Drawing;
+    using static DalsaVio._Controls.Drawing;
     using DalsaVio._Localization;
     using System;
     using System.ComponentModel;

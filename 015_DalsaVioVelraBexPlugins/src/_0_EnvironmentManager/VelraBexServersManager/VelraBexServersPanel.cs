@@ -5,7 +5,7 @@ using DalsaVio.VelraBex.Types.ServersObjects;
 using DalsaVio._Utils;
 using DalsaVio._Localization;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using System.Threading;
 using DalsaVio.VelraBex.Types.Environment;
 using DalsaVio.VelraBex.Types.InternalDirectory;

@@ -9,7 +9,7 @@ using DalsaVio.VelraBex.Settings;
 using DalsaVio.VelraBex.Core;
 using DalsaVio._Utils;
 using DalsaVio._Localization;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Utils.Logs;
 using Messages = DalsaVio._Localization.Messages;
 

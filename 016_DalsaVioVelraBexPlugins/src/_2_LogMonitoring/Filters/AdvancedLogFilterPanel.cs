@@ -7,7 +7,7 @@ using System.Drawing;
 using DalsaVio.ComponentModel;
 using DalsaVio._Utils;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using DalsaVio._Resources;
 using DalsaVio.Utils.FileDialog;

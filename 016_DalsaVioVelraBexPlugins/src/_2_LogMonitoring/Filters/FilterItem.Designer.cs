@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 
 namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.Filters
 {

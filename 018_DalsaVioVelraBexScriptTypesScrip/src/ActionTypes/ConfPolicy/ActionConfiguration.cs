@@ -62,7 +62,7 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.ActionTypes.ConfPoli
 		{
 			get
 			{
-				return GpoType.stAgentActionRule;
+				return GpoType.AgentConfiguration;
 			}
 		}
 

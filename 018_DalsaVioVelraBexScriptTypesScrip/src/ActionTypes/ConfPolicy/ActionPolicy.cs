@@ -6,7 +6,6 @@ using DalsaVio._Utils;
 using DalsaVio.VelraBex.Types;
 using DalsaVio.VelraBex.Types.CommonConfiguration;
 using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
-using DalsaVio.VelraBex.Types.CommonConfiguration.Statements.Lists;
 using DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.StatementGuidTypeConverters;
 using System.ComponentModel;
 
@@ -63,8 +62,8 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.ActionTypes.ConfPoli
         {
             get
             {
-                // Always Agent. This action only ever depends on agent policies.
-                return GpoType.Agent;
+                // Always SecurityPolicy: this action only ever depends on security policies.
+                return GpoType.SecurityPolicy;
             }
         }
 

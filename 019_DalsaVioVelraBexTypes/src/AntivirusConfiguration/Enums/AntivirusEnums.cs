@@ -62,8 +62,7 @@ namespace DalsaVio.VelraBex.Types.AntivirusConfiguration.Enums
         None = 0,
         Monthly,
         Weekly,
-        Daily,
-        Never = None
+        Daily
     }
 
     [SuppressMessage("Microsoft.Naming", "CA1702:CompoundWordsShouldBeCasedCorrectly", MessageId = "EMail")]

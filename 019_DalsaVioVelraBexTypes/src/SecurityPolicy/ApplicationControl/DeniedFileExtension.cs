@@ -59,7 +59,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl
 		/// </summary>
 		public DeniedFileExtensionCollection(EInstallSoft value)
 		{
-			if (value != EInstallSoft.NoProtection)
+			if (value != EInstallSoft.Allowed)
 			{
 				foreach (var fileConf in _staticFileConf)
 				{

@@ -284,9 +284,9 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.DeviceConfiguration
 			// them; ownership checks in Settings_MemberChanging rely on them.
 			RuleCollection.ParentRuleGroup = this;
 			RuleCollection.Rules.ForEach( r=> r.ParentGroup = this);
-			// Access lists are read only for NA and CD/DVD groups, matching what ToXmlCallBack
+			// Access lists are read only for CD/DVD groups, matching what ToXmlCallBack
 			// writes.
-			if (Settings.Family == EDeviceFamily.NA ||Settings.Family == EDeviceFamily.CDDvd )
+			if (Settings.Family == EDeviceFamily.CDDvd )
 			{
 				XmlUtils.CallFromXmlFor(AclCollection, node);
 			}
@@ -302,7 +302,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.DeviceConfiguration
 			XmlUtils.WriteAttribute(this, "Guid", Guid, w);
 			Settings.ToXml(w);
 			RuleCollection.ToXml(w);
-			if (Settings.Family == EDeviceFamily.NA || Settings.Family == EDeviceFamily.CDDvd)
+			if (Settings.Family == EDeviceFamily.CDDvd)
 			{
 				AclCollection.ToXml(w);
 			}

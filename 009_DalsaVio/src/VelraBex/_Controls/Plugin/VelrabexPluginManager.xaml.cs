@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using DalsaVio.VelraBex._Controls;
 using DalsaVio.VelraBex.Interfaces;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using System.Windows.Forms.Integration;
 using System.Windows.Media;
 

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.ComponentModel;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Utils;
 using DalsaVio._Types;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Types;
 using DalsaVio._Utils;
 

@@ -140,7 +140,9 @@ namespace DalsaVio.VelraBex.Plugins
 		A,
 		B,
 		C,
-		PS
+		PS,
+		// names the callers use
+		Test = T, ACTION = A, remote = B, configuration = C, policy = PS
 	}
 
 	public enum eSystemInfo

@@ -6,7 +6,7 @@ using System.Xml;
 
 using DalsaVio._Localization;
 using DalsaVio._Utils;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using System.Drawing;
 
 namespace DalsaVio.VelraBex.Plugins

@@ -16,7 +16,7 @@ using DalsaVio._Resources;
 using DalsaVio._Utils;
 using DalsaVio._Controls;
 using DalsaVio._Localization;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 
 namespace DalsaVio.VelraBex.Nep
 {

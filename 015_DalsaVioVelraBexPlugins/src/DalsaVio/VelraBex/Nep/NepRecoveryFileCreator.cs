@@ -18,7 +18,7 @@ using DalsaVio.Utils.ActiveDirectory;
 using DalsaVio._Controls;
 using DalsaVio._Utils;
 using DalsaVio._Localization;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio.VelraBex.DirectoryInterface.Entities;
 
 namespace DalsaVio.VelraBex.Nep

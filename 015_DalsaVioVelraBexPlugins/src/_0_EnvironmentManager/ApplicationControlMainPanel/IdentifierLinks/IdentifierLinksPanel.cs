@@ -11,7 +11,7 @@ using System.Drawing;
 using System.Linq;
 using DalsaVio.ComponentModel;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using DalsaVio._Resources;
 using DalsaVio._Utils;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel;
 using DalsaVio.VelraBex.Services;
 using Utils = DalsaVio._Utils.Utils;

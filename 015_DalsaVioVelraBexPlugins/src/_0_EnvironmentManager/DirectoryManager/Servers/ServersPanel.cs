@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Windows.Forms;
 
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using DalsaVio._Resources;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel;

@@ -8,7 +8,7 @@ using System.Text;
 using DalsaVio.Utils;
 using DalsaVio.VelraBex._Controls;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using DalsaVio._Utils;
 

@@ -115,7 +115,7 @@ namespace DalsaVio.VelraBex.Plugins
                     // In LogMode the label shows the agent mode display text instead of the raw
                     // name.
                     if (_Info == ENetworkInfo.LogMode)
-                        name = Log.GetAgentModeDisplayValue(_AgentMode);
+                        name = Types.Monitoring.Logs.Log.GetAgentModeDisplayValue(_AgentMode);
                     // The label is "<column label> <localized comparison> <value>", with single
                     // spaces between the parts.
                     return string.Format(CultureInfo.InvariantCulture, "{0} {1} {2}", MonitoringLabels(_Info), Messages.GetString(MonitoringLabels(Comparison), true), name);

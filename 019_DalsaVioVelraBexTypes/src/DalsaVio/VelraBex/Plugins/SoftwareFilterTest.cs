@@ -100,7 +100,7 @@ namespace DalsaVio.VelraBex.Plugins
 					// stored short text, which is the raw query value.
 					if (_Info==ESoftwareInfo.LogMode)
 					{
-						val = Log.GetAgentModeDisplayValue(_AgentMode);
+						val = Types.Monitoring.Logs.Log.GetAgentModeDisplayValue(_AgentMode);
 					}
 					else if (_Info == ESoftwareInfo.Type)
 					{

@@ -81,7 +81,7 @@ namespace DalsaVio.VelraBex.Plugins
 					string val = Name;
 					if (_Info == ESystemInfo.LogMode)
 					{
-						val = Log.GetAgentModeDisplayValue(_AgentMode);
+						val = Types.Monitoring.Logs.Log.GetAgentModeDisplayValue(_AgentMode);
 					}
 					return string.Format(CultureInfo.InvariantCulture, "{0} {1} {2}", MonitoringLabels(_Info), Messages.GetString(MonitoringLabels(Comparison), true), val);
 				}

@@ -82,7 +82,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeR
                 // in practice.
                 if (!ValidateFileName(fileName))
                 {
-                    throw new _Types.DalsaVioException(_Localization.Messages.FormatString
+                    throw new DalsaVio._Types.DalsaVioException(_Localization.Messages.FormatString
                         ("Invalid Filename : {0}\\r\\n", fileName));
                 }
                 var appearedValue = new ApplicationFileName();

@@ -216,7 +216,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeR
 			switch(_fileRight)
 			{
 				case ERegRight.Denied : return "D";
-				case ERegRight.Nothing : return "N";
+				case ERegRight.ReadOnly : return "N";
 				case ERegRight.Allowed: return "R";
 				default : return  "";
 			}

@@ -28,7 +28,6 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.DeviceConfiguration.Enums
 		/// <summary>
 		/// CD-DVD burners.
 		/// </summary>
-		CDDvd,
-		NA
+		CDDvd
 	};
 }

@@ -9,6 +9,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.Ports {
 	using System.Collections.Generic;
 	using System.Text;
     using DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecurityComponents;
+	using NetworkFirewallRuleMembers = DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecurityComponents.NetworkFirewallRuleMembers;
 
 	/// <summary>
 	/// Port Editor Form

@@ -163,7 +163,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecuri
                         ((wifiAccessPointRuleGroupCollection.ParentNetworkSecurity.GeneralNetworkActivityProtectionSettings != null && 
                         wifiAccessPointRuleGroupCollection.ParentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState == EEnabledDisabledSetting.Disabled) ||
                         (wifiAccessPointRuleGroupCollection.ParentNetworkSecurity.WifiEncryptionSettings != null &&
-                        wifiAccessPointRuleGroupCollection.ParentNetworkSecurity.WifiEncryptionSettings.AllowWifi == eAllowedDenied.DENIED)))
+                        wifiAccessPointRuleGroupCollection.ParentNetworkSecurity.WifiEncryptionSettings.AllowWifi == eAllowedDenied.Denied)))
                         return EEnableState.Disabled;
                 }
                 return base.EffectiveState;
@@ -189,7 +189,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecuri
                         ((wifiAccessPointRuleGroupCollection.ParentNetworkSecurity.GeneralNetworkActivityProtectionSettings != null &&
                         wifiAccessPointRuleGroupCollection.ParentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState == EEnabledDisabledSetting.Disabled) ||
                         (wifiAccessPointRuleGroupCollection.ParentNetworkSecurity.WifiEncryptionSettings != null &&
-                        wifiAccessPointRuleGroupCollection.ParentNetworkSecurity.WifiEncryptionSettings.AllowWifi == eAllowedDenied.DENIED)))
+                        wifiAccessPointRuleGroupCollection.ParentNetworkSecurity.WifiEncryptionSettings.AllowWifi == eAllowedDenied.Denied)))
                         return true;
                 }
                 return base.StateOverridden;

@@ -7,7 +7,6 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.SystemBehaviorConfiguration.Enu
     {
         Allowed  = 0,
         Denied   = 1,
-        Critical = 2,
-        NoProtection = Allowed
+        Critical = 2
     }
 }

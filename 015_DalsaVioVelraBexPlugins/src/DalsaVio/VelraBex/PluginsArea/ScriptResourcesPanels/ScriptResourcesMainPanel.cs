@@ -4,7 +4,7 @@ using DalsaVio.VelraBex._Utils;
 using DalsaVio._Controls;
 using DalsaVio._Localization;
 using DalsaVio._Resources;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels;
 using DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.Enums;
 using DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes;

@@ -12,7 +12,6 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeR
 		/// </summary>
 		ReadOnly,
 		Denied,
-		Allowed,
-		Nothing = ReadOnly
+		Allowed
 	}
 }

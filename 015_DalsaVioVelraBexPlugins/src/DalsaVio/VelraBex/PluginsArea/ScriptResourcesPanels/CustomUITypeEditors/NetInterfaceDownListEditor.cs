@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
 using DalsaVio._Controls;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes.Network;
 using DalsaVio._Utils;
 using DalsaVio._Localization;

@@ -24,7 +24,7 @@ using VelraBex.PluginsArea.Environment;
 using DalsaVio.VelraBex.Services;
 using System.Data;
 using VelraBex.Shared.State;
-using DalsaVio._Controls.Drawing;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio.VelraBex._Controls;
 using DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels;
 using DalsaVio.VelraBex.Plugins.GpoEditor.IHM.ScriptExplorer;

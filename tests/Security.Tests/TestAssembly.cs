@@ -1,0 +1,2 @@
+// Mono's Windows Forms is not safe to drive from several test threads at once.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
