@@ -92,6 +92,21 @@ namespace DalsaVio._Localization
 			return replaceVariables ? ReplaceVariables(text) : text;
 		}
 
+		/// <summary>
+		/// The string of key in the given culture's table, or key itself.
+		/// </summary>
+		public static string GetString(string key, System.Globalization.CultureInfo culture, bool replaceVariables)
+		{
+			string text = null;
+			if (_Resources != null)
+			{
+				try { text = _Resources.GetString(key, culture); }
+				catch (MissingManifestResourceException) { }
+			}
+			text = text ?? key;
+			return replaceVariables ? ReplaceVariables(text) : text;
+		}
+
 		public static string FormatString(string key, params object[] args)
 		{
 			string text = GetString(key, true);

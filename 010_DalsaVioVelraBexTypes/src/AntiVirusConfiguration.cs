@@ -293,15 +293,15 @@ namespace DalsaVio.VelraBex._Types
                     w.WriteStartElement("av_guard");
 					//Affichage si le statut local est visible
                         w.WriteAttributeString(sValue, 
-                            RealTimeProtectionSettings.ProtectLocalDrives==eEnabledDisabledSetting.visible&&
-                            RealTimeProtectionSettings.ProtectNetworkDrives ==eEnabledDisabledSetting.visible? 
+                            RealTimeProtectionSettings.ProtectLocalDrives==eEnabledDisabledSetting.Enabled&&
+                            RealTimeProtectionSettings.ProtectNetworkDrives ==eEnabledDisabledSetting.Enabled? 
                             "1" : "0");
                     w.WriteEndElement();
                     w.WriteStartElement("av_webguard");
-                        w.WriteAttributeString(sValue, WebProtectionSettings.WebProtection==eEnabledDisabledSetting.visible ? "1" : "0");
+                        w.WriteAttributeString(sValue, WebProtectionSettings.WebProtection==eEnabledDisabledSetting.Enabled ? "1" : "0");
                     w.WriteEndElement();
                     w.WriteStartElement("av_mailguard");
-                        w.WriteAttributeString(sValue, MailProtectionSettings.MailProtection == eEnabledDisabledSetting.visible ? "1" : "0");
+                        w.WriteAttributeString(sValue, MailProtectionSettings.MailProtection == eEnabledDisabledSetting.Enabled ? "1" : "0");
                     w.WriteEndElement();
                     w.WriteStartElement("av_passwd");
                         // The password is written in the encoded form that PasswordSettings

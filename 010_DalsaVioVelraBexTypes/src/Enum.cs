@@ -841,6 +841,8 @@ namespace DalsaVio.VelraBex._Types
 	public enum eUserMode
 	{
 		Standard = 1,
-		Advanced = 2
+		Advanced = 2,
+		client = Standard, User = Standard, Simple = Standard, COMMUNITY = Standard, Display = Standard,
+		developer = Advanced, LmServiceMode = Advanced
 	}
 }

@@ -20,6 +20,7 @@ using DalsaVio.VelraBex.Types.License;
 using DalsaVio.VelraBex.Types.Monitoring.Logs;
 using DalsaVio.VelraBex.Types.Monitoring.Logs.Resources;
 using DalsaVio.VelraBex.Types.UserManagement.Permissions;
+using ConsoleConfiguration = DalsaVio.VelraBex._Types.ConsoleConfiguration;
 
 namespace DalsaVio.VelraBex
 {

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using DalsaVio._Localization;
 using DalsaVio._Controls;
 using DalsaVio._Utils;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex._Types;
 using DalsaVio.VelraBex._Utils;
 

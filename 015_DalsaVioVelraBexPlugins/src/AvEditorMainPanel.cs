@@ -12,7 +12,7 @@ using DalsaVio._Localization;
 using DalsaVio.VelraBex._Types;
 using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex._Controls;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex._Types.AntiVirus;
 
 using DalsaVio.ComponentModel;

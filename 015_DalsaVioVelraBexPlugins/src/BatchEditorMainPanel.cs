@@ -12,7 +12,7 @@ using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using DalsaVio._Types;
 using DalsaVio._Utils;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex;
 using DalsaVio.VelraBex._Types;
 using DalsaVio.VelraBex._Controls;

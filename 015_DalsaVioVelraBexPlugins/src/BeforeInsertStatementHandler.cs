@@ -1,4 +1,4 @@
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 
 namespace DalsaVio.VelraBex.Plugins
 {

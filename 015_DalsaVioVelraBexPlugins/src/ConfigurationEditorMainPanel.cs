@@ -10,7 +10,7 @@ using System.Windows.Forms;
 
 using DalsaVio.VelraBex;
 using DalsaVio.VelraBex._Types;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Plugins;
 using DalsaVio._Utils;
 using DalsaVio._Controls;

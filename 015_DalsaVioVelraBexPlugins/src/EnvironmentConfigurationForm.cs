@@ -12,7 +12,6 @@ using DalsaVio.VelraBex;
 using DalsaVio.VelraBex.Plugins.x_EnvironmentWizard.AutoInstall;
 using DalsaVio.VelraBex.Types;
 using DalsaVio.VelraBex.Types.ServersObjects;
-using DalsaVio.VelraBex.Core.Exceptions;
 
 namespace DalsaVio.VelraBex.Plugins
 {

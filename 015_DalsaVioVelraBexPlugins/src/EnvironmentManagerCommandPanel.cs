@@ -6,9 +6,7 @@ using DalsaVio.AEFramework;
 using DalsaVio.VelraBex._Controls;
 using DalsaVio.VelraBex._Types;
 using DalsaVio.VelraBex.Reporting;
-using DalsaVio.VelraBex.Core;
-using DalsaVio.VelraBex.Core.Reporting;
-using DalsaVio.VelraBex.Core.Polymorphism.Plugin;
+using static DalsaVio.VelraBex.Core;
 using Localizer;
 
 namespace DalsaVio.VelraBex.Plugins

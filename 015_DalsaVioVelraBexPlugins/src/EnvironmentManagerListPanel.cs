@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using DalsaVio._Localization;
 using DalsaVio._Utils;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex._Controls;
 using DalsaVio.VelraBex._Types;

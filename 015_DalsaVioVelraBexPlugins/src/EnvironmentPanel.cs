@@ -5,7 +5,7 @@ using DalsaVio._Resources;
 using DalsaVio._Utils;
 using DalsaVio.ComponentModel;
 using DalsaVio.VelraBex._Controls;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.GPOLinks;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.Servers;

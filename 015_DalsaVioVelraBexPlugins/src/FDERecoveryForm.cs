@@ -12,7 +12,7 @@ using DalsaVio.VelraBex._Controls;
 using DalsaVio.VelraBex._Types;
 using DalsaVio.VelraBex._Types.Cipher;
 
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 
 namespace DalsaVio.VelraBex.Plugins
 {

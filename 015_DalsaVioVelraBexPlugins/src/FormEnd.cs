@@ -5,7 +5,7 @@ using System.Text;
 using System.Windows.Forms;
 
 using DalsaVio._Controls;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Types;
 using DalsaVio.VelraBex.ScriptTypes;
 using DalsaVio.VelraBex.WpfUI.ReportManagement;

@@ -11,7 +11,7 @@ using DalsaVio._Localization;
 using DalsaVio.VelraBex.Directory.Data;
 using DalsaVio.VelraBex.DirectoryInterface;
 using DalsaVio.VelraBex.DirectoryInterface.Entities;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Plugins.x_EnvironmentWizard.AutoInstall;
 using System.Configuration;
 using System.DirectoryServices.ActiveDirectory;

@@ -8,7 +8,7 @@ using DalsaVio._Controls;
 using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using DalsaVio._Utils;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex._Utils;
 
 namespace DalsaVio.VelraBex.Plugins

@@ -4,7 +4,7 @@ namespace DalsaVio.VelraBex.Plugins
 	using DalsaVio._Utils;
 	using DalsaVio._Controls;
 	using DalsaVio.VelraBex._Utils;
-	using DalsaVio.VelraBex.Core;
+	using static DalsaVio.VelraBex.Core;
 	using DalsaVio.VelraBex._Controls;
 	using DalsaVio.VelraBex._Types;
 	using System;

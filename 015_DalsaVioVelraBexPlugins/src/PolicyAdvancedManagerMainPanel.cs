@@ -11,7 +11,7 @@ using DalsaVio.VelraBex._Types;
 using DalsaVio.VelraBex._Controls;
 using DalsaVio.VelraBex.Wizards;
 using DalsaVio.VelraBex.Reporting;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 
 namespace DalsaVio.VelraBex.Plugins
 {

@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 
 namespace DalsaVio.VelraBex.Plugins
 {

@@ -1018,12 +1018,12 @@ using DalsaVio.VelraBex.Services;
 
 		private void toolstripMenuItemDisabled_Click(object sender, System.EventArgs e)
 		{
-			this.SetStateToSelectedLines(sender as ToolStripMenuItem, eEnabledDisabled.DISABLED);
+			this.SetStateToSelectedLines(sender as ToolStripMenuItem, eEnabledDisabled.Disabled);
 		}
 
 		private void toolstripMenuItemEnabled_Click(object sender, System.EventArgs e)
 		{
-			this.SetStateToSelectedLines(sender as ToolStripMenuItem, eEnabledDisabled.ENABLED);
+			this.SetStateToSelectedLines(sender as ToolStripMenuItem, eEnabledDisabled.Enabled);
 		}
 
 		/// <summary>

@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Text;
 
-using DalsaVio.VelraBex.Core;
-using DalsaVio.VelraBex.Core.Updater;
 using DalsaVio.VelraBex._Types;
 using DalsaVio.VelraBex._Controls;
 using DalsaVio.VelraBex.Wizards;

@@ -20,7 +20,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 
         protected Label Label2 => this.label2;
         private System.Windows.Forms.Label label1;
-        private System.Windows.Forms.Label label2;
+        protected System.Windows.Forms.Label label2;
         protected System.Windows.Forms.ErrorProvider errorProvider;
         private System.ComponentModel.IContainer components;
 
@@ -41,6 +41,10 @@ namespace DalsaVio.VelraBex.DBInstaller
             }
 
             this.label1.Text = string.Empty;
+        }
+
+        protected BaseForm(WizardForm parent, string label) : this(label)
+        {
         }
 
         /// <summary>

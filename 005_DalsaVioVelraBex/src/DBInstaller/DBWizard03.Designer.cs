@@ -216,8 +216,8 @@ namespace DalsaVio.VelraBex.DBInstaller
                 this._loginTextBox.Text = DbWizardData.Instance.XmlConfigParser.DbWizard03Config.MainLogOn;
                 this._passwordTextBox.Text = DbWizardData.Instance.XmlConfigParser.DbWizard03Config.MainPassword;
                 this._confirmTextBox.Text = DbWizardData.Instance.XmlConfigParser.DbWizard03Config.MainPassword;
-                DalsaVio.VelraBex.DBInstaller.Wizards.AutoInstall.InstallLogger.Log("MainLogOn = " + this._loginTextBox.Text);
-                DalsaVio.VelraBex.DBInstaller.Wizards.AutoInstall.InstallLogger.Log("MainPassword = ********");
+                InstallLogger.Log("MainLogOn = " + this._loginTextBox.Text);
+                InstallLogger.Log("MainPassword = ********");
             }
             this.label3.Focus();
         }

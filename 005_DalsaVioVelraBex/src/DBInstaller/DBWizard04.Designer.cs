@@ -126,7 +126,7 @@ namespace DalsaVio.VelraBex.DBInstaller
             {
                 this._passwordTextBox.Text = DbWizardData.Instance.XmlConfigParser.DbWizard04Config.AlertDBPassword;
                 this._confirmTextBox.Text = DbWizardData.Instance.XmlConfigParser.DbWizard04Config.AlertDBPassword;
-                DalsaVio.VelraBex.DBInstaller.Wizards.AutoInstall.InstallLogger.Log("Install AlertDB - AlertDBPassword = ********");
+                InstallLogger.Log("Install AlertDB - AlertDBPassword = ********");
             }
             this.label4.Focus();
         }

@@ -28,7 +28,7 @@ namespace DalsaVio.VelraBex.DBInstaller
         private CheckBox checkBoxNetwork;
         private CheckBox checkBoxDevice;
         private CheckBox checkBoxSoftware;
-        private GroupBox groupBoxPurge;
+        private System.Windows.Forms.GroupBox groupBoxPurge;
         private enum ePeriodIndex
         {
             Day,

@@ -33,7 +33,7 @@ namespace DalsaVio.VelraBex.DBInstaller
         private TextBox _loginTextBox;
         private Label instanceLabel;
         private TextBox _passwordTextBox;
-        private GroupBox groupBoxSqlSAType;
+        private System.Windows.Forms.GroupBox groupBoxSqlSAType;
 
         private Label userWarning;
 
@@ -81,7 +81,7 @@ namespace DalsaVio.VelraBex.DBInstaller
             _loginTextBox = new TextBox();
             instanceLabel = new Label();
             _passwordTextBox = new TextBox();
-            groupBoxSqlSAType = new GroupBox();
+            groupBoxSqlSAType = new System.Windows.Forms.GroupBox();
             userWarning = new Label();
             groupBoxSqlSAType.SuspendLayout();
             SuspendLayout();
@@ -337,11 +337,11 @@ namespace DalsaVio.VelraBex.DBInstaller
 
                 // An unrecognised SQL version only triggers a warning. Answering No keeps the user
                 // on this page.
-                if (_mainUserConnected && DbWizardData.Instance.SQLVersion == Types.eDbSqlVersion.unknow)
+                if (_mainUserConnected && DbWizardData.Instance.SQLVersion == ESqlVersion.Unknown)
                 {
                     if (DbWizardData.Instance.XmlConfigParser != null && args != null)
                     {
-                        Wizards.AutoInstall.InstallLogger.Log("SQL version not officially supported");
+                        InstallLogger.Log("SQL version not officially supported");
                     }
                     if (MessageBoxes.ShowWarningYesNo(this, "__desc_unsupported_version__") == DialogResult.No)
                     {
@@ -351,7 +351,7 @@ namespace DalsaVio.VelraBex.DBInstaller
                 }
                 else if (DbWizardData.Instance.XmlConfigParser != null && args != null)
                 {
-                    Wizards.AutoInstall.InstallLogger.Log("Connection to instance " + DbWizardData.Instance.Path + ": OK");
+                    InstallLogger.Log("Connection to instance " + DbWizardData.Instance.Path + ": OK");
                 }
             }
         }

@@ -42,6 +42,7 @@ namespace DalsaVio.VelraBex.DBInstaller
         public bool DoChangekey;
 
         public bool verified;
+        public EDbId DbId = EDbId.DBInstallerCnx;
         public bool installed;
 
         public string KeyPassword;

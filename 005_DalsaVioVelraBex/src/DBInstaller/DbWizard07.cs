@@ -1,4 +1,4 @@
-namespace DalsaVio.VelraBex.DbInstaller
+namespace DalsaVio.VelraBex.DBInstaller
 {
   using System;
   using System.Drawing;
@@ -14,7 +14,7 @@ namespace DalsaVio.VelraBex.DbInstaller
   /// and reports back through the two callbacks; leaving the page or closing the wizard asks that
   /// thread to stop and waits for it.
   /// </summary>
-  public class DbWizard07: BaseForm
+  public class DBWizard07: BaseForm
   {
     private Label descLabel;
     private ProgressBar progressBar;
@@ -26,7 +26,7 @@ namespace DalsaVio.VelraBex.DbInstaller
 
     private IContainer components = null;
 
-    public DbWizard07(WizardForm p, String label) : base(p,label)
+    public DBWizard07(WizardForm p, String label) : base(p,label)
     {
       //
       // Required for Windows Form Designer support

@@ -8,7 +8,7 @@ using System.IO;
 using System.Data.SqlClient;
 
 
-namespace DalsaVio.VelraBex.DbInstaller
+namespace DalsaVio.VelraBex.DBInstaller
 {
 	/// <summary>
 	/// Wizard page showing the uninstallation parameters for verification

@@ -9,14 +9,8 @@ using System.Data.SqlClient;
 using DalsaVio._Localization;
 using System.IO;
 
-namespace DalsaVio.VelraBex.DbInstaller
+namespace DalsaVio.VelraBex.DBInstaller
 {
-	/// <summary>
-	/// Delegate used in between the main thread and the thread executing the task
-	/// </summary>
-	internal delegate void ThreadCallback(string str, bool reset, bool final);
-	internal delegate void ProgressCallback(int max);
-
 	/// <summary>
 	/// Wizard page running the uninstallation and showing its progress
 	/// </summary>
@@ -239,7 +233,7 @@ namespace DalsaVio.VelraBex.DbInstaller
 								 !DbWizardData.Instance.DbUseSqlAccount,
 								 DbWizardData.Instance.Path, 
 								 DbWizardData.Instance.DbLogin, 
-								 DbWizardData.Instance.DbPassword, null, EDbId.DbMain))
+								 DbWizardData.Instance.DbPassword, null, DbWizardData.Instance.DbId))
 							 
 			{
 				// Runs on the worker thread with the page as owner. The run stops only when the

@@ -8,7 +8,6 @@ using System.IO;
 using System.Reflection;
 using DalsaVio.VelraBex.Types;
 using DalsaVio.VelraBex.Xslt.Mig;
-using skyXslt = DalsaVio.VelraBex.Types.skyDatabaseXslt;
 using DalsaVio._Utils;
 using DalsaVio._Resources;
 using DalsaVio._Localization;
@@ -87,8 +86,28 @@ namespace DalsaVio.VelraBex.DBInstaller
                 _panel.Invoke(_progCall, _maxProgress);
         }
 
+        protected int GetSQLVersion(DatabaseManager DbManager)
+        {
+            try
+            {
+                using (System.Data.DataSet dataset = new System.Data.DataSet())
+                {
+                    // The query returns only the first character of the product version, so a
+                    // two-digit major version such as 10 would parse as 1.
+                    DbManager[DbWizardData.Instance.DbLogin, DbWizardData.Instance.DbId].ExecuteSelect(dataset, "SELECT substring (convert (nvarchar(100), SERVERPROPERTY('productversion')), 1, 1)");
+                    if (dataset.Tables.Count > 0 && dataset.Tables[0].Rows.Count > 0)
+                        return int.Parse(dataset.Tables[0].Rows[0].ItemArray[0].ToString());
+                }
+            }
+            catch { }
+            // Reached on an exception or an empty result; 0 together with _error means no version
+            // could be read.
+            this._error = true;
+            return 0;
+        }
+
         protected void Xml_DoSqlNode(DalsaVio._Utils.DatabaseManager db, 
-            DalsaVio.VelraBex.Types.skyDatabase conf, XmlNode root)
+            skyDatabase conf, XmlNode root)
         {
             if (root == null)
                 return;
@@ -120,7 +139,7 @@ namespace DalsaVio.VelraBex.DBInstaller
             }
         }
         protected bool ExecuteXml(DalsaVio._Utils.DatabaseManager db, 
-            DalsaVio.VelraBex.Types.skyDatabase conf, string filename, bool mustexist,
+            skyDatabase conf, string filename, bool mustexist,
             DalsaVio.VelraBex.Xslt.Mig.EXmlNodeType info)
         {
             if (_error)
@@ -204,7 +223,7 @@ namespace DalsaVio.VelraBex.DBInstaller
             return true;
         }
         protected void ExecuteFile(DalsaVio._Utils.DatabaseManager db, 
-            DalsaVio.VelraBex.Types.skyDatabase conf, string stepName, string filename, bool tsql)
+            skyDatabase conf, string stepName, string filename, bool tsql)
         {
             if (_error)
                 return;

@@ -13,7 +13,7 @@ using DalsaVio.VelraBex._Types;
 using DalsaVio.VelraBex.Security;
 using System.Security.Cryptography ;
 
-namespace DalsaVio.VelraBex.DbInstaller
+namespace DalsaVio.VelraBex.DBInstaller
 {
     internal sealed class ThreadWithCallbackUpdate : ThreadWithCallbackBase
     {
@@ -97,7 +97,7 @@ namespace DalsaVio.VelraBex.DbInstaller
         /// runs process.&lt;version&gt;.xml. The loop ends when ExecuteXml returns false without a
         /// user stop, so a script is expected to move the reported version forward.
         /// </summary>
-        private void DoUpdate(DatabaseManager dbManager, eXmlNodeType info)
+        private void DoUpdate(DatabaseManager dbManager, Xslt.Mig.EXmlNodeType info)
         {
             try
             {
@@ -112,7 +112,7 @@ namespace DalsaVio.VelraBex.DbInstaller
                 _maxProgress += 4;
                 CallMaxCallback();
                 string storedProc = string.Empty;
-                if (info == eXmlNodeType.schema)
+                if (info == Xslt.Mig.EXmlNodeType.Schema)
                     storedProc = "sk_version_get";
                 else
                     storedProc = "sk_version_proc";
@@ -171,7 +171,7 @@ namespace DalsaVio.VelraBex.DbInstaller
                 CallCallback(Messages.GetString("Backup proceeding..."), false, false);
                 if (db.ExecuteQuery(request, false) == false)
                 {
-                    if (VelraBex._Controls.InfoMessageBox.ShowMessage(_panel, 
+                    if (InfoMessageBox.ShowMessage(_panel, 
                         VelraBex._Controls.MessageFormType.Error, 
                         Messages.GetString("__dbinstall__database_not_present__"), db.Error) == DialogResult.OK)
                     {
@@ -200,7 +200,7 @@ namespace DalsaVio.VelraBex.DbInstaller
                 CallCallback(Messages.GetString("Proceeding to restore..."), false, false);
                 if (db.ExecuteQuery(request, false) == false)
                 {                    
-                    if (VelraBex._Controls.InfoMessageBox.ShowMessage(_panel, 
+                    if (InfoMessageBox.ShowMessage(_panel, 
                         VelraBex._Controls.MessageFormType.Error, 
                         Messages.GetString("__dbinstall__database_not_present__"), db.Error) == DialogResult.OK)
                     {
@@ -1115,13 +1115,13 @@ namespace DalsaVio.VelraBex.DbInstaller
 
         /// <summary>
         /// The log box belongs to the UI thread, so the text is marshalled through Invoke. This
-        /// assumes _panel is a DbWizard42.
+        /// assumes _panel is a DBWizard42.
         /// </summary>
         private void AddLog(string format, params object[] parameters)
         {
-            DbWizard42 dbWizard42 = _panel as DbWizard42;
+            DBWizard42 dbWizard42 = _panel as DBWizard42;
             string formattedString = string.Format(Messages.GetString(format), parameters);
-            dbWizard42.Invoke(new Action<string>(((DbWizard42)_panel).textBoxLogsAdd), formattedString);
+            dbWizard42.Invoke(new Action<string>(((DBWizard42)_panel).TextBoxLogsAdd), formattedString);
         }
 
         /// <summary>
@@ -1153,7 +1153,7 @@ namespace DalsaVio.VelraBex.DbInstaller
                 RootKeyCollection nrc = new RootKeyCollection();
                 {
                     IDatabaseClient keydb = dbManager[DbWizardData.Instance.DbLogin, DbWizardData.Instance.DbId];
-                    using (SqlTransaction sqlt = keydb.Transaction)
+                    using (SqlTransaction sqlt = (SqlTransaction)keydb.Transaction)
                     {
                         // Root keys are read first because they fail hard on a wrong key. A wrong
                         // old certificate is therefore reported before any row is rewritten.
@@ -1337,8 +1337,8 @@ namespace DalsaVio.VelraBex.DbInstaller
                 // is restored afterwards even if an update failed. The database name is inserted
                 // unquoted.
                 dbManager[DbWizardData.Instance.DbLogin, DbWizardData.Instance.DbId].ExecuteQuery(string.Format("use MASTER\r\nALTER DATABASE {0} SET {1} WITH ROLLBACK IMMEDIATE\r\nUSE {0}", _database.Name, _database.UpdateRestriction), false);
-                DoUpdate(dbManager, eXmlNodeType.schema);
-                DoUpdate(dbManager, eXmlNodeType.procedure);
+                DoUpdate(dbManager, Xslt.Mig.EXmlNodeType.Schema);
+                DoUpdate(dbManager, Xslt.Mig.EXmlNodeType.Procedure);
                 dbManager[DbWizardData.Instance.DbLogin, DbWizardData.Instance.DbId].ExecuteQuery(string.Format("use MASTER\r\nALTER DATABASE {0} SET MULTI_USER", _database.Name), false);
             }
             // ChangeKey

@@ -23,14 +23,14 @@ namespace DalsaVio.VelraBex.DBInstaller
                     return;
 
                 //Global methode by version
-                string methodeName = string.Format(System.Globalization.CultureInfo.InvariantCulture, "version{0}", version.Replace(".", "_"));
+                string methodeName = string.Format(System.Globalization.CultureInfo.InvariantCulture, "Version{0}", version.Replace(".", "_"));
 
                 MethodInfo info = typeof(UpdateVersionCallback).GetMethod(methodeName);
                 // A version with no matching method needs no extra step.
                 if (info == null)
                     return;
 
-                info.Invoke(null, new object[] { client, version, isUpdate });
+                info.Invoke(null, new object[] { client });
 
             }
             catch

@@ -1420,7 +1420,7 @@ namespace DalsaVio.VelraBex._Types
                     using (MD5 mD5 = new MD5CryptoServiceProvider())
                     {
                         byte[] hash = mD5.ComputeHash(stream);
-                        long configSendVersion = StoredProcedures.GetConfigSendVersion(connection, strBuildFileName, hash, eTableType.version);
+                        long configSendVersion = StoredProcedures.GetConfigSendVersion(connection as IDatabaseClient, strBuildFileName, hash, eTableType.version);
                         // A version of 0 or less means the database gave none, and then no file is
                         // registered.
                         if (configSendVersion > 0L)

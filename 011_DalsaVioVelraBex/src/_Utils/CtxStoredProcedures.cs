@@ -14,7 +14,7 @@ namespace DalsaVio.VelraBex._Utils
     /// <summary>
     //// CtxStoredProcedures is a class used to manage stored procedure concerning the context
     /// </summary>
-    public sealed class CtxStoredProcedures
+    public sealed partial class CtxStoredProcedures
     {
         #region Public event
 

@@ -4,10 +4,8 @@ using System.IO;
 using System.Net;
 using System.Text;
 using System.Timers;
-using DalsaVio._EventArgs;
 using DalsaVio._Types;
 using DalsaVio._Utils;
-using DalsaVio._Security;
 using DalsaVio.Utils.Version;
 using DalsaVio.VelraBex.Types;
 

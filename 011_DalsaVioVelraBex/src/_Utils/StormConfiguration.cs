@@ -21,8 +21,8 @@ namespace DalsaVio.VelraBex._Utils
 
 		public static string LogDirectory {
 			get {
-				if( !Directory.Exists( _LogDirectory ) ) {
-					Directory.CreateDirectory( _LogDirectory );
+				if( !System.IO.Directory.Exists( _LogDirectory ) ) {
+					System.IO.Directory.CreateDirectory( _LogDirectory );
 				}
 				return _LogDirectory;
 			}
@@ -31,11 +31,11 @@ namespace DalsaVio.VelraBex._Utils
 		public static string TempDirectory {
 			get {
 				// The log folder is created before the Temp folder here.
-				if( !Directory.Exists( _LogDirectory ) ) {
-					Directory.CreateDirectory( _LogDirectory );
+				if( !System.IO.Directory.Exists( _LogDirectory ) ) {
+					System.IO.Directory.CreateDirectory( _LogDirectory );
 				}
-				if ( !Directory.Exists(_TempDirectory) ) {
-					Directory.CreateDirectory( _TempDirectory );
+				if ( !System.IO.Directory.Exists(_TempDirectory) ) {
+					System.IO.Directory.CreateDirectory( _TempDirectory );
 				}
 				return _TempDirectory;
 			}
@@ -43,8 +43,8 @@ namespace DalsaVio.VelraBex._Utils
 
 		public static string SaveDirectory {
 			get {
-				if( !Directory.Exists( _SaveDirectory ) ) {
-					Directory.CreateDirectory( _SaveDirectory );
+				if( !System.IO.Directory.Exists( _SaveDirectory ) ) {
+					System.IO.Directory.CreateDirectory( _SaveDirectory );
 				}
 				return _SaveDirectory;
 			}
@@ -52,8 +52,8 @@ namespace DalsaVio.VelraBex._Utils
 
 		public static string LocalSaveDirectory {
 			get {
-				if( !Directory.Exists( _LocalSaveDirectory ) ) {
-					Directory.CreateDirectory( _LocalSaveDirectory );
+				if( !System.IO.Directory.Exists( _LocalSaveDirectory ) ) {
+					System.IO.Directory.CreateDirectory( _LocalSaveDirectory );
 				}
 				return _LocalSaveDirectory;
 			}

@@ -4,13 +4,11 @@ using System.Security;
 using System.Resources;
 using System.Runtime.InteropServices;
 using System.Globalization;
-using DalsaVio.Ctx;
 using DalsaVio._Localization;
 using DalsaVio._Types;
 using DalsaVio._Utils;
 using DalsaVio.VelraBex._Types;
 using DalsaVio.VelraBex._Utils;
-using DalsaVio.VelraBex._Types._Utils;
 using DalsaVio.VelraBex.Plugins;
 
 namespace DalsaVio.VelraBex.Services

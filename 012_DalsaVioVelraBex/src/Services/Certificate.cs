@@ -50,10 +50,10 @@ namespace DalsaVio.VelraBex.Services
 			// A store id of zero or below means the environment has no store yet. One is created,
 			// and if the id is still not positive the method throws.
 			if (storeID <= 0)
-				StoredProcedures.CreateCertificateStore(Core.Instance.DatabaseConnection, environment.Guid, ref storeID);
+				StoredProcedures.CreateCertificateStore(Core.Instance.DatabaseConnection, environment.Guid, out storeID);
 
 			if (storeID <= 0)
-				throw new _Types.DalsaVioException("Could not create Certificates store");
+				throw new DalsaVio._Types.DalsaVioException("Could not create Certificates store");
 
 			// Reuses the cached instance for this id, so a repeated call for the same environment
 			// returns the same object.

@@ -10,7 +10,6 @@ using Microsoft.Win32;
 
 using DalsaVio._Utils;
 using DalsaVio.VelraBex._Utils;
-using DalsaVio.VelraBex.Types.Services;
 
 namespace DalsaVio.VelraBex.Services
 {

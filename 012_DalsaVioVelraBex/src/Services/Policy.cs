@@ -341,7 +341,7 @@ namespace DalsaVio.VelraBex.Services
                     return false;
                 }
 
-                string version = policy.Version;
+                var version = policy.Version;
 
                 if( StoredProcedures.UpdateskPolicy( connection, policy ) != 0 )
                 {

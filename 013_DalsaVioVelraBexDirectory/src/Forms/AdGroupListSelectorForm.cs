@@ -10,7 +10,6 @@ using DalsaVio._Utils;
 using DalsaVio._Localization;
 using DalsaVio._Resources;
 using DalsaVio.VelraBex.DirectoryInterface;
-using DalsaVio.VelraBex.DirectoryInterface.Services;
 using DalsaVio.VelraBex.DirectoryInterface.Entities;
 using DalsaVio.VelraBex.Services;
 

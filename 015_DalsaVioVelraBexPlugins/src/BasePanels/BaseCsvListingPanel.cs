@@ -14,7 +14,7 @@ using DalsaVio._Utils.Csv;
 using DalsaVio.Controls.GroupBox;
 using DalsaVio.VelraBex.Types;
 using DalsaVio.Utils.FileDialog;
-using DalsaVio._Utils.Win32;
+using static DalsaVio._Utils.Win32;
 using DalsaVio.ComponentModel;
 
 namespace DalsaVio.VelraBex.Plugins.BasePanels

@@ -199,55 +199,55 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes
         private static BatchHelperCollection InitializeBatchHelpers()
         {
             BatchHelperCollection l_helpers = new BatchHelperCollection();
-            l_helpers.Add(new BatchHelper((int)ECheck.CheckFile, "__keyword_test_file__",
+            l_helpers.Add(new BatchHelper((int)ECheck.File, "__keyword_test_file__",
                 "Checks for presence of named file on agent system. Returns TRUE if file is present. Otherwise returns FALSE."
                 , typeof(TestTypes.File.TestFile)));
-            l_helpers.Add(new BatchHelper((int)ECheck.CheckFileDate, "__keyword_test_file_date__",
+            l_helpers.Add(new BatchHelper((int)ECheck.FileDate, "__keyword_test_file_date__",
                 "Checks modification date of named file on agent system. Returns FALSE if file's last modification + time defined date are older than current date, or if file is not present. Otherwise, returns TRUE.",
                 typeof(TestTypes.File.TestFileDate)));
-            l_helpers.Add(new BatchHelper((int)ECheck.CheckFileSize, "__keyword_test_file_size__",
+            l_helpers.Add(new BatchHelper((int)ECheck.FileSize, "__keyword_test_file_size__",
                 "Checks size of named file on agent system. Returns TRUE if the file size is greater than or equal to the specified size. Otherwise returns FALSE. If file is not present returns FALSE.",
                 typeof(TestTypes.File.TestFileSize)));
-            l_helpers.Add(new BatchHelper((int)ECheck.CheckFileContent, "__keyword_test_file_content__",
+            l_helpers.Add(new BatchHelper((int)ECheck.FileContent, "__keyword_test_file_content__",
                 "Checks content of named file. Returns TRUE if the file contains character string specified, or if file is not present. If character string is not found, file doesn't exists or is bigger than 5MB, returns FALSE.",
                 typeof(TestTypes.File.TestFileContent)));
-            l_helpers.Add(new BatchHelper((int)ECheck.CheckRegistry, "__keyword_test_registrykey__", "__g_script_test_registrykey_description__", typeof(TestTypes.Registry.TestReg)));
-            l_helpers.Add(new BatchHelper((int)ECheck.CheckRegistryContent, "__keyword_test_registrykey_content__", "__g_script_test_registrykey_content_description__", typeof(TestTypes.Registry.TestRegContent)));
-            l_helpers.Add(new BatchHelper((int)ECheck.CheckService, "__keyword_test_service__",
+            l_helpers.Add(new BatchHelper((int)ECheck.Reg, "__keyword_test_registrykey__", "__g_script_test_registrykey_description__", typeof(TestTypes.Registry.TestReg)));
+            l_helpers.Add(new BatchHelper((int)ECheck.RegContent, "__keyword_test_registrykey_content__", "__g_script_test_registrykey_content_description__", typeof(TestTypes.Registry.TestRegContent)));
+            l_helpers.Add(new BatchHelper((int)ECheck.Service, "__keyword_test_service__",
                 "Checks for presence of a service. Returns TRUE if service is present. Otherwise returns FALSE.",
                 typeof(TestTypes.Service.TestService)));
-            l_helpers.Add(new BatchHelper((int)ECheck.CheckServiceState, "__keyword_test_service_status__",
+            l_helpers.Add(new BatchHelper((int)ECheck.ServiceStatus, "__keyword_test_service_status__",
                 "Checks status of a service. Returns true if the service status corresponds with the specified properties. Otherwise returns FALSE.",
                 typeof(TestTypes.Service.TestServiceState)));
-            l_helpers.Add(new BatchHelper((int)ECheck.CheckServiceType, "__keyword_test_service_type__",
+            l_helpers.Add(new BatchHelper((int)ECheck.ServiceType, "__keyword_test_service_type__",
                 "Checks type of service. Returns true if the service type corresponds with the specified properties. Otherwise returns FALSE.",
                 typeof(TestTypes.Service.TestServiceType)));
             l_helpers.Add(new BatchHelper((int)ECheck.CheckIP, "__keyword_test_network_ip__",
                 "Checks for specified network IP address. Returns TRUE if the IP address is present on one of the computer's network interfaces. Otherwise returns FALSE.",
                 typeof(TestTypes.Network.TestIP)));
-            l_helpers.Add(new BatchHelper((int)ECheck.CheckIPDefault, "__keyword_test_network_defaultip__",
+            l_helpers.Add(new BatchHelper((int)ECheck.CheckDefaultIP, "__keyword_test_network_defaultip__",
                 "Checks default IP address. Returns TRUE if the computer's default IP address corresponds with the defined value. Otherwise returns FALSE.",
                 typeof(TestTypes.Network.TestIPDefault)));
             l_helpers.Add(new BatchHelper((int)ECheck.CheckIPGate, "__keyword_test_network_defaultgate__",
                 "Checks default gateway IP address. Returns TRUE if the gateway IP address corresponds with the defined value. Otherwise returns FALSE.",
                 typeof(TestTypes.Network.TestIPGate)));
-            l_helpers.Add(new BatchHelper((int)ECheck.CheckIPDNS, "__keyword_test_network_dnsip__",
+            l_helpers.Add(new BatchHelper((int)ECheck.CheckIPDns, "__keyword_test_network_dnsip__",
                 "Checks DNS server IP address. Returns TRUE if the DNS IP address corresponds with the defined value. Otherwise returns FALSE.",
                 typeof(TestTypes.Network.TestIPDns)));
-            l_helpers.Add(new BatchHelper((int)ECheck.CheckInterface, "__keyword_test_network_activeinterface__",
+            l_helpers.Add(new BatchHelper((int)ECheck.CheckNetIfIds, "__keyword_test_network_activeinterface__",
                 "__desc_test_checkinterface__",
                 typeof(TestTypes.Network.TestInterface)));
             l_helpers.Add(new BatchHelper((int)ECheck.CheckConnection, "__keyword_test_network_connected__", "Check for connection between agent and server. If the agent is connected return TRUE, else return FALSE.", typeof(TestTypes.Network.TestConnection)));
-            l_helpers.Add(new BatchHelper((int)ECheck.CheckNameDNS, "__keyword_test_domain_name__",
+            l_helpers.Add(new BatchHelper((int)ECheck.CheckNameDns, "__keyword_test_domain_name__",
                 "Checks the default domain name. Returns TRUE if the computer's default domain name corresponds with the defined value. Otherwise returns FALSE.",
                 typeof(TestTypes.Network.TestNameDns)));
-            l_helpers.Add(new BatchHelper((int)ECheck.CheckUserAD, "__keyword_test_domain_user__",
+            l_helpers.Add(new BatchHelper((int)ECheck.UserAD, "__keyword_test_domain_user__",
                 "Checks Active Directory user. Returns TRUE if the user logged on the current interactive session corresponds with the one specified, otherwise returns FALSE.",
                 typeof(TestUserAD)));
-            l_helpers.Add(new BatchHelper((int)ECheck.CheckGroupAD, "__keyword_test_domain_group__", "__desc_test_groupad__", typeof(TestGroupAD)));
+            l_helpers.Add(new BatchHelper((int)ECheck.GroupAD, "__keyword_test_domain_group__", "__desc_test_groupad__", typeof(TestGroupAD)));
 
-            l_helpers.Add(new BatchHelper((int)ECheck.CheckProcessPresence, "Process", "Checks for presence of a process running. Returns true if process is running. Otherwise returns FALSE.", typeof(TestProcess)));
-            l_helpers.Add(new BatchHelper((int)ECheck.CheckProcessExec, "Run Process",
+            l_helpers.Add(new BatchHelper((int)ECheck.Process, "Process", "Checks for presence of a process running. Returns true if process is running. Otherwise returns FALSE.", typeof(TestProcess)));
+            l_helpers.Add(new BatchHelper((int)ECheck.RunProcess, "Run Process",
                 "Launches and checks execution of a process. If wait for execution is set to TRUE, the script will wait for the end of process execution before continuing with other actions. If the process execution continues for more than 10 minutes, the script will run in parallel. If wait for execution is set to FALSE, the script continues in parallel. Returns TRUE if process terminates properly. Otherwise returns FALSE.",
                 typeof(TestRunProcess)));
             l_helpers.Add(new BatchHelper((int)ECheck.CheckHostName, "Hostname",
@@ -264,26 +264,26 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes
 
             // These lookups use the ECheck value as the key, so each kind must have been added
             // above. BuildTest returns null for a kind that has no helper.
-            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckFile]));
-            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckFileDate]));
-            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckFileSize]));
-            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckFileContent]));
-            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckRegistry]));
-            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckRegistryContent]));
-            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckService]));
-            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckServiceState]));
-            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckServiceType]));
+            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.File]));
+            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.FileDate]));
+            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.FileSize]));
+            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.FileContent]));
+            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.Reg]));
+            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.RegContent]));
+            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.Service]));
+            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.ServiceStatus]));
+            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.ServiceType]));
             _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckIP]));
-            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckIPDefault]));
+            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckDefaultIP]));
             _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckIPGate]));
-            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckIPDNS]));
-            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckInterface]));
+            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckIPDns]));
+            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckNetIfIds]));
             _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckConnection]));
-            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckNameDNS]));
-            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckUserAD]));
-            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckGroupAD]));
-            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckProcessPresence]));
-            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckProcessExec]));
+            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckNameDns]));
+            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.UserAD]));
+            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.GroupAD]));
+            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.Process]));
+            _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.RunProcess]));
             _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckHostName]));
             _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckNetworkEnforcement]));
             _BuiltInTests.Add(BuildTest(l_helpers[(int)ECheck.CheckTrue]));

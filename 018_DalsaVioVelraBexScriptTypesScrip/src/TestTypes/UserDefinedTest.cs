@@ -151,7 +151,7 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes
 		{
 			// Does not call the base callback; only Name, Guid and the children are written.
 			XmlUtils.WriteAttribute(this, "Name", Name, w);
-			XmlUtils.WriteAttribute(this, "Guid", SkyGuid, w);
+			XmlUtils.WriteAttribute(this, "Guid", Guid, w);
 			XmlUtils.WriteCollectionToXml(Children, w);
 		}
 		#endregion

@@ -7,8 +7,8 @@ using DalsaVio._Controls;
 using DalsaVio._Types;
 using DalsaVio.VelraBex;
 using DalsaVio.VelraBex._Types;
+using DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.ActionTypes.File.UIFileEditor;
 using DalsaVio.VelraBex._Utils;
-using DalsaVio.VelraBex.Core;
 
 namespace DalsaVio.VelraBex.Plugins
 {
@@ -103,33 +103,33 @@ namespace DalsaVio.VelraBex.Plugins
 
 			#region Fill Helpers
 
-			_Helpers.Add(new BatchHelper((int)skStatement.eAction.Policy, ActionKeyWord.sApplyPolicy, ActionDefinition.sApplyPolicy, typeof(ActionPolicy)));
-			_Helpers.Add(new BatchHelper((int)skStatement.eAction.RestorePolicy, ActionKeyWord.sRestorePolicy, ActionDefinition.sRestorePolicy, typeof(ActionRestorePolicy)));
-			_Helpers.Add(new BatchHelper((int)skStatement.eAction.Configuration, ActionKeyWord.sApplyConfiguration, ActionDefinition.sApplyConfiguration, typeof(ActionConfiguration)));
-			_Helpers.Add(new BatchHelper((int)skStatement.eAction.RestoreConfiguration, ActionKeyWord.RestoreConfiguration, ActionDefinition.RestoreConfiguration, typeof(ActionRestoreConfiguration)));
+			_Helpers.Add(new BatchHelper((int)skStatement.eAction.policy, ActionKeyWord.sApplyPolicy, ActionDefinition.sApplyPolicy, typeof(ActionPolicy)));
+			_Helpers.Add(new BatchHelper((int)skStatement.eAction.restore_policy, ActionKeyWord.sRestorePolicy, ActionDefinition.sRestorePolicy, typeof(ActionRestorePolicy)));
+			_Helpers.Add(new BatchHelper((int)skStatement.eAction.configuration, ActionKeyWord.sApplyConfiguration, ActionDefinition.sApplyConfiguration, typeof(ActionConfiguration)));
+			_Helpers.Add(new BatchHelper((int)skStatement.eAction.restore_configuration, ActionKeyWord.RestoreConfiguration, ActionDefinition.RestoreConfiguration, typeof(ActionRestoreConfiguration)));
 
 			// AVP			
 
-			_Helpers.Add(new BatchHelper((int)skStatement.eAction.AvpState, ActionKeyWord.sAvpState, ActionDefinition.sAvpState, typeof(ActionAntivirusState)));
-			_Helpers.Add(new BatchHelper((int)skStatement.eAction.AvpForceUpdate, ActionKeyWord.sAvpForceUpdate, ActionDefinition.sAvpForceUpdate, typeof(ActionAntivirusForceUpdate)));
-			_Helpers.Add(new BatchHelper((int)skStatement.eAction.AvpStartScan, ActionKeyWord.sAvpStartScan, ActionDefinition.sAvpStartScan, typeof(ActionAntivirusStartScan)));
-			_Helpers.Add(new BatchHelper((int)skStatement.eAction.AvpStopScan, ActionKeyWord.sAvpStopScan, ActionDefinition.sAvpStopScan, typeof(ActionAntivirusStopScan)));
+			_Helpers.Add(new BatchHelper((int)skStatement.eAction.av_set_mode, ActionKeyWord.sAvpState, ActionDefinition.sAvpState, typeof(ActionAntivirusState)));
+			_Helpers.Add(new BatchHelper((int)skStatement.eAction.av_force_update, ActionKeyWord.sAvpForceUpdate, ActionDefinition.sAvpForceUpdate, typeof(ActionAntivirusForceUpdate)));
+			_Helpers.Add(new BatchHelper((int)skStatement.eAction.av_launch_scan, ActionKeyWord.sAvpStartScan, ActionDefinition.sAvpStartScan, typeof(ActionAntivirusStartScan)));
+			_Helpers.Add(new BatchHelper((int)skStatement.eAction.av_stop_scan, ActionKeyWord.sAvpStopScan, ActionDefinition.sAvpStopScan, typeof(ActionAntivirusStopScan)));
 			
-			_Helpers.Add(new BatchHelper((int)skStatement.eAction.RunProcess, ActionKeyWord.sRunProcess, ActionDefinition.sRunProcess, typeof(ActionRunProcess)));
-			_Helpers.Add(new BatchHelper((int)skStatement.eAction.RunService, ActionKeyWord.sRunService, ActionDefinition.sRunService, typeof(ActionRunService)));
-			_Helpers.Add(new BatchHelper((int)skStatement.eAction.ReloadBatch, ActionKeyWord.sReloadBatch, ActionDefinition.sReloadBatch, typeof(ActionReloadBatch)));
-			_Helpers.Add(new BatchHelper((int)skStatement.eAction.CopyFile, ActionKeyWord.sCopyFile, ActionDefinition.sCopyFile, typeof(ActionCopyFile)));
-			_Helpers.Add(new BatchHelper((int)skStatement.eAction.RenameFile, ActionKeyWord.sRenameFile, ActionDefinition.sRenameFile, typeof(ActionRenameFile)));
-			_Helpers.Add(new BatchHelper((int)skStatement.eAction.DeleteFile, ActionKeyWord.sDeleteFile, ActionDefinition.sDeleteFile, typeof(ActionDeleteFile)));
-			_Helpers.Add(new BatchHelper((int)skStatement.eAction.Message, ActionKeyWord.sMessage, ActionDefinition.sMessage, typeof(ActionMessage)));
-			_Helpers.Add(new BatchHelper((int)skStatement.eAction.Log, ActionKeyWord.sLog, ActionDefinition.sLog, typeof(ActionLog)));
-			_Helpers.Add(new BatchHelper((int)skStatement.eAction.Sleep, ActionKeyWord.sSleep, ActionDefinition.sSleep, typeof(ActionSleep)));
+			_Helpers.Add(new BatchHelper((int)skStatement.eAction.run_process, ActionKeyWord.sRunProcess, ActionDefinition.sRunProcess, typeof(ActionRunProcess)));
+			_Helpers.Add(new BatchHelper((int)skStatement.eAction.run_service, ActionKeyWord.sRunService, ActionDefinition.sRunService, typeof(ActionRunService)));
+			_Helpers.Add(new BatchHelper((int)skStatement.eAction.reload_batch, ActionKeyWord.sReloadBatch, ActionDefinition.sReloadBatch, typeof(ActionReloadBatch)));
+			_Helpers.Add(new BatchHelper((int)skStatement.eAction.copy_file, ActionKeyWord.sCopyFile, ActionDefinition.sCopyFile, typeof(ActionCopyFile)));
+			_Helpers.Add(new BatchHelper((int)skStatement.eAction.rename_file, ActionKeyWord.sRenameFile, ActionDefinition.sRenameFile, typeof(ActionRenameFile)));
+			_Helpers.Add(new BatchHelper((int)skStatement.eAction.delete_file, ActionKeyWord.sDeleteFile, ActionDefinition.sDeleteFile, typeof(ActionDeleteFile)));
+			_Helpers.Add(new BatchHelper((int)skStatement.eAction.message, ActionKeyWord.sMessage, ActionDefinition.sMessage, typeof(ActionMessage)));
+			_Helpers.Add(new BatchHelper((int)skStatement.eAction.log, ActionKeyWord.sLog, ActionDefinition.sLog, typeof(ActionLog)));
+			_Helpers.Add(new BatchHelper((int)skStatement.eAction.sleep, ActionKeyWord.sSleep, ActionDefinition.sSleep, typeof(ActionSleep)));
 
-			_Helpers.Add(new BatchHelper((int)skStatement.eAction.DownInterfaces, ActionKeyWord.sDownInterfaces, ActionDefinition.sDownInterfaces, typeof(ActionDownInterfaces)));
-			_Helpers.Add(new BatchHelper((int)skStatement.eAction.FlushInterfaces, ActionKeyWord.sFlushInterfaces, ActionDefinition.sFlushInterfaces, typeof(ActionFlushDownInterfaces)));
-			_Helpers.Add(new BatchHelper((int)skStatement.eAction.NetworkEnforcement, ActionKeyWord.sNetworkEnforcement, ActionDefinition.sNetworkEnforcement, typeof(ActionNetworkEnforcement)));
-			_Helpers.Add(new BatchHelper((int)skStatement.eAction.LockAndEncryptFile, ActionKeyWord.sLockEncryptFile, ActionDefinition.sLockEncryptFile, typeof(ActionLockEncryptFile)));
-			_Helpers.Add(new BatchHelper((int)skStatement.eAction.AllowNepBoot, ActionKeyWord.sAllowNepboot, ActionDefinition.sAllowNepboot, typeof(ActionAllowNepBoot)));
+			_Helpers.Add(new BatchHelper((int)skStatement.eAction.down_interfaces, ActionKeyWord.sDownInterfaces, ActionDefinition.sDownInterfaces, typeof(ActionDownInterfaces)));
+			_Helpers.Add(new BatchHelper((int)skStatement.eAction.flush_down_interfaces, ActionKeyWord.sFlushInterfaces, ActionDefinition.sFlushInterfaces, typeof(ActionFlushDownInterfaces)));
+			_Helpers.Add(new BatchHelper((int)skStatement.eAction.network_enforcement, ActionKeyWord.sNetworkEnforcement, ActionDefinition.sNetworkEnforcement, typeof(ActionNetworkEnforcement)));
+			_Helpers.Add(new BatchHelper((int)skStatement.eAction.lock_encrypt_files, ActionKeyWord.sLockEncryptFile, ActionDefinition.sLockEncryptFile, typeof(ActionLockEncryptFile)));
+			_Helpers.Add(new BatchHelper((int)skStatement.eAction.allow_nepboot, ActionKeyWord.sAllowNepboot, ActionDefinition.sAllowNepboot, typeof(ActionAllowNepBoot)));
 
 			#endregion
 
@@ -138,32 +138,32 @@ namespace DalsaVio.VelraBex.Plugins
 			// Each helper is looked up with its eAction value cast to int, so every eAction used
 			// here needs a matching helper added above. If a lookup returns null, BuildAction
 			// returns null and that null is still added to _BuiltInActions.
-			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.Policy]));
-			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.RestorePolicy]));
-			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.Configuration]));
-			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.RestoreConfiguration]));
+			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.policy]));
+			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.restore_policy]));
+			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.configuration]));
+			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.restore_configuration]));
 
 			// AVP			
 
-			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.AvpState]));
-			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.AvpForceUpdate]));
-			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.AvpStartScan]));
-			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.AvpStopScan]));
-			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.RunProcess]));
-			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.RunService]));
-			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.ReloadBatch]));
-			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.CopyFile]));
-			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.RenameFile]));
-			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.DeleteFile]));
-			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.Message]));
-			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.Log]));
-			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.Sleep]));
+			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.av_set_mode]));
+			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.av_force_update]));
+			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.av_launch_scan]));
+			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.av_stop_scan]));
+			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.run_process]));
+			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.run_service]));
+			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.reload_batch]));
+			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.copy_file]));
+			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.rename_file]));
+			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.delete_file]));
+			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.message]));
+			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.log]));
+			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.sleep]));
 
-			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.DownInterfaces]));
-			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.FlushInterfaces]));
-			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.NetworkEnforcement]));
-			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.LockAndEncryptFile]));
-			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.AllowNepBoot]));
+			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.down_interfaces]));
+			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.flush_down_interfaces]));
+			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.network_enforcement]));
+			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.lock_encrypt_files]));
+			_BuiltInActions.Add(BuildAction(_Helpers[(int)skStatement.eAction.allow_nepboot]));
 
 			#endregion
 		}
@@ -321,12 +321,12 @@ namespace DalsaVio.VelraBex.Plugins
 					// Apply Policy and Apply Configuration share one conf value, and so do the two
 					// restore actions. The conf file tells them apart only through the parameters
 					// written below.
-					if (Type == skStatement.eAction.Policy || Type == skStatement.eAction.Configuration)
+					if (Type == skStatement.eAction.policy || Type == skStatement.eAction.configuration)
 					{
 						writer.WriteAttributeString("value", skStatement.sConfiguration);
 					}
 
-					else if (Type == skStatement.eAction.RestorePolicy || Type == skStatement.eAction.RestoreConfiguration)
+					else if (Type == skStatement.eAction.restore_policy || Type == skStatement.eAction.restore_configuration)
 					{
 						writer.WriteAttributeString("value", skStatement.sRestoreConfiguration);
 					}

@@ -138,9 +138,9 @@ namespace DalsaVio.VelraBex.Plugins
 
         [Browsable(false),
         SkyDiffBrowsable(false)]
-        public override skStatement.eBatchType enumType
+        public override eBatchType enumType
         {
-            get { return skStatement.eBatchType.BATCH;}
+            get { return eBatchType.BATCH;}
         }
 
         [Browsable(false)]
@@ -185,7 +185,7 @@ namespace DalsaVio.VelraBex.Plugins
         [Browsable(false)]
         public string sType
         {
-            get { return skStatement.eBatchType.BATCH.ToString(); }
+            get { return eBatchType.BATCH.ToString(); }
         }
 
         [Browsable(false)]
@@ -365,7 +365,7 @@ namespace DalsaVio.VelraBex.Plugins
             {
                 // A statement that is being refreshed is not loaded again from the database.
                 if (DBState != skEntity.eDBState.REFRESH)
-                    CtxStoredProcedures.GetDataBatchs(Core.Instance.databaseConnection, this, skStatement.eBatchType.BATCH);
+                    CtxStoredProcedures.GetDataBatchs(Core.Instance.databaseConnection, this, eBatchType.BATCH);
             }
             catch (Exception e)
             {

@@ -125,7 +125,7 @@ namespace DalsaVio.VelraBex.Plugins
         [Browsable(false)]
         public string sType
         {
-            get { return skStatement.eBatchType.ACTION.ToString(); }
+            get { return eBatchType.ACTION.ToString(); }
         }
 
         [Browsable(false)]

@@ -9,7 +9,6 @@ using DalsaVio._Localization;
 
 using DalsaVio.VelraBex;
 using DalsaVio.VelraBex._Types;
-using DalsaVio.VelraBex.Core;
 
 namespace DalsaVio.VelraBex.Plugins
 {

@@ -6,7 +6,6 @@ using DalsaVio.VelraBex;
 using DalsaVio._Utils;
 using DalsaVio._Controls;
 using DalsaVio.VelraBex._Types;
-using DalsaVio.VelraBex.Plugins.Properties;
 
 namespace DalsaVio.VelraBex.Plugins {
 
@@ -106,63 +105,63 @@ namespace DalsaVio.VelraBex.Plugins {
             // These registrations run in the same order as the _BuiltInTests lookups below, which
             // fetch by (int)eCheck. Adding a check means adding it here at its enum position, or
             // _Helpers[index] will return the wrong helper.
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.File, TestKeyword.sFile, TestDefinition.sFile, typeof(TestFile)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.FileDate, TestKeyword.sFileDate, TestDefinition.sFileDate, typeof(TestFileDate)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.FileSize, TestKeyword.sFileSize, TestDefinition.sFileSize, typeof(TestFileSize)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.FileContent, TestKeyword.sFileContent, TestDefinition.sFileContent, typeof(TestFileContent)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.Registry, TestKeyword.sRegistry, TestDefinition.sRegistry, typeof(TestReg)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.RegistryContent, TestKeyword.sRegistryContent, TestDefinition.sRegistryContent, typeof(TestRegContent)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.Service, TestKeyword.sService, TestDefinition.sService, typeof(TestService)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.ServiceStatus, TestKeyword.sServiceStatus, TestDefinition.sServiceStatus, typeof(TestServiceState)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.ServiceType, TestKeyword.sServiceType, TestDefinition.sServiceType, typeof(TestServiceType)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.CheckIP, TestKeyword.sCheckIP, TestDefinition.sCheckIP, typeof(TestIP)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.CheckDefaultIP, TestKeyword.sCheckDefaultIP, TestDefinition.sCheckDefaultIP, typeof(TestIPDefault)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.CheckIPGate, TestKeyword.sCheckIPGate, TestDefinition.sCheckIPGate, typeof(TestIPGate)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.CheckIPDNS, TestKeyword.sCheckIPDNS, TestDefinition.sCheckIPDNS, typeof(TestIPDns)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.CheckInterface, TestKeyword.sCheckInterface, TestDefinition.sCheckInterface, typeof(TestInterface)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.CheckConnection, TestKeyword.sCheckConnection, TestDefinition.sCheckConnection, typeof(TestConnection)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.CheckNameDNS, TestKeyword.sCheckNameDNS, TestDefinition.sCheckNameDNS, typeof(TestNameDns)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.UserAD, TestKeyword.sUserAD, TestDefinition.sUserAD, typeof(TestUserAD)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.GroupAD, TestKeyword.sGroupAD, TestDefinition.sGroupAD, typeof(TestGroupAD)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.AntivirusState, TestKeyword.sAvpState, TestDefinition.sAvpState, typeof(TestAntivirusState)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.AntivirusSignature, TestKeyword.sAvpSigVersion, TestDefinition.sAvpSigVersion, typeof(TestAntivirusSignature)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.AntivirusEndScan, TestKeyword.sAvpEndScan, TestDefinition.sAvpEndScan, typeof(TestAntivirusEndScan)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.Process, TestKeyword.sProcess, TestDefinition.sProcess, typeof(TestProcess)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.RunProcess, TestKeyword.sRunProcess, TestDefinition.sRunProcess, typeof(TestRunProcess)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.Hostname, TestKeyword.sCheckHostname, TestDefinition.sCheckHostname, typeof(TestHostname)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.NetworkEnforcement, TestKeyword.sCheckNetEnforct, TestDefinition.sCheckNetEnforct, typeof(TestNetworkEnforcement)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.CheckTrue, TestKeyword.sCheckTrue, TestDefinition.sCheckTrue, typeof(TestTrue)));
-            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.CheckFalse, TestKeyword.sCheckFalse, TestDefinition.sCheckFalse, typeof(TestFalse)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.file, TestKeyword.sFile, TestDefinition.sFile, typeof(TestFile)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.file_date, TestKeyword.sFileDate, TestDefinition.sFileDate, typeof(TestFileDate)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.file_size, TestKeyword.sFileSize, TestDefinition.sFileSize, typeof(TestFileSize)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.file_content, TestKeyword.sFileContent, TestDefinition.sFileContent, typeof(TestFileContent)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.reg, TestKeyword.sRegistry, TestDefinition.sRegistry, typeof(TestReg)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.reg_content, TestKeyword.sRegistryContent, TestDefinition.sRegistryContent, typeof(TestRegContent)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.service, TestKeyword.sService, TestDefinition.sService, typeof(TestService)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.service_status, TestKeyword.sServiceStatus, TestDefinition.sServiceStatus, typeof(TestServiceState)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.service_type, TestKeyword.sServiceType, TestDefinition.sServiceType, typeof(TestServiceType)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.check_ip, TestKeyword.sCheckIP, TestDefinition.sCheckIP, typeof(TestIP)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.check_default_ip, TestKeyword.sCheckDefaultIP, TestDefinition.sCheckDefaultIP, typeof(TestIPDefault)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.check_ip_gate, TestKeyword.sCheckIPGate, TestDefinition.sCheckIPGate, typeof(TestIPGate)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.check_ip_dns, TestKeyword.sCheckIPDNS, TestDefinition.sCheckIPDNS, typeof(TestIPDns)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.check_netif_ids, TestKeyword.sCheckInterface, TestDefinition.sCheckInterface, typeof(TestInterface)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.check_connection, TestKeyword.sCheckConnection, TestDefinition.sCheckConnection, typeof(TestConnection)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.check_name_dns, TestKeyword.sCheckNameDNS, TestDefinition.sCheckNameDNS, typeof(TestNameDns)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.user_ad, TestKeyword.sUserAD, TestDefinition.sUserAD, typeof(TestUserAD)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.group_ad, TestKeyword.sGroupAD, TestDefinition.sGroupAD, typeof(TestGroupAD)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.av_get_current_state, TestKeyword.sAvpState, TestDefinition.sAvpState, typeof(TestAntivirusState)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.av_check_signature_version, TestKeyword.sAvpSigVersion, TestDefinition.sAvpSigVersion, typeof(TestAntivirusSignature)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.av_scan_finished, TestKeyword.sAvpEndScan, TestDefinition.sAvpEndScan, typeof(TestAntivirusEndScan)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.process, TestKeyword.sProcess, TestDefinition.sProcess, typeof(TestProcess)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.run_process, TestKeyword.sRunProcess, TestDefinition.sRunProcess, typeof(TestRunProcess)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.check_hostname, TestKeyword.sCheckHostname, TestDefinition.sCheckHostname, typeof(TestHostname)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.check_network_enforcement, TestKeyword.sCheckNetEnforct, TestDefinition.sCheckNetEnforct, typeof(TestNetworkEnforcement)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.check_true, TestKeyword.sCheckTrue, TestDefinition.sCheckTrue, typeof(TestTrue)));
+            _Helpers.Add(new BatchHelper((int)skStatement.eCheck.check_false, TestKeyword.sCheckFalse, TestDefinition.sCheckFalse, typeof(TestFalse)));
 
             // Each built-in prototype is built from the helper at its enum index. BuildTest
             // returns null on failure, so this collection can hold null entries.
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.File]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.FileDate]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.FileSize]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.FileContent]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.Registry]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.RegistryContent]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.Service]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.ServiceStatus]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.ServiceType]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.CheckIP]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.CheckDefaultIP]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.CheckIPGate]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.CheckIPDNS]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.CheckInterface]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.CheckConnection]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.CheckNameDNS]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.UserAD]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.GroupAD]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.AntivirusState]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.AntivirusSignature]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.AntivirusEndScan]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.Process]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.RunProcess]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.Hostname]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.NetworkEnforcement]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.CheckTrue]));
-            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.CheckFalse]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.file]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.file_date]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.file_size]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.file_content]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.reg]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.reg_content]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.service]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.service_status]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.service_type]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.check_ip]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.check_default_ip]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.check_ip_gate]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.check_ip_dns]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.check_netif_ids]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.check_connection]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.check_name_dns]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.user_ad]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.group_ad]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.av_get_current_state]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.av_check_signature_version]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.av_scan_finished]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.process]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.run_process]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.check_hostname]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.check_network_enforcement]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.check_true]));
+            _BuiltInTests.Add(BuildTest(_Helpers[(int)skStatement.eCheck.check_false]));
         }
 
         /// <summary>

@@ -9,6 +9,7 @@ using System.Xml;
 
 using DalsaVio;
 using DalsaVio._Utils;
+using DalsaVio._Types;
 using DalsaVio._Localization;
 
 using DalsaVio.VelraBex;

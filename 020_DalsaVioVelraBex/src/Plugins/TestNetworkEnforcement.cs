@@ -5,7 +5,6 @@ using DalsaVio.VelraBex._Types;
 using DalsaVio._Controls;
 using DalsaVio._Utils;
 using System.Xml;
-using DalsaVio.VelraBex.Plugins.Properties;
 
 namespace DalsaVio.VelraBex.Plugins {
     public class TestNetworkEnforcement : Test {

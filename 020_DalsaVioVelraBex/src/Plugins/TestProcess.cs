@@ -10,6 +10,7 @@ using DalsaVio._Localization;
 
 using DalsaVio.VelraBex;
 using DalsaVio.VelraBex._Types;
+using DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.ActionTypes.File.UIFileEditor;
 
 namespace DalsaVio.VelraBex.Plugins
 {

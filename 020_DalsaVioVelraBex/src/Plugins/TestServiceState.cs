@@ -5,7 +5,6 @@ namespace DalsaVio.VelraBex.Plugins
 	using System.Diagnostics.CodeAnalysis;
 	using System.Xml;
 	using DalsaVio.VelraBex._Types;
-	using DalsaVio._UITypeEditors;
 	using DalsaVio._Types;
 	using DalsaVio._Utils;
 
@@ -82,7 +81,6 @@ namespace DalsaVio.VelraBex.Plugins
 	using System.Diagnostics.CodeAnalysis;
 	using System.Xml;
 	using DalsaVio.VelraBex._Types;
-	using DalsaVio._UITypeEditors;
 	using DalsaVio._Types;
 	using DalsaVio._Utils;
 
@@ -157,7 +155,6 @@ namespace DalsaVio.VelraBex.Plugins
 	using System.Diagnostics.CodeAnalysis;
 	using System.Xml;
 	using DalsaVio.VelraBex._Types;
-	using DalsaVio._UITypeEditors;
 	using DalsaVio._Types;
 	using DalsaVio._Utils;
 
@@ -205,7 +202,6 @@ namespace DalsaVio.VelraBex.Plugins
 	using System.Windows.Forms.Design;
 	using System.Xml;
 	using DalsaVio.VelraBex._Types;
-	using DalsaVio._UITypeEditors;
 	using DalsaVio._Types;
 	using DalsaVio._Utils;
 

@@ -6,7 +6,6 @@ namespace DalsaVio.VelraBex.Wizards
     using System.Runtime.CompilerServices;
     using DalsaVio._Controls;
     using DalsaVio.VelraBex._Types;
-    using DalsaVio.VelraBex.Core;
 
     /// <summary>
     /// One device pattern: type plus vendor, product and serial ids, where a zero id or empty

@@ -9,8 +9,6 @@ using DalsaVio._Utils;
 using DalsaVio._Localization;
 using DalsaVio.VelraBex._Controls;
 using DalsaVio.VelraBex._Types;
-using DalsaVio.VelraBex.Core.Utils;
-using DalsaVio.VelraBex.Core.Drivers;
 
 namespace DalsaVio.VelraBex.Wizards
 {

@@ -48,6 +48,11 @@ namespace DalsaVio.VelraBex.Wizards
 		}
 	}
 
+	/// <summary>Marks the policy wizard pages PolicyManagerMainPanel loads from this assembly.</summary>
+	public interface IWizardAdvanced
+	{
+	}
+
 	/// <summary>Interface pour les controles enfants de la fenêtre de PolicyProperties.</summary>
 	public interface IWizardParent
 	{
@@ -66,6 +71,15 @@ namespace DalsaVio.VelraBex.Plugins
 	using System;
 	using System.Xml;
 	using DalsaVio._Utils;
+
+	/// <summary>Statement that holds others (test, action, batch).</summary>
+	public interface IParentStatement
+	{
+		eBatchType enumType
+		{
+			get;
+		}
+	}
 
 	/// <summary>Interface d'un élément empilable.</summary>
 	public interface IStackable

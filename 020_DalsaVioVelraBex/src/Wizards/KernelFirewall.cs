@@ -13,7 +13,6 @@ using DalsaVio._Localization;
 using DalsaVio.VelraBex;
 using DalsaVio.VelraBex._Controls;
 using DalsaVio.VelraBex._Types;
-using DalsaVio.VelraBex.Core;
 
 
 namespace DalsaVio.VelraBex.Wizards

@@ -9,7 +9,6 @@ using DalsaVio._Controls;
 using DalsaVio._Localization;
 using DalsaVio._Utils;
 
-using DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex._Types;
 using DalsaVio.VelraBex._Controls;
 
@@ -70,11 +69,11 @@ namespace DalsaVio.VelraBex.Wizards
 
 
             // gestion layout 
-            this.propertyListView1.Columns.Key = Core.Core.Instance.GetKey(this, this.propertyListView1);
+            this.propertyListView1.Columns.Key = Core.Instance.GetKey(this, this.propertyListView1);
             // Saved column layout is applied after the mode toggle, so stored settings can
             // override the simple-mode visibility.
-            XmlUtils.LoadSingleConfiguration(this.propertyListView1.Columns, Core.Core.Instance.XmlcoreConfiguration);
-            Core.Core.Instance.LayoutTable.Add(this.propertyListView1.Columns);
+            XmlUtils.LoadSingleConfiguration(this.propertyListView1.Columns, Core.Instance.XmlcoreConfiguration);
+            Core.Instance.LayoutTable.Add(this.propertyListView1.Columns);
 		}
 
 		protected override DalsaVio._Controls.ListViewColumnEx GroupColumn

@@ -10,6 +10,7 @@ using DalsaVio._Controls;
 using DalsaVio._Utils;
 using DalsaVio._Localization;
 using DalsaVio.VelraBex._Types;
+using Rule = DalsaVio.VelraBex._Types.Rule;
 
 namespace DalsaVio.VelraBex.Wizards
 {

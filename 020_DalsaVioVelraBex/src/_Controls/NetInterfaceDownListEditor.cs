@@ -9,7 +9,6 @@ using DalsaVio._Utils;
 using DalsaVio.VelraBex._Types;
 using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex._Controls;
-using DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Wizards;
 
 namespace DalsaVio.VelraBex._Controls

@@ -20,6 +20,11 @@ namespace DalsaVio._Controls
 		//-----------------------------------------------------------------------------------------------------
 		public static bool _init = false;
 		/// <summary>
+		/// Set by designer code of the editors; the images are the shared ones whatever the values.
+		/// </summary>
+		public int ImageIndex { get; set; }
+		public Size ImageSize { get; set; }
+		/// <summary>
 		/// One collection shared by every instance; each constructor assigns this same object to
 		/// its Images, so a bitmap loaded once is visible through every list.
 		/// </summary>
@@ -331,7 +336,10 @@ namespace DalsaVio._Controls
 			KernelTrusted = check_green_1, KernelBlocked = check_red_0, ImgListVelraBex = DalsaVio, Except = negaterule, Error = Error_0, ENCRYPTION_UC_USER = user_protect,
 			ENCRYPTION_UC_COMPUTER = pc_cipher, DirectionOut = arrow_right_blue_1, DirectionIn = arrow_left_blue_1, DeviceMonitoringWrite = toolbar_save,
 			DeviceMonitoringRead = import, Computer2 = computer, Block = check_red_0, Batch = file_script3, Ask = ask, Administration = perms, ActionBtnBlock = check_red_0,
-			AV = antivirus, ADDRESS_GROUP = network_0
+			AV = antivirus, ADDRESS_GROUP = network_0,
+			ieObjectOthers = option_ok, ieObjectDisabled = option_ko, OK_sm = check_green_1, KO_sm = check_red_0, dot = order, Proxy = http, s_configuration = config,
+			Enable = option_ok, Disable = option_ko, LocalConnection = network_card, ServerNetwork = network2, ADD = toolbar_add, REMOVE = toolbar_remove, FILE_OBJECT = file_structure,
+			ImageList_31 = time, ImageList_12 = http
 		}
 		//-----------------------------------------------------------------------------------------------------
 		

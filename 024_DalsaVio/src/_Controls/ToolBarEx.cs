@@ -33,6 +33,15 @@ namespace DalsaVio._Controls
 		public ToolBarExButtonCollection Buttons
 		{
 			get { return _Buttons; }
+			set
+			{
+				// The buttons given are copied into the toolbar's own collection, which keeps its events.
+				if (value == _Buttons)
+					return;
+				_Buttons.Clear();
+				foreach (ToolBarExButton button in value)
+					_Buttons.Add(button);
+			}
 		}
 
 		[Category("_DalsaVio"), DefaultValue(null)]

@@ -71,6 +71,29 @@ namespace DalsaVio._Utils
 			Logger.Instance.LogUserMessage(String.Format("{0} : {1}.", _Localization.Messages.GetString("Invalid database host specified in master", true), host), eMessageSeverity.Error);
 			return false;
 		}
+		/// <summary>
+		/// Login under a connection id: the client stays the login's, the id names it for Logout(id).
+		/// A null initialDB keeps the server's default database.
+		/// </summary>
+		public bool Login(DatabaseClientType DbType, bool winAuth, string host, string login, string password, string initialDB, EDbId id)
+		{
+			lock (this)
+			{
+				this._Ids[id] = login;
+			}
+			return initialDB == null ? this.Login(DbType, winAuth, host, login, password) : this.Login(DbType, winAuth, host, login, password, initialDB);
+		}
+		private Hashtable _Ids = new Hashtable();
+		public bool Logout(EDbId id)
+		{
+			string login = this._Ids[id] as string;
+			this._Ids.Remove(id);
+			return login != null && this.Logout(login);
+		}
+		public IDatabaseClient this[string login, EDbId id]
+		{
+			get { return this[login]; }
+		}
 		private bool ClientLogin(DatabaseClientType DbType, string login,string connectionString)
 		{
 				lock (this)

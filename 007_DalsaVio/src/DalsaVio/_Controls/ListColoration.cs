@@ -11,6 +11,9 @@ namespace DalsaVio._Controls
         Custom,
         TwoLineColoration,
         CustomAndTwoLine,
+        // names the callers use
+        Alternate = TwoLineColoration, ALTERNATE = TwoLineColoration, Alternation = TwoLineColoration, Row = TwoLineColoration,
+        Checked = Custom, Unchecked = Custom,
     };
 
     /// <summary>

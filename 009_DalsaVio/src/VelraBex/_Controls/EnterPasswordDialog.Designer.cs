@@ -4,6 +4,7 @@ namespace DalsaVio.VelraBex._Controls
     using System.Windows.Forms;
     using DalsaVio._Controls;
     using DalsaVio._Localization;
+    using GroupBox = DalsaVio._Controls.GroupBox;
 
     public sealed class EnterPasswordDialog : SkyForm
     {

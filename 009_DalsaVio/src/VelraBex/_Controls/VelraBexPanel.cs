@@ -46,6 +46,17 @@ namespace DalsaVio.VelraBex._Controls
         [Category("VelraBex Panel"), Localizable(true)]
         public virtual string PluginCategory { get; set; } = "Misc";
 
+        /// <summary>Older names of PluginDescription and of the image (an index in the shared list).</summary>
+        [Browsable(false)]
+        public string Description
+        {
+            get { return PluginDescription; }
+            set { PluginDescription = value; }
+        }
+
+        [Browsable(false)]
+        public int ImageIndex { get; set; } = -1;
+
         /// <summary>
         /// Defaults to admin mode, so a panel that does not override this is left out when the
         /// console runs in user mode.
@@ -292,8 +303,35 @@ namespace DalsaVio.VelraBex._Controls
     /// Working panel that is used by the wizard to provide data input, do the work,
     /// and propose continuum (next/back)
     /// </summary>
-    public class WizardPanel : VelraBexPanel
+    public class WizardPanel : VelraBexPanel, _Types.IPlugin
     {
+        #region Older plugin interface (_Types.IPlugin), as the policy wizards use it
+        protected _Types.skPolicy _Policy = null;
+        protected _Types.eUserMode _UserMode = _Types.eUserMode.Standard;
+
+        public virtual _Types.skPolicy Policy
+        {
+            get { return this._Policy; }
+            set { this._Policy = value; }
+        }
+
+        public virtual Type IWizardType { get; set; } = null;
+
+        public _Types.IPluginCollection SubCategories { get; set; } = null;
+
+        _Types.eUserMode _Types.IPlugin.UserMode
+        {
+            get { return this._UserMode; }
+            set { this._UserMode = value; }
+        }
+
+        /// <summary>A wizard page needs no permission beyond its host's.</summary>
+        _Types.ePermissions[] _Types.IPlugin.PermissionRequired
+        {
+            get { return new _Types.ePermissions[] { _Types.ePermissions.None }; }
+        }
+        #endregion
+
         /// <summary>
         /// Size is fixed at 448 by 208 in the designer part, which runs after the base constructor
         /// has set its own name.

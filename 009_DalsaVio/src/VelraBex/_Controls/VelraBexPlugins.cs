@@ -310,6 +310,31 @@ namespace DalsaVio.VelraBex._Controls
             }
         }
 
+        /// <summary>
+        /// Same as above; tbase, when given, keeps only the types derived from it, and showErrors
+        /// false only logs a load failure (e.g. a missing wizard assembly).
+        /// </summary>
+        public static void LoadPluginsFromFile(String name, ArrayList plugins, Type tinterface, Type tbase, bool showErrors)
+        {
+            try
+            {
+                if (name == null || name.Length == 0 || plugins == null || tinterface == null || tinterface.IsInterface == false)
+                    return;
+
+                ArrayList found = new ArrayList();
+                LoadPluginsFromAssembly(Assembly.LoadFrom(name), found, tinterface);
+                foreach (Type type in found)
+                {
+                    if (tbase == null || type.IsSubclassOf(tbase))
+                        plugins.Add(type);
+                }
+            }
+            catch (System.Exception e)
+            {
+                Logger.Instance.ShowException(e, showErrors ? Logger.eLogMode.ALL_VISUAL : Logger.eLogMode.LogFile);
+            }
+        }
+
         public static bool TypePermitted(IPlugin plugin, Types.UserManagement.Permissions.PermissionCollection permission)
         {
             // An empty or null array denies the plugin; only an explicit first entry of NONE
@@ -338,6 +363,27 @@ namespace DalsaVio.VelraBex._Controls
                 return false;
 
             return true;
+        }
+
+        /// <summary>
+        /// Older generation (_Types.IPlugin): in debug every plugin is permitted, else as above.
+        /// </summary>
+        public static bool TypePermitted(_Types.IPlugin plugin, _Types.PermissionCollection permission, bool debug)
+        {
+            if (debug)
+                return true;
+
+            _Types.ePermissions[] permissions = plugin.PermissionRequired;
+            if (permissions == null || permissions.Length == 0)
+                return false;
+
+            if (permissions[0] == _Types.ePermissions.None)
+                return true;
+
+            if (permission == null)
+                return false;
+
+            return permission.IsPermitted(permissions);
         }
         #endregion Helper methods
 
@@ -494,6 +540,73 @@ namespace DalsaVio.VelraBex._Controls
             catch (System.Exception e)
             {
                 Logger.Instance.ShowException(e, Logger.eLogMode.ALL_VISUAL);
+            }
+        }
+
+        /// <summary>
+        /// Older generation (_Types.IPlugin, e.g. the policy wizards): creates the permitted types
+        /// and inserts them by LoadingRank, after those of equal rank. Advanced plugins are left
+        /// out in standard mode.
+        /// </summary>
+        public static void InstanciatePlugins(ArrayList plugins, _Types.IPluginCollection list,
+                                                _Types.PermissionCollection permissions, _Types.eUserMode usermode)
+        {
+            if (plugins == null || list == null)
+                return;
+
+            foreach (Type type in plugins)
+            {
+                try
+                {
+                    if (type == null || type.GetConstructor(Type.EmptyTypes) == null)
+                        continue;
+
+                    _Types.IPlugin instance = Activator.CreateInstance(type) as _Types.IPlugin;
+                    if (instance == null || TypePermitted(instance, permissions, false) == false)
+                        continue;
+
+                    if (instance.UserMode == _Types.eUserMode.Advanced && usermode == _Types.eUserMode.Standard)
+                        continue;
+
+                    instance.Create();
+
+                    int ii = 0;
+                    while (ii < list.Count && list[ii].LoadingRank <= instance.LoadingRank)
+                        ii++;
+                    list.Insert(ii, instance);
+                }
+                catch (System.Exception e)
+                {
+                    Logger.Instance.ShowException(e, Logger.eLogMode.ALL_VISUAL);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Loads the sub categories of the wizards already instantiated: for each one that names
+        /// an IWizardType, the types of the wizard assembly implementing it, down every level.
+        /// </summary>
+        public static class WizardSubCategoryLoader
+        {
+            public static void EndInit(String file, _Types.IPluginCollection wizards, _Types.IPlugin parent,
+                                        _Types.PermissionCollection permissions, _Types.eUserMode usermode)
+            {
+                if (wizards == null)
+                    return;
+
+                foreach (_Types.IPlugin wizard in wizards)
+                {
+                    // a wizard naming its parent's type would load itself again
+                    if (wizard == null || wizard.IWizardType == null || (parent != null && wizard.IWizardType == parent.IWizardType))
+                        continue;
+
+                    ArrayList types = new ArrayList();
+                    _Types.IPluginCollection subcategories = new _Types.IPluginCollection();
+                    LoadPluginsFromFile(file, types, wizard.IWizardType, null, false);
+                    InstanciatePlugins(types, subcategories, permissions, usermode);
+                    EndInit(file, subcategories, wizard, permissions, usermode);
+                    wizard.SubCategories = subcategories;
+                }
             }
         }
         #endregion

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Data;
 using DalsaVio._Controls;
 using DalsaVio._Localization;
+using GroupBox = DalsaVio._Controls.GroupBox;
 
 namespace DalsaVio.VelraBex._Controls
 {

@@ -25,6 +25,10 @@ namespace DalsaVio.VelraBex._Controls
             groupBoxMain.Label = label;
 		}
 
+		public userDialog(eUserDldg flag, int index, string label) : this( flag, (DalsaVio._Controls.StaticImageList.eImages)index, label )
+		{
+		}
+
 
 
         /// <summary>

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using DalsaVio._Controls;
 using DalsaVio._Localization;
 using DalsaVio._Utils.Csv;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Plugins.BasePanels;
 using DalsaVio.VelraBex.Services;
 using DalsaVio.VelraBex.Types;

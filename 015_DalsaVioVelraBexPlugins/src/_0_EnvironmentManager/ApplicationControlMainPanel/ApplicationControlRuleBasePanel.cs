@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Collections.Generic;
 
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Types;
 using DalsaVio.VelraBex.Types.ApplicationIdentifierConfiguration;
 using DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl;

@@ -15,7 +15,7 @@ using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
 using DalsaVio.VelraBex.Types.UserManagement.Permissions;
 using DalsaVio.VelraBex.Types.ApplicationIdentifierConfiguration;
 
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Services;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel;
 

@@ -2,7 +2,7 @@ using DalsaVio._Controls.Menus;
 using DalsaVio._Localization;
 using DalsaVio._Resources;
 using DalsaVio._Utils;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.DirectoryInterface;
 using DalsaVio.VelraBex.DirectoryInterface.Entities;
 using DalsaVio.Platform.ApplicationInstance;

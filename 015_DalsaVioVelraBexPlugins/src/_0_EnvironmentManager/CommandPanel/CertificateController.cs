@@ -13,7 +13,7 @@ using DalsaVio._Localization;
 using DalsaVio._Utils;
 
 using DalsaVio.VelraBex.Services;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Types;
 using DalsaVio.VelraBex.Types.Certificates;
 using DalsaVio.VelraBex.Types.UserManagement.Permissions;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using DalsaVio.Extensions.Dictionary;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Directory;
 using DalsaVio.VelraBex.DirectoryInterface;
 using DalsaVio.Extensions.Enumerable;

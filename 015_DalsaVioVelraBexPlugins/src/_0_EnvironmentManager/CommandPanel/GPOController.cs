@@ -15,7 +15,7 @@ using DalsaVio._Localization;
 using DalsaVio._Resources;
 using DalsaVio._Utils;
 using DalsaVio.Extensions.Enumerable;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Directory.ActiveDirectory;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.Migration;

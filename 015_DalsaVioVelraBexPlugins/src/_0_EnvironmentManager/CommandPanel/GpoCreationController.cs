@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using System.Windows.Interop;
 using DalsaVio._Localization;
 using DalsaVio.Extensions.Dictionary;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager.ViewModels;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager.Views;
 using DalsaVio.VelraBex.Services;

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using System.Drawing.Printing;
 using DalsaVio._Controls;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex._Types;
 using System.Collections.Generic;
 using DalsaVio.VelraBex._Types.ExtendedXP;

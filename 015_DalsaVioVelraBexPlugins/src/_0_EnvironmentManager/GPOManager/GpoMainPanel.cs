@@ -3,7 +3,7 @@ using DalsaVio._Controls;
 using DalsaVio._Localization;
 using DalsaVio.ComponentModel;
 using DalsaVio.VelraBex._Controls;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel;
 using DalsaVio.VelraBex.Services;

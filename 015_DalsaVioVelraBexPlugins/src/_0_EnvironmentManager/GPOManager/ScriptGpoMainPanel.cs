@@ -16,7 +16,7 @@ using DalsaVio.VelraBex.Services.Environment;
 using DalsaVio._Controls.Panels;
 using DalsaVio.VelraBex.Plugins.Properties;
 using DalsaVio._Localization;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Logs;
 
 namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager

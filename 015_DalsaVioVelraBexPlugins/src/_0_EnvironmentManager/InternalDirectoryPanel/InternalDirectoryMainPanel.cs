@@ -4,7 +4,7 @@ using DalsaVio.VelraBex.Types.InternalDirectory;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.GPOLinks;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.Servers;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Services;
 
 namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.InternalDirectoryPanel

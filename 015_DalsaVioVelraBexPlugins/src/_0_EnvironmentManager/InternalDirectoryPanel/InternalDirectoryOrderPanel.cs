@@ -13,7 +13,6 @@ using DalsaVio.VelraBex.Types;
 using DalsaVio.VelraBex.Types.Agent;
 using DalsaVio.VelraBex.Services.Agent.API.Enums;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel;
-using DalsaVio.VelraBex.Core.Enums;
 using DalsaVio.VelraBex.Services.Agent.API.Exceptions;
 using DalsaVio.VelraBex.Services.Agent.API.Listeners;
 using DalsaVio.VelraBex.Types.InternalDirectory;
@@ -21,7 +20,7 @@ using DalsaVio.VelraBex.Types.Module;
 using DalsaVio.VelraBex.Utils;
 using InternalDirectoryForDalsaVio = DalsaVio.VelraBex.Types.InternalDirectory.SKInternalDirectory;
 using Module = DalsaVio.VelraBex.Services.Module;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Services;
 
 namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.InternalDirectoryPanel {

@@ -353,7 +353,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
 
             if (group is WifiAccessPointRuleCollection)
             {
-                if ((group.State == EEnableState.ENABLED) && _currentNetworkSecurity.WifiEncryptionSettings.AllowWifi == eAllowedDenied.ALLOWED  && _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState == EEnabledDisabledSetting.DISABLED)
+                if ((group.State == EEnableState.ENABLED) && _currentNetworkSecurity.WifiEncryptionSettings.AllowWifi == eAllowedDenied.Allowed  && _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState == EEnabledDisabledSetting.DISABLED)
                 {
                     node.ForeColor = Colors.ControlText;
                     node.NodeFont = null;
@@ -385,7 +385,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
 
             if (group is WifiAccessPointRuleCollection)
             {
-                if ((group.State != EEnableState.ENABLED) || _currentNetworkSecurity.WifiEncryptionSettings.AllowWifi != eAllowedDenied.ALLOWED || _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState != EEnabledDisabledSetting.DISABLED)
+                if ((group.State != EEnableState.ENABLED) || _currentNetworkSecurity.WifiEncryptionSettings.AllowWifi != eAllowedDenied.Allowed || _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState != EEnabledDisabledSetting.DISABLED)
                 {
                     return string.Format("{0} ({1})", group.Name, Messages.GetString("__enum_disabled__"));
                 }

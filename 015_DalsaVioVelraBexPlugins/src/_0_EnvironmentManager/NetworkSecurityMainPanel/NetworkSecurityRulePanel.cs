@@ -11,7 +11,7 @@ using DalsaVio._Controls;
 using DalsaVio._Utils;
 using DalsaVio.Utils.FileDialog;
 
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.BasePanels;
 using DalsaVio.VelraBex.Interfaces;
 using DalsaVio.VelraBex.Types;

@@ -1,7 +1,7 @@
 using DalsaVio._Controls;
 using DalsaVio._Localization;
 using DalsaVio._Utils;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Directory;
 using DalsaVio.VelraBex.Interfaces;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.BasePanels;

@@ -7,8 +7,6 @@ using DalsaVio._Controls;
 using DalsaVio._Utils;
 using DalsaVio.ComponentModel;
 using DalsaVio.VelraBex.ComponentModel.Conversion.Directory.Settings;
-using DalsaVio.VelraBex.Core.Services;
-using DalsaVio.VelraBex.Core.Services.PolicyFilters;
 using DalsaVio.VelraBex.Interfaces;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.EnvironmentEditor;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel.InnerPanels;

@@ -10,7 +10,7 @@ using DalsaVio._Controls;
 using DalsaVio._Localization;
 using DalsaVio.VelraBex.Types;
 using DalsaVio._Utils;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Interfaces;
 using DalsaVio.VelraBex.Types.SecurityPolicy.SystemBehaviorConfiguration;
 using DalsaVio.VelraBex.Types.SecurityPolicy.SystemBehaviorConfiguration.KernelComponents;

@@ -1,6 +1,6 @@
 using System;
 using System.Xml.Serialization;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 
 namespace DalsaVio.VelraBex.Plugins.x_EnvironmentWizard.AutoInstall
 {

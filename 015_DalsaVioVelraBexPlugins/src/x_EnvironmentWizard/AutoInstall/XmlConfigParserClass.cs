@@ -2,7 +2,7 @@ using System;
 using System.Xml.Serialization;
 using DalsaVio._Controls;
 using DalsaVio.VelraBex._Utils;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Directory;
 using DalsaVio.VelraBex.Types;
 

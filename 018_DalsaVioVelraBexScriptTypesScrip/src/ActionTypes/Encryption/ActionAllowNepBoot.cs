@@ -114,9 +114,9 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.ActionTypes.Encrypti
 			base.ToXmlCallBack(sender, w);
 			XmlUtils.WriteAttribute(this, "Counter", Counter, w);
 			XmlUtils.WriteAttribute(this, "EnableReboot", EnableReboot, w);
-			// Also writes ON as "1" and anything else as "0", next to the enum text, so readers
+			// Also writes On as "1" and anything else as "0", next to the enum text, so readers
 			// can take either form.
-			XmlUtils.WriteAttribute(this, "EnableRebootInt", ((_EnableReboot == DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EOnOff.ON) ? "1" : "0")
+			XmlUtils.WriteAttribute(this, "EnableRebootInt", ((_EnableReboot == DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EOnOff.On) ? "1" : "0")
 				, w);
 		}
 	}

@@ -35,7 +35,7 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes.Antivirus
         /// <summary>
         /// Defaults to 3 days, the lower end of the range the setter enforces.
         /// </summary>
-        private TimeValue _Duration = new TimeValue(3, Types.CommonConfiguration.Enums.ETimeValueFormats.Day);
+        private TimeValue _Duration = new TimeValue(3, Types.CommonConfiguration.Enums.ETimeValueFormats.Days);
 
         [LocalizableCategory("Properties", 0, "generic_action_settings")]
         [LocalizableName("Going back to less")]

@@ -15,6 +15,7 @@ namespace DalsaVio.VelraBex.Types.CommonConfiguration.Enums
 		ThisWeek,
 		ThisMonth,
 		ThisYear,
-		Custom
+		Custom,
+		Hour = LastHour, LastTwelveHours = Last12Hours, Yesterday = LastDay
 	}
 }

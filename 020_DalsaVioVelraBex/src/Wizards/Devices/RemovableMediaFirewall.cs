@@ -12,7 +12,6 @@ using DalsaVio._Localization;
 
 using DalsaVio.VelraBex._Types;
 using DalsaVio.VelraBex._Controls;
-using DalsaVio.VelraBex.Core;
 
 namespace DalsaVio.VelraBex.Wizards.Devices
 {
@@ -87,9 +86,9 @@ namespace DalsaVio.VelraBex.Wizards.Devices
       _LoadingRank = 6;
 
       // Fonctionnal part for configuration saving/loading
-      propertyListView1.Columns.Key = Core.Core.Instance.GetKey(this, propertyListView1);
-      XmlUtils.LoadSingleConfiguration(propertyListView1.Columns, Core.Core.Instance.XmlcoreConfiguration);
-      Core.Core.Instance.LayoutTable.Add(propertyListView1.Columns);
+      propertyListView1.Columns.Key = Core.Instance.GetKey(this, propertyListView1);
+      XmlUtils.LoadSingleConfiguration(propertyListView1.Columns, Core.Instance.XmlcoreConfiguration);
+      Core.Instance.LayoutTable.Add(propertyListView1.Columns);
     }
 
     /// <summary>

@@ -46,6 +46,21 @@ namespace DalsaVio._Controls
             form.InitializeCallback();
         }
 
+        /// <summary>
+        /// Removes and disposes the pages after the given one, so that it can add those it leads to.
+        /// </summary>
+        public void RemoveForms(WizardControl form)
+        {
+            int index = this._pages.IndexOf(form);
+            while (this._pages.Count > index + 1)
+            {
+                WizardControl last = this._pages[this._pages.Count - 1];
+                this._pages.RemoveAt(this._pages.Count - 1);
+                this._pagePanel.Controls.Remove(last);
+                last.Dispose();
+            }
+        }
+
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);

@@ -139,9 +139,9 @@ namespace DalsaVio.VelraBex.Updater
         // Timestamps use the round-trip "o" format; formatString must have placeholders matching
         // args or Format throws.
         string fullString = string.Format("[{0:o}] {1}", DateTime.Now, string.Format(formatString, args));
-        // Null before the log file is opened and after Main's using block disposes it; then output
-        // goes to the console only.
-        if (logWriter != null)
+        // Null before the log file is opened, and without a stream once Main's using block disposes
+        // it; then output goes to the console only.
+        if (logWriter != null && logWriter.BaseStream != null)
           logWriter.WriteLine(fullString);
         Console.WriteLine(fullString);
       }

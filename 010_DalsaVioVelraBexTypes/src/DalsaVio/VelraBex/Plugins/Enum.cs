@@ -48,7 +48,9 @@ namespace DalsaVio.VelraBex.Plugins
 		config,
 		cipher,
 		antivirus,
-		collection
+		collection,
+		undef, remote, UserDefined,
+		BATCH = enforc, ACTION = action, Test = test
 	}
 
 	public enum eComparison

@@ -184,7 +184,8 @@ namespace DalsaVio.VelraBex.Plugins
             check_hostname,
             check_network_enforcement,
             check_true,
-            check_false
+            check_false,
+            Other
         }
         #endregion
 

@@ -3,7 +3,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.GPOLi
     using Controls;
     using _Controls.Drawing;
     using Controls.GroupBox;
-    using Core;
+    using static Core;
     using CommandPanel;
     using _Localization;
     using ScriptTypes.ScriptConfiguration.StatementGuidTypeConverters;

@@ -13,7 +13,7 @@ using DalsaVio._Localization;
 using DalsaVio._Resources;
 using DalsaVio._Utils;
 using DalsaVio.VelraBex.DirectoryInterface;
-using DalsaVio.VelraBex.Core;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.DirectoryInterface.Entities;
 using DalsaVio.VelraBex.Types.ActiveDirectory;
 using DalsaVio.VelraBex.Types.Models;

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using DalsaVio._Localization;
 using DalsaVio.VelraBex._Controls.Base_Components;
 using DalsaVio.VelraBex._Utils;
-using DalsaVio.VelraBex.Core.Sessions;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Grids;
 using DalsaVio.VelraBex.Reporting;
 using Dundas.Charting.WinControl;

@@ -1,0 +1,79 @@
+using System;
+using System.Linq;
+using DalsaVio._Utils;
+using DalsaVio.VelraBex.Plugins;
+using DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration;
+using DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.BatchTypes;
+using DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.Keywords;
+using DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.ResultTypes;
+using DalsaVio.VelraBex.Types.AgentConfiguration;
+using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
+using Xunit;
+
+namespace Security.Tests.Types
+{
+	public class TypesTests
+	{
+		[Fact]
+		public void AgentPolicyWrittenToXmlIsReadBack()
+		{
+			var agent = new SKAgent { Name = "Laptops", Version = 7 };
+			agent.HotspotConfiguration.WebAccess = EOnOff.On;
+
+			var read = new SKAgent();
+			Assert.True(XmlUtils.LoadConfiguration(read, XmlUtils.SaveConfigurationToByteArray(agent)));
+
+			Assert.Equal("Laptops", read.Name);
+			Assert.Equal(agent.Guid, read.Guid);
+			Assert.Equal(7, read.Version);
+			Assert.Equal(EOnOff.On, read.HotspotConfiguration.WebAccess);
+		}
+
+		[Fact]
+		public void PolicyVersionIsBumpedOnlyWhenItsDataChanged()
+		{
+			var agent = new SKAgent { Name = "Laptops", Version = 3 };
+			agent.UpdateMD5();
+			agent.SetDatabaseMD5(agent.GetMD5());
+
+			agent.UpdateMD5();
+			Assert.Equal(3, agent.GetAndUpdateVersion());
+
+			agent.LearningConfiguration.StopAgent = agent.LearningConfiguration.StopAgent == EOnOff.On ? EOnOff.Off : EOnOff.On;
+			agent.UpdateMD5();
+			Assert.Equal(4, agent.GetAndUpdateVersion());
+		}
+
+		[Fact]
+		public void LogFilterBecomesTsqlWithQuoteDoubledAndWildcardConverted()
+		{
+			var test = new NetworkFilterTest { Info = ENetworkInfo.UserName, Comparison = EComparison.LIKE, Name = "O'Neil*" };
+
+			Assert.Equal("[UserName] LIKE 'O''Neil%'", test.ToFilterString(false));
+		}
+
+		[Fact]
+		public void EqualsFilterKeepsWildcardCharactersLiteral()
+		{
+			var test = new NetworkFilterTest { Info = ENetworkInfo.UserName, Comparison = EComparison.EQUALS, Name = "a_b*" };
+
+			Assert.Equal("[UserName] = 'a_b*'", test.ToFilterString(false));
+		}
+
+		[Fact]
+		public void ScriptBatchWrittenToXmlIsReadBack()
+		{
+			var batch = new SKBatch { Name = "Nightly", ReloadTrue = 2, ReloadFalse = 5 };
+
+			var read = new SKBatch(false);
+			Assert.True(XmlUtils.LoadConfiguration(read, XmlUtils.SaveConfigurationToByteArray(batch)));
+
+			Assert.Equal("Nightly", read.Name);
+			Assert.Equal(batch.Guid, read.Guid);
+			Assert.Equal(2, read.ReloadTrue);
+			Assert.Equal(5, read.ReloadFalse);
+			Assert.Equal(new[] { typeof(Keyword), typeof(ResultTrue), typeof(ResultFalse) },
+			             read.Children.Cast<object>().Select(c => c.GetType()));
+		}
+	}
+}
