@@ -130,7 +130,9 @@ namespace DalsaVio.VelraBex._Types
 		System = 1,
 		Network = 2,
 		Software = 3,
-		Device = 4
+		Device = 4,
+		ALERT_IPS,
+		ALERT_AV
 	}
 
 	public enum eApAction
@@ -258,6 +260,7 @@ namespace DalsaVio.VelraBex._Types
 		usb_other,
 		pcmcia,
 		cd_dvd,
+		Wireless, ExpressCard,
 		// names the callers use
 		removable = mass_storage
 	}
@@ -269,7 +272,8 @@ namespace DalsaVio.VelraBex._Types
 		usb_other = 3,
 		active_sync = 4,
 		pcmcia = 6,
-		cd_dvd = 7
+		cd_dvd = 7,
+		All = 0, ExpressCard = 8
 	}
 
 	public enum eDeviceTypeEx
@@ -355,7 +359,8 @@ namespace DalsaVio.VelraBex._Types
 		MAC,
 		Name,
 		LDAP,
-		Subnet
+		Subnet,
+		HOST_ALL = All, HOST_RANGE = IP, HOST_MASK = Subnet, HOST_HOSTS = Name, Hostname = Name, HOST_AD = LDAP
 	}
 
 	public enum eICMPAddressMaskReply
@@ -752,7 +757,8 @@ namespace DalsaVio.VelraBex._Types
 	{
 		Enabled,
 		Disabled,
-		Empty
+		Empty,
+		STATE_DELETE
 	}
 
 	public enum eStatus

@@ -67,6 +67,12 @@ namespace DalsaVio.VelraBex._Types
 		Full					= 0xFFFF,
 		#endregion,
 		// names the callers use
-		ALL = Full, IntrusionDetection = EndpointSecurityAgentExtension
+		ALL = Full, IntrusionDetection = EndpointSecurityAgentExtension,
+		VELRABEX_VERSION_HCS = EndpointSecurityAgentExtension, VELRABEX_VERSION_FDE = FlexibleDataEncryption, VELRABEX_VERSION_ANTIVIRUS = AntiVirusProtection,
+		// older edition names the policy wizard pages (020) name: firewall pages need the endpoint agent, device pages the device control
+		_ALL = Full, V3 = EndpointSecurityAgent, V4 = EndpointSecurityAgent, V5 = EndpointSecurityAgent, V5A = EndpointSecurityAgent, V6 = EndpointSecurityAgent,
+		V7 = EndpointSecurityAgent, PERSONAL_SHIELD = EndpointSecurityAgent, VelraBex = EndpointSecurityAgent, SURVEY = EndpointSecurityAgent,
+		SFW = EndpointSecurityAgent, PCFW = EndpointSecurityAgent, EFW = EndpointSecurityAgent, DFW = EndpointSecurityAgent, ENTERPRISE = EndpointSecurityAgent,
+		Advanced = EndpointSecurityAgent, HD = DeviceControlSystem
 	}
 }

@@ -16,7 +16,9 @@ namespace DalsaVio.VelraBex._Types
         {
             None    = 0,
             Outted  = 1,
-            Locked  = 2
+            Locked  = 2,
+            REFRESH = 3,
+            InBase = None, Production = None, Edit = Outted, Workspace = Outted
         }
 
         protected eDBState _DBState = eDBState.None;

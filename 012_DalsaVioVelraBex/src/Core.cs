@@ -327,10 +327,10 @@ namespace DalsaVio.VelraBex
 			this.DashboardConfig.ToXml(w);
 			this.MonitoringConfig.ToXml(w);
             this.FilterManager.ToXml(w);
-		    // Layout table and per-control settings are written only for the V4 layout; other
+		    // Layout table and per-control settings are written only for the Save layout; other
 		    // layouts omit them from the saved XML. The check reads the singleton's configuration,
 		    // not this instance's.
-		    if (Instance.Configuration.Layout == ELayout.V4)
+		    if (Instance.Configuration.Layout == ConsoleConfiguration.eLayout.Save)
 		    {
                 LayoutTable.ToXml(w);
 

@@ -50,9 +50,9 @@ namespace DalsaVio.VelraBex.Plugins
 
 		skStatement _CurrentStatement = null;
         private System.ComponentModel.IContainer components;
-        private SplitterPanel splitterAvPanelBase;
+        private DalsaVio._Controls.SplitterPanel splitterAvPanelBase;
 		private GroupBoxContainer groupBoxAvContainer;
-		private GroupBox groupBoxAvCommand;
+		private DalsaVio._Controls.GroupBox groupBoxAvCommand;
 		private BatchListEditorPanel avEditorPanel;
         private Panel panelAvProperties;
         private PropertyGridView propertyGridViewAV;

@@ -13,7 +13,6 @@ using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using DalsaVio._Utils;
 using DalsaVio.ComponentModel;
-using DalsaVio.Encryption;
 using DalsaVio.VelraBex._SCP;
 using DalsaVio.VelraBex._Types;
 using DalsaVio.VelraBex._Types.Cipher;

@@ -17,8 +17,6 @@ using DalsaVio.VelraBex._Types;
 using DalsaVio.VelraBex._Types.Cipher;
 using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex.Plugins.AgentManager;
-using DataBaseMngt=DalsaVio.VelraBex._Utils.DataBaseMngt;
-using ExportImportMngt=DalsaVio._Utils.ExportImportMngt;
 using StoredProcedures=DalsaVio.VelraBex._Utils.StoredProcedures;
 
 #endregion

@@ -8,7 +8,6 @@ using DalsaVio._Utils;
 using DalsaVio.VelraBex.Services;
 using DalsaVio.VelraBex.Plugins;
 using DalsaVio.VelraBex._Types;
-using DalsaVio.VelraBex.Plugins.Wizards;
 using System.Text.RegularExpressions;
 using System.IO.Compression;
 

@@ -8,6 +8,7 @@ using DalsaVio._Controls;
 using DalsaVio._Localization;
 using DalsaVio._Utils;
 using Microsoft.Win32;
+using Cipher = DalsaVio.VelraBex._Types.Cipher;
 
 namespace DalsaVio.VelraBex.Plugins
 {

@@ -452,12 +452,12 @@ namespace DalsaVio.VelraBex.Plugins
             this.PerformLayout();
 
 		}
-		private GroupBox groupBoxDbPilot;
+		private System.Windows.Forms.GroupBox groupBoxDbPilot;
 		private TextBox textBoxInstancePilot;
 		private TextBox textBoxPilotPassword;
 		private Label labelPilotPassword;
 		private Label labelInstancePilot;
-		private GroupBox groupBoxDbKey;
+		private System.Windows.Forms.GroupBox groupBoxDbKey;
 		private TextBox textBoxInstanceKey;
 		private TextBox textBoxKeyPassword;
 		private Label labelKeyPassword;

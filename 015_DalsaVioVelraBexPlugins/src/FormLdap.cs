@@ -26,7 +26,7 @@ namespace DalsaVio.VelraBex.Plugins
         private IContainer components;
 
         private Label labelTitle;
-        private GroupBox groupBoxAuthent;
+        private System.Windows.Forms.GroupBox groupBoxAuthent;
         private RadioButton radioButtonSpecificAccount;
         private RadioButton radioButtonCurUsr;
         private RadioButton radioButtonAnonymous;
@@ -40,7 +40,7 @@ namespace DalsaVio.VelraBex.Plugins
         private Label labelDirectoryType;
         private Button buttonTest;
         internal Label labelTestResult;
-        private GroupBox groupBoxSpecificCredentials;
+        private System.Windows.Forms.GroupBox groupBoxSpecificCredentials;
 
         /// <summary>
         /// Stays -1 because no item is ever added for the internal directory, so the branches that

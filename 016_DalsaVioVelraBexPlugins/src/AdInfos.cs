@@ -8,7 +8,6 @@ using DalsaVio._Utils;
 using DalsaVio.VelraBex._Types;
 using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex._Controls;
-using DalsaVio.VelraBex._Resources;
 
 namespace DalsaVio.VelraBex.Plugins
 {

@@ -16,7 +16,6 @@ using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using DalsaVio._Resources;
 using DalsaVio._Utils;
-using DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.PluginsInterface;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Monitoring;
 using DalsaVio.VelraBex.Plugins.SkyDiffPlugin;

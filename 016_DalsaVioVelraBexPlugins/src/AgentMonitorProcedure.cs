@@ -2,9 +2,6 @@ using System;
 using System.Data.SqlClient;
 using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex._Types;
-using Prop = DalsaVio.VelraBex.ScriptTypes.Properties;
-using DalsaVio.VelraBex.ScriptTypes.Attributes;
-using DalsaVio.VelraBex.ScriptTypes.Collections;
 using Logger = DalsaVio._Utils.Logger;
 
 namespace DalsaVio.VelraBex.Plugins

@@ -3,7 +3,6 @@ using System.Data;
 using System.IO;
 
 using DalsaVio.VelraBex._Types;
-using DalsaVio.VelraBex.Core;
 using DalsaVio._Localization;
 using DalsaVio._Utils;
 

@@ -3,7 +3,6 @@ using System.Text;
 using DalsaVio.VelraBex._Types;
 using System.Resources;
 using DalsaVio.VelraBex.Wizards;
-using DalsaVio.VelraBex.Core;
 using DalsaVio._Localization;
 using DalsaVio._Utils;
 

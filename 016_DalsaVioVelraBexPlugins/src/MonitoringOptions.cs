@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
 
-using DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Wizards;
 using DalsaVio._Localization;
 using DalsaVio.VelraBex.Plugins.Properties;

@@ -10,7 +10,6 @@ using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
 using DalsaVio._Localization;
 using DalsaVio._Resources;
 using DalsaVio._Utils;
-using DalsaVio.VelraBex.Types.ApplicationConfiguration;
 using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex.Types.UserManagement;
 

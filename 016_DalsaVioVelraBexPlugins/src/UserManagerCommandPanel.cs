@@ -10,11 +10,8 @@ using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
 using DalsaVio._Localization;
 using DalsaVio._Resources;
 using DalsaVio._Utils;
-using DalsaVio.VelraBex.Types.ApplicationConfiguration;
 using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex;
-using DalsaVio.VelraBex.Types.EventLogging;
-using DalsaVio.VelraBex.Types.File;
 
 namespace DalsaVio.VelraBex.Plugins
 {

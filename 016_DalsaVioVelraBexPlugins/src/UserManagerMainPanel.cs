@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using DalsaVio._Localization;
 using DalsaVio._Controls;
-using DalsaVio._Controls.UninheritableForms;
 using DalsaVio._Utils;
 using DalsaVio.VelraBex.Types;
 using DalsaVio.VelraBex._Utils;
@@ -19,7 +18,6 @@ using WpfUi = DalsaVio.VelraBex.WpfUI;
 using DalsaVio.VelraBex.WpfUI.Infrastructure;
 using DalsaVio.VelraBex.Directory.Forms;
 using DI = DalsaVio.VelraBex.DirectoryInterface;
-using DalsaVio.VelraBex.Global;
 
 namespace DalsaVio.VelraBex.Plugins
 {

@@ -11,7 +11,6 @@ using DalsaVio._Controls.Drawing.Interfaces;
 using DalsaVio._Controls.Winform.Colors;
 using DalsaVio._Controls.Winform.Paging;
 
-using DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Types.CommonConfiguration;
 using DalsaVio.VelraBex.Types.Helpers;
 using DalsaVio.VelraBex.Types.Classes.Helpers;

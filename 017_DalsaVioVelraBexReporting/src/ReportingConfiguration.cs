@@ -9,7 +9,6 @@ using System.Data;
 using DalsaVio._Localization;
 using DalsaVio._Utils;
 using static DalsaVio._Controls.Drawing;
-using DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Interfaces;
 using WinInterfaces = DalsaVio.VelraBex._Interfaces;
 using DalsaVio.VelraBex.Types.CommonConfiguration;

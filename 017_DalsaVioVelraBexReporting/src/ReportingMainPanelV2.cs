@@ -43,7 +43,7 @@ namespace DalsaVio.VelraBex.Reporting
         {
             get
             {
-                MonitoringDatabase db = DalsaVio.VelraBex._Utils.Core.Instance.MonitoringDbManager;
+                MonitoringDatabase db = DalsaVio.VelraBex.Core.Instance.MonitoringDbManager;
 
                 // Prefers the live monitoring-database connection and falls back to the stored
                 // client only when the monitoring manager or its connection is absent, so the
@@ -96,7 +96,7 @@ namespace DalsaVio.VelraBex.Reporting
             // otherwise this panel's own connection; the agent side always uses the core database
             // connection.
             IDatabaseClient serverCli = ReportingConfiguration.ReportingConnection ?? this.ClientConnection;
-            IDatabaseClient agentCli = DalsaVio.VelraBex._Utils.Core.Instance.DatabaseConnection;
+            IDatabaseClient agentCli = DalsaVio.VelraBex.Core.Instance.DatabaseConnection;
 
             // Both connections are required because the data accessor reads from two databases;
             // returning null here makes the spreadsheet reports unavailable.
@@ -310,7 +310,7 @@ namespace DalsaVio.VelraBex.Reporting
             switch(report)
             {
                 case eReports.ServersAndAgents:
-                    if(!DalsaVio.VelraBex._Utils.Core.Instance.Permissions.IsPermitted(EPermission.OperationalStatus)) return null;
+                    if(!DalsaVio.VelraBex.Core.Instance.Permissions.IsPermitted(EPermission.OperationalStatus)) return null;
 
                     if(r_agentsAndServers == null)
                     {
@@ -322,7 +322,7 @@ namespace DalsaVio.VelraBex.Reporting
                     return this.r_agentsAndServers;
 
                 case eReports.Devices:
-                    if(!DalsaVio.VelraBex._Utils.Core.Instance.Permissions.IsPermitted(EPermission.OperationalStatus)) return null;
+                    if(!DalsaVio.VelraBex.Core.Instance.Permissions.IsPermitted(EPermission.OperationalStatus)) return null;
 
                     if(r_devices == null)
                     {
@@ -349,7 +349,7 @@ namespace DalsaVio.VelraBex.Reporting
                     return this.r_licenses;
 
                 case eReports.WorkstationIntegrity:
-                    if(!DalsaVio.VelraBex._Utils.Core.Instance.Permissions.IsPermitted(EPermission.OperationalStatus)) return null;
+                    if(!DalsaVio.VelraBex.Core.Instance.Permissions.IsPermitted(EPermission.OperationalStatus)) return null;
 
                     if(r_workstationIntegrity == null)
                     {
@@ -364,7 +364,7 @@ namespace DalsaVio.VelraBex.Reporting
                     return this.r_workstationIntegrity;
 
                 case eReports.Security:
-                    if(!DalsaVio.VelraBex._Utils.Core.Instance.Permissions.IsPermitted(EPermission.OperationalStatus)) return null;
+                    if(!DalsaVio.VelraBex.Core.Instance.Permissions.IsPermitted(EPermission.OperationalStatus)) return null;
 
                     if(r_security == null)
                     {
@@ -379,7 +379,7 @@ namespace DalsaVio.VelraBex.Reporting
                     return this.r_security;
 
                 case eReports.Excel:
-                    if(!DalsaVio.VelraBex._Utils.Core.Instance.Permissions.IsPermitted(EPermission.OperationalStatus)) return null;
+                    if(!DalsaVio.VelraBex.Core.Instance.Permissions.IsPermitted(EPermission.OperationalStatus)) return null;
 
                     if(r_excel_byId == null)
                     {
@@ -627,7 +627,7 @@ namespace DalsaVio.VelraBex.Reporting
             // panel's client connection and is stopped when that connection is missing.
             if(this._panelDashBoard.Body is Report_Licenses)
             {
-                IDatabaseClient client = DalsaVio.VelraBex._Utils.Core.Instance.DatabaseConnection;
+                IDatabaseClient client = DalsaVio.VelraBex.Core.Instance.DatabaseConnection;
 
                 if(ReportingConfiguration.ReportingConnection != client)
                 {

@@ -10,6 +10,7 @@ namespace DalsaVio.VelraBex.Types
         None,
         CheckedOut,
         Locked,
-        NotFound
+        NotFound,
+        Checkin = None, Checkout = CheckedOut, ReadOnly = Locked
     }
 }

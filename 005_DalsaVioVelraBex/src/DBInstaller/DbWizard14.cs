@@ -291,7 +291,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 
 				// Script names are resolved as manifest resources of this assembly; a missing
 				// resource gives a null stream and is handled like a failed script.
-				string name = string.Format("DalsaVio.VelraBex.DbInstaller.Scripts.MSSQL.{0}", filename);
+				string name = string.Format("DalsaVio.VelraBex.DBInstaller.Scripts.MSSQL.{0}", filename);
 
 				using (Stream stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream (name))
 				{

@@ -7,6 +7,7 @@ namespace DalsaVio.VelraBex._Types.ExtendedXP
         /// </summary>
         None = 0,
         GeneralSettings = 1,
+        GENERAL_SETTING = GeneralSettings,
         /// <summary>
         /// Later members count on from 1, giving 2, 3 and 4.
         /// </summary>

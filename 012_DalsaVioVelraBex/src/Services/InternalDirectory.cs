@@ -4,8 +4,10 @@ using System.Linq;
 using DalsaVio._Utils;
 using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex.Types;
+using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
 using DalsaVio.VelraBex.Types.Environment;
 using DalsaVio.VelraBex.Types.InternalDirectory;
+using DalsaVio.VelraBex.Types.UserManagement.Permissions;
 
 namespace DalsaVio.VelraBex.Services
 {
@@ -63,6 +65,110 @@ namespace DalsaVio.VelraBex.Services
         public static SKInternalDirectory GetInternalDirectory(Guid guid)
         {
             return _directories.FirstOrDefault(d => d.Guid == guid);
+        }
+
+        public static SKInternalDirectory GetInternalDirectory(SKAgentGroup agentGroup)
+        {
+            return agentGroup == null ? null : _directories.FirstOrDefault(d => d.AgentGroups.Any(g => g.Guid == agentGroup.Guid));
+        }
+
+        public static IEnumerable<SKInternalDirectory> GetCheckedOutInternalDirectories(SKEnvironment environment)
+        {
+            return _directories.Where(d => d.Environment == environment && d.DBState == EDBState.CheckedOut).ToList();
+        }
+
+        public static IEnumerable<SKAgentGroup> GetCheckedOutAgentGroups(SKInternalDirectory directory)
+        {
+            return directory == null ? new List<SKAgentGroup>() : directory.AgentGroups.Where(g => g.DBState == EDBState.CheckedOut).ToList();
+        }
+
+        public static IEnumerable<SKAgentGroup> GetCheckedOutAgentGroups(SKEnvironment environment)
+        {
+            return GetInternalDirectoryList(environment).SelectMany(d => GetCheckedOutAgentGroups(d)).ToList();
+        }
+
+        /// <summary>
+        /// Replaces the directory's agent groups with those of the database (without their data).
+        /// </summary>
+        public static bool LoadAgentGroupsFromDatabase(SKInternalDirectory directory)
+        {
+            var infos = new List<SKAgentGroupDatabaseInfo>();
+            if (directory == null || !StoredProcedures.GetAgentGroupListByInternalDirectory(Core.Instance.DatabaseConnection, directory.Id, infos))
+            {
+                return false;
+            }
+
+            directory.AgentGroups.Clear();
+            foreach (SKAgentGroupDatabaseInfo info in infos)
+            {
+                var agentGroup = new SKAgentGroup { Guid = info.Guid, Name = info.Name, Rank = info.Rank, SpecialAttributes = info.SpecialAttributes, DirectoryName = directory.Name };
+                agentGroup.LockOwner = info.LockOwner;
+                agentGroup.DBState = string.IsNullOrEmpty(info.LockOwner) ? EDBState.None
+                    : (string.Equals(info.LockOwner, Core.Instance.CurrentSqlLogin, StringComparison.OrdinalIgnoreCase) ? EDBState.CheckedOut : EDBState.Locked);
+                directory.AgentGroups.Add(agentGroup);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Reads the directory's name and lock again; NotFound when it is gone.
+        /// </summary>
+        public static bool RefreshStateFromDatabase(SKInternalDirectory directory)
+        {
+            SKInternalDirectoryDatabaseInfo info;
+            if (directory == null || !StoredProcedures.GetSingleInternalDirectory(Core.Instance.DatabaseConnection, directory.Environment, directory.Id, out info))
+            {
+                return false;
+            }
+
+            if (!info.Found)
+            {
+                directory.DBState = EDBState.NotFound;
+                return true;
+            }
+
+            directory.Name = info.Name;
+            SetLockOwner(directory, info.LockOwner);
+            return true;
+        }
+
+        public static bool IsAvailable(SKInternalDirectory directory, bool refresh = true)
+        {
+            if (directory == null || (refresh && !RefreshStateFromDatabase(directory)))
+            {
+                return false;
+            }
+            return directory.DBState != EDBState.NotFound;
+        }
+
+        public static bool CanCheckOut(SKInternalDirectory directory)
+        {
+            return directory != null && directory.DBState == EDBState.None;
+        }
+
+        public static bool CanCheckIn(SKInternalDirectory directory)
+        {
+            return directory != null && directory.DBState == EDBState.CheckedOut;
+        }
+
+        public static bool CanRename(SKInternalDirectory directory)
+        {
+            return CanCheckIn(directory);
+        }
+
+        public static bool CanDelete(SKInternalDirectory directory)
+        {
+            return CanCheckIn(directory);
+        }
+
+        /// <summary>
+        /// Reads the permissions again; editing directories needs DirectoryUpdate.
+        /// </summary>
+        public static bool RefreshAndGetIsUpdatePermitted()
+        {
+            Core.Instance.InvalidatePermissionsCache();
+            PermissionCollection permissions = Core.Instance.Permissions;
+            return permissions != null && permissions.IsPermitted(EPermission.DirectoryUpdate);
         }
 
         public static SKInternalDirectory GetFirstInternalDirectory()
@@ -130,6 +236,14 @@ namespace DalsaVio.VelraBex.Services
                 result &= CheckIn(directory);
             }
             return result;
+        }
+
+        /// <summary>
+        /// Releases the directory and takes back its stored name.
+        /// </summary>
+        public static bool RollBack(SKInternalDirectory directory)
+        {
+            return CheckIn(directory) && RefreshStateFromDatabase(directory);
         }
 
         public static bool Rename(SKInternalDirectory directory, string newName)

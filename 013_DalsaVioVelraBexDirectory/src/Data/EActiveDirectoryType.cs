@@ -17,5 +17,6 @@ namespace DalsaVio.VelraBex.Directory.Data
         /// Forest
         /// </summary>
         Forest = 2,
+        Invalid = None,
     }
 }

@@ -1,5 +1,4 @@
 using DalsaVio._Localization;
-using DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
 using DalsaVio.VelraBex.Types.Monitoring.Logs;
 using DalsaVio.VelraBex.Types.Monitoring.Logs.Resources;

@@ -21,7 +21,6 @@ using DalsaVio._Utils;
 using DalsaVio.VelraBex.Plugins.Properties;
 using System.Collections.Generic;
 using System.Linq;
-using DalsaVio.VelraBex.Core;
 using System.Windows.Threading;
 using System.IO;
 using DalsaVio.VelraBex.Services;

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment
 {
-    public partial class RevokeEnrollmentPanel : _Controls.SkyForm
+    public partial class RevokeEnrollmentPanel : DalsaVio._Controls.SkyForm
     {
 
         /// <summary>

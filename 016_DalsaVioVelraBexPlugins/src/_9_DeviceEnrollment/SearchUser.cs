@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment
 {
-    public partial class SearchUser : _Controls.SkyForm
+    public partial class SearchUser : DalsaVio._Controls.SkyForm
     {
         private IDeviceEnrollmentSrv _deviceEnrollmentSrv;
         private BackgroundWorker _ldapThread;
@@ -24,9 +24,9 @@ namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment
             InitializeComponent();
             InitializeBackgoundWorker();
 
-            this.groupResults.HeaderFont = _Controls.Drawing.Fonts.GroupBoxTitle;
-            this.groupFilter.HeaderFont = _Controls.Drawing.Fonts.GroupBoxTitle;
-            this.searchInfoLabel.Font = _Controls.Drawing.Fonts.MediumItalic;
+            this.groupResults.HeaderFont = DalsaVio._Controls.Drawing.Fonts.GroupBoxTitle;
+            this.groupFilter.HeaderFont = DalsaVio._Controls.Drawing.Fonts.GroupBoxTitle;
+            this.searchInfoLabel.Font = DalsaVio._Controls.Drawing.Fonts.MediumItalic;
 
             Text = _Localization.Messages.GetString("__g_title_enroll_directory", true);
 
@@ -122,10 +122,10 @@ namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment
             {
                 // The User is stored as the line's tag, and listResults_ItemClick casts that tag
                 // back to return the selection.
-                var item = new _Controls.ListViewLineEx(1, this.listResults.Lines, user);
-                item.Items.Add(new DalsaVio._Controls.ListViewItemEx("Display", _Controls.eItemInfo.Readable, false));
-                item.Items.Add(new DalsaVio._Controls.ListViewItemEx("Name", _Controls.eItemInfo.Readable, false));
-                item.Items.Add(new DalsaVio._Controls.ListViewItemEx("Mail", _Controls.eItemInfo.Readable, false));
+                var item = new DalsaVio._Controls.ListViewLineEx(1, this.listResults.Lines, user);
+                item.Items.Add(new DalsaVio._Controls.ListViewItemEx("Display", DalsaVio._Controls.eItemInfo.Readable, false));
+                item.Items.Add(new DalsaVio._Controls.ListViewItemEx("Name", DalsaVio._Controls.eItemInfo.Readable, false));
+                item.Items.Add(new DalsaVio._Controls.ListViewItemEx("Mail", DalsaVio._Controls.eItemInfo.Readable, false));
             }
 
             listResults.EndRefresh();
@@ -166,7 +166,7 @@ namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment
             runSearch();
         }
 
-        private void listResults_ItemClick(object sender, _Controls.ListClickEventArgs e)
+        private void listResults_ItemClick(object sender, DalsaVio._Controls.ListClickEventArgs e)
         {
             _selectedUser = null;
             // A click outside the range of result lines leaves SelectedUser null, but the dialog

@@ -13,6 +13,7 @@ namespace DalsaVio.VelraBex.Types.CommonConfiguration
         Container,
         AgentGroup,
         DefaultActiveDirectoryGroup,
-        Environment
+        Environment,
+        OrganizationUnit = OrganizationalUnit, AdGroup = Group, ActiveDirectory = DefaultActiveDirectoryGroup
     }
 }

@@ -65,7 +65,7 @@ namespace DalsaVio.VelraBex.Plugins
             get {
                 // Gives "1" or "0" for reboot on or off, followed by Test._escapes and the
                 // counter, for example "1", separator, "3".
-                return Test.GetConfParameters(((_EnableReboot == eOnOff.ONE) ? "1" : "0" )+ Test._escapes + _counter);
+                return Test.GetConfParameters(((_EnableReboot == eOnOff.On) ? "1" : "0" )+ Test._escapes + _counter);
             }
         }
 
@@ -73,7 +73,7 @@ namespace DalsaVio.VelraBex.Plugins
         public override string ToConfParameters
         {
             get {
-                return Test.GetConfParameters(((_EnableReboot == eOnOff.ONE) ? "1" : "0") + Test._escapes + _counter);
+                return Test.GetConfParameters(((_EnableReboot == eOnOff.On) ? "1" : "0") + Test._escapes + _counter);
             }
         }
         #endregion

@@ -177,7 +177,7 @@ namespace DalsaVio.VelraBex.Plugins
                     {
                         // Loads the batch data of the dependency before the handler reads its
                         // children.
-                        CtxStoredProcedures.GetDataBatchs(Core.Instance.databaseConnection, depend_statement, sType);
+                        CtxStoredProcedures.GetDataBatchs(Core.Instance.databaseConnection, depend_statement, (eBatchType)Enum.Parse(typeof(eBatchType), sType));
                     }
                     catch (Exception e)
                     {
@@ -218,7 +218,7 @@ namespace DalsaVio.VelraBex.Plugins
                         {
                             try
                             {
-                                CtxStoredProcedures.GetDataBatchs(Core.Instance.databaseConnection, stackable.DependsOn, stackable.sType);
+                                CtxStoredProcedures.GetDataBatchs(Core.Instance.databaseConnection, stackable.DependsOn, (eBatchType)Enum.Parse(typeof(eBatchType), stackable.sType));
                             }
                             catch (Exception e)
                             {
@@ -384,7 +384,7 @@ namespace DalsaVio.VelraBex.Plugins
                 // add duplicates.
                 if (!empty.Equals(ActionReferenceGuid))
                 {
-                    sStatementDependency dependency = new sStatementDependency(ActionReferenceGuid, skStatement.eStatement.ACTION);
+                    sStatementDependency dependency = new sStatementDependency(ActionReferenceGuid, eStatement.ACTION);
                     if (!skStatement._dependency.Contains(dependency))
                         skStatement._dependency.Add(dependency);
                 }

@@ -174,15 +174,15 @@ namespace DalsaVio.VelraBex.Plugins
 	{
 	    try
 	    {
-		if (type == eKeyWord.IFAND)
+		if (type == eKeyWord.ifand)
 		{
 		    return Messages.GetString("IF AND");
 		}
-		if (type == eKeyWord.IFOR)
+		if (type == eKeyWord.ifor)
 		{
 		    return Messages.GetString("IF OR");
 		}
-		if (type == eKeyWord.IFNOT)
+		if (type == eKeyWord.ifnot)
 		{
 		    return Messages.GetString("IF NOT");
 		}		

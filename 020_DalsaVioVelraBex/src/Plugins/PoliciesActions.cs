@@ -755,7 +755,7 @@ namespace DalsaVio.VelraBex.Plugins
 			{
 				// The agent gets the literal "on" or "off", while the label shows the localized
 				// name of the enum value. Any value other than eOn is sent as "off".
-				return Test.GetConfParameters ((_Power == eOnOff.eOn)? "on" : "off");
+				return Test.GetConfParameters ((_Power == eOnOff.On)? "on" : "off");
 			}
 		}
 	
@@ -869,7 +869,7 @@ namespace DalsaVio.VelraBex.Plugins
 			get
 			{
 				// Any value other than eOn is sent as "off".
-				return Test.GetConfParameters ((WaitEnd == eOnOff.eOn)? "on" : "off");
+				return Test.GetConfParameters ((WaitEnd == eOnOff.On)? "on" : "off");
 			}
 		}
 		
@@ -989,7 +989,7 @@ namespace DalsaVio.VelraBex.Plugins
 			get
 			{
 				// Any value other than eOn is sent as "off".
-				return Test.GetConfParameters ((LockEncryptedFile == eOnOff.eOn)? "on" : "off");
+				return Test.GetConfParameters ((LockEncryptedFile == eOnOff.On)? "on" : "off");
 			}
 		}
 	

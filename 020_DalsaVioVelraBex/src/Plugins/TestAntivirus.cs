@@ -60,7 +60,7 @@ namespace DalsaVio.VelraBex.Plugins {
         /// <summary>
         /// Default is 3 days, the lower bound enforced by the setter.
         /// </summary>
-        private TimeValue _Duration = new TimeValue(3,eTimeValueFormat.day);
+        private TimeValue _Duration = new TimeValue(3,eTimeValueFormat.Days);
         [LocalizableCategory("Properties", 0, 0x25), Rank(2), LocalizableName("Going back to less"), TypeConverter(typeof(DalsaVio.VelraBex._Types.NeutralTimeTypeConverterD))]
         public TimeValue Duration
         {

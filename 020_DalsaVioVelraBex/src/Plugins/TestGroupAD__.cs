@@ -180,7 +180,7 @@ namespace DalsaVio.VelraBex.Plugins
 
             using (ADEditor frm = new ADEditor())
             {
-                frm.Filter = eAdType.Groups;
+                frm.Filter = eAdType.group;
                 frm.EnabledOU = false;
                 // Cancel returns null instead of the previous value.
                 if (svc.ShowDialog(frm) == System.Windows.Forms.DialogResult.Cancel)

@@ -82,7 +82,7 @@ namespace DalsaVio.VelraBex.Plugins
             }
 
             Host host = ips[0] as Host;
-            if (host != null && host.Type == eHostType.SubNet)
+            if (host != null && host.Type == eHostType.Subnet)
             {
                 return host;
             }

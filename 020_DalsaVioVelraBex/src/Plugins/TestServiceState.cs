@@ -327,7 +327,7 @@ namespace DalsaVio.VelraBex.Plugins
 			using(ADEditor fEd = new ADEditor())
 			{
 				// Only user entries can be picked in the dialog.
-				fEd.Filter = eAdType.User;
+				fEd.Filter = eAdType.user;
 				
 				// On Cancel the method returns null instead of the old value.
 				if(edSvc.ShowDialog(fEd) == DialogResult.Cancel)

@@ -41,12 +41,12 @@ namespace DalsaVio.VelraBex.Wizards
 
             // Each search menu item carries the ApplicationRule column it filters on. Search-menu
             // code can then read the column from the item's Tag instead of matching its text.
-            menuItemSearchAll.Tag = ApplicationRule.eColumn.ALL;
-            menuItemSearchApp.Tag = ApplicationRule.eColumn.NAME;
-            menuItemSearchDesc.Tag = ApplicationRule.eColumn.DESCRIPTION;
-            menuItemSearchFiles.Tag = ApplicationRule.eColumn.FILES;
-            menuItemSearchNet.Tag = ApplicationRule.eColumn.NETWORK;
-            menuItemSearchReg.Tag = ApplicationRule.eColumn.REGISTRY;
+            menuItemSearchAll.Tag = ApplicationRule.eColumn.all;
+            menuItemSearchApp.Tag = ApplicationRule.eColumn.application;
+            menuItemSearchDesc.Tag = ApplicationRule.eColumn.description;
+            menuItemSearchFiles.Tag = ApplicationRule.eColumn.files;
+            menuItemSearchNet.Tag = ApplicationRule.eColumn.network;
+            menuItemSearchReg.Tag = ApplicationRule.eColumn.registry;
         }
 
         /// <summary>

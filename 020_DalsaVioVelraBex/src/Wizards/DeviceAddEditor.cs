@@ -107,8 +107,8 @@ namespace DalsaVio.VelraBex.Wizards
         }
         private void InitComboBox()
         {
-            comboBoxType.Items.Add(eDeviceType.RemovableMedia);
-            comboBoxType.Items.Add(eDeviceType.FireWire);
+            comboBoxType.Items.Add(eDeviceType.usb);
+            comboBoxType.Items.Add(eDeviceType.firewire);
             
             // Only the PnP family can pick from plugged devices; the other families only allow
             // custom entry.
@@ -117,12 +117,12 @@ namespace DalsaVio.VelraBex.Wizards
             if (_family == eDeviceFamily.Wireless)
             {
                 comboBoxType.Items.Clear();
-                comboBoxType.Items.Add(eDeviceType.USBModem);
+                comboBoxType.Items.Add(eDeviceType.usb_other);
             }
-            else if (_family == eDeviceFamily.PCMCIA)
+            else if (_family == eDeviceFamily.pcmcia)
             {
 				comboBoxType.Items.Clear();
-                comboBoxType.Items.Add(eDeviceType.PCCard);
+                comboBoxType.Items.Add(eDeviceType.pcmcia);
             }
             else if (_family == eDeviceFamily.ExpressCard)
             {
@@ -138,9 +138,9 @@ namespace DalsaVio.VelraBex.Wizards
             // custom device from the fields.
             comboBoxType.Text = comboBoxType.Items[0].ToString();
 
-            comboBoxEnrollment.Items.Add(new KeyValuePair<eDeviceEnrollmentType, string>(eDeviceEnrollmentType.ALL, DalsaVio._Localization.Messages.GetString("enrollmenttype_all")));
-            comboBoxEnrollment.Items.Add(new KeyValuePair<eDeviceEnrollmentType, string>(eDeviceEnrollmentType.ENROLLED, DalsaVio._Localization.Messages.GetString("enrollmenttype_enrolled")));
-            comboBoxEnrollment.Items.Add(new KeyValuePair<eDeviceEnrollmentType, string>(eDeviceEnrollmentType.TRUSTED, DalsaVio._Localization.Messages.GetString("enrollmenttype_trusted")));
+            comboBoxEnrollment.Items.Add(new KeyValuePair<eDeviceEnrollmentType, string>(eDeviceEnrollmentType.all, DalsaVio._Localization.Messages.GetString("enrollmenttype_all")));
+            comboBoxEnrollment.Items.Add(new KeyValuePair<eDeviceEnrollmentType, string>(eDeviceEnrollmentType.enrolled, DalsaVio._Localization.Messages.GetString("enrollmenttype_enrolled")));
+            comboBoxEnrollment.Items.Add(new KeyValuePair<eDeviceEnrollmentType, string>(eDeviceEnrollmentType.trusted, DalsaVio._Localization.Messages.GetString("enrollmenttype_trusted")));
             comboBoxEnrollment.SelectedIndex = 0;
         }
         #endregion
@@ -582,7 +582,7 @@ namespace DalsaVio.VelraBex.Wizards
                 foreach (UsbDevice di in UsbDeviceList)
                 {
                     DeviceIdentification dID = new DeviceIdentification();
-                    dID.DeviceType = eDeviceType.RemovableMedia;
+                    dID.DeviceType = eDeviceType.usb;
                     dID.VendorName = di.VendorName;
                     dID.ProductName = di.ProductName;
                     dID.VendorID = (uint)di.VendorId;
@@ -665,7 +665,7 @@ namespace DalsaVio.VelraBex.Wizards
                                 if (ma.Success)
                                 {
                                     dID = new DeviceIdentification();
-                                    dID.DeviceType = eDeviceType.FireWire;
+                                    dID.DeviceType = eDeviceType.firewire;
                                     dID.VendorID = HexRegEx2Decimal(ma.Groups[4]);
                                     dID.ProductID = HexRegEx2Decimal(ma.Groups[5]);
                                     dID.SerialID = ma.Groups[3].ToString();
@@ -854,12 +854,12 @@ namespace DalsaVio.VelraBex.Wizards
                 // forced to ALL. This runs after the custom device was put in the list, so that
                 // entry sees the result. Devices chosen from the plugged list are not changed
                 // here.
-                if (_CustomDeviceIdentification.DeviceType == eDeviceType.RemovableMedia && comboBoxEnrollment.SelectedItem != null)
+                if (_CustomDeviceIdentification.DeviceType == eDeviceType.usb && comboBoxEnrollment.SelectedItem != null)
                 {
                     _CustomDeviceIdentification.DeviceEnrollmentType = ((KeyValuePair<eDeviceEnrollmentType, string>)comboBoxEnrollment.SelectedItem).Key;
                 }
                 else
-                    _CustomDeviceIdentification.DeviceEnrollmentType = eDeviceEnrollmentType.ALL;
+                    _CustomDeviceIdentification.DeviceEnrollmentType = eDeviceEnrollmentType.all;
 
                 this.DialogResult = DialogResult.OK;
             }
@@ -883,7 +883,7 @@ namespace DalsaVio.VelraBex.Wizards
                 _CustomDeviceIdentification.ProductID = IntString2Decimal(textBoxProductID.Text);
                 _CustomDeviceIdentification.SerialID = textBoxSerialID.Text;
                 _CustomDeviceIdentification.Description = textBoxDescription.Text;
-                if (_CustomDeviceIdentification.DeviceType == eDeviceType.RemovableMedia)
+                if (_CustomDeviceIdentification.DeviceType == eDeviceType.usb)
                 {
                     comboBoxEnrollment.Enabled = true;
                 }

@@ -41,10 +41,10 @@ namespace DalsaVio.VelraBex.Wizards
 
             // Tags map each search menu item to the column it filters on; menuItemSearchAll is
             // declared on the base panel, so only the extension-specific entries are created here.
-            this.menuItemSearchAll.Tag = ExtensionRule.eColumn.All;
-            this.menuItemSearchExtension.Tag = ExtensionRule.eColumn.Extension;
-            this.menuItemSearchApplication.Tag = ExtensionRule.eColumn.Application;
-            this.menuItemSearchDescription.Tag = ExtensionRule.eColumn.Description;
+            this.menuItemSearchAll.Tag = ExtensionRule.eColumn.all;
+            this.menuItemSearchExtension.Tag = ExtensionRule.eColumn.extension;
+            this.menuItemSearchApplication.Tag = ExtensionRule.eColumn.application;
+            this.menuItemSearchDescription.Tag = ExtensionRule.eColumn.description;
 
             // TempRules must be an ExtensionRuleCollection so it matches the rule type returned by
             // RType.

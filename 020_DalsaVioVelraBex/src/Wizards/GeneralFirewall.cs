@@ -33,7 +33,7 @@ namespace DalsaVio.VelraBex.Wizards
         {
             // Only a change of OverFlow to Custom opens the dialog. The open flag stops a nested
             // open while the dialog is showing.
-            if (e.Item.PropertyName.Equals("OverFlow") && (e.NewText == eLevelOverFlow.Custom.ToString()) && !this.open)
+            if (e.Item.PropertyName.Equals("OverFlow") && (e.NewText == eLevelOverFlow.custom.ToString()) && !this.open)
             {
                 this.open = true;
                 // The editor writes into the policy's OverflowCat only when OK is pressed.

@@ -52,10 +52,10 @@ namespace DalsaVio.VelraBex.Wizards
             DalsavioLoadComponent();
             // Each search menu item carries the column it filters on in its Tag, so the search
             // logic can read the target column from the item.
-            menuItemSearchAll.Tag = KernelRule.eColumn.All;
-            menuItemSearchDriverName.Tag = KernelRule.eColumn.DriverName;
-            menuItemSearchDriverHash.Tag = KernelRule.eColumn.DriverHash;
-            menuItemSearchDescription.Tag = KernelRule.eColumn.Description;
+            menuItemSearchAll.Tag = KernelRule.eColumn.all;
+            menuItemSearchDriverName.Tag = KernelRule.eColumn.drivername;
+            menuItemSearchDriverHash.Tag = KernelRule.eColumn.driverhash;
+            menuItemSearchDescription.Tag = KernelRule.eColumn.description;
 
             // Copy and paste and rule groups are turned off for this panel; Groups also returns
             // null to match.

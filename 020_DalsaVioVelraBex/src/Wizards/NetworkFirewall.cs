@@ -502,9 +502,9 @@ namespace DalsaVio.VelraBex.Wizards
 
 			// These results are compared with the _lastoip* values captured in ValueChanging
 			// before the edit. That comparison tells whether the protocol actually changed.
-			bool bTEMPICMP = this.IsOverXX ( rule.OverIp , (int) eMIP.icmp) ;
-			bool bTEMPTCP = this.IsOverXX ( rule.OverIp , (int) eMIP.tcp) ;
-			bool bTEMPUDP = this.IsOverXX ( rule.OverIp , (int) eMIP.udp) ;
+			bool bTEMPICMP = this.IsOverXX ( rule.OverIp , (int) NetworkRule.eOverIp.ICMP) ;
+			bool bTEMPTCP = this.IsOverXX ( rule.OverIp , (int) NetworkRule.eOverIp.TCP) ;
+			bool bTEMPUDP = this.IsOverXX ( rule.OverIp , (int) NetworkRule.eOverIp.UDP) ;
 
 
 			// default : PORT
@@ -663,9 +663,9 @@ namespace DalsaVio.VelraBex.Wizards
 				string colname = e.Item.PropertyName.ToString() ; 
 
 				// on memorise l'etat de l'overip avant la modif 
-				this._lastoipicmp = this.IsOverXX ( rule.OverIp , (int) eMIP.icmp) ;
-				this._lastoiptcp = this.IsOverXX ( rule.OverIp , (int) eMIP.tcp) ;
-				this._lastoipudp = this.IsOverXX ( rule.OverIp , (int) eMIP.udp) ;
+				this._lastoipicmp = this.IsOverXX ( rule.OverIp , (int) NetworkRule.eOverIp.ICMP) ;
+				this._lastoiptcp = this.IsOverXX ( rule.OverIp , (int) NetworkRule.eOverIp.TCP) ;
+				this._lastoipudp = this.IsOverXX ( rule.OverIp , (int) NetworkRule.eOverIp.UDP) ;
 
 				if ( string.Compare ( colname , "OverIp" , false ) == 0 )
 				{

@@ -67,7 +67,7 @@ namespace DalsaVio.VelraBex.Wizards
         private bool _importGroup;
 		private MenuItem menuItemAddGroupFromFile;
 		protected ToolBarExButton toolBarExButtonAutoSort;
-		private RuleCollection _TempRules = new RuleCollection();
+		private RuleCollection _TempRules;
 		protected bool _forceAutoSort = false;
 		protected virtual ListViewColumnEx GroupColumn
 		{
@@ -78,7 +78,7 @@ namespace DalsaVio.VelraBex.Wizards
 		#region properties
         public static bool IsOutted(skPolicy policy)
         {
-            if (policy != null && policy.DBState == skEntity.eDBState.DB_OUTTED)
+            if (policy != null && policy.DBState == skEntity.eDBState.Outted)
                 return true;
             return false;
         }
@@ -1503,7 +1503,7 @@ namespace DalsaVio.VelraBex.Wizards
 				// Rules is re-sorted by the new ranks before the view lines are swapped, so the
 				// collection order and the list order agree again.
 				this.Rules.SortByRank();
-				PropertyListViewElement temp = this.propertyListView1.Lines[i1];
+				ListViewLineEx temp = this.propertyListView1.Lines[i1];
 				this.propertyListView1.Lines[i1] = this.propertyListView1.Lines[i2];
 				this.propertyListView1.Lines[i2] = temp;
 				

@@ -4,7 +4,6 @@ using System.Data;
 using DalsaVio.VelraBex._Controls;
 using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex.Data;
-using DalsaVio.VelraBex.Logging;
 using DalsaVio._Utils;
 
 namespace DalsaVio.VelraBex._Types

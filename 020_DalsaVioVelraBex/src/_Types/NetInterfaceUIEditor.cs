@@ -7,7 +7,7 @@ namespace DalsaVio.VelraBex._Types
 	/// <summary>
 	/// classe de base pour l'edition d'une ou plusieurs interfaces réseau
 	/// </summary>
-	internal abstract class NetInterfaceUIEditor : UITypeEditor
+	public abstract class NetInterfaceUIEditor : UITypeEditor
 	{
 		/// <summary>
 		/// overriden from UITypeEditor

@@ -339,7 +339,12 @@ namespace DalsaVio._Controls
 			AV = antivirus, ADDRESS_GROUP = network_0,
 			ieObjectOthers = option_ok, ieObjectDisabled = option_ko, OK_sm = check_green_1, KO_sm = check_red_0, dot = order, Proxy = http, s_configuration = config,
 			Enable = option_ok, Disable = option_ko, LocalConnection = network_card, ServerNetwork = network2, ADD = toolbar_add, REMOVE = toolbar_remove, FILE_OBJECT = file_structure,
-			ImageList_31 = time, ImageList_12 = http
+			ImageList_31 = time, ImageList_12 = http,
+			ACTION = task, ACTIVE = agent_on, INACTIVE = agent_off, ANTIVIRUS = antivirus, AuthenticationGateway = certificate, BATCH = file_script3,
+			CONFIGURATION = config, Clouds_24 = network2, Computer = computer, FILE = file_structure, Function = appcode, Hostname = computer, INTERFACE = network_card,
+			Key16x16 = certificate, Keyword = name, LOCK = lock_gold, List_Display_Type = order, MESSAGE = message, ModifAgent16x16 = agents, Network = network_0,
+			PIC210 = unknown, PIC32 = unknown, POLICY = policies, PROCESS = process, SERVICE = service, SLEEP = time, StartProcess = runtime, TableIcon = db,
+			TaskList24X24 = task, VELRABEX_ACTION_STACK = events, statusDown = arrow_down, statusUp = arrow_up
 		}
 		//-----------------------------------------------------------------------------------------------------
 		

@@ -92,7 +92,8 @@ namespace DalsaVio._Utils
 		/// <summary>
 		/// Sets each writable public property of obj named by an attribute of node (the exact name,
 		/// converted by PropertyHandlerInfo, else the name ignoring case). A value that can't be
-		/// set is logged and makes FromXmlSuccessful false.
+		/// converted is skipped; one the property refuses is logged and makes FromXmlSuccessful
+		/// false.
 		/// </summary>
 		public static void FillObjectFromXml(object obj, XmlNode node)
 		{
@@ -110,27 +111,35 @@ namespace DalsaVio._Utils
 					{
 						if (!property.CanWrite || property.GetSetMethod() == null)
 							continue;
-						value = handler.ConvertFromXmlString(obj, attribute.Value);
+						Type t = property.PropertyType;
+						if (handler.converter != null || t.IsEnum || t.IsPrimitive || t == typeof(string) || t == typeof(Guid))
+							value = handler.ConvertFromXmlString(obj, attribute.Value);
+						else
+							value = FromXmlString(attribute.Value, t);
 					}
 					else
 					{
 						property = FindProperty(properties = properties ?? obj.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance), attribute.Name);
-						if (property == null)
-							continue;
+						if (property != null)
+							value = FromXmlString(attribute.Value, property.PropertyType);
 					}
 					if (value == null)
+						continue;
+					try
 					{
-						if (attribute.Value.Length == 0 && property.PropertyType != typeof(string))
-							continue;
-						value = FromXmlString(attribute.Value, property.PropertyType);
+						property.SetValue(obj, value, null);
 					}
-					property.SetValue(obj, value, null);
+					catch (TargetInvocationException ex)
+					{
+						Logger.Instance.ShowException(new XmlException(attribute.Name + "=\"" + attribute.Value + "\" : " + ex.InnerException.Message, ex.InnerException), Logger.eLogMode.Debug, false);
+						if (obj is IXmlGenerable)
+							((IXmlGenerable)obj).FromXmlSuccessful = false;
+					}
 				}
 				catch (Exception ex)
 				{
+					// A value of a form the property's type can't read is skipped.
 					Logger.Instance.ShowException(new XmlException(attribute.Name + "=\"" + attribute.Value + "\" : " + ex.Message, ex), Logger.eLogMode.Debug, false);
-					if (obj is IXmlGenerable)
-						((IXmlGenerable)obj).FromXmlSuccessful = false;
 				}
 			}
 		}
@@ -235,13 +244,17 @@ namespace DalsaVio._Utils
 		}
 
 		/// <summary>
-		/// Adds to collection an item for each child element of node, of the type the element
-		/// names when it derives from type, else of type.
+		/// Fills collection (emptied first) with an item for each child element of node, of the
+		/// type the element names when it derives from type, else of type.
 		/// </summary>
 		public static void FillCollectionFromXml(object collection, Type type, XmlNode node)
 		{
 			if (node == null)
 				return;
+			if (collection is IXmlGenerableCollection)
+				((IXmlGenerableCollection)collection).Clear();
+			else
+				((IList)collection).Clear();
 			foreach (XmlNode child in node.ChildNodes)
 			{
 				if (child.NodeType != XmlNodeType.Element)

@@ -70,6 +70,15 @@ namespace Security.Tests.Console
 		public class SubWizardB : OldPlugin, ISubWizard { public SubWizardB() { LoadingRank = 2; } }
 		public class SubWizardA : OldPlugin, ISubWizard { public SubWizardA() { LoadingRank = 1; } }
 		public class AdvancedSubWizard : OldPlugin, ISubWizard { public AdvancedSubWizard() { LoadingRank = 0; UserMode = OldTypes.eUserMode.Advanced; } }
+		public class UndeclaredPlugin : OldTypes.VelraBexPlugin { public override OldTypes.ePermissions[] PermissionRequired => new OldTypes.ePermissions[0]; }
+
+		[Fact]
+		public void TypePermitted_ShowsOlderPluginsWithoutPermissionsInDebugOnly()
+		{
+			Assert.False(PluginLoader.TypePermitted(new UndeclaredPlugin(), null, false));
+			Assert.True(PluginLoader.TypePermitted(new UndeclaredPlugin(), null, true));
+			Assert.True(PluginLoader.TypePermitted(new CategoryWizard(), null, false));
+		}
 
 		[Fact]
 		public void WizardSubCategoryLoader_LoadsTheSubCategoriesOfTheWizards()

@@ -10,7 +10,7 @@ using DalsaVio._Utils.Csv;
 using DalsaVio.Utils.ActiveDirectory;
 using Xunit;
 
-namespace Security.Tests.Core
+namespace Security.Tests.CoreAssembly
 {
 	public class CoreTests
 	{
@@ -22,6 +22,8 @@ namespace Security.Tests.Core
 			public int Count { get; set; }
 			public EColor Color { get; set; }
 			public Guid Id { get; set; }
+			private int _rank;
+			public int Rank { get { return _rank; } set { if (value < 0) throw new ArgumentOutOfRangeException(); _rank = value; } }
 
 			public override void ToXmlCallBack(object sender, XmlTextWriter w)
 			{
@@ -77,6 +79,7 @@ namespace Security.Tests.Core
 			byte[] data = XmlUtils.SaveConfigurationToByteArray(holder);
 			Assert.Equal("Holder", XmlUtils.GetDalsaVioNode(data).FirstChild.Name);
 			Holder copy = new Holder();
+			copy.Items.Add(new Item { Name = "default" });
 
 			Assert.True(XmlUtils.LoadConfiguration(copy, data));
 			Assert.Equal("t & <x>", copy.Title);
@@ -89,11 +92,13 @@ namespace Security.Tests.Core
 		}
 
 		[Fact]
-		public void LoadConfigurationReportsABadValue()
+		public void LoadConfigurationSkipsUnreadableValuesAndReportsRefusedOnes()
 		{
-			Item item = new Item();
-			Assert.False(XmlUtils.LoadConfiguration(item, Encoding.UTF8.GetBytes("<DalsaVio><Item Name='n' Count='many'/></DalsaVio>")));
+			Item item = new Item { Count = 7 };
+			Assert.True(XmlUtils.LoadConfiguration(item, Encoding.UTF8.GetBytes("<DalsaVio><Item Name='n' Count='many'/></DalsaVio>")));
 			Assert.Equal("n", item.Name);
+			Assert.Equal(7, item.Count);
+			Assert.False(XmlUtils.LoadConfiguration(new Item(), Encoding.UTF8.GetBytes("<DalsaVio><Item Rank='-1'/></DalsaVio>")));
 			Assert.False(XmlUtils.LoadConfiguration(new Item(), Encoding.UTF8.GetBytes("not xml")));
 		}
 

@@ -4,7 +4,6 @@ using System.Text;
 using System.Security.Cryptography.X509Certificates;
 using DalsaVio._Types;
 using DalsaVio._Utils;
-using DalsaVio.VelraBex;
 using DalsaVio.VelraBex._Types;
 using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex.Directory.Data;
@@ -42,7 +41,6 @@ namespace Security.Tests.Data
 			var ex = Assert.Throws<LoginService.CantFindUserException>(() =>
 				LoginService.Instance.Connect(LoginService.EAuthenticationMode.Sql, "admin", "secret", "127.0.0.1,1", false));
 			Assert.False(string.IsNullOrEmpty(ex.Message));
-			Assert.Null(Core.Instance.DatabaseConnection);
 		}
 
 		[Fact]

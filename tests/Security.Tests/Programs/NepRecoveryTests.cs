@@ -64,9 +64,7 @@ namespace Security.Tests.Programs
                     Thread.Sleep(100);
                     foreach (Form form in Application.OpenForms)
                     {
-                        message = string.Join(" ", Array.ConvertAll(form.Controls.Find("", true), c => c.Text));
-                        foreach (Control control in form.Controls)
-                            message += control.Text;
+                        message = form.Text;
                         form.BeginInvoke(new Action(form.Close));
                     }
                 }
@@ -76,7 +74,7 @@ namespace Security.Tests.Programs
             closer.Join();
             var flags = Nep.GetType("NepRecovery.NepRecoveryFile").GetProperty("GlobalFlags").GetValue(null);
             Assert.Equal("Simulation, LogWrites", flags.ToString());
-            Assert.Contains("NepRecoveryTools.dll", message);
+            Assert.Equal("somes files are missing ...", message);
         }
     }
 }

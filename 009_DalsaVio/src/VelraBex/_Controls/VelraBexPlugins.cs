@@ -236,11 +236,11 @@ namespace DalsaVio.VelraBex._Controls
                     return;
 
                 // check if directory exists
-                if (!Directory.Exists(directory))
+                if (!System.IO.Directory.Exists(directory))
                     return;
 
                 // get all files contained in the directories
-                String[] filenames = Directory.GetFiles(directory, "*.srp");
+                String[] filenames = System.IO.Directory.GetFiles(directory, "*.srp");
                 if (filenames == null)
                     return;
 
@@ -366,16 +366,14 @@ namespace DalsaVio.VelraBex._Controls
         }
 
         /// <summary>
-        /// Older generation (_Types.IPlugin): in debug every plugin is permitted, else as above.
+        /// Older generation (_Types.IPlugin), as above; a plugin whose developer gave no
+        /// permission is shown in debug only.
         /// </summary>
         public static bool TypePermitted(_Types.IPlugin plugin, _Types.PermissionCollection permission, bool debug)
         {
-            if (debug)
-                return true;
-
             _Types.ePermissions[] permissions = plugin.PermissionRequired;
             if (permissions == null || permissions.Length == 0)
-                return false;
+                return debug;
 
             if (permissions[0] == _Types.ePermissions.None)
                 return true;

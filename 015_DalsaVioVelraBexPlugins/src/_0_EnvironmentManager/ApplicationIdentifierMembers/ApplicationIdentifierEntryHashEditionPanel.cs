@@ -13,6 +13,7 @@ using DalsaVio._Localization;
 using DalsaVio._Utils;
 using DalsaVio._Utils.Csv;
 using DalsaVio.VelraBex.Types;
+using ApplicationIdentifierConfiguration = DalsaVio.VelraBex.Types.ApplicationIdentifierConfiguration;
 
 #endregion
 
@@ -54,9 +55,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationIdentifierM
 		protected System.Windows.Forms.Panel panelContent;
 		private System.Windows.Forms.Panel panDescription;
 		protected internal System.Windows.Forms.TextBox tbDescription;
-		private _Controls.ListViewColumnEx hashColumn;
-		private _Controls.ListViewColumnEx hashTypeColumn;
-		private _Controls.ListViewColumnEx hashDescription;
+		private DalsaVio._Controls.ListViewColumnEx hashColumn;
+		private DalsaVio._Controls.ListViewColumnEx hashTypeColumn;
+		private DalsaVio._Controls.ListViewColumnEx hashDescription;
 		private System.Windows.Forms.GroupBox gbHashIdentification;
 		private DalsaVio._Controls.PropertyListView lvHashs;
 		private DalsaVio._Controls.ToolBarEx tbHashs;
@@ -722,9 +723,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationIdentifierM
 			gbParameters = new DalsaVio._Controls.GroupBox( );
 			panelContent = new System.Windows.Forms.Panel( );
 			lvHashs = new DalsaVio._Controls.PropertyListView( );
-			hashColumn = new _Controls.ListViewColumnEx( );
-			hashTypeColumn = new _Controls.ListViewColumnEx( );
-			hashDescription = new _Controls.ListViewColumnEx( );
+			hashColumn = new DalsaVio._Controls.ListViewColumnEx( );
+			hashTypeColumn = new DalsaVio._Controls.ListViewColumnEx( );
+			hashDescription = new DalsaVio._Controls.ListViewColumnEx( );
 			tbHashs = new DalsaVio._Controls.ToolBarEx( );
 			tbtImportHashCsv = new DalsaVio._Controls.ToolBarExButton( );
 			tbtRemoveSelected = new DalsaVio._Controls.ToolBarExButton( );

@@ -24,6 +24,7 @@ using DalsaVio.VelraBex.Services;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RulePanels;
 using DalsaVio.Utils.FileDialog;
 using GroupBox = DalsaVio._Controls.GroupBox;
+using Rule = DalsaVio.VelraBex.Types.RuleUtilities.Rule;
 
 namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.BasePanels
 {

@@ -8,7 +8,6 @@ using System.IO;
 
 using DalsaVio.VelraBex._Controls;
 using DalsaVio.VelraBex._Types;
-using DalsaVio.VelraBex.Plugins.Package;
 using DalsaVio.VelraBex;
 using DalsaVio.VelraBex.Services;
 

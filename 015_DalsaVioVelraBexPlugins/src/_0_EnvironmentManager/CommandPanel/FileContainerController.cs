@@ -26,7 +26,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 		/// <summary>
 		/// Root Node of the tree
 		/// </summary>
-		private _Controls.TreeNodeBase _currentTree;
+		private TreeNodeBase _currentTree;
 		private System.Windows.Forms.ImageList _imageList;
 
 		/// <summary>
@@ -64,7 +64,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 			get;set;
 		}
 
-		public _Controls.TreeNodeBase Create(object obj)
+		public TreeNodeBase Create(object obj)
 		{
 			// Create also captures the parent controller and the root node that the add and remove
 			// methods later depend on, so it must run before them.
@@ -101,11 +101,11 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 				throw new ArgumentNullException("file");
 
 			// Nodes are keyed by file name, so two files sharing a name cannot be told apart here.
-			_Controls.TreeNodeBase fileNode = GPOContainerController.GetNodeFromId(_currentTree, file.Name);
+			TreeNodeBase fileNode = GPOContainerController.GetNodeFromId(_currentTree, file.Name);
 			return fileNode != null && fileNode.IsSelected == true;
 		}
 
-		public void RequestNodes(_Controls.TreeNodeBase parentNode)
+		public void RequestNodes(TreeNodeBase parentNode)
 		{
 			// nothing to do	
 		}
@@ -115,7 +115,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 			return null;
 		}
 
-		public void DisplayDetails(_Controls.TreeNodeBase currentNode, _Controls.GroupBox parentContainer)
+		public void DisplayDetails(TreeNodeBase currentNode, DalsaVio._Controls.GroupBox parentContainer)
 		{
 			if (parentContainer == null)
 			{
@@ -268,7 +268,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 			_currentInformation.Files.Add(fileInfo);
 			_currentTree.Nodes.Add(controller.Create(fileInfo));
 
-			parentContainerController.NodeAccessor.SelectedNode = _currentTree.Nodes[_currentTree.Nodes.IndexOfKey(fileInfo.Name)] as _Controls.TreeNodeBase;
+			parentContainerController.NodeAccessor.SelectedNode = _currentTree.Nodes[_currentTree.Nodes.IndexOfKey(fileInfo.Name)] as TreeNodeBase;
 
 			// The server is told resources changed only after the model and tree are both updated.
 			Server.NotifyServerRessourcesChange();

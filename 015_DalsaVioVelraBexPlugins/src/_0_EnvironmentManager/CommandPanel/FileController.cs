@@ -41,7 +41,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 			get;set;
 		}
 
-		public _Controls.TreeNodeBase Create(object obj)
+		public TreeNodeBase Create(object obj)
 		{
 			DalsaVio.VelraBex.Types.Files.FileInformation fileInfo = obj as DalsaVio.VelraBex.Types.Files.FileInformation;
 
@@ -56,7 +56,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 				fileInfo.ImageIndex = _imageList.Images.Add(fileInfo.Image, System.Drawing.Color.Transparent);
 
 			// create node
-			_Controls.TreeNodeBase node = NodeAccessor.CreateNode(fileInfo.Name, fileInfo.Name, fileInfo.ImageIndex, this, fileInfo, Menu, FilterState.NotFiltered, true);
+			TreeNodeBase node = NodeAccessor.CreateNode(fileInfo.Name, fileInfo.Name, fileInfo.ImageIndex, this, fileInfo, Menu, FilterState.NotFiltered, true);
 			
 			// Size-bypass colour is applied first so that the invalid and remote colours below
 			// take precedence over it.
@@ -81,7 +81,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 			return node;
 		}
 
-		public void RequestNodes(_Controls.TreeNodeBase parentNode)
+		public void RequestNodes(TreeNodeBase parentNode)
 		{
 			// nothing to do				
 		}
@@ -115,7 +115,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
             System.Diagnostics.Process.Start(explorer, System.IO.Path.GetDirectoryName(_currentInformation.FullPath));
 		}
 
-		public void DisplayDetails(_Controls.TreeNodeBase currentNode, _Controls.GroupBox parentContainer)
+		public void DisplayDetails(TreeNodeBase currentNode, DalsaVio._Controls.GroupBox parentContainer)
 		{
 			if (parentContainer == null)
 			{

@@ -13,7 +13,6 @@ using DalsaVio._Utils;
 using DalsaVio.Extensions.Enumerable;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager.ViewModels;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager.Views;
-using DalsaVio.VelraBex.Server;
 using DalsaVio.VelraBex.Services;
 using DalsaVio.VelraBex.Types;
 using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;

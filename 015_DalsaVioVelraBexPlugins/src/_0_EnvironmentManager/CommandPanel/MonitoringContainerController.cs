@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using DalsaVio.VelraBex._Controls;
 using DalsaVio.VelraBex._Types;
-using DalsaVio.VelraBex.Plugins.Package;
 using DalsaVio.VelraBex._Types.ExtendedXP;
 using DalsaVio.VelraBex;
 using DalsaVio.VelraBex.Services;

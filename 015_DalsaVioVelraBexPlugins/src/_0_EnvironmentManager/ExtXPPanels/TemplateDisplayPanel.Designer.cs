@@ -11,7 +11,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels
     {
         private System.ComponentModel.IContainer components = null;
 
-        private GroupBox gbDescription;
+        private System.Windows.Forms.GroupBox gbDescription;
         private Panel panelTitle;
         private ToolStrip toolStrip1;
         private ToolStripLabel lbTemplateName;

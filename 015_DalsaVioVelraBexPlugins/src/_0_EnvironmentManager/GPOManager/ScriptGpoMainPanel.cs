@@ -17,7 +17,6 @@ using DalsaVio._Controls.Panels;
 using DalsaVio.VelraBex.Plugins.Properties;
 using DalsaVio._Localization;
 using static DalsaVio.VelraBex.Core;
-using DalsaVio.VelraBex.Logs;
 
 namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager
 {

@@ -263,9 +263,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.InternalDirectoryPanel
         private System.Windows.Forms.Button clearButton;
         private System.Windows.Forms.ErrorProvider _errorProvider;
         private System.Windows.Forms.TextBox agentIpText;
-        private _Controls.ListViewColumnEx groupNameColumn;
-        private _Controls.ListViewColumnEx entryValueColumn;
-        private _Controls.ListViewColumnEx entryDescriptionColumn;
+        private DalsaVio._Controls.ListViewColumnEx groupNameColumn;
+        private DalsaVio._Controls.ListViewColumnEx entryValueColumn;
+        private DalsaVio._Controls.ListViewColumnEx entryDescriptionColumn;
         private System.Windows.Forms.Label graySwatch;
         private System.Windows.Forms.Label greenSwatch;
         private System.Windows.Forms.Label otherMatchesLabel;

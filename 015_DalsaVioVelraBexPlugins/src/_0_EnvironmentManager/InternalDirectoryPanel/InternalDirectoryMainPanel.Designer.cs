@@ -163,8 +163,8 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.InternalDirectoryPanel
         private System.Windows.Forms.TabPage tabPage_GroupMatching;
         private InternalDirectoryOrderPanel internalDirectoryOrderPanel1;
         private InternalDirectoryGroupMatching internalDirectoryGroupMatching1;
-        private ServersPanel internalDirectoryServersPanel;
-        private DirectoryGpoLinksMainPanel directoryGpoLinksMainPanel;
+        private DirectoryManager.Servers.ServersPanel internalDirectoryServersPanel;
+        private DirectoryManager.GPOLinks.DirectoryGpoLinksMainPanel directoryGpoLinksMainPanel;
         private System.Windows.Forms.TabPage tabPage_Policies;
         private System.Windows.Forms.TabPage tabPage_Servers;
     }

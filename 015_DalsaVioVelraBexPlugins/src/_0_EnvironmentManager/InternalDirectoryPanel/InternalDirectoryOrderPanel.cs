@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using DalsaVio.Logs;
 using DalsaVio._Controls;
 using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
@@ -17,9 +16,7 @@ using DalsaVio.VelraBex.Services.Agent.API.Exceptions;
 using DalsaVio.VelraBex.Services.Agent.API.Listeners;
 using DalsaVio.VelraBex.Types.InternalDirectory;
 using DalsaVio.VelraBex.Types.Module;
-using DalsaVio.VelraBex.Utils;
 using InternalDirectoryForDalsaVio = DalsaVio.VelraBex.Types.InternalDirectory.SKInternalDirectory;
-using Module = DalsaVio.VelraBex.Services.Module;
 using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Services;
 

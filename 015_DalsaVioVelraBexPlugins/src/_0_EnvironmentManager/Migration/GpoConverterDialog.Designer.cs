@@ -20,8 +20,8 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.Migration
         private ButtonEx btnImport;
         private ButtonEx button_Details;
         private Label label_result;
-        private GroupBox groupBox_Result;
-        private GroupBox groupBox_Information;
+        private System.Windows.Forms.GroupBox groupBox_Result;
+        private System.Windows.Forms.GroupBox groupBox_Information;
         private PictureBox pictureBox_Result;
 
         /// <summary>

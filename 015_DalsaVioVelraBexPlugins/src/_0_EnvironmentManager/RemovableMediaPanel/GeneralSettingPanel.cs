@@ -9,7 +9,6 @@ using DalsaVio._Controls;
 using DalsaVio._Localization;
 using DalsaVio.ComponentModel;
 using DalsaVio.Win32.Services;
-using DalsaVio.VelraBex.Common;
 using DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity;
 using DalsaVio.VelraBex.Types.SecurityPolicy.EnvironmentManager;
 using DalsaVio.VelraBex.Types.SecurityPolicy.DeviceConfiguration;

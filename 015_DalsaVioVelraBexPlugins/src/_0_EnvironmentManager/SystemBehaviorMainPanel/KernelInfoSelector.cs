@@ -2,6 +2,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.SystemBehaviorMainPane
 {
     using DalsaVio.VelraBex._Types;
     using DalsaVio.VelraBex.Types.SecurityPolicy.SystemBehaviorConfiguration.KernelComponents;
+    using KernelRule = DalsaVio.VelraBex.Types.SecurityPolicy.SystemBehaviorConfiguration.KernelComponents.KernelRule;
     using DalsaVio._Controls;
     using DalsaVio._Localization;
     using DalsaVio._Utils;

@@ -7,6 +7,7 @@ using Resources = DalsaVio._Resources.Shared;
 using Drawing = System.Drawing;
 using Colors = DalsaVio._Controls.Drawing.Colors;
 using ComponentModel = DalsaVio.ComponentModel;
+using Enums = DalsaVio.VelraBex.Types.SecurityPolicy.SystemBehaviorConfiguration.Enums;
 using DalsaVio.VelraBex.Types.SecurityPolicy.SystemBehaviorConfiguration;
 using DalsaVio.VelraBex.Types.SecurityPolicy.SystemBehaviorConfiguration.KernelComponents;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel;
@@ -171,7 +172,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.SystemBehaviorMainPane
 		#region public
 		#region IBrowsableListView
 
-		[ComponentModel.Browsable(false)]
+		[System.ComponentModel.Browsable(false)]
 		public long Module
 		{
 			// Getters read from the active panel only, while setters push to both so either stays
@@ -187,7 +188,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.SystemBehaviorMainPane
 		/// <summary>
 		/// Fill panel with Object
 		/// </summary>
-		[ComponentModel.Browsable(false)]
+		[System.ComponentModel.Browsable(false)]
 		public object Object
 		{
 			set
@@ -213,7 +214,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.SystemBehaviorMainPane
 			}
 		}
 
-		[ComponentModel.Browsable(false)]
+		[System.ComponentModel.Browsable(false)]
 		public bool Locked
 		{
 			get { return _currentPanel.Locked; }
@@ -224,8 +225,8 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.SystemBehaviorMainPane
 			}
 		}
 
-		[ComponentModel.Browsable(false)]
-		public ComponentModel.BrowsableAttributeHandler CanBrowseItem
+		[System.ComponentModel.Browsable(false)]
+		public DalsaVio.ComponentModel.BrowsableAttributeHandler CanBrowseItem
 		{
 			get { return _currentPanel.CanBrowseItem; }
 			set
@@ -242,7 +243,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.SystemBehaviorMainPane
 		#region Designer
 		private System.ComponentModel.IContainer components = null;
 		private GroupBoxContainer SystemBehaviorGroupBoxContainer;
-		private GroupBox SystemBehaviorGroupBox;
+		private DalsaVio._Controls.GroupBox SystemBehaviorGroupBox;
 		private SplitterEx TreeviewDetailsSplittter;
 		private Panel SystemBehaviorConfigurationPanel;
 		private TreeViewEx SystemBehaviorComponentsTreeview;
@@ -263,7 +264,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.SystemBehaviorMainPane
 		{
 			this.components = new System.ComponentModel.Container();
 			this.SystemBehaviorGroupBoxContainer = new GroupBoxContainer();
-			this.SystemBehaviorGroupBox = new GroupBox();
+			this.SystemBehaviorGroupBox = new DalsaVio._Controls.GroupBox();
 			this.SystemBehaviorComponentsTreeview = new TreeViewEx();
 			this._CategoriesImageList = new ImageList(this.components);
 			this.TreeviewDetailsSplittter = new SplitterEx();
@@ -281,7 +282,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.SystemBehaviorMainPane
 			// 
 			this.SystemBehaviorGroupBoxContainer.Controls.Add(this.SystemBehaviorGroupBox);
 			this.SystemBehaviorGroupBoxContainer.Dock = DockStyle.Left;
-			this.SystemBehaviorGroupBoxContainer.GroupBoxes.AddRange(new GroupBox[] { this.SystemBehaviorGroupBox });
+			this.SystemBehaviorGroupBoxContainer.GroupBoxes.AddRange(new DalsaVio._Controls.GroupBox[] { this.SystemBehaviorGroupBox });
 			this.SystemBehaviorGroupBoxContainer.Location = new Drawing.Point(0, 0);
 			this.SystemBehaviorGroupBoxContainer.Name = "SystemBehaviorGroupBoxContainer";
 			this.SystemBehaviorGroupBoxContainer.Size = new Drawing.Size(222, 524);

@@ -6,11 +6,9 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms.DataVisualization.Charting;
 using DalsaVio.VelraBex.Settings;
-using DalsaVio.VelraBex.Core;
 using DalsaVio._Utils;
 using DalsaVio._Localization;
 using static DalsaVio._Controls.Drawing;
-using DalsaVio._Utils.Logs;
 using Messages = DalsaVio._Localization.Messages;
 
 namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.Dashboard

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using DalsaVio._Localization;
 using DalsaVio._Utils;
-using DalsaVio.VelraBex.Core;
-using DalsaVio.VelraBex.Core.IO.Config;
 using DalsaVio.VelraBex.Types.Monitoring;
 using DalsaVio.VelraBex.Types.Monitoring.Logs;
 using DalsaVio._Controls;

@@ -31,6 +31,7 @@ namespace DalsaVio.VelraBex.Types.Monitoring.Logs
 		/// <summary>
 		///   Device control
 		/// </summary>
-		Device
+		Device,
+		Database
 	}
 }

@@ -28,7 +28,8 @@ namespace DalsaVio.VelraBex.Types.Monitoring.Logs
 		/// <summary>
 		/// Request done, no rules to add to the output parameter
 		/// </summary>
-		NoChanges
+		NoChanges,
+		FORMAT_PROBLEM = ErrorBadParameters, TRANSACTION_PROBLEM = ErrorDatabaseConnection, SERVER_EXCEPTION = ErrorUnhandledException, SUCCES = HasChanges, USER_CANCELLED = NoChanges
 	};
 
 }

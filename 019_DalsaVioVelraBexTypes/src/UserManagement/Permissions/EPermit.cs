@@ -13,5 +13,6 @@ namespace DalsaVio.VelraBex.Types.UserManagement.Permissions
    {
 		False,
 		True,
+		UNAUTHORIZED = False, Authorized = True,
 	}
 }

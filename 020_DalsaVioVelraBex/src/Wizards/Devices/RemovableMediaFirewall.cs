@@ -50,7 +50,7 @@ namespace DalsaVio.VelraBex.Wizards.Devices
     DalsaVio._Controls.ListViewColumnEx listViewColumnExDeviceEnrollmentType;
     DeviceSettingPanel panelSetting;
     DeviceAclPanel panelAcl;
-    eDeviceFamily _currentFamily = eDeviceFamily.Removable;
+    eDeviceFamily _currentFamily = eDeviceFamily.mass_storage;
     /// <summary>
     /// Static, so every instance of this panel shares the same splitter proportion.
     /// </summary>
@@ -610,7 +610,7 @@ namespace DalsaVio.VelraBex.Wizards.Devices
 
         // The device-type column, the splitter and the ACL panel are shown only for the Removable
         // family.
-        bool visible = iSetting.Family == eDeviceFamily.Removable;
+        bool visible = iSetting.Family == eDeviceFamily.mass_storage;
         listViewColumnExDeviceType.Visible = visible;
         listViewColumnExDeviceType.Invisible = !visible;
 
@@ -629,7 +629,7 @@ namespace DalsaVio.VelraBex.Wizards.Devices
 
 
         // For this family only the ACL panel is shown, and it fills the whole area.
-        if (iSetting.Family == eDeviceFamily.MediaTransfert)
+        if (iSetting.Family == eDeviceFamily.usb_activesync)
         {
           splitterEx1.Visible = false;
           topPanel.Visible = false;
@@ -725,7 +725,7 @@ namespace DalsaVio.VelraBex.Wizards.Devices
         {
           // Leaving usb resets the enrollment to None and makes the cell read-only. The cell is
           // then redrawn from the new value.
-          iRule.DeviceEnrollmentType = eDeviceEnrollmentType.None;
+          iRule.DeviceEnrollmentType = eDeviceEnrollmentType.all;
           iEnrollment.AddInfo(eItemInfo.ReadOnly);
           iEnrollment.GenerateString();
          

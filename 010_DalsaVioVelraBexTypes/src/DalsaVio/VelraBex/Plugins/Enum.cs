@@ -50,7 +50,7 @@ namespace DalsaVio.VelraBex.Plugins
 		antivirus,
 		collection,
 		undef, remote, UserDefined,
-		BATCH = enforc, ACTION = action, Test = test
+		BATCH = enforc, ACTION = action, Test = test, agentConfiguration = config
 	}
 
 	public enum eComparison

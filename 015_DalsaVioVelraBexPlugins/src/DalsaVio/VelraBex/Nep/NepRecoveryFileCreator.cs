@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows.Forms;
 using System.DirectoryServices.Protocols;
 
-using DalsaVio.VelraBex.Control;
 using DalsaVio.VelraBex.Directory.Forms;
 using DalsaVio.VelraBex.DirectoryInterface;
 using DalsaVio.VelraBex.Plugins.m_Nep;

@@ -5,7 +5,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.GPOLi
     using System.Windows.Forms;
     using Controls;
     using Controls.GroupBox;
-    using _Controls;
+    using DalsaVio._Controls;
     using System.Drawing;
 
     partial class GpoLinkListPanel : SkyUserControl, IResizableGroupBoxControl

@@ -1,14 +1,14 @@
 namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.GPOLinks
 {
     using Controls;
-    using _Controls.Drawing;
+    using static DalsaVio._Controls.Drawing;
     using Controls.GroupBox;
     using static Core;
     using CommandPanel;
     using _Localization;
     using ScriptTypes.ScriptConfiguration.StatementGuidTypeConverters;
     using Services;
-    using _Controls;
+    using DalsaVio._Controls;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

@@ -6,7 +6,6 @@ using DalsaVio._Controls;
 using static DalsaVio._Controls.Drawing;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel;
 using DalsaVio.VelraBex.Services;
-using Utils = DalsaVio._Utils.Utils;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.Directory;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.Directory.Computers;
 using DalsaVio._Localization;
@@ -18,7 +17,6 @@ using DalsaVio.VelraBex.DirectoryInterface.Entities;
 using DalsaVio.VelraBex.Types.ActiveDirectory;
 using DalsaVio.VelraBex.Types.Models;
 using DalsaVio.VelraBexLib;
-using MessageBox = DalsaVio._Controls.MessageBox;
 
 namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.Groups {
     public partial class GroupsPanel : SkyUserControl {

@@ -1,4 +1,3 @@
-using DalsaVio.VelraBex.Plugins.Utils;
 
 using DalsaVio.VelraBex.Types;
 using DalsaVio.VelraBex.Types.SecurityPolicy.DeviceConfiguration;
@@ -6,7 +5,6 @@ using DalsaVio.VelraBex.Types.SecurityPolicy.DeviceConfiguration.DeviceGroupConf
 using DalsaVio.VelraBex.Types.SecurityPolicy.DeviceConfiguration.Enums;
 using DalsaVio.VelraBex.Types.RuleUtilities;
 
-using _L = DalsaVio._Localization.LocalizableStringManager;
 
 using DalsaVio._Utils;
 using DalsaVio._Controls;

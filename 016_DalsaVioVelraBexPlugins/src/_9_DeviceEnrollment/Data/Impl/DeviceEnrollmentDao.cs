@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.SqlClient;
 using DalsaVio._Utils;
 using DalsaVio.VelraBex._Utils;
-using DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Plugins._9_DeviceEnrollment.Entities;
 using System.Collections.Generic;
 using System.Linq;

@@ -970,7 +970,7 @@ namespace DalsaVio.VelraBex.PluginsArea.FileEncryptionForms
 			return true;
 		}
 
-		public static byte[] GetNewSmartCardAuthentication(ref byte[] secret, SmartCardCertificate scc, string pincode)
+		public static byte[] GetNewSmartCardAuthentication(ref byte[] secret, DalsaVio.VelraBex._Utils.SmartCardCertificate scc, string pincode)
 		{
 			byte[] keydata = null;
 			Scapi sca = null;

@@ -9,6 +9,7 @@ using DalsaVio._Utils;
 using DalsaVio._Localization;
 using DalsaVio.Utils.FileDialog;
 using DalsaVio._Resources;
+using DalsaVio.VelraBex._Types;
 
 namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.CustomUITypeEditors
 {

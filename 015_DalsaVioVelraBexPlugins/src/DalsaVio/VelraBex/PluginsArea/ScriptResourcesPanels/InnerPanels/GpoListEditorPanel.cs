@@ -107,7 +107,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
         #region public properties
 
         [Browsable(false)]
-        [DefaultValue(GpoType.ScriptGpo)]
+        [DefaultValue(GpoType.Script)]
         public GpoType GpoType { get; set; }
 
         [Browsable(false)]
@@ -473,7 +473,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
                         }
                         else if (this.BatchType == EBatchType.Playbook)
                         {
-                            newStatement = DalsaVio.VelraBex.Services.Gpo.CreateGpo( this.Environment, GpoType.ScriptGpo, name, 0 );
+                            newStatement = DalsaVio.VelraBex.Services.Gpo.CreateGpo( this.Environment, GpoType.Script, name, 0 );
                         }
                         else
                             return null;

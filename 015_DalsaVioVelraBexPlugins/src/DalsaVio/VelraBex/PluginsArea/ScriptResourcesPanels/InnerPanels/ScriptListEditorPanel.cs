@@ -9,7 +9,6 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
 	using DalsaVio._Localization;
 	using DalsaVio._Utils;
 	using DalsaVio.Utils.FileDialog;
-	using DalsaVio.Resources;
 	using DalsaVio.VelraBex.Services;
 	using DalsaVio.VelraBex.ScriptTypes;
 	using DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes;

@@ -1,0 +1,4 @@
+USE velrabex
+GO
+GRANT SELECT, INSERT ON SCHEMA::dbo TO [sr-pilot]
+GO

@@ -1,0 +1,11 @@
+USE master
+GO
+IF DB_ID(N'velrabex') IS NOT NULL
+BEGIN
+	ALTER DATABASE velrabex SET SINGLE_USER WITH ROLLBACK IMMEDIATE
+	DROP DATABASE velrabex
+END
+GO
+IF EXISTS (SELECT * FROM sys.server_principals WHERE name = N'sr-pilot')
+	DROP LOGIN [sr-pilot]
+GO

@@ -1,0 +1,4 @@
+USE velrabex3
+GO
+CREATE ROLE sk_console
+GO

@@ -1,0 +1,2 @@
+USE velrabex3
+GO

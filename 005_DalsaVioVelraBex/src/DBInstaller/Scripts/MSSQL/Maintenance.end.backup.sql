@@ -1,0 +1,4 @@
+USE master
+GO
+DROP DATABASE velrabex_maintenance
+GO

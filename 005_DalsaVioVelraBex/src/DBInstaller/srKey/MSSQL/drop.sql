@@ -1,0 +1,11 @@
+USE master
+GO
+IF DB_ID(N'srkey') IS NOT NULL
+BEGIN
+	ALTER DATABASE srkey SET SINGLE_USER WITH ROLLBACK IMMEDIATE
+	DROP DATABASE srkey
+END
+GO
+IF EXISTS (SELECT * FROM sys.server_principals WHERE name = N'sr-key')
+	DROP LOGIN [sr-key]
+GO

@@ -1,0 +1,32 @@
+extern alias wizards;
+using System.Reflection;
+using System.Text;
+using DalsaVio._Controls;
+using DalsaVio._Utils;
+using DalsaVio.VelraBex._Types;
+using wizards::DalsaVio.VelraBex.Wizards;
+using Xunit;
+
+namespace Security.Tests.Console
+{
+	public class WizardPageTests
+	{
+		[Fact]
+		public void RulePage_AddedRuleIsWrittenWithItsPolicy()
+		{
+			StaticImageList._init = true; // the shared images are WPF resources, which Mono can't load
+			var policy = new skPolicy();
+			using (var page = new ExtensionRuleFirewall())
+			{
+				page.Policy = policy;
+				typeof(RulePanel).GetMethod("AddRule", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, null);
+			}
+
+			Assert.Equal(1, policy.ExtensionRules.Count);
+			var rule = (ExtensionRule)policy.ExtensionRules[0];
+			string xml = Encoding.UTF8.GetString(XmlUtils.SaveConfigurationToByteArray(policy));
+			Assert.Contains("ExtensionRule", xml);
+			Assert.Contains(rule.ExtensionName, xml);
+		}
+	}
+}
