@@ -201,7 +201,7 @@ namespace DalsaVio.VelraBex.Plugins
                                         // The view's raw state is kept unless the agent still
                                         // counts as connected; disconnected and license-exceeded
                                         // agents are never downgraded here.
-                                        if (eMonitoringAgentState.disconnect != host.status && eMonitoringAgentState.licenseExceeded != host.status )
+                                        if (eMonitoringAgentState.disconnected != host.status && eMonitoringAgentState.licenseExceeded != host.status )
                                         {
                                             // This read is outside any IsNull check, so a null
                                             // expected_disconnectionDate on a connected row
@@ -221,7 +221,7 @@ namespace DalsaVio.VelraBex.Plugins
                                             // next poll reads it as disconnected.
                                             if ( now.CompareTo( expectedDisconnection ) > 0 && expectedDisconnection.CompareTo( unixTime ) != 0 )
                                             {
-                                                host.status_database = (byte)ThreadMonitor.eMonitoringAgentState.disconnect;
+                                                host.status_database = (byte)eMonitoringAgentState.disconnected;
                                                 string update = string.Format( "update urd.dbo.db_realtime set cnx_state = 0 where agentid = {0}", host.AgentID);
                                                 Connection.ExecuteSelect( update );
                                             }

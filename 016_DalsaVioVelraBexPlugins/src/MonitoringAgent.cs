@@ -4,6 +4,7 @@ using System.Xml;
 using System.Windows.Forms;
 using System.Globalization;
 using DalsaVio.VelraBex.Types.CommonConfiguration;
+using DalsaVio.VelraBex._Types;
 
 namespace DalsaVio.VelraBex.Plugins
 {

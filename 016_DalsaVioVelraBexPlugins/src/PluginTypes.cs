@@ -23,4 +23,39 @@ namespace DalsaVio.VelraBex.Plugins
 		policies = 0,
 		configurations = 1,
 	}
+
+	public delegate void ThreadCallBackNoParam();
+
+	public delegate void AgentMonitoringThreadCallback();
+
+	public delegate void AdminLogThreadCallback();
+
+	public delegate void UpdatePageCallback(int count);
+
+	public delegate void GetDiffThreadCallback(byte[] diff_data);
+
+	/// <summary>
+	/// Agent state as the urd database codes it (status_database); undefined for any other code.
+	/// </summary>
+	public enum eMonitoringAgentState
+	{
+		disconnected = 0,
+		connected = 1,
+		warning = 2,
+		standby = 4,
+		licenseExceeded = 8,
+		undefined = 0xFF,
+	}
+
+	/// <summary>
+	/// Network enforcement recommendation the agent reports (uac column).
+	/// </summary>
+	public enum eUacRecommendation
+	{
+		AllowNeg = -1,
+		Allow = 0,
+		Isolate = 1,
+		NoAccess = 2,
+		NoRecommendation = 3,
+	}
 }

@@ -76,4 +76,11 @@ namespace DalsaVio.VelraBex
 			return IsValidDataSet(ds);
 		}
 	}
+
+	/// <summary>
+	/// The later name of ThreadMonitor (016 admin log requests, 017 reporting requests).
+	/// </summary>
+	public class ThreadMonitor2 : ThreadMonitor
+	{
+	}
 }
