@@ -13,8 +13,12 @@ namespace DalsaVio._Localization
 	public sealed class Messages
 	{
 		private static Messages _Instance = new Messages();
-		private static ResourceManager _Resources = Assembly.GetExecutingAssembly().GetManifestResourceInfo("DalsaVio._Localization.Messages.resources") == null ? null
-			: new ResourceManager("DalsaVio._Localization.Messages", Assembly.GetExecutingAssembly());
+		private static ResourceManager _Resources = new ResourceManager("DalsaVio._Localization.Messages", Assembly.GetExecutingAssembly());
+		/// <summary>
+		/// Set once the tables (this assembly or its satellites, e.g. en\DalsaVio._Localization.resources.dll)
+		/// are found missing, so the lookup isn't tried again.
+		/// </summary>
+		private static bool _NoTables = false;
 		private static CultureInfo _CultureInfo = Thread.CurrentThread.CurrentUICulture;
 
 		private Messages()
@@ -68,13 +72,17 @@ namespace DalsaVio._Localization
 		/// </summary>
 		private static string GetTableString(string key)
 		{
-			if (_Resources == null)
+			if (_NoTables)
 				return null;
 			try
 			{
 				return _Resources.GetString(key, _CultureInfo);
 			}
-			catch (MissingManifestResourceException) { return null; }
+			catch (MissingManifestResourceException)
+			{
+				_NoTables = true;
+				return null;
+			}
 		}
 
 		public static string GetString(string key)

@@ -109,6 +109,20 @@ namespace DalsaVio.VelraBex._Types
             }
         }
 
+        private Types.ECsvSeparator _CsvSeparatorProperty = Types.ECsvSeparator.Semicolon;
+        [LocalizableName("CSV separator")]
+        [LocalizableCategory("Options", 0, 37)]
+        public Types.ECsvSeparator CsvSeparatorProperty
+        {
+            get { return _CsvSeparatorProperty; }
+            set { _CsvSeparatorProperty = value; }
+        }
+        [Browsable(false)]
+        public char CsvSeparator
+        {
+            get { return _CsvSeparatorProperty == Types.ECsvSeparator.Comma ? ',' : ';'; }
+        }
+
         private int _AlertsPerPage = 100;
         [Browsable(false)]
         public int AlertsPerPage
@@ -239,6 +253,7 @@ namespace DalsaVio.VelraBex._Types
             XmlUtils.WriteAttribute(this, "AlertMonitotingInterval", AlertMonitotingInterval.ToString(), w);
             XmlUtils.WriteAttribute(this, "AlertsPerPage", AlertsPerPage.ToString(), w);
             XmlUtils.WriteAttribute(this, "TimeFormat", TimeFormat, w);
+            XmlUtils.WriteAttribute(this, "CsvSeparatorProperty", CsvSeparatorProperty.ToString(), w);
             this.CertificateConfiguration.ToXml(w);
             this.LDAPStrings.ToXml(w);
         }

@@ -68,7 +68,7 @@ namespace DalsaVio.VelraBex.Plugins
                                 if(r.DBState != skEntity.eDBState.Normal && !DalsavioObject.Md5Equals(((skEntity)(node.Tag)).DatabaseMD5, r.DatabaseMD5))
                                 {
                                     ((skEntity)(node.Tag)).Clone(r);
-                                    this.InvokeStoredProc("GetData", typeof(skEntity), (skEntity)(node.Tag), r);
+                                    InvokeStoredProc("GetData", typeof(skEntity), (skEntity)(node.Tag), r);
                                     
                                     ((skEntity)(node.Tag)).UncheckedVersion = r.UncheckedVersion;
                                     // A node that never had a hash takes a copy of the new one, so
@@ -98,7 +98,7 @@ namespace DalsaVio.VelraBex.Plugins
                             // main panel can still be pointed at the new entity.
                             if(node != null){
                                 nodes.Add(node);
-                                this.InvokeStoredProc("GetData", typeof(skEntity), null, r);
+                                InvokeStoredProc("GetData", typeof(skEntity), null, r);
                             }
                             if(mainPanelObj != null && r.Guid == mainPanelObj.Guid)
                                 _EnvironmentMainPanel.Object = r;
@@ -259,7 +259,7 @@ namespace DalsaVio.VelraBex.Plugins
         /// </summary>
         public TreeNode LoadExistingPool(System.Windows.Forms.TreeNodeCollection nodes, TreeNode node, skPool pool)
         {
-            this.UpdateLicenceManager();
+            UpdateLicenceManager();
             // BeginUpdate must be matched by EndUpdate, which is called in the finally block. The
             // selection is saved because the header moves and the sort can change it.
             this.treeView1.BeginUpdate();

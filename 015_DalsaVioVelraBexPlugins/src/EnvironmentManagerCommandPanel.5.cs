@@ -648,7 +648,7 @@ namespace DalsaVio.VelraBex.Plugins
                     {
                         result = DialogResult.None;
 
-                        using (WaitDialogV2<skMaster> wait = new WaitDialogV2<skMaster>("Sending Action", this.SendConfiguration, mst, StaticImageList.eAnimations.John_Travolta))
+                        using (WaitDialogV2<skMaster> wait = new WaitDialogV2<skMaster>("Sending Action", SendConfiguration, mst, StaticImageList.eAnimations.John_Travolta))
                         {
                             result = wait.ShowWaitDialog(this);
                         }

@@ -38,17 +38,17 @@ namespace DalsaVio.VelraBex.Plugins
                     return;
                 }
                 
-                if (this.CanCheckOut(this.treeView1.SelectedNode))
+                if (CanCheckOut(this.treeView1.SelectedNode))
                 {
                     this.menuItemPolicyCheckOut.Enabled = true;
                     this.menuItemRenamePolicy.Enabled = true;
                 }
-                if (this.CanCheckIn(this.treeView1.SelectedNode))
+                if (CanCheckIn(this.treeView1.SelectedNode))
                 {
                     this.menuItemPolicyCheckIn.Enabled = true;
                     this.menuItemRenamePolicy.Enabled = true;
                 }
-                if (this.CanUndoCheckOut(this.treeView1.SelectedNode))
+                if (CanUndoCheckOut(this.treeView1.SelectedNode))
                 {
                     this.menuItemPolicyUndoCheckout.Enabled = true;
 
@@ -96,18 +96,18 @@ namespace DalsaVio.VelraBex.Plugins
                     this.menuItemMasterSave.Enabled = true;
                 }
                 
-                if (this.CanCheckOut(this.treeView1.SelectedNode))
+                if (CanCheckOut(this.treeView1.SelectedNode))
                 {
                     this.menuItemMasterCheckOut.Enabled = true;
                     this.menuItemRenameMaster.Enabled = true;
                     this.menuItemMasterSave.Enabled = true;
                 }
-                if (this.CanCheckIn(this.treeView1.SelectedNode))
+                if (CanCheckIn(this.treeView1.SelectedNode))
                 {
                     this.menuItemMasterCheckIn.Enabled = true;
                     this.menuItemRenameMaster.Enabled = true;
                 }
-                if (this.CanUndoCheckOut(this.treeView1.SelectedNode))
+                if (CanUndoCheckOut(this.treeView1.SelectedNode))
                 {
                     this.menuItemMasterUndoCheckout.Enabled = true;
 
@@ -150,17 +150,17 @@ namespace DalsaVio.VelraBex.Plugins
                 
                 // Check-out, check-in and remove items are worked out before the licence test, so
                 // they stay available without the licence. Adding items and sending do not.
-                if (this.CanCheckOut(this.treeView1.SelectedNode))
+                if (CanCheckOut(this.treeView1.SelectedNode))
                 {
                     this.menuItemEnvironmentCheckOut.Enabled = true;
                     this.menuItemRenameEnvironment.Enabled = true;
                 }
-                if (this.CanCheckIn(this.treeView1.SelectedNode))
+                if (CanCheckIn(this.treeView1.SelectedNode))
                 {
                     this.menuItemEnvironmentCheckIn.Enabled = true;
                     this.menuItemRenameEnvironment.Enabled = true;
                 }
-                if (this.CanUndoCheckOut(this.treeView1.SelectedNode))
+                if (CanUndoCheckOut(this.treeView1.SelectedNode))
                 {
                     this.menuItemEnvironmentUndoCheckout.Enabled = true;
 
@@ -172,7 +172,7 @@ namespace DalsaVio.VelraBex.Plugins
                 }
                 // Removing all policies is judged on the PolicyCollection child node, not on the
                 // environment node itself.
-                if (this.CanRemoveAll(this.GetChildNodeFromType(this.treeView1.SelectedNode, typeof(PolicyCollection))))
+                if (this.CanRemoveAll(GetChildNodeFromType(this.treeView1.SelectedNode, typeof(PolicyCollection))))
                 {
                     this.menuItemRemoveAllPoliciesInEnvironment.Enabled = true;
 
@@ -187,12 +187,12 @@ namespace DalsaVio.VelraBex.Plugins
                     return;
                 }
                 
-                if (this.CanAdd(this.treeView1.SelectedNode))
+                if (CanAdd(this.treeView1.SelectedNode))
                 {
                     this.menuItemNewMaster.Enabled = true;
                     this.menuItemNewNetworkInEnvironment.Enabled = true;
                 }
-                if (this.CanAddPolicy(this.treeView1.SelectedNode))
+                if (CanAddPolicy(this.treeView1.SelectedNode))
                 {
                     this.menuItemNewPolicyInEnvironment.Enabled = true;
                 }
@@ -228,11 +228,11 @@ namespace DalsaVio.VelraBex.Plugins
                 {
                     this.menuItemRemoveAllPolicies.Enabled = true;
                 }
-                if (this.CanAddPolicy(this.treeView1.SelectedNode))
+                if (CanAddPolicy(this.treeView1.SelectedNode))
                 {
                     this.menuItemNewPolicy.Enabled = true;
                 }
-                if (this.CanPaste(this.treeView1.SelectedNode))
+                if (CanPaste(this.treeView1.SelectedNode))
                 {
                     this.menuItemPaste.Enabled = true;
                 }
@@ -259,7 +259,7 @@ namespace DalsaVio.VelraBex.Plugins
                 {
                     this.menuItemRemoveAllNetwork.Enabled = true;
                 }
-                if (this.CanAdd(this.treeView1.SelectedNode))
+                if (CanAdd(this.treeView1.SelectedNode))
                 {
                     this.menuItemNewNetwork.Enabled = true;
                 }
@@ -286,7 +286,7 @@ namespace DalsaVio.VelraBex.Plugins
 			    {
 			        this.menuItemRemoveAllSlaves.Enabled = true;
 			    }
-			    if (this.CanAdd(this.treeView1.SelectedNode))
+			    if (CanAdd(this.treeView1.SelectedNode))
 			    {
 			        this.menuItemNewSlave.Enabled = true;
 			    }
@@ -308,7 +308,7 @@ namespace DalsaVio.VelraBex.Plugins
 			    
 			    // As with environments, the remove items do not depend on the licence. Only adding
 			    // a policy does.
-			    if (this.CanRemoveAll(this.GetChildNodeFromType(this.treeView1.SelectedNode, typeof(PolicyCollection))))
+			    if (this.CanRemoveAll(GetChildNodeFromType(this.treeView1.SelectedNode, typeof(PolicyCollection))))
 			    {
 			        this.menuItemRemoveAllPoliciesInPool.Enabled = true;
 			    }
@@ -316,7 +316,7 @@ namespace DalsaVio.VelraBex.Plugins
 			    {
 			        this.menuItemRemoveAllEnvironments.Enabled = true;
 			    }
-			    if (this.CanAdd(this.treeView1.SelectedNode))
+			    if (CanAdd(this.treeView1.SelectedNode))
 			    {
 			        this.menuItemNewEnvironment.Enabled = true;
 			    }
@@ -326,7 +326,7 @@ namespace DalsaVio.VelraBex.Plugins
 			        return;
 			    }
 			    
-			    if (this.CanAddPolicy(this.treeView1.SelectedNode))
+			    if (CanAddPolicy(this.treeView1.SelectedNode))
 			    {
 			        this.menuItemNewPolicyInPool.Enabled = true;
 			    }
@@ -505,10 +505,10 @@ namespace DalsaVio.VelraBex.Plugins
 		        
 		        // Loads the current stop-agent data. If there is none, one is generated and loaded
 		        // again; if generation fails, the send goes on without it.
-		        if (!StopAgentMethodes.StopAgentGetCurrent(Core.Instance.databaseConnection, TypeCore.Instance.elgamalkey))
+		        if (!StopAgentMethods.StopAgentGetCurrent(Core.Instance.databaseConnection))
 		        {
-		            if (StopAgentMethodes.StopAgentGenerate(Core.Instance.databaseConnection))
-		                StopAgentMethodes.StopAgentGetCurrent(Core.Instance.databaseConnection, TypeCore.Instance.elgamalkey);
+		            if (StopAgentMethods.StopAgentGenerate(Core.Instance.databaseConnection))
+		                StopAgentMethods.StopAgentGetCurrent(Core.Instance.databaseConnection);
 		        }
 		        
 		        wmasterip = master.WanServerNetworkConfiguration.IPAddress.ToStringWithoutType();

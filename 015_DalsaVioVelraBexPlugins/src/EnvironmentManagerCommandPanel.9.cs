@@ -75,7 +75,7 @@ namespace DalsaVio.VelraBex.Plugins
 			  menuItemPublic.Checked = false;
 			}
 
-			if (this.CanDraft(node) == true)
+			if (CanDraft(node) == true)
 			{
 			  menuItemPublic.Enabled = true;
 			}
@@ -384,8 +384,8 @@ namespace DalsaVio.VelraBex.Plugins
       // The keys are relative paths that include their subfolder, so the policies and conf folders
       // must exist before writing.
       string path1 = path + "policies/";
-      if (!Directory.Exists(path1))
-        Directory.CreateDirectory(path1);
+      if (!System.IO.Directory.Exists(path1))
+        System.IO.Directory.CreateDirectory(path1);
 
       foreach (DictionaryEntry de in skStatement.PolicyDependencies)
       {
@@ -415,8 +415,8 @@ namespace DalsaVio.VelraBex.Plugins
       }
 
       path1 = path + "conf/";
-      if (!Directory.Exists(path1))
-        Directory.CreateDirectory(path1);
+      if (!System.IO.Directory.Exists(path1))
+        System.IO.Directory.CreateDirectory(path1);
 
       foreach (DictionaryEntry de in skStatement.ConfDependencies)
       {
@@ -611,12 +611,12 @@ namespace DalsaVio.VelraBex.Plugins
 					// Both folders are created even when the licence forbids cipher or antivirus
 					// output, so they may stay empty.
 					var path = (diagfolder.SelectedPath + "/cipher");
-					if (!Directory.Exists(path))
-						Directory.CreateDirectory(path);
+					if (!System.IO.Directory.Exists(path))
+						System.IO.Directory.CreateDirectory(path);
 
 					path = (diagfolder.SelectedPath + "/av");
-					if (!Directory.Exists(path))
-						Directory.CreateDirectory(path);
+					if (!System.IO.Directory.Exists(path))
+						System.IO.Directory.CreateDirectory(path);
 						
           foreach (skNetwork net in master.Networks)
           {
@@ -754,7 +754,7 @@ namespace DalsaVio.VelraBex.Plugins
 
             // A failed check-in aborts the switch, so the mode is never changed with a master left
             // checked out.
-            if (this.CheckInskEntity(master, env, matchingups == DialogResult.Yes) == false)
+            if (CheckInskEntity(master, env, matchingups == DialogResult.Yes) == false)
             {
               Refresh();
               return;

@@ -248,16 +248,16 @@ namespace DalsaVio.VelraBex.Plugins
         private bool SetupDefaultGpo(SKEnvironment newEnvironment)
         {
             // Security Policy
-            var gpo = Gpo.CreateGpo(newEnvironment, GpoType.SecurityPolicy, "DefaultSecurityPolicy", EGpoSpecialAttributes.Default) as SKSecurityPolicy;
+            var gpo = Gpo.CreateGpo(newEnvironment, GpoType.SecurityPolicy, "DefaultSecurityPolicy", EGpoSpecialAttributes.IsUndeletable) as SKSecurityPolicy;
             if (gpo == null) return false;
 
             // DA
-            var da = Gpo.CreateGpo(newEnvironment, GpoType.Agent, "DefaultDynamicAgentPolicy", EGpoSpecialAttributes.Default) as SKAgent;
+            var da = Gpo.CreateGpo(newEnvironment, GpoType.Agent, "DefaultDynamicAgentPolicy", EGpoSpecialAttributes.IsUndeletable) as SKAgent;
             if (da == null) return false;
 
             // SA
             var sa = Gpo.CreateGpo(newEnvironment, GpoType.StaticAgent,
-                                                         "DefaultStaticAgentPolicy", EGpoSpecialAttributes.Default);
+                                                         "DefaultStaticAgentPolicy", EGpoSpecialAttributes.IsUndeletable);
             if (sa == null) return false;
 
             Gpo.Checkin(gpo, true);

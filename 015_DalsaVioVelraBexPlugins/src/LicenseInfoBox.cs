@@ -227,7 +227,7 @@ namespace DalsaVio.VelraBex.Plugins
                         Product2 license = new Product2();
                         // A null result means the file could not be decrypted and goes to the
                         // invalid-file branch.
-                        byte[] licensSerialize = Utils.Crypto.CryptoUtils.DecryptData(dialog.FileName);
+                        byte[] licensSerialize = DalsaVio._Utils.CryptoUtils.DecryptData(dialog.FileName);
 
                         if (licensSerialize != null)
                         {

@@ -12,11 +12,9 @@ namespace DalsaVio.VelraBex.Directory.ActiveDirectory { }
 namespace DalsaVio.VelraBex.DirectoryInterface.Managers { }
 namespace DalsaVio.VelraBex.Plugins.GpoEditor.IHM.ScriptExplorer { }
 namespace DalsaVio.VelraBex.Plugins.INodeCommon { }
-namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.Directory.Computers { }
 namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.GPOLinks.WPF { }
 namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.EnvironmentEditor { }
 namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Grids { }
-namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.Instance { }
 namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RulePanels { }
 namespace DalsaVio.VelraBex.PluginsArea.Dialogs { }
 namespace DalsaVio.VelraBex.PluginsArea.Panels.Resources { }
@@ -45,7 +43,6 @@ namespace DalsaVio.VelraBex._SCP { }
 namespace DalsaVio.VelraBex._Types.Network { }
 namespace DalsaVio.VelraBex._Types.SharingConfigurations { }
 namespace DalsaVio.VelraBexLib { }
-namespace DalsaVio.Win32.Services { }
 namespace DalsaVio._Controls.Collections { }
 namespace DalsaVio._Controls.Frames { }
 namespace DalsaVio._Controls.Menus { }
@@ -56,6 +53,5 @@ namespace Localizer { }
 namespace VelraBex.PluginsArea.Environment { }
 namespace VelraBex.Shared.State { }
 namespace DalsaVio.Utils.Crypto { }
-namespace DalsaVio.VelraBex.Reporting { }
 namespace DalsaVio.VelraBex._Types.Policy { }
 namespace DalsaVio.VelraBex.Types.Conditions { }

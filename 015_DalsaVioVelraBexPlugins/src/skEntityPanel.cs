@@ -9,6 +9,7 @@ namespace DalsaVio.VelraBex.Plugins
 	/// </summary>
 	public class skEntityPanel : SkyUserControl
 	{
+		protected System.ComponentModel.Container components;
 		protected object _Object;
 
 		[Browsable(false)]

@@ -276,7 +276,7 @@ namespace DalsaVio.VelraBex.Plugins
 					{
 						if(adinfo != null)
 						{
-							if( adinfo.State == EAdAgentState.Enrolled)
+							if( adinfo.State == EAdAgentState.install)
 								nbEnrolled++;
 
 							ListViewLineEx line = new ListViewLineEx
@@ -387,7 +387,7 @@ namespace DalsaVio.VelraBex.Plugins
 						if(!string.IsNullOrEmpty(ma.adname))
 						{
 							AdInfo ai = new AdInfo(ma.adname);
-							ai.State = EAdAgentState.Enrolled;
+							ai.State = EAdAgentState.install;
 							m_collections[ma.adname] = ai;
 						}
 					}
@@ -556,7 +556,7 @@ namespace DalsaVio.VelraBex.Plugins
 			}
 		}
 
-		private EAdAgentState _state = EAdAgentState.NotEnrolled;
+		private EAdAgentState _state = EAdAgentState.unsinstall;
 		[EnumDisplayControl(new string[] { "generic_notification_allowed", "generic_notification_denied" }, typeof(EAdAgentState), typeof(EnumDisplayControl), false, true, true, false)]
 		public EAdAgentState State
 		{
@@ -578,14 +578,14 @@ namespace DalsaVio.VelraBex.Plugins
 		{
 			// With delimiter "," this gives "PC1, 1" for an enrolled host; there is a space after
 			// the delimiter.
-			return string.Format("{0}{1} {2}", this._name, delimit, this._state == EAdAgentState.Enrolled ? "1" : "0");
+			return string.Format("{0}{1} {2}", this._name, delimit, this._state == EAdAgentState.install ? "1" : "0");
 		}
 
 		public void ToXml(System.Xml.XmlTextWriter xmlTextWriter)
 		{
 			xmlTextWriter.WriteStartElement("host");
 			xmlTextWriter.WriteAttributeString("ad_name", this._name);
-			xmlTextWriter.WriteAttributeString("state", this._state == EAdAgentState.Enrolled ? "1" : "0");
+			xmlTextWriter.WriteAttributeString("state", this._state == EAdAgentState.install ? "1" : "0");
 			xmlTextWriter.WriteEndElement();
 		}
 	}

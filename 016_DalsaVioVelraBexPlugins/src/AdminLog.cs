@@ -34,7 +34,7 @@ namespace DalsaVio.VelraBex.Plugins
     /// loaded.
     /// </summary>
     [Browsable(false)]
-    public string LogDate { get { return _logDate.ToString(ConsoleConfiguration.TimeFormat); } }
+    public string LogDate { get { return _logDate.ToString(_Types.ConsoleConfiguration.sTimeFormat); } }
 
     [Browsable(false)]
     public string UserName { get { return _userName; } set { _userName = value; } }

@@ -294,7 +294,7 @@ namespace DalsaVio.VelraBex.Plugins
                             //First inclusion
                             if (start == this._AdminLogs.Count)
                             {
-                                start = this._no_page * DalsavioPlugin.Instance.Configuration.AlertsPerPage;
+                                start = this._no_page * Core.Instance.Configuration.AlertsPerPage;
                             }
 
                             //Dont redisplay the alert shown n-1
@@ -307,7 +307,7 @@ namespace DalsaVio.VelraBex.Plugins
                         // Without a filter, every row is shown, so page n starts at n *
                         // AlertsPerPage. For example, page 2 with 100 per page starts at index
                         // 200.
-                        start = (this._no_page) * DalsavioPlugin.Instance.Configuration.AlertsPerPage;
+                        start = (this._no_page) * Core.Instance.Configuration.AlertsPerPage;
                     }
 
                     for (int i = start; i < this._AdminLogs.Count; i++)
@@ -318,7 +318,7 @@ namespace DalsaVio.VelraBex.Plugins
 
                             // A full page stores the index of its last row so the next page can
                             // continue from it under a filter.
-                            if (curLines == DalsavioPlugin.Instance.Configuration.AlertsPerPage)
+                            if (curLines == Core.Instance.Configuration.AlertsPerPage)
                             {
                                 //Get last elem to get the next one when cascading thru pages
                                 this.comboBoxPages.Tag = i;
@@ -679,7 +679,7 @@ namespace DalsaVio.VelraBex.Plugins
             ISkyDiffItem tmp;
             try
             {
-                tmp = DalsavioPlugin.Instance.DiffFactory.DeserializeDiffItem(ms);
+                tmp = Core.Instance.DiffFactory.DeserializeDiffItem(ms);
 
                 if (tmp == null) return;
 
@@ -766,7 +766,7 @@ namespace DalsaVio.VelraBex.Plugins
         private void treeView1_AfterSelect(object sender, TreeViewEventArgs e)
         {
             // The selected node's tag is read as a SkyDiffItem before the null check below.
-            SkyDiffItem tmp = this.treeView1.SelectedNode.Tag as SkyDiffItem;
+            SkyDiffPlugin.SkyDiffItem tmp = this.treeView1.SelectedNode.Tag as SkyDiffPlugin.SkyDiffItem;
 
             this.listViewEx2.BeginRefresh();
             this.listViewEx2.Lines.Clear();
@@ -779,7 +779,7 @@ namespace DalsaVio.VelraBex.Plugins
                 || tmp.Action == EActionType.Create
                 || tmp.Action == EActionType.Move)
             {
-                foreach (SkyDiffItem oneDiifElement in tmp.GetChildren())
+                foreach (SkyDiffPlugin.SkyDiffItem oneDiifElement in tmp.GetChildren())
                 {
                     if (oneDiifElement.OldValue == null)
                         continue;
@@ -801,7 +801,7 @@ namespace DalsaVio.VelraBex.Plugins
                 this.AddDefaultColumns();
                 if (tmp != null)
                 {
-                    foreach (SkyDiffItem oneDiifElement in tmp.GetChildren())
+                    foreach (SkyDiffPlugin.SkyDiffItem oneDiifElement in tmp.GetChildren())
                     {
                         if (oneDiifElement.IsCategory)
                             continue;
@@ -824,14 +824,14 @@ namespace DalsaVio.VelraBex.Plugins
                 listViewEx2.BeginInit();
                 ListViewLineEx line = new ListViewLineEx(children.Count, this.listViewEx2.Lines, string.Empty);
 
-                foreach (SkyDiffItem child in children)
+                foreach (SkyDiffPlugin.SkyDiffItem child in children)
                 {
                     if (child.OldValue == null)
                         continue;
                     if (!child.DisplayText)
                         child.OldValue = " ";
 
-                    SkyDiffItem localizedChild = child.GetLocalizedItem();
+                    SkyDiffPlugin.SkyDiffItem localizedChild = child.GetLocalizedItem();
                     line.Items.Add(new ListViewItemEx(localizedChild.OldValue, child.OldIcon, eItemInfo.Text, false));
                 }
                 this.listViewEx2.EndRefresh();
@@ -955,8 +955,8 @@ namespace DalsaVio.VelraBex.Plugins
 
                     //root
                     xtw.WriteStartElement("ConsoleHistory");
-                    xtw.WriteAttributeString("StartPeriod", this._FilterManager.StartPeriod.Time.ToString(ConsoleConfiguration.TimeFormat));
-                    xtw.WriteAttributeString("EndPeriod", this._FilterManager.EndPeriod.Time.ToString(ConsoleConfiguration.TimeFormat));
+                    xtw.WriteAttributeString("StartPeriod", this._FilterManager.StartPeriod.Time.ToString(_Types.ConsoleConfiguration.sTimeFormat));
+                    xtw.WriteAttributeString("EndPeriod", this._FilterManager.EndPeriod.Time.ToString(_Types.ConsoleConfiguration.sTimeFormat));
 
 
                     foreach (var evt in Events)
@@ -974,7 +974,7 @@ namespace DalsaVio.VelraBex.Plugins
                         {
                             using (MemoryStream ms = new MemoryStream(this.Decompress(evt.Value)))
                             {
-                                ISkyDiffItem root = DalsavioPlugin.Instance.DiffFactory.DeserializeDiffItem(ms);
+                                ISkyDiffItem root = Core.Instance.DiffFactory.DeserializeDiffItem(ms);
                                 this.WriteSkDiffElement(xtw, root.GetChildren());
                             }
                         }
@@ -1038,7 +1038,7 @@ namespace DalsaVio.VelraBex.Plugins
         /// </summary>
         class AdminLogOptions
         {
-            private int _eventsPerPage = DalsavioPlugin.Instance.Configuration.AlertsPerPage;
+            private int _eventsPerPage = Core.Instance.Configuration.AlertsPerPage;
 
             [LocalizableCategory("Misc Options", 0, "generic_action_settings")]
             [LocalizableNameAttribute("Number of Logs per Page")]
@@ -1063,7 +1063,7 @@ namespace DalsaVio.VelraBex.Plugins
             using (OptionsWindow opts = new OptionsWindow())
             {
                 AdminLogOptions tmp = new AdminLogOptions();
-                tmp.EventsPerPage = DalsavioPlugin.Instance.Configuration.AlertsPerPage;
+                tmp.EventsPerPage = Core.Instance.Configuration.AlertsPerPage;
 
                 opts.PropertyGridView1.Object = tmp;
                 opts._timeSpanControl.StartDate = this._FilterManager.StartPeriod.Time;
@@ -1078,7 +1078,7 @@ namespace DalsaVio.VelraBex.Plugins
                     this._today = (this._FilterManager.TimeSpan == ETimeSpan.Today);
 
                     int count = tmp.EventsPerPage;
-                    DalsavioPlugin.Instance.Configuration.AlertsPerPage = count;
+                    Core.Instance.Configuration.AlertsPerPage = count;
 
                     this.listViewEx1.Lines.Clear();
                     this._AdminLogs.Clear();
@@ -1093,8 +1093,8 @@ namespace DalsaVio.VelraBex.Plugins
             try
             {
                 this.groupBox1.Label2 = Messages.FormatString("from {0} to {1}", 
-                    this._FilterManager.StartPeriod.Time.ToString(ConsoleConfiguration.TimeFormat, System.Globalization.CultureInfo.CurrentCulture),
-                    this._FilterManager.EndPeriod.Time.ToString(ConsoleConfiguration.TimeFormat, System.Globalization.CultureInfo.CurrentCulture));
+                    this._FilterManager.StartPeriod.Time.ToString(_Types.ConsoleConfiguration.sTimeFormat, System.Globalization.CultureInfo.CurrentCulture),
+                    this._FilterManager.EndPeriod.Time.ToString(_Types.ConsoleConfiguration.sTimeFormat, System.Globalization.CultureInfo.CurrentCulture));
                 this.groupBox1.Label2Offset = 1;
             }
             catch (System.Exception ex)
@@ -1110,9 +1110,9 @@ namespace DalsaVio.VelraBex.Plugins
         /// </summary>
         private void LoadComboPage(int count)
         {
-            int num = DalsavioPlugin.Instance.Configuration.AlertsPerPage;
+            int num = Core.Instance.Configuration.AlertsPerPage;
             int num2 = count / num;
-            if (count % DalsavioPlugin.Instance.Configuration.AlertsPerPage != 0)
+            if (count % Core.Instance.Configuration.AlertsPerPage != 0)
             {
                 num2++;
             }

@@ -193,7 +193,7 @@ namespace DalsaVio.VelraBex.Plugins
                                     
                                     if (false == row.IsNull( sColumnsRealtime.conf_st ) )
                                     {
-                                        host.conf_version = (bool)row[sColumnsRealtime.conf_st] ? Types.CommonConfiguration.Enums.EAgentMonitoringStatusVersion.UPDATED : Types.CommonConfiguration.Enums.EAgentMonitoringStatusVersion.NOT_UPDATED;
+                                        host.conf_version = (bool)row[sColumnsRealtime.conf_st] ? Types.CommonConfiguration.Enums.EAgentMonitoringStatusVersion.OK : Types.CommonConfiguration.Enums.EAgentMonitoringStatusVersion.KO;
                                     }
                                     if (false == row.IsNull( sColumnsRealtime.cnx_state ) )
                                     {
@@ -276,7 +276,7 @@ namespace DalsaVio.VelraBex.Plugins
             }
             catch (Exception ex)
             {
-                Utils.Logger.Instance.ShowException( ex);
+                DalsaVio._Utils.Logger.Instance.ShowException( ex);
             }
             return false;
         }
@@ -340,7 +340,7 @@ namespace DalsaVio.VelraBex.Plugins
             }
             catch (Exception ex)
             {
-                Utils.Logger.Instance.ShowException( ex );
+                DalsaVio._Utils.Logger.Instance.ShowException( ex );
             }
         }
         #endregion
@@ -409,7 +409,7 @@ namespace DalsaVio.VelraBex.Plugins
             }
             catch (Exception ex)
             {
-                Utils.Logger.Instance.ShowException( ex );
+                DalsaVio._Utils.Logger.Instance.ShowException( ex );
             }                        
         }
 
@@ -433,7 +433,7 @@ namespace DalsaVio.VelraBex.Plugins
                 else
                 {
                     String message = String.Format("{0} : {1}", _Localization.Messages.GetString("database for log monitoring", true), _Localization.Messages.GetString("no database connectivity", true));
-                    Utils.Logger.Instance.LogUserMessage( message, Utils.eMessageSeverity.UserError);
+                    DalsaVio._Utils.Logger.Instance.LogUserMessage( message, DalsaVio._Utils.eMessageSeverity.UserError);
                 }
                 // The callback is posted to the owning control's thread, and skipped until its
                 // handle exists, because BeginInvoke needs a created handle.
@@ -444,10 +444,20 @@ namespace DalsaVio.VelraBex.Plugins
             }
             catch (Exception ex)
             {
-                Utils.Logger.Instance.ShowException( ex );
+                DalsaVio._Utils.Logger.Instance.ShowException( ex );
             }
         }        
         #endregion
+
+        /// <summary>
+        /// The columns of vw_servers read for the servers
+        /// </summary>
+        private struct sColumnsServers
+        {
+            public const string id       = "id";
+            public const string hostname = "hostname";
+            public const string ip       = "ip";
+        }
 
         private struct sColumnsFiles
         {

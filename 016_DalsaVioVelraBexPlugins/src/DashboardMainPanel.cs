@@ -1078,7 +1078,7 @@ namespace DalsaVio.VelraBex.Plugins
             _Charts.Add(DashboardConfiguration.ChartType.LastEvents, _LastEventsChart);
             _Charts.Add(DashboardConfiguration.ChartType.MostEvents, _MostEventsChart);
             _Charts.Add(DashboardConfiguration.ChartType.LastDays, _LastDaysChart);
-            _Charts.Add(DashboardConfiguration.ChartType.Common, _DashboardCommonLegend);
+            _Charts.Add(DashboardConfiguration.ChartType.CommonLegend, _DashboardCommonLegend);
 
             // PinOut buttons initialization
             _AgentStatusPinOutButton.Tag = _AgentStatusChart;
@@ -1102,7 +1102,7 @@ namespace DalsaVio.VelraBex.Plugins
             _LastDaysChart.Tag = new DashboardChartTag(_LastDaysPanel,
                 DashboardConfiguration.ChartType.LastDays);
             _DashboardCommonLegend.Tag = new DashboardChartTag(_LegendPanel,
-                DashboardConfiguration.ChartType.Common);
+                DashboardConfiguration.ChartType.CommonLegend);
             _TagChartList.Add(DashboardConfiguration.ChartType.AgentStatus,
                 _AgentStatusChart.Tag as DashboardChartTag);
             _TagChartList.Add(DashboardConfiguration.ChartType.MostEvents,
@@ -1111,7 +1111,7 @@ namespace DalsaVio.VelraBex.Plugins
                 _MostEventsChart.Tag as DashboardChartTag);
             _TagChartList.Add(DashboardConfiguration.ChartType.LastDays,
                 _LastDaysChart.Tag as DashboardChartTag);
-            _TagChartList.Add(DashboardConfiguration.ChartType.Common,
+            _TagChartList.Add(DashboardConfiguration.ChartType.CommonLegend,
                 _DashboardCommonLegend.Tag as DashboardChartTag);
 
             // One NamedImage instance is registered under the same name in the four data charts.
@@ -1850,7 +1850,7 @@ namespace DalsaVio.VelraBex.Plugins
                 DashboardConfiguration.ChartType.AgentStatus,
                 _AgentStatusChart, label);
             hatched |= DashboardChartManager.HatchElementByName(
-                DashboardConfiguration.ChartType.Common,
+                DashboardConfiguration.ChartType.CommonLegend,
                 _DashboardCommonLegend, label);
             hatched |= DashboardChartManager.HatchElementByName(
                 DashboardConfiguration.ChartType.LastEvents,
@@ -1905,7 +1905,7 @@ namespace DalsaVio.VelraBex.Plugins
                     _LastDaysPinOutButton.Enabled = enableState;
                     break;
 
-                case DashboardConfiguration.ChartType.Common:
+                case DashboardConfiguration.ChartType.CommonLegend:
                     _LegendPinOutButton.Enabled = enableState;
                     break;
             }
@@ -1946,12 +1946,12 @@ namespace DalsaVio.VelraBex.Plugins
                 // Manage timer
                 if (Visible)
                 {
-                    if (_DashboardConfiguration.AutoRefresh == EOnOff.ON && !_Timer.Enabled)
+                    if (_DashboardConfiguration.AutoRefresh == EOnOff.On && !_Timer.Enabled)
                     {
                         _Timer.Start();
                     }
                     else
-                        if (_DashboardConfiguration.AutoRefresh == EOnOff.OFF && _Timer.Enabled)
+                        if (_DashboardConfiguration.AutoRefresh == EOnOff.Off && _Timer.Enabled)
                         {
                             _Timer.Stop();
                         }
@@ -2031,7 +2031,7 @@ namespace DalsaVio.VelraBex.Plugins
                 OnPropertyGridViewResize(null, null);
                 StartUpdateThread();
                 // Manage timer
-                if (_DashboardConfiguration.AutoRefresh == EOnOff.ON)
+                if (_DashboardConfiguration.AutoRefresh == EOnOff.On)
                 {
                     _Timer.Start();
                 }

@@ -45,7 +45,7 @@ namespace DalsaVio.VelraBex.Plugins
         {
             get
             {
-                return new ePermissions[] { ePermissions.Monitoring };
+                return new ePermissions[] { ePermissions.AlertMonitor };
             }
         }
         #endregion

@@ -46,7 +46,7 @@ namespace DalsaVio.VelraBex.Plugins
                     return _exportDevice + _exportMedid;
                 case eAlertType.Network:
                     return _exportNet;
-                case eAlertType.SoftwareMgnt:
+                case eAlertType.Software:
                     return _exportSft;
                 case eAlertType.System:
                     return _exportSys;

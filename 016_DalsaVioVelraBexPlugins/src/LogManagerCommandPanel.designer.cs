@@ -26,7 +26,7 @@ namespace DalsaVio.VelraBex.Plugins
         {
             get
             {
-                if (Core.Instance.CategoriesLog.DBState == ELegacyDBState.LOCKED_BY_ANOTHER)
+                if (Core.Instance.CategoriesLog.DBState == ELegacyDBState.Locked)
                     return Messages.FormatString("__g_currently_edited_by__", 
                                                     base.PluginDescription, 
                                                     Core.Instance.CategoriesLog.LockOwner);
@@ -77,7 +77,7 @@ namespace DalsaVio.VelraBex.Plugins
             if (!Core.Instance.CategoriesLog.IsCheckedOut)
             {
                 ArrayList logTypes = Core.Instance.CategoriesLog.LogType;
-                ELegacyDBState dbState = ELegacyDBState.LOCKED_BOTH;
+                ELegacyDBState dbState = ELegacyDBState.None;
                 string lockOwner = string.Empty;
                 CtxStoredProcedures.GetLogsCategories(Core.Instance.DatabaseConnection, 
                                                         ref logTypes, 
@@ -95,9 +95,9 @@ namespace DalsaVio.VelraBex.Plugins
                 Core.Instance.CategoriesLog.ComputeRanks();
                 if (CtxStoredProcedures.CheckinLogs(Core.Instance.DatabaseConnection,
                                                     Core.Instance.CategoriesLog.LogType, 
-                                                    Core.Instance.DeletedLogs) <= EGenericRes.MODERATED)
+                                                    Core.Instance.DeletedLogs) <= DalsaVio.VelraBex.Types.Monitoring.Logs.LogCheckInState.ErrorUnhandledException)
                     return false;
-                Core.Instance.CategoriesLog.DBState = ELegacyDBState.LOCKED_BOTH;
+                Core.Instance.CategoriesLog.DBState = ELegacyDBState.None;
                 Core.Instance.DeletedLogs.Clear();
             }
             return true;

@@ -841,7 +841,7 @@ using DalsaVio.VelraBex.Services;
 		private bool CtxStoredProcedures_BeforeChekinLog(ArrayList sender, System.EventArgs e)
 		{
 			string errorMessage = string.Empty;
-		    ELegacyDBState outDBstate = ELegacyDBState.NONE;
+		    ELegacyDBState outDBstate = ELegacyDBState.None;
 		    ArrayList outLogCategoryList = new ArrayList();
             if (CtxStoredProcedures.GetLogsCategories(VelraBex.Core.Instance.DatabaseConnection, ref outLogCategoryList, ref outDBstate, ref errorMessage) != -1)
             {
@@ -1064,11 +1064,11 @@ using DalsaVio.VelraBex.Services;
 			}
 			else
 			{
-				this.toolBarExButtonCheckOut.Visible = (VelraBex.Core.Instance.CategoriesLog.DBState == ELegacyDBState.NONE);
+				this.toolBarExButtonCheckOut.Visible = (VelraBex.Core.Instance.CategoriesLog.DBState == ELegacyDBState.None);
 				this.toolBarExButtonCheckIn.Visible = Outted;
 				// Undo is also offered to lock managers while someone else holds the lock, which
 				// lets them break it.
-				this.toolBarExButtonUndo.Visible = Outted || ((VelraBex.Core.Instance.CategoriesLog.DBState == ELegacyDBState.LOCK) && perms.IsPermitted(EPermission.PERM_MANAGE_LOCK));
+				this.toolBarExButtonUndo.Visible = Outted || ((VelraBex.Core.Instance.CategoriesLog.DBState == ELegacyDBState.Locked) && perms.IsPermitted(EPermission.PERM_MANAGE_LOCK));
 				this.toolBarExButtonRefresh.Enabled = (!Outted ? true : false);
 				this.toolBarEx2.Enabled = Outted;
 				this.propertyListViewConfig.Locked = (!Outted ? true : false);
@@ -1346,7 +1346,7 @@ using DalsaVio.VelraBex.Services;
 
 			VelraBex.Types.CustomTypeConverters.ScriptGuidTypeConverter.ScriptList.Clear();
 			VelraBex.Types.CustomTypeConverters.ScriptGuidTypeConverter.ScriptList.Add(VelraBex.Types.CustomTypeConverters.ScriptGuidTypeConverter.None);
-			foreach (VelraBex.Types.SKGpo oneScript in DalsaVio.VelraBex.Services.Gpo.ListGpoFromGpoTypeByEnvironment(VelraBex.Types.GpoType.GPO_SCRIPT, VelraBex.Core.Instance.CurrentEnvironment))
+			foreach (VelraBex.Types.SKGpo oneScript in DalsaVio.VelraBex.Services.Gpo.ListGpoFromGpoTypeByEnvironment(VelraBex.Types.GpoType.Script, VelraBex.Core.Instance.CurrentEnvironment))
 			{
 				VelraBex.Types.CustomTypeConverters.ScriptGuidTypeConverter.ScriptList.Add(oneScript);
 			}
@@ -1368,7 +1368,7 @@ using DalsaVio.VelraBex.Services;
 					_treeviewSelectedIndex = this.treeViewListType.SelectedNode.Index;
 				}
 				ArrayList cats = VelraBex.Core.Instance.CategoriesLog.LogType;
-				ELegacyDBState newState = ELegacyDBState.NONE;
+				ELegacyDBState newState = ELegacyDBState.None;
 				string owner = string.Empty;
 				// The return value is ignored here. On failure the state stays NONE, which then
 				// clears any recorded checkout.
@@ -1617,7 +1617,7 @@ using DalsaVio.VelraBex.Services;
 					{
 					    this.BackupSelectedLines();
 					    this._deletedLog.Clear();
-						VelraBex.Core.Instance.CategoriesLog.DBState = ELegacyDBState.ON;
+						VelraBex.Core.Instance.CategoriesLog.DBState = ELegacyDBState.Outted;
 						this.OnDbStateChanged?.Invoke(this, EventArgs.Empty);
 						this.RefreshLogs();
 					    this.RestaureSelectedLines();
@@ -1697,10 +1697,10 @@ using DalsaVio.VelraBex.Services;
 			try
 			{
 				ArrayList outLogCategoryList = new ArrayList();
-				ELegacyDBState outDBstate = ELegacyDBState.NONE;
+				ELegacyDBState outDBstate = ELegacyDBState.None;
                 string err = string.Empty;
 				CtxStoredProcedures.GetLogsCategories((VelraBex.Core.Instance.DatabaseConnection), ref outLogCategoryList, ref outDBstate, ref err);
-				if (outDBstate != ELegacyDBState.ON)
+				if (outDBstate != ELegacyDBState.Outted)
 				{
 					Logger.Instance.LogUserMessage(DalsaVio._Localization.Messages.GetString("__g_logs_validated_remotely__", true), eMessageSeverity.WARNING);
 					return;
@@ -1710,17 +1710,17 @@ using DalsaVio.VelraBex.Services;
 			    LogCheckInState result = CtxStoredProcedures.CheckinLogs(VelraBex.Core.Instance.DatabaseConnection, VelraBex.Core.Instance.CategoriesLog.LogType, this._deletedLog);
 			    // Any result above RETURN_FAILURE counts as success. Only RETURN_GPO_CHANGED also
 			    // notifies the server.
-			    if (result > LogCheckInState.RETURN_FAILURE)
+			    if (result > LogCheckInState.ErrorUnhandledException)
 			    {
 			        BackupSelectedLines();
-			        VelraBex.Core.Instance.CategoriesLog.DBState = ELegacyDBState.NONE;
+			        VelraBex.Core.Instance.CategoriesLog.DBState = ELegacyDBState.None;
 			        this.OnDbStateChanged?.Invoke(this, EventArgs.Empty);
 
 			        this._deletedLog.Clear();
 			        this.RefreshLogs();
 			        this.RestaureSelectedLines();
 
-			        if (result == DalsaVio.VelraBex.Types.Monitoring.Logs.LogCheckInState.RETURN_GPO_CHANGED)
+			        if (result == DalsaVio.VelraBex.Types.Monitoring.Logs.LogCheckInState.HasChanges)
 			        {
 			            Server.NotifyServerRessourcesChange();
 			        }
@@ -1747,7 +1747,7 @@ using DalsaVio.VelraBex.Services;
 			try
 			{
 			    bool bForceCheckOut = false;
-				if (VelraBex.Core.Instance.CategoriesLog.DBState == ELegacyDBState.LOCK && VelraBex.Core.Instance.Permissions.IsPermitted(EPermission.PERM_MANAGE_LOCK))
+				if (VelraBex.Core.Instance.CategoriesLog.DBState == ELegacyDBState.Locked && VelraBex.Core.Instance.Permissions.IsPermitted(EPermission.PERM_MANAGE_LOCK))
 				{
                     if (MessageBoxes.ShowWarningYesNo(this, DalsaVio._Localization.Messages.FormatString("__g_logs_confirm_break_lock__", VelraBex.Core.Instance.CategoriesLog.LockOwner)) != DialogResult.Yes)
                     {
@@ -1764,17 +1764,17 @@ using DalsaVio.VelraBex.Services;
 				    }
 				}
 				ArrayList outLogCategoryList = new ArrayList();
-				ELegacyDBState outDBstate = ELegacyDBState.NONE;
+				ELegacyDBState outDBstate = ELegacyDBState.None;
                 string err = string.Empty;
 				CtxStoredProcedures.GetLogsCategories((VelraBex.Core.Instance.DatabaseConnection), ref outLogCategoryList, ref outDBstate, ref err);
 				// When the configuration is not checked out and no forced break was requested, it
 				// only refreshes to show the current state.
-				if (outDBstate == ELegacyDBState.ON || bForceCheckOut)
+				if (outDBstate == ELegacyDBState.Outted || bForceCheckOut)
 				{
 					if (CtxStoredProcedures.UndoCheckOutLogs(VelraBex.Core.Instance.DatabaseConnection) == (int)0)
 					{
 					    this.BackupSelectedLines();
-						VelraBex.Core.Instance.CategoriesLog.DBState = ELegacyDBState.NONE;
+						VelraBex.Core.Instance.CategoriesLog.DBState = ELegacyDBState.None;
 						this.OnDbStateChanged?.Invoke(this, EventArgs.Empty);
 						this.RefreshLogs();
 					    this._deletedLog.Clear();
@@ -2143,7 +2143,7 @@ using DalsaVio.VelraBex.Services;
 		/// </summary>
 		private void LogManagerMainPanel_VisibleChanged(object sender, System.EventArgs e)
 		{
-		    if (VelraBex.Core.Instance.CategoriesLog.DBState != ELegacyDBState.ON)
+		    if (VelraBex.Core.Instance.CategoriesLog.DBState != ELegacyDBState.Outted)
 			{
                 this.RefreshLogs();
                 return;
@@ -2156,7 +2156,7 @@ using DalsaVio.VelraBex.Services;
 		/// </summary>
 		private void propertyListViewConfig_DoubleClick(object sender, System.EventArgs e)
 		{
-			if (VelraBex.Core.Instance.CategoriesLog.DBState != ELegacyDBState.ON)
+			if (VelraBex.Core.Instance.CategoriesLog.DBState != ELegacyDBState.Outted)
 			{
 				this.CheckOutLog(sender, e);
 			}

@@ -52,30 +52,30 @@ namespace DalsaVio.VelraBex.Plugins
 
 			// Three decimals match the three-place versions decoded by SoftVersion.
 			nfi.NumberDecimalDigits = 3;
-			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.__eos_windows8_1__, strWin81);
-			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.__eos_windowsXp__, strWinXP);
-			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.__eos_windows8_1_x64__, strWin81_x64);
-			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.__eos_windows2012_r2_x64__, strWin2012R2_x64);
-			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.__eos_windowsVista__, strWinVista);
-			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.__eos_windows2003__, strWin2003);
-			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.__eos_windows7__, strWin7);
-			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.__eos_windows7_x64__, strWin7_x64);
-			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.__eos_windows2008_r2_x64__, strWin2008R2_x64);
-			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.__eos_windows10__, strWin10);
-			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.__eos_windows10_x64__, strWin10_x64);
-			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.__eos_windows2016_x64__, strWin2016_x64);
+			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.WIN81, strWin81);
+			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.WINXP, strWinXP);
+			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.WIN81x64, strWin81_x64);
+			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.WIN2012R2x64, strWin2012R2_x64);
+			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.VISTA, strWinVista);
+			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.WIN2003, strWin2003);
+			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.SEVEN, strWin7);
+			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.SEVENx64, strWin7_x64);
+			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.WIN2k8x64, strWin2008R2_x64);
+			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.WIN10, strWin10);
+			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.WIN10x64, strWin10_x64);
+			eOSStringsValues.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOs.WIN2016, strWin2016_x64);
 
 			// prior to 7.2
-			eOSStringsValuesLegacy.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOsLegacy.__eos_windows2000__, strWin2000);
-			eOSStringsValuesLegacy.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOsLegacy.__eos_windowsXp__, strWinXP);
-			eOSStringsValuesLegacy.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOsLegacy.__eos_windows2003__, strWin2003);
-			eOSStringsValuesLegacy.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOsLegacy.__eos_windowsVista__, strWinVista);
-			eOSStringsValuesLegacy.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOsLegacy.__eos_windows7__, strWin7);
-			eOSStringsValuesLegacy.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOsLegacy.__eos_windows7_x64__, strWin7_x64);
-			eOSStringsValuesLegacy.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOsLegacy.__eos_windows2008_r2_x64__, strWin2008R2_x64);
-			eOSStringsValuesLegacy.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOsLegacy.__eos_windows8_1__, strWin81);
-			eOSStringsValuesLegacy.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOsLegacy.__eos_windows8_1_x64__, strWin81_x64);
-			eOSStringsValuesLegacy.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOsLegacy.__eos_windows2012_r2_x64__, strWin2012R2_x64);
+			eOSStringsValuesLegacy.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOsLegacy.WIN2K, strWin2000);
+			eOSStringsValuesLegacy.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOsLegacy.WINXP, strWinXP);
+			eOSStringsValuesLegacy.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOsLegacy.WIN2k3, strWin2003);
+			eOSStringsValuesLegacy.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOsLegacy.VISTA, strWinVista);
+			eOSStringsValuesLegacy.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOsLegacy.SEVEN, strWin7);
+			eOSStringsValuesLegacy.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOsLegacy.SEVENx64, strWin7_x64);
+			eOSStringsValuesLegacy.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOsLegacy.WIN2k8x64, strWin2008R2_x64);
+			eOSStringsValuesLegacy.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOsLegacy.WIN81, strWin81);
+			eOSStringsValuesLegacy.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOsLegacy.WIN81x64, strWin81_x64);
+			eOSStringsValuesLegacy.Add(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentOsLegacy.WIN2012R2x64, strWin2012R2_x64);
 		}
 
 		#region Properties
@@ -225,7 +225,7 @@ namespace DalsaVio.VelraBex.Plugins
 		{
 			// An agent that never connected keeps DateTime.MinValue, and that value is formatted
 			// as is.
-			get { return _FirstConnection.ToString(DalsaVio.VelraBex.Types.ConsoleConfiguration.TimeFormat); }
+			get { return _FirstConnection.ToString(ConsoleConfiguration.sTimeFormat); }
 		}
 
 		private DateTime _LastConnection = DateTime.MinValue;
@@ -236,7 +236,7 @@ namespace DalsaVio.VelraBex.Plugins
 
 		public string LastConnection
 		{
-			get { return _LastConnection.ToString(DalsaVio.VelraBex.Types.ConsoleConfiguration.TimeFormat); }
+			get { return _LastConnection.ToString(ConsoleConfiguration.sTimeFormat); }
 		}
 
 		private DateTime _UpdateConfDate = DateTime.MinValue;
@@ -248,7 +248,7 @@ namespace DalsaVio.VelraBex.Plugins
 
 		public string UpdateConfDate
 		{
-			get { return _UpdateConfDate.ToString(DalsaVio.VelraBex.Types.ConsoleConfiguration.TimeFormat); }
+			get { return _UpdateConfDate.ToString(ConsoleConfiguration.sTimeFormat); }
 		}
 
 		public long AgentID
@@ -426,7 +426,7 @@ namespace DalsaVio.VelraBex.Plugins
 			w.WriteAttributeString("version", this.SoftVersion);
 			// "1" is written only for the out-of-sync state. Every other state, valid included, is
 			// written as "0".
-			w.WriteAttributeString("conf_state", this.conf_version == DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentMonitoringStatusVersion.__ams_conf_outofsynch__ ? "1" : "0");
+			w.WriteAttributeString("conf_state", this.conf_version == DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EAgentMonitoringStatusVersion.KO ? "1" : "0");
 			w.WriteAttributeString("policy", this.PolicyName);
 			w.WriteAttributeString("configuration", this.ConfName);
 			// The recommendation is written as its integer value, while agent_status is written as

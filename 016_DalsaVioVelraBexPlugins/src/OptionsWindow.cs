@@ -169,7 +169,7 @@ namespace DalsaVio.VelraBex.Plugins
             this.timeSpanControl1.Name = "timeSpanControl1";
             this.timeSpanControl1.Padding = new System.Windows.Forms.Padding(5, 3, 5, 5);
             this.timeSpanControl1.Size = new System.Drawing.Size(324, 242);
-            this.timeSpanControl1.DalsaVioTimeSpan = DalsaVio.VelraBex.Types.CommonConfiguration.Enums.ETimeSpan.LastWeek;
+            this.timeSpanControl1.DalsaVioTimeSpan = DalsaVio.VelraBex.Types.CommonConfiguration.Enums.ETimeSpan.ThisWeek;
             this.timeSpanControl1.StartDate = new System.DateTime(2018, 2, 27, 17, 19, 3, 983);
             this.timeSpanControl1.TabIndex = 2;
 			// 

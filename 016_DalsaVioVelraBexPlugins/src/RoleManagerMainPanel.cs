@@ -128,7 +128,7 @@ namespace DalsaVio.VelraBex.Plugins
                 undoCheckoutToolBarExButton.Visible = !userRole.IsReadOnly || hasPermissionToUnlockLockedRoles;
                 undoCheckoutToolBarExButton.Enabled = !RoleManagerCommandPanel.IsSystemRole(userRole.Name);
                 checkOutToolBarExButton.Visible = userRole.IsReadOnly;
-                checkOutToolBarExButton.Enabled = userRole.DBState == EDBState.CheckedIn &&
+                checkOutToolBarExButton.Enabled = userRole.DBState == EDBState.Checkin &&
                                                   !RoleManagerCommandPanel.IsSystemRole(userRole.Name);
                 // A locked role cannot be removed, and neither can a system role.
                 removeToolBarExButton.Enabled = !RoleManagerCommandPanel.IsSystemRole(userRole.Name) &&
@@ -292,7 +292,7 @@ namespace DalsaVio.VelraBex.Plugins
 
             // Only a role in the CheckedIn state can be checked out. Roles that are locked or
             // already checked out are ignored without a message.
-            if (userRole != null && userRole.DBState == EDBState.CheckedIn)
+            if (userRole != null && userRole.DBState == EDBState.Checkin)
             {
                 if (!UserRole.Checkout(userRole))
                 {
@@ -692,13 +692,13 @@ namespace DalsaVio.VelraBex.Plugins
 
             // Delete is offered only for checked-in roles that are not system roles. Checkout uses
             // the same rule.
-            roleDeleteMenuItem.Enabled = (selectedRole.DBState == EDBState.CheckedIn)
+            roleDeleteMenuItem.Enabled = (selectedRole.DBState == EDBState.Checkin)
                                          && !RoleManagerCommandPanel.IsSystemRole(selectedRole.Name);
 
             roleCheckinMenuItem.Visible = !selectedRole.IsReadOnly;
 
             roleCheckoutMenuItem.Visible = true;
-            roleCheckoutMenuItem.Enabled = (selectedRole.DBState == EDBState.CheckedIn)
+            roleCheckoutMenuItem.Enabled = (selectedRole.DBState == EDBState.Checkin)
                                            && !RoleManagerCommandPanel.IsSystemRole(selectedRole.Name);
 
             var hasPermissionToUnlockLockedRoles =
@@ -720,7 +720,7 @@ namespace DalsaVio.VelraBex.Plugins
 
             // A double-click checks out a checked-in role. Any other state attempts a committing
             // check-in.
-            if (userRole.DBState == EDBState.CheckedIn)
+            if (userRole.DBState == EDBState.Checkin)
             {
                 CheckOutToolBarExButton_Click(sender, e);
             }

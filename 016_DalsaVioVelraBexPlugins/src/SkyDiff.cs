@@ -119,7 +119,7 @@ namespace DalsaVio.VelraBex.Plugins
                 return -1;
             }
 
-            return attrb[0].ImageIndex;
+            return (int)attrb[0].ImageIndex;
         }
 
         private static void CompareScripts(Statement oldScript, Statement newScript, SkyDiffItem diffItem)
@@ -946,11 +946,11 @@ namespace DalsaVio.VelraBex.Plugins
                 return obj.ToString();
             }
 
-            if (attrb.Property == SkyDiffKeyAttribute.eDiffProperty.Enum)
+            if (attrb.Property == SkyDiffKeyAttribute.eDiffProperty.convertible)
             {
                 return GetValueFromCustomTypeConverter(null, pi, objValue);
             }
-            else if (attrb.Property == SkyDiffKeyAttribute.eDiffProperty.ToString)
+            else if (attrb.Property == SkyDiffKeyAttribute.eDiffProperty.none)
             {
                 return objValue.ToString();
             }

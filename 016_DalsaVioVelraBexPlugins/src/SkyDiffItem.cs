@@ -23,6 +23,7 @@ namespace DalsaVio.VelraBex.Plugins
             None,
             ScriptDetail,
             ScriptUpdate,
+            modified = Update,
         }
         #endregion Enum
 

@@ -23,7 +23,7 @@ namespace DalsaVio.VelraBex.Plugins
 		#region Data
 		public ThreadedRequest() { }
 
-		private eAlertType _type = eAlertType.eSystem;
+		private eAlertType _type = eAlertType.System;
 		public eAlertType Type
 		{
 			get { return _type; }
@@ -271,7 +271,7 @@ namespace DalsaVio.VelraBex.Plugins
 		{
 			try
 			{
-				if (db_client == null || _device_ids_filter == null || _device_ids_filter.Length <= 0 || Type != eAlertType.eDevice)
+				if (db_client == null || _device_ids_filter == null || _device_ids_filter.Length <= 0 || Type != eAlertType.Device)
 					return String.Empty;
 
 				String query = "SELECT [MD5] FROM db_MediaID with (nolock) WHERE " + _device_ids_filter;
@@ -445,7 +445,7 @@ namespace DalsaVio.VelraBex.Plugins
 
 				string hosts_filter = HostsFilter.Trim().Length > 0 ? String.Format(" AND {0} ", HostsFilter) : String.Empty;
 
-				if (_type == eAlertType.eDevice)
+				if (_type == eAlertType.Device)
 					return String.Format(
 						"SELECT DATEADD(second, [ltimestamp], CONVERT (Datetime, '1970-01-01', 20)) as [UTCdate], [hostname] , [ip] , [LDAP] , [HostId] , [action] , [status] {0} " +
 						"FROM {1} AS logs LEFT JOIN  db_identification ON logs.[index] = db_identification.[index] LEFT JOIN  dbo.db_MediaID ON db_MediaID.[MD5] = logs.[MD5] " +
@@ -590,16 +590,16 @@ namespace DalsaVio.VelraBex.Plugins
 				if (db_client.ExecuteSelect(data_set, query) == false)
 					return false;
 
-				if (type == eAlertType.eSystem)
+				if (type == eAlertType.System)
 					return SystemAlertsFromDataSet(data_set, alerts);
 				else
-					if (type == eAlertType.eNetwork)
+					if (type == eAlertType.Network)
 						return NetworkAlertsFromDataSet(data_set, alerts);
 					else
-						if (type == eAlertType.eSoftware)
+						if (type == eAlertType.Software)
 							return SoftwaresAlertFromDataSet(data_set, alerts);
 						else
-							if (type == eAlertType.eDevice)
+							if (type == eAlertType.Device)
 								return DeviceAlertsFromDataSet(data_set, alerts);
 			}
 			}

@@ -5,6 +5,7 @@ using DalsaVio.VelraBex.Services;
 using DalsaVio.VelraBex.Types;
 using DalsaVio.VelraBex.Types.Environment;
 using DalsaVio.VelraBex.Types.UserManagement;
+using ConsoleConfiguration = DalsaVio.VelraBex._Types.ConsoleConfiguration;
 using DalsaVio.VelraBex.WpfUI.Infrastructure;
 
 namespace DalsaVio.VelraBex.Plugins

@@ -384,7 +384,7 @@ namespace DalsaVio.VelraBex.Plugins
             {
                 // Every known agent is first marked disconnected. Agents that no server reports in
                 // this pass stay disconnected.
-                _agent.status = DalsaVio.VelraBex._Types.eMonitoringAgentMode.disco;
+                _agent.status = DalsaVio.VelraBex._Types.eMonitoringAgentMode.Disconnected;
             }
 
             try

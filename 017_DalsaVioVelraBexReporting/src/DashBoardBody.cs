@@ -3,12 +3,10 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
 using DalsaVio._Controls;
-using DalsaVio.VelraBex.Core.DAL.Reporting;
 using DalsaVio._Utils;
 using Dundas.Charting.WinControl;
 using System.Collections.Generic;
 using static DalsaVio._Controls.Drawing;
-using DalsaVio.VelraBex.Core.DAL;
 using System.Threading;
 using DalsaVio._Localization;
 
@@ -368,6 +366,14 @@ namespace DalsaVio.VelraBex.Reporting
 			}
 		}
 
+		/// <summary>
+		/// Gets the body's data: by default its charts run their queries.
+		/// </summary>
+		public virtual void GetData(bool isGlobalRefresh)
+		{
+			FillCharts();
+		}
+
 		public void DisposeChartManagerResources()
 		{
 			foreach (ChartManager chartManager in _chartManagerList)
@@ -511,7 +517,7 @@ namespace DalsaVio.VelraBex.Reporting
 		/// The first title gets the title font and every other title the default one; series,
 		/// legends and all axes of every chart area get their own reporting fonts.
 		/// </summary>
-		internal static void SetChartsFonts(Chart[] charts)
+		internal static void SetChartsFonts(params Chart[] charts)
 		{
 			foreach (Chart myChart in charts)
 			{

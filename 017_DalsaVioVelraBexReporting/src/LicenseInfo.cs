@@ -7,7 +7,6 @@ using DalsaVio._Localization;
 using DalsaVio._Utils;
 using DalsaVio._Controls.Winform;
 using static DalsaVio._Controls.Drawing;
-using DalsaVio._Controls.Drawing.Interfaces;
 using DalsaVio._Controls.Winform.Colors;
 using DalsaVio._Controls.Winform.Paging;
 

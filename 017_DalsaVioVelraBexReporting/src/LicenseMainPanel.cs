@@ -17,7 +17,7 @@ namespace DalsaVio.VelraBex.Reporting
         /// Read on every access, so a connection replaced on Core is picked up at the next
         /// generation.
         /// </summary>
-        public _Utils.IDatabaseClient _clientConnexion { get { return Core.Instance.DatabaseConnection; } }
+        public DalsaVio._Utils.IDatabaseClient _clientConnexion { get { return Core.Instance.DatabaseConnection; } }
 
         #region Constructor(s)
         public LicenseMainPanel()
@@ -164,7 +164,7 @@ namespace DalsaVio.VelraBex.Reporting
 
         private void toolBarExButton2_Click(object sender, EventArgs e)
         {
-            using (SaveFileDialog saveFileDialog = dalsavio.Utils.FileDialog.FileDialogFactory.CreateSaveFileDialog())
+            using (SaveFileDialog saveFileDialog = DalsaVio.Utils.FileDialog.FileDialogFactory.CreateSaveFileDialog())
             {
                 // The dashboard title is offered as the default file name. The filter restricts
                 // the dialog to .png files.

@@ -36,7 +36,6 @@ namespace DalsaVio.VelraBex.Reporting
         private ChartManager chart8evoManager = null;
         private ChartManager chart9evoManager = null;
 
-        private System.ComponentModel.IContainer components = null;
 
         private Chart chart1;
         private Chart chart2;

@@ -112,7 +112,7 @@ namespace DalsaVio.VelraBex.Reporting
             DateTime data = DateTime.Now;
             if(DateTime.TryParse(input, out data))
             {
-                return data.ToLocalTime().ToString(Types.ConsoleConfiguration.TimeFormat);
+                return data.ToLocalTime().ToString(_Types.ConsoleConfiguration.sTimeFormat);
             }
             return input;
         }

@@ -43,12 +43,12 @@ namespace DalsaVio.VelraBex.Reporting
             }
         }
 
-        public override CommonConfiguration.Enums.EPermission[] PermissionRequired
+        public override Types.CommonConfiguration.Enums.EPermission[] PermissionRequired
         {
             get
             {
                 // Returns a one-element array that holds the enum's default value.
-                return new CommonConfiguration.Enums.EPermission[1];
+                return new Types.CommonConfiguration.Enums.EPermission[1];
             }
         }
     }

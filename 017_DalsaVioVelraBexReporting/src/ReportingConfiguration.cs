@@ -439,7 +439,7 @@ namespace DalsaVio.VelraBex.Reporting
             }
         }
     }
-    internal class ThreadExecuteQuery : WinTypes.ThreadMonitor2
+    internal class ThreadExecuteQuery : ThreadMonitor2
     {
         private delegate void SetPicVisDelegate(bool val);
 
@@ -513,7 +513,7 @@ namespace DalsaVio.VelraBex.Reporting
             }
         }
     }
-    internal class ThreadExecuteFillingComboBoxProc : WinTypes.ThreadMonitor2
+    internal class ThreadExecuteFillingComboBoxProc : ThreadMonitor2
     {
         private ComboBox _comboBox;
         private string _procStock;
@@ -561,7 +561,7 @@ namespace DalsaVio.VelraBex.Reporting
             }
         }
     }
-    internal class ThreadFillDynamicTitles : WinTypes.ThreadMonitor2
+    internal class ThreadFillDynamicTitles : ThreadMonitor2
     {
         private string _formatTitle;
         private Title _chartTile;

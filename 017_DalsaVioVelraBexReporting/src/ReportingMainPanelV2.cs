@@ -305,9 +305,9 @@ namespace DalsaVio.VelraBex.Reporting
         /// Returns the cached body for a report type, creating it and its menu entry on first use.
         /// It returns null when permission is denied, and always returns null for Excel.
         /// </summary>
-        private DashBoardBody GetReport(eReports report)
+        private DashBoardBody GetReport(eReports reportType)
         {
-            switch(report)
+            switch(reportType)
             {
                 case eReports.ServersAndAgents:
                     if(!DalsaVio.VelraBex.Core.Instance.Permissions.IsPermitted(EPermission.OperationalStatus)) return null;

@@ -10,6 +10,8 @@ namespace DalsaVio.VelraBex.Types
         /// </summary>
         None,
         Convertible = 0x01,
-        Enumerable = 0x02
+        Enumerable = 0x02,
+        Value,
+        Label
     }
 }

@@ -51,7 +51,7 @@ namespace DalsaVio.VelraBex.Plugins.AgentManager
             // 
             // panel1
             // 
-            this.panel1.BatchType = eBatchType.Collection;
+            this.panel1.BatchType = eBatchType.collection;
             this.panel1.CommandPanel = null;
             this.panel1.contextMenuTreeView = null;
             this.panel1.DatabasePermission = DalsaVio.VelraBex._Types.ePermissions.SmartmodeRight;

@@ -104,16 +104,15 @@ namespace DalsaVio.VelraBex.Plugins.AgentPanels
 			try
 			{
 				// Returns null when the network or its batch collection is missing, when
-				// GetBatchList returns nonzero, or when an exception is logged.
+				// loading the network data fails, or when an exception is logged.
 				if (net == null || net.batchCollection == null)
 					return null;
-				// Only saved networks are read from the database; a new network keeps whatever its
-				// batch collection already holds, so nothing is queried for a record that has
-				// never been stored.
-				if (net.DBState != skEntity.eDBState.New)
-					if (CtxStoredProcedures.GetBatchList(Core.Instance.databaseConnection, 
-						net.batchCollection,
-						_Object as skNetwork) != 0)
+				// A checked-out network keeps whatever its batch collection already holds, so
+				// nothing is queried for it.
+				if (net.DBState != skEntity.eDBState.Workspace)
+					if (!StoredProcedures.GetDataskEntity(Core.Instance.databaseConnection, 
+						null,
+						_Object as skNetwork))
 						return null;
 		
 				return net.batchCollection;

@@ -92,11 +92,11 @@ namespace DalsaVio.VelraBex.Plugins.AgentPanels
                 // left as it is.
                 if (net == null || net.enforcementCollection == null)
                     return null;
-                // For a network whose DBState is not InDB, the enforcement list is loaded through
-                // the stored procedure. Any nonzero return is treated as failure, and the list is
+                // For a network whose DBState is not Workspace, the enforcement list is loaded through
+                // the stored procedure. A failed load returns null, and the list is
                 // not redisplayed.
-                if (net.DBState != skEntity.eDBState.InDB &&
-                    DalsaVio.VelraBex._Utils.CtxStoredProcedures.GetEnforcementList((object)Core.Instance.databaseConnection, net.enforcementCollection, Object as skNetwork) != 0)
+                if (net.DBState != skEntity.eDBState.Workspace &&
+                    !DalsaVio.VelraBex._Utils.StoredProcedures.GetDataskEntity(Core.Instance.databaseConnection, null, Object as skNetwork))
                     return null;
                 return net.enforcementCollection;
             }

@@ -45,7 +45,7 @@ namespace DalsaVio.VelraBex.Plugins.AgentPanels
 				{
 
 					skEntity entity = value as skEntity;
-					if (entity != null && entity.DBState != skEntity.eDBState.loaded)
+					if (entity != null && entity.DBState != skEntity.eDBState.Workspace)
 					{
 						this.toolBarEx1.Enabled = false;
 						this.propertyListView1.Locked = true;
@@ -335,8 +335,8 @@ namespace DalsaVio.VelraBex.Plugins.AgentPanels
 				// only after OK, so cancelling leaves the collection unchanged.
 				using (HostCollectionEditor collectionEdit = new HostCollectionEditor(
 					id.IPAddress,
-					eAddressType.IPAddressV4 | eAddressType.IPAddressV6 | eAddressType.AD,
-					eAddressType.AD))
+					eAddressType.IP | eAddressType.LDAP,
+					eAddressType.LDAP))
 				{
 					collectionEdit.strIPAddress = Messages.GetString("IP Address:");
 					if (collectionEdit.ShowDialog(this) != DialogResult.OK)
@@ -539,7 +539,7 @@ namespace DalsaVio.VelraBex.Plugins.AgentPanels
 					continue;
 				// Only the IPv4 list is checked by parsing; names and directory entries are
 				// accepted as written.
-				if (ht == eHostType.IPV4)
+				if (ht == eHostType.IP)
 				{
 					IPAddress ip;
 					try
@@ -589,11 +589,11 @@ namespace DalsaVio.VelraBex.Plugins.AgentPanels
 								return;
 							line = line.Trim();
 							if (HEAD_HOST.Equals(line, StringComparison.InvariantCultureIgnoreCase))
-								this.ImportList(reader, eHostType.NAME);
+								this.ImportList(reader, eHostType.Name);
 							else if (HEAD_IPV4.Equals(line, StringComparison.InvariantCultureIgnoreCase))
-								this.ImportList(reader, eHostType.IPV4);
+								this.ImportList(reader, eHostType.IP);
 							else if (HEAD_AD.Equals(line, StringComparison.InvariantCultureIgnoreCase))
-								this.ImportList(reader, eHostType.AD);
+								this.ImportList(reader, eHostType.LDAP);
 						}
 					}
 				}

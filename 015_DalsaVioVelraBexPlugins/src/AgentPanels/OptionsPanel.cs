@@ -107,7 +107,7 @@ namespace DalsaVio.VelraBex.Plugins.AgentPanels
 					// The lock state changes only for entities; for other objects it keeps its
 					// previous value.
 					if (entity is skEntity)
-						if (entity.DBState != skEntity.eDBState.loaded)
+						if (entity.DBState != skEntity.eDBState.Workspace)
 						{
 							this.Locked = true;
 						}

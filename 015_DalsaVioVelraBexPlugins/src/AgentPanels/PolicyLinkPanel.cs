@@ -91,8 +91,8 @@ namespace DalsaVio.VelraBex.Plugins.AgentPanels
 
 		/// <summary>
 		/// Returns the network's policy collection, loading it from the database first when the
-		/// network is not in the loaded state. Null means no network, no collection, a non-zero
-		/// result from GetPolicyList, or an exception, which is logged here instead of thrown.
+		/// network is not in the Workspace state. Null means no network, no collection, a failed
+		/// data load, or an exception, which is logged here instead of thrown.
 		/// </summary>
 		protected override DalsaVioCollectionBase getlinks(skNetwork net)
 		{
@@ -102,12 +102,12 @@ namespace DalsaVio.VelraBex.Plugins.AgentPanels
 					return null;
 				// Networks already loaded are assumed to hold their policies, so no database call
 				// is made for them.
-				if (net.DBState != skEntity.eDBState.loaded)
+				if (net.DBState != skEntity.eDBState.Workspace)
 				{
-					if (CtxStoredProcedures.GetPolicyList(
+					if (!StoredProcedures.GetDataskEntity(
 						Core.Instance.databaseConnection,
-						net.policiesCollection,
-						this._Object as skNetwork) != 0)
+						null,
+						this._Object as skNetwork))
 						return null;
 				}
 

@@ -25,7 +25,7 @@ namespace DalsaVio.VelraBex.Plugins.BasePanels
        #region Fields
        /// <summary>
        /// Passed to the importer when it is first created as its error limit; past it the result is
-       /// TooManyErrors.
+       /// Abort.
        /// </summary>
        protected const int   _errorLimit    = 5;
        protected int         _currentLine;
@@ -335,9 +335,9 @@ namespace DalsaVio.VelraBex.Plugins.BasePanels
 
                                   // Entries are handed on both after a clean read and after a read
                                   // with per-line errors, so good lines from a partly bad file are
-                                  // still merged; a Format or TooManyErrors result imports
+                                  // still merged; an Error or Abort result imports
                                   // nothing, even if some entries were collected.
-                                  if (importer.ImportedEntries.Count > 0 && (result == CsvImportResult.Full || result == CsvImportResult.Error))
+                                  if (importer.ImportedEntries.Count > 0 && (result == CsvImportResult.Success || result == CsvImportResult.Warning))
                                   {
                                         int importedCount = 0;
                                         // With no ImportSucceeded subscriber, importedCount stays
@@ -370,7 +370,7 @@ namespace DalsaVio.VelraBex.Plugins.BasePanels
 
                                         Logger.Instance.LogUserMessage(Messages.FormatString("__g__csv_import_success__", importedCount, importer.LineRead), eMessageSeverity.eImportant);
                                   }
-                                  else if (result == CsvImportResult.Format)
+                                  else if (result == CsvImportResult.Error)
                                   {
                                         String parseType = "__g__csv_import_format_error__";
                                         if (importer.ColumnCount > 1)
@@ -390,7 +390,7 @@ namespace DalsaVio.VelraBex.Plugins.BasePanels
                                         // configured separator is shown to the user.
                                         Logger.Instance.LogUserMessage(Messages.FormatString("__g_csv_separator_help__", Core.Instance.Configuration.CsvSeparator), eMessageSeverity.eImportant);
                                   }
-                                  else if (result == CsvImportResult.TooManyErrors)
+                                  else if (result == CsvImportResult.Abort)
                                   {
                                         Logger.Instance.LogUserMessage(Messages.GetString("__g__csv_import_too_many_errors__"), eMessageSeverity.eError);
                                   } 

@@ -322,7 +322,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager
             if (tag == null || tag.Object == null) return true;
             var obj = tag.Object as SKEntity;
             if (obj == null) return true;
-            return obj.DBState != EDBState.InDatabase;
+            return obj.DBState != EDBState.CheckedOut;
         }
 
         /// <summary>
@@ -793,17 +793,17 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager
 
                 switch (controller.State)
                 {
-                    case EDBState.KO:
+                    case EDBState.NotFound:
                         node.StateImageIndex = -1;
                         node.NodeFont = new Font(node.NodeFont, FontStyle.Strikeout);
                         break;
                     case EDBState.None:
                         node.StateImageIndex = -1;
                         break;
-                    case EDBState.InDatabase:
+                    case EDBState.CheckedOut:
                         node.StateImageIndex = 1;
                         break;
-                    case EDBState.ToBeSync:
+                    case EDBState.Locked:
                         node.StateImageIndex = 2;
                         break;
                 }

@@ -13,6 +13,7 @@ using DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration;
 using DalsaVio.VelraBex.Types.CommonConfiguration;
 
 using DalsaVio.VelraBex._Controls;
+using ImageNameAttribute = DalsaVio._Controls.ImageNameAttribute;
 
 
 namespace DalsaVio.VelraBex.Plugins.SkyDiffPlugin
@@ -747,7 +748,7 @@ namespace DalsaVio.VelraBex.Plugins.SkyDiffPlugin
                     // empty string.
                     int index = Array.FindIndex(Enum.GetNames(obj.GetType()), delegate(string name) { return name == obj.ToString(); });
                     if (index >= 0 && index < enumImgAttr.Images.Length)
-                        return enumImgAttr.Images[index];
+                        return enumImgAttr.Images[index].ToString();
                 }
             }
             return "";

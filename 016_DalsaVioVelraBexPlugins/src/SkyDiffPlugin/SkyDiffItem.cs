@@ -507,9 +507,9 @@ namespace DalsaVio.VelraBex.Plugins.SkyDiffPlugin
         private void LocalizeEnumType()
         {
             if (OldValue != null)
-                OldValue = Messages.GetString(OldValue, forceName: true);
+                OldValue = Messages.GetString(OldValue, true);
             if (NewValue != null)
-                NewValue = Messages.GetString(NewValue, forceName: true);
+                NewValue = Messages.GetString(NewValue, true);
         }
 
         /// <summary>

@@ -35,13 +35,13 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring
             // Any other type returns an empty string, so nothing is appended.
             switch (logtype)
             {
-                case EAlertType.ALERT_MEDIAWARNING:
+                case EAlertType.Device:
                     return _exportDevice + _exportMedid;
-                case EAlertType.ALERT_NETWORK:
+                case EAlertType.Network:
                     return _exportNet;
-                case EAlertType.ALERT_SOFTWARE:
+                case EAlertType.Software:
                     return _exportSft;
-                case EAlertType.ALERT_SYSTEM:
+                case EAlertType.System:
                     return _exportSys;
                 default:
                     return string.Empty;

@@ -44,7 +44,7 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring
         public void RefreshLogsFilters()
         {
             ArrayList alarray = new ArrayList();
-            ELegacyDBState state = ELegacyDBState.NONE;
+            ELegacyDBState state = ELegacyDBState.None;
             String version = String.Empty;
             int errorcode = DalsaVio.VelraBex._Utils.CtxStoredProcedures.GetLogsCategories(Core.Instance.DatabaseConnection, ref alarray, ref state, ref version);
             if (errorcode != 0)
@@ -57,19 +57,19 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring
                 // types are ignored.
                 switch (logCategory.LogType)
                 {
-                    case EAlertType.ALERT_SOFTWARE:
+                    case EAlertType.Software:
                         _SoftwareFilters.Clear();
                         _SoftwareFilters.AddRange(logCategory.Filters.ToList());
                         break;
-                    case EAlertType.ALERT_SYSTEM:
+                    case EAlertType.System:
                         _SystemFilters.Clear();
                         _SystemFilters.AddRange(logCategory.Filters.ToList());
                         break;
-                    case EAlertType.ALERT_NETWORK:
+                    case EAlertType.Network:
                         _NetworkFilters.Clear();
                         _NetworkFilters.AddRange(logCategory.Filters.ToList());
                         break;
-                    case EAlertType.ALERT_MEDIAWARNING:
+                    case EAlertType.Device:
                         _DeviceFilters.Clear();
                         _DeviceFilters.AddRange(logCategory.Filters.ToList());
                         break;

@@ -20,13 +20,13 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring
             {
                 switch (_typeAlert)
                 {
-                    case EAlertType.ALERT_SYSTEM:
+                    case EAlertType.System:
                         return "vw_SystemLog";
-                    case EAlertType.ALERT_MEDIAWARNING:
+                    case EAlertType.Device:
                         return "vw_MediaLog";
-                    case EAlertType.ALERT_SOFTWARE:
+                    case EAlertType.Software:
                         return "vw_SoftwareLog";
-                    case EAlertType.ALERT_NETWORK:
+                    case EAlertType.Network:
                         return "vw_NetworkLog";
                     default:
                         return string.Empty;

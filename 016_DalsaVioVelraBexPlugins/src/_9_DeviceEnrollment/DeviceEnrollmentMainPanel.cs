@@ -17,7 +17,7 @@ using Messages = DalsaVio._Localization.Messages;
 using DalsaVio.VelraBex.Plugins._9_DeviceEnrollment.Entities;
 using DalsaVio.VelraBex.Plugins._9_DeviceEnrollment.Services;
 using DalsaVio.VelraBex.Services;
-using DalsaVio.VelraBex.Wizards;
+using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel.InnerPanels;
 using Logger = DalsaVio._Utils.Logger;
 using DalsaVio.VelraBex.Types.SecurityPolicy.DeviceConfiguration.Enums;
 
@@ -446,8 +446,8 @@ namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment
         internal EDeviceEnrollmentType EnrollmentStateToEnrollmentType(DeviceEnrollmentStates state)
         {
             if (state == DeviceEnrollmentStates.Enrolled || state == DeviceEnrollmentStates.PreEnrolled)
-                return EDeviceEnrollmentType.eEnrolledDevice;
-            return EDeviceEnrollmentType.eUnauthorizedDevice;
+                return EDeviceEnrollmentType.Enrolled;
+            return EDeviceEnrollmentType.All;
         }
 
         #region Copy/Paste

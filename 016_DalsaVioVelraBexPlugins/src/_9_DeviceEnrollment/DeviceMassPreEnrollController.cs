@@ -73,7 +73,7 @@ namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment
             using (var dlg = new OpenFileDialog())
             {
                 dlg.Filter = Messages
-                    .GetString("__massPreEnrollWindow_openFileFilter", doEscape: true);
+                    .GetString("__massPreEnrollWindow_openFileFilter", true);
 
                 if (dlg.ShowDialog() != DialogResult.OK) return;
                 filePath = dlg.FileName;
@@ -114,7 +114,7 @@ namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment
 
             vm.Messages.Clear();
             vm.State = MassPreEnrollVM.EState.ImportingFile;
-            vm.ProcessingStep = Messages.GetString("__massPreEnroll_progress_readingFile", doEscape: true);
+            vm.ProcessingStep = Messages.GetString("__massPreEnroll_progress_readingFile", true);
 
             // Captured on the UI thread before any await, so the worker thread can marshal
             // messages back to it.
@@ -153,7 +153,7 @@ namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment
                 {
                     vm.Messages.Add(new ImportMessage(
                         ImportMessage.EType.Error,
-                        Messages.GetString("__massPreEnroll_error_adminNotFound", doEscape: true)));
+                        Messages.GetString("__massPreEnroll_error_adminNotFound", true)));
                     // Thrown after the message is added, so the general handler below logs it and
                     // adds a second, generic error.
                     throw new DalsaVioException("this.deviceEnrollSrv.GetAdministrator() returned null");
@@ -173,12 +173,12 @@ namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment
                 var progress = new Progress<int>(x =>
                 {
                     preEnrolledKeysCount = x;
-                    vm.ProcessingStep = string.Format(Messages.GetString("__massPreEnroll_progress_preEnrolling", doEscape: true), x, enrollments.Count);
+                    vm.ProcessingStep = string.Format(Messages.GetString("__massPreEnroll_progress_preEnrolling", true), x, enrollments.Count);
                     // Example: 50 of 200 entries done gives 0.7 + 0.25 * 0.3 = 0.775.
                     vm.ProcessingProgress = 0.7d + ((double)x / enrollments.Count) * 0.3d;
                 });
 
-                vm.ProcessingStep = Messages.GetString("__massPreEnroll_progress_preEnrolling", doEscape: true);
+                vm.ProcessingStep = Messages.GetString("__massPreEnroll_progress_preEnrolling", true);
                 // The dialog result comes from this value, not from State, so a cancelled run can
                 // still close with whatever PreEnroll returned. It is set only here, so a failed
                 // later run leaves an earlier success in place.
@@ -188,7 +188,7 @@ namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment
                 // Warnings are counted once per line number, so a line with several warnings
                 // counts once. After a cancel the enrolled count shows 0, whatever PreEnroll
                 // reported.
-                vm.ProcessingStep = string.Format(Messages.GetString("__massPreEnroll_progress_importFinished", doEscape: true),
+                vm.ProcessingStep = string.Format(Messages.GetString("__massPreEnroll_progress_importFinished", true),
                     cancelToken.IsCancellationRequested ? 0 : preEnrolledKeysCount,
                     vm.Messages
                         .Where(m => m.Type == ImportMessage.EType.Warning)
@@ -201,7 +201,7 @@ namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment
                     vm.State = MassPreEnrollVM.EState.ImportFailed;
                     vm.Messages.Add(new ImportMessage(
                         ImportMessage.EType.Error,
-                        Messages.GetString("__massPreEnroll_progress_cancelledByUser", doEscape: true)));
+                        Messages.GetString("__massPreEnroll_progress_cancelledByUser", true)));
                 }
                 else
                 {
@@ -213,14 +213,14 @@ namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment
             catch (ImportFileFailedException)
             {
                 vm.State = MassPreEnrollVM.EState.ImportFailed;
-                vm.ProcessingStep = Messages.GetString("__massPreEnroll_error_generic", doEscape: true);
+                vm.ProcessingStep = Messages.GetString("__massPreEnroll_error_generic", true);
                 vm.ProcessingProgress = 1d;
             }
             catch (Exception exc)
             {
                 vm.Messages.Add(new ImportMessage(
                     ImportMessage.EType.Error,
-                    Messages.GetString("__massPreEnroll_error_generic", doEscape: true)));
+                    Messages.GetString("__massPreEnroll_error_generic", true)));
 
                 Logger.OutputRelease("DeviceMassPreEnrollController.ImportFile: failed, exc == {0}", exc);
                 vm.State = MassPreEnrollVM.EState.ImportFailed;

@@ -69,5 +69,19 @@ namespace DalsaVio.VelraBex.Reporting.Properties {
                 return ((byte[])(obj));
             }
         }
+        
+        internal static System.Drawing.Bitmap pinDashboard {
+            get {
+                object obj = ResourceManager.GetObject("pinDashboard", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Bitmap unpinDashboard {
+            get {
+                object obj = ResourceManager.GetObject("unpinDashboard", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
     }
 }

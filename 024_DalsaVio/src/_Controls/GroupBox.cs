@@ -26,7 +26,7 @@ namespace DalsaVio._Controls
 		internal int _OriginalHeight;
 		internal float _ContainerPercentage;
 		internal int _PercentBar;
-		internal bool _Sticked;
+		public bool _Sticked;
 		internal bool _Plus;
 		internal eGroupBoxState _GroupBoxState = eGroupBoxState.Expanded;
 

@@ -344,7 +344,10 @@ namespace DalsaVio._Controls
 			CONFIGURATION = config, Clouds_24 = network2, Computer = computer, FILE = file_structure, Function = appcode, Hostname = computer, INTERFACE = network_card,
 			Key16x16 = certificate, Keyword = name, LOCK = lock_gold, List_Display_Type = order, MESSAGE = message, ModifAgent16x16 = agents, Network = network_0,
 			PIC210 = unknown, PIC32 = unknown, POLICY = policies, PROCESS = process, SERVICE = service, SLEEP = time, StartProcess = runtime, TableIcon = db,
-			TaskList24X24 = task, VELRABEX_ACTION_STACK = events, statusDown = arrow_down, statusUp = arrow_up
+			TaskList24X24 = task, VELRABEX_ACTION_STACK = events, statusDown = arrow_down, statusUp = arrow_up,
+			Export = toolbar_save, g_shared_copy = certificate,
+			Action_Ok_24 = check_green_1, Action_Decline_24 = check_red_0,
+			ICON_ADD = toolbar_add, ICON_REMOVE = toolbar_remove, ICON_FOLDER = active_directory, ICON_FOLDER_OPEN = active_directory, ICON_USER_SECONDARY = user_protect
 		}
 		//-----------------------------------------------------------------------------------------------------
 		

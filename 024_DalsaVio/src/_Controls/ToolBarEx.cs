@@ -53,6 +53,11 @@ namespace DalsaVio._Controls
 		[Category("_DalsaVio"), DefaultValue(false)]
 		public bool OmitBottomBorder { get; set; }
 
+		public void UpdateButtonsBounds()
+		{
+			Relayout();
+		}
+
 		internal void Relayout()
 		{
 			int x = 0;

@@ -70,6 +70,8 @@ namespace Security.Tests.Types
 			File.WriteAllText(file, lic, Encoding.ASCII);
 
 			Assert.Equal(eLicenceInfo.invalid_file, LicenceManager.Instance.Add(File.ReadAllBytes(file), null, Guid.NewGuid()));
+			string v1 = "-----BEGIN DALSAVIO-----\r\n" + Convert.ToBase64String(body) + "\r\n-----END DALSAVIO-----\r\n";
+			Assert.Null(CryptoUtils.DecryptData(Encoding.ASCII.GetBytes(v1)));
 			Assert.Equal(eLicenceInfo.invalid_file, LicenceManager.Instance.Add(Encoding.ASCII.GetBytes("no licence here"), null, Guid.NewGuid()));
 			Assert.Equal(eVersion.none, LicenceManager.Instance.GlobalVersion);
 			Assert.False(TypeCore.Instance.isPermitLicenceAccess(eVersion.EndpointSecurityAgentExtension));

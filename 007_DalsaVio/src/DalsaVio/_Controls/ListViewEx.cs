@@ -319,6 +319,7 @@ namespace DalsaVio._Controls
         public int YScrollOffset
         {
             get { return _YScrollOffset; }
+            set { SetBoundedValue(vScrollBar, -value); }
         }
 
         protected int _XScrollOffset = 0;

@@ -34,7 +34,7 @@ namespace DalsaVio._Controls
         private Rectangle _rSelectedImage;
 
         #region colors
-        private Color _nodeBackColor = DalsaVio._Types.Drawing.Colors.ListView_SelectionBack;
+        private Color _nodeBackColor = DalsaVio._Controls.Drawing.Colors.ListView_SelectionBack;
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Category("_DalsaVio")]
         public Color NodeBackColor
         {
@@ -44,7 +44,7 @@ namespace DalsaVio._Controls
                 _nodeBackColor = value;
             }
         }
-        private Color _nodeForeColor = DalsaVio._Types.Drawing.Colors.Window;
+        private Color _nodeForeColor = DalsaVio._Controls.Drawing.Colors.Window;
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Category("_DalsaVio")]
         public Color NodeForeColor
         {
@@ -115,7 +115,7 @@ namespace DalsaVio._Controls
             _rLineDrawn = new Rectangle(x1, y - 1, x2 - x1, 3);
             using (Graphics g = this.CreateGraphics())
             {
-                using (Pen pen = new Pen(DalsaVio._Types.Drawing.Colors.ControlText, 2))
+                using (Pen pen = new Pen(DalsaVio._Controls.Drawing.Colors.ControlText, 2))
                 {
                     g.DrawLine(pen, x1, y, x2, y);
                 }
@@ -144,7 +144,7 @@ namespace DalsaVio._Controls
             if (ChangeTargetSelected && _targetNodeSelected != null)
             {
                 _targetNodeSelected.BackColor = Color.Empty;
-                _targetNodeSelected.ForeColor = DalsaVio._Types.Drawing.Colors.ControlText;
+                _targetNodeSelected.ForeColor = DalsaVio._Controls.Drawing.Colors.ControlText;
                 _targetNodeSelected = null;
             }
 

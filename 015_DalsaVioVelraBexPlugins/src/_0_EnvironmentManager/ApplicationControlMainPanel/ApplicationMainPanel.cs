@@ -10,7 +10,6 @@ using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex.Interfaces;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.BasePanels;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel;
-using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.Instance;
 using DalsaVio.VelraBex.Types;
 using DalsaVio.VelraBex.Types.RuleUtilities;
 using DalsaVio.VelraBex.Types.SecurityPolicy;
@@ -243,7 +242,7 @@ applicationControlTreeView.SelectedNode = null;
 
 // Group editing menus are attached only when the policy is in the admin write state; in any other
 // state the root nodes get no context menu at all.
-if (_currentApplicationControl.DBState == EDBState.enumDB_WriteFromAdmin) //For admin node not edit
+if (_currentApplicationControl.DBState == EDBState.CheckedOut) //For admin node not edit
 {
 _applicationRuleNode.ContextMenu = contextMenuGroup;
 _extensionRuleNode.ContextMenu = contextMenuGroup;
@@ -283,7 +282,7 @@ foreach (var currentGroup in groupCollection)
 var applicationGroupNode = baseNode.Nodes.Add(currentGroup.Guid.ToString(), GetGroupNodeDisplayText(currentGroup), GroupImageIndex, GroupImageIndex);
 SetNodeStyle(applicationGroupNode, currentGroup);
 applicationGroupNode.Tag = currentGroup;
-if(_currentApplicationControl.DBState == EDBState.enumDB_WriteFromAdmin) //for admin not edit
+if(_currentApplicationControl.DBState == EDBState.CheckedOut) //for admin not edit
 {
 applicationGroupNode.ContextMenu = contextMenuSingleGroup;
 }
@@ -612,7 +611,7 @@ private void ApplicationControlTreeView_BeforeLabelEdit(object sender, NodeLabel
 // A rename is allowed only in the admin write state, only on group nodes and never on a default
 // group.
 bool allowEditOperation =
-_currentApplicationControl.DBState == EDBState.enumDB_WriteFromAdmin //active node
+_currentApplicationControl.DBState == EDBState.CheckedOut //active node
 && e.Node != null
 && e.Node != _extensionRuleNode
 && e.Node != _applicationRuleNode
@@ -672,7 +671,7 @@ if (string.IsNullOrWhiteSpace(e.Label))
 return;
 }
 
-if (_currentApplicationControl.DBState != EDBState.enumDB_WriteFromAdmin) // for editable nodes only
+if (_currentApplicationControl.DBState != EDBState.CheckedOut) // for editable nodes only
 {
 return;
 }
@@ -747,7 +746,7 @@ UpdateGroups();
 private void ApplicationControlTreeView_KeyDown(object sender, KeyEventArgs e)
 {
 //Impossible to rename, delete or paste a group on the passive policy
-if (_currentApplicationControl.DBState != EDBState.enumDB_WriteFromAdmin)
+if (_currentApplicationControl.DBState != EDBState.CheckedOut)
 return;
 
 if (e.KeyCode == Keys.F2 && applicationControlTreeView.SelectedNode != null)

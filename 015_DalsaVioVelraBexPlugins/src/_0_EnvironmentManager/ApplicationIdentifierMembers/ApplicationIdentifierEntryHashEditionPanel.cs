@@ -788,14 +788,14 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationIdentifierM
 			// 
 			// lvHashs
 			// 
-			lvHashs.BackColor = _Controls.Drawing.Colors.Window;
+			lvHashs.BackColor = DalsaVio._Controls.Drawing.Colors.Window;
 			lvHashs.CanBrowseItem = null;
 			lvHashs.Columns.AddRange( new ListViewColumnEx[] {
 				hashColumn,
 				hashTypeColumn,
 				hashDescription} );
 			lvHashs.Dock = System.Windows.Forms.DockStyle.Fill;
-			lvHashs.LineColoration = _Controls.ListViewColoration.EvenOdd;
+			lvHashs.LineColoration = DalsaVio._Controls.ListViewColoration.EvenOdd;
 			lvHashs.Location = new System.Drawing.Point( 0, 25 );
 			lvHashs.Module = 0L;
 			lvHashs.Name = "lvHashs";

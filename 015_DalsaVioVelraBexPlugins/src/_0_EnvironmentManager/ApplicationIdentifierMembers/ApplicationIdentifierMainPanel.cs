@@ -144,13 +144,13 @@ public class ApplicationIdentifierMainPanel : SkyUserControl, IBrowsableListView
 			// Entries are reloaded when the group is out of sync or its entries were never loaded,
 			// so the lower list never shows stale or empty data for a group that has entries in
 			// the database.
-			if (e.SelectedIdentifier.DBState != EDBState.SYNC || !e.SelectedIdentifier.EntriesLoaded)
+			if (e.SelectedIdentifier.DBState != EDBState.CheckedOut || !e.SelectedIdentifier.EntriesLoaded)
 			{
 				this._IdentifiersController.RefreshEntriesFromDatabase(e.SelectedIdentifier);
 			}
 			this.identifierEntriesPanel.Object = e.SelectedIdentifier;
 			// Editing stays locked unless the group is in sync, even after the reload above.
-			this.identifierEntriesPanel.Locked = (e.SelectedIdentifier.DBState != EDBState.SYNC);
+			this.identifierEntriesPanel.Locked = (e.SelectedIdentifier.DBState != EDBState.CheckedOut);
 			return;
 		}
 		// With no selection the entries list is cleared and locked, so nothing can be edited or

@@ -848,7 +848,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.BasePanels
         public static bool IsOutted(SKGpo parentGpo)
         {
             // A null policy object counts as not outted.
-            return parentGpo != null && parentGpo.DBState == EDBState.Outted;
+            return parentGpo != null && parentGpo.DBState == EDBState.CheckedOut;
         }
 
         protected virtual bool CopyPasteAllowed => true;
@@ -934,7 +934,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.BasePanels
                 DisplayRules(new TextBoxSearchArgs(_searchBox.Text, searchOptions, searchFieldSelected));
                 // After any change to the search text, the panel is locked unless the policy
                 // object is in the Outted state.
-                if (Gpo != null && Gpo.DBState != EDBState.Outted)
+                if (Gpo != null && Gpo.DBState != EDBState.CheckedOut)
                     Locked = true;
             }
         }

@@ -141,7 +141,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 
 			// A deleted group drops the cached panel and shows an empty one, so a later group gets
 			// a new panel.
-			if (_currentAgentGroup.DBState == EDBState.Deleted)
+			if (_currentAgentGroup.DBState == EDBState.NotFound)
 			{
 				this.Panel = null;
 				parentContainer.Control = new EmptyVelraBexPanel();

@@ -167,7 +167,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 				return false;
 			}
 			// The selected node is rebuilt so the tree shows the reloaded store.
-			NodeAccessor.UpdateNode(NodeAccessor.SelectedNode);
+			NodeAccessor.UpdateNode(NodeAccessor.SelectedNode, true, true);
 			return true;
 		}
 
@@ -229,7 +229,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 			}
 
 			// An unchanged identifier is checked in; any other state is checked out.
-			if (identifier.DBState == EDBState.Unchanged)
+			if (identifier.DBState == EDBState.None)
 			{
 				CheckIn(identifier);
 			}
@@ -237,7 +237,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 			{
 				CheckOut(identifier);
 			}
-			NodeAccessor.UpdateNode(NodeAccessor.SelectedNode);
+			NodeAccessor.UpdateNode(NodeAccessor.SelectedNode, true, true);
 		}
 
 		public void CheckInOrOut(IEnumerable<SKApplicationIdentifier> identifiers, EDBState state)
@@ -247,7 +247,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 				return;
 			}
 
-			if (state == EDBState.Unchanged)
+			if (state == EDBState.None)
 			{
 				CheckIn(identifiers);
 			}
@@ -255,12 +255,12 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 			{
 				CheckOut(identifiers);
 			}
-			NodeAccessor.UpdateNode(NodeAccessor.SelectedNode);
+			NodeAccessor.UpdateNode(NodeAccessor.SelectedNode, true, true);
 		}
 
 		public void RollBack(SKApplicationIdentifier identifier)
 		{
-			if (identifier.DBState == EDBState.LockedByOtherUser && Core.Instance.Permissions.IsPermitted(Types.CommonConfiguration.Enums.EPermission.ConfigurationRollback) &&
+			if (identifier.DBState == EDBState.Locked && Core.Instance.Permissions.IsPermitted(Types.CommonConfiguration.Enums.EPermission.ConfigurationRollback) &&
 				MessageBoxes.ShowWarningYesNo(this, Messages.FormatString("__g_application_identifier_confirm_break_lock__", identifier.Name, identifier.LockOwner)) != DialogResult.Yes)
 			{
 				return;
@@ -270,7 +270,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 				LogApplicationIdentifierServiceError();
 				return;
 			}
-			NodeAccessor.UpdateNode(NodeAccessor.SelectedNode);
+			NodeAccessor.UpdateNode(NodeAccessor.SelectedNode, true, true);
 		}
 
 		public void RollBack(IList<SKApplicationIdentifier> identifiers)
@@ -289,7 +289,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 			while (i < identifiers.Count)
 			{
 				var identifier = identifiers[i];
-				if ((identifier.DBState == EDBState.LockedByOtherUser) && permissionsForOthers)
+				if ((identifier.DBState == EDBState.Locked) && permissionsForOthers)
 				{
 					// Once the user picks "No to all", every further identifier locked by another
 					// user is dropped without asking; after "Yes to all" they are all kept without
@@ -332,7 +332,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 				LogApplicationIdentifierServiceError();
 				return false;
 			}
-			NodeAccessor.UpdateNode(NodeAccessor.SelectedNode);
+			NodeAccessor.UpdateNode(NodeAccessor.SelectedNode, true, true);
 			return true;
 		}
 
@@ -368,7 +368,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 				{
 					LogApplicationIdentifierServiceError();
 				}
-				NodeAccessor.UpdateNode(NodeAccessor.SelectedNode);
+				NodeAccessor.UpdateNode(NodeAccessor.SelectedNode, true, true);
 			}
 		}
 

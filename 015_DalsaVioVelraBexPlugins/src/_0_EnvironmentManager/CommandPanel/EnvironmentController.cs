@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel;
+using LicenseManager = DalsaVio.VelraBex.Types.License.LicenseManager;
 using System.Data;
 using System.DirectoryServices.Protocols;
 using System.IO;

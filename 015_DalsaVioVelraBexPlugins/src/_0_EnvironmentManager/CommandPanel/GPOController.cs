@@ -110,7 +110,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
                     return string.Empty;
                 // When another user holds the lock, the tree shows the locked name instead of the
                 // stored one.
-                return (_currentGpo.DBState != EDBState.LockedByOther) ? _currentGpo.Name : _currentGpo.LockedName;
+                return (_currentGpo.DBState != EDBState.Locked) ? _currentGpo.Name : _currentGpo.LockedName;
             }
         }
 
@@ -342,8 +342,8 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
             // Locked by another user, unknown state, or no permission for this type disables every
             // action. Rollback stays enabled only for users with delete permission, so they can
             // break the lock.
-            if ((State == EDBState.LockedByOther
-                || State == EDBState.UnKnow
+            if ((State == EDBState.Locked
+                || State == EDBState.NotFound
                 || !_currentPermissions.IsPermitted(Services.Gpo.GpoTypeToPermission(_currentGpo.GpoType))))
             {
                 bool isDeletable = _currentPermissions.IsPermitted(EPermission.gpo_delete);
@@ -357,7 +357,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
             }
             // Checked allows only check-out. Any other state reaching here allows check-in and
             // rollback instead.
-            bool isNotLockedNew = State == EDBState.Checked;
+            bool isNotLockedNew = State == EDBState.None;
             menuItemCheckout.Enabled = isNotLockedNew;
             menuItemRollBack.Enabled = !isNotLockedNew;
             menuItemCheckin.Enabled = !isNotLockedNew;
@@ -373,7 +373,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
             get
             {
                 // With no current policy the state reads as Checked.
-                return _currentGpo?.DBState ?? EDBState.Checked;
+                return _currentGpo?.DBState ?? EDBState.None;
             } 
         }
 
@@ -456,7 +456,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 
             // Check-out is attempted only from Checked. Any other permitted state counts as
             // success and still refreshes the node.
-            if (_currentGpo.DBState == EDBState.Checked
+            if (_currentGpo.DBState == EDBState.None
                 && !Services.Gpo.Checkout(_currentGpo))
             {
                 Logger.Instance.LogUserMessage(Messages.GetString("__g__gpo_checkout_failed__"), eMessageSeverity.error);
@@ -527,12 +527,12 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
             // by someone else, returns true without doing anything.
             return _currentGpo.DBState == EDBState.Locked
                 ? GpoCheckIn(refresh)
-                : (_currentGpo.DBState != EDBState.Checked || GpoCheckOut(refresh));
+                : (_currentGpo.DBState != EDBState.None || GpoCheckOut(refresh));
         }
 
         public void GpoRollBack()
         {
-            if (_currentGpo.DBState == EDBState.LockedByOther)
+            if (_currentGpo.DBState == EDBState.Locked)
             {
                 // The break-lock confirmation appears only for users holding gpo_delete. Answering
                 // anything but Yes cancels the rollback.

@@ -49,7 +49,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 		/// </summary>
 		public bool Import(SKGpo currentGpo)
 		{
-			if (currentGpo == null || currentGpo.DBState != EDBState.Active)
+			if (currentGpo == null || currentGpo.DBState != EDBState.CheckedOut)
 			{
 				return false;
 			}
@@ -730,7 +730,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 						// An identifier that is not active has to be checked out before it can be
 						// overwritten. When the checkout fails, the user is asked again, which
 						// gives them the chance to pick Duplicate.
-						if (appIdentifier.DBState != EDBState.Active)
+						if (appIdentifier.DBState != EDBState.CheckedOut)
 						{
 							if (!ApplicationIdentifier.CanCheckOut(appIdentifier) || !ApplicationIdentifier.Checkout(appIdentifier))
 							{

@@ -119,7 +119,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
         {
             // A deleted directory gets an empty panel, and the cached panel is dropped so that a
             // new one is built next time.
-            if (m_CurrentInternalDirectory.DBState == EDBState.Deleted)
+            if (m_CurrentInternalDirectory.DBState == EDBState.NotFound)
             {
                 Panel = null;
                 parentContainer.Control = new EmptyVelraBexPanel();
@@ -485,7 +485,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
                 menuItemCheckIn.Enabled = false;
                 menuItemCheckOut.Enabled = false;
                 menuItemNewAgentGroup.Enabled = false;
-                menuItemUndo.Enabled = (m_CurrentInternalDirectory.DBState == EDBState.ForceCheckoutNeeded) && Core.Instance.Permissions.IsPermitted(EPermission.ETOBreakAnyLock);
+                menuItemUndo.Enabled = (m_CurrentInternalDirectory.DBState == EDBState.Locked) && Core.Instance.Permissions.IsPermitted(EPermission.ETOBreakAnyLock);
                 menuItemRename.Enabled = false;
                 menuItemDelete.Enabled = false;
             }
@@ -633,7 +633,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 
             // Breaking another user's lock needs explicit confirmation. Declining aborts the
             // rollback, while an ordinary undo asks nothing.
-            if (m_CurrentInternalDirectory.DBState == EDBState.ForceCheckoutNeeded && Core.Instance.Permissions.IsPermitted(EPermission.ETOBreakAnyLock))
+            if (m_CurrentInternalDirectory.DBState == EDBState.Locked && Core.Instance.Permissions.IsPermitted(EPermission.ETOBreakAnyLock))
             {
                 if (MessageBoxes.ShowWarningYesNo(this, Messages.FormatString("__g_directory_confirm_break_lock__", new object[] { m_CurrentInternalDirectory.Name, m_CurrentInternalDirectory.LockOwner})) != DialogResult.Yes)
                 {
@@ -694,7 +694,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
             {
                 // With no current directory, the state is reported as Deleted, which callers treat
                 // as gone.
-                EDBState dBState = EDBState.Deleted;
+                EDBState dBState = EDBState.NotFound;
                 if (m_CurrentInternalDirectory != null)
                 {
                     dBState = m_CurrentInternalDirectory.DBState;
@@ -712,7 +712,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
                     return string.Empty;
                 // While a forced checkout is needed, the name shown is the one stored with the
                 // lock instead of the current Name.
-                if (m_CurrentInternalDirectory.DBState != EDBState.ForceCheckoutNeeded)
+                if (m_CurrentInternalDirectory.DBState != EDBState.Locked)
                     return m_CurrentInternalDirectory.Name;
                 return m_CurrentInternalDirectory.LockedName;
             }

@@ -12,6 +12,7 @@ using DalsaVio.VelraBex.Types.License;
 using DalsaVio.VelraBex.Types.UserManagement.Permissions;
 using System;
 using System.ComponentModel;
+using LicenseManager = DalsaVio.VelraBex.Types.License.LicenseManager;
 using System.Windows.Forms;
 
 namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager
@@ -158,7 +159,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager
 			propertyPanel.Module = (long)LicenseManager.Instance.GetCurrentEnvironmentVersion();
 			// Properties are editable only while the policy is CheckedIn; every other state locks
 			// the panel.
-			propertyPanel.Locked = !(CurrentGpo.DBState == EDBState.CheckedIn);
+			propertyPanel.Locked = !(CurrentGpo.DBState == EDBState.CheckedOut);
 		}
 
 		private void UpdateToolBarState()
@@ -177,13 +178,13 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager
 			if (permissions != null && permissions.IsPermitted(Gpo.GpoTypeToPermission(CurrentGpo.GpoType)))
 			{
 				_exportToolbarButton.Enabled = true;
-				if (CurrentGpo.DBState != EDBState.CheckedIn)
+				if (CurrentGpo.DBState != EDBState.CheckedOut)
 				{
 					_checkOutToolbarButton.Visible = true;
 					// Check-out is shown for any state other than CheckedIn but only clickable
 					// when the policy is Free, so a policy locked elsewhere shows a disabled
 					// button.
-					_checkOutToolbarButton.Enabled = (CurrentGpo.DBState == EDBState.Free);
+					_checkOutToolbarButton.Enabled = (CurrentGpo.DBState == EDBState.None);
 				}
 				else
 				{

@@ -121,7 +121,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager
 			{
 				// Only policies not yet saved (DBState NEW) stay editable; every saved policy
 				// opens locked in all four tabs.
-				bool locked = gpo.DBState != EDBState.NEW;
+				bool locked = gpo.DBState != EDBState.CheckedOut;
 				_systemBehaviorPanel.Object = gpo.SystemBehavior;
 				_systemBehaviorPanel.Locked = locked;
 

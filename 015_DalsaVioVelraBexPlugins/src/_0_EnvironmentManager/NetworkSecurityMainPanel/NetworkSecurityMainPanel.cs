@@ -294,7 +294,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
 
             // Only a read-write policy gets the category context menus. Read-only policies get no
             // add, paste or delete menus.
-            if (_currentNetworkSecurity.DBState == EDBState.READ_WRITE)
+            if (_currentNetworkSecurity.DBState == EDBState.CheckedOut)
             {
                 _networkFirewallNode.ContextMenu = contextMenuGroup;
                 _wifiAccessPointNode.ContextMenu = contextMenuGroup;
@@ -322,9 +322,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
                 TreeNode node = baseNode.Nodes.Add(group.Guid.ToString(), GetGroupNodeDisplayText(group), NetworkSecurityMainPanel._ruleGroupImageIndex, NetworkSecurityMainPanel._ruleGroupImageIndex);
 				SetNodeStyle(node, group);
                 node.Tag = group;
-                if (_currentNetworkSecurity.DBState == EDBState.READ_WRITE)
+                if (_currentNetworkSecurity.DBState == EDBState.CheckedOut)
                 {
-                    node.ContextMenu = _currentNetworkSecurity.DBState == EDBState.READ_WRITE ? contextMenuSingleGroup : null;
+                    node.ContextMenu = _currentNetworkSecurity.DBState == EDBState.CheckedOut ? contextMenuSingleGroup : null;
                 }
                 baseNode.Expand();
             }
@@ -399,7 +399,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
         private void NetworkSecurityComponentsTreeview_KeyDown(object sender, KeyEventArgs e)
         {
             // No keyboard edits at all on a policy that is not read-write.
-            if (_currentNetworkSecurity.DBState != EDBState.READ_WRITE)
+            if (_currentNetworkSecurity.DBState != EDBState.CheckedOut)
             {
                 return;
             }
@@ -442,7 +442,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
         {
             // Category nodes, non-group nodes and the default group cannot be renamed, and nothing
             // can be renamed on a policy that is not read-write.
-            Boolean isEnabled = _currentNetworkSecurity.DBState == EDBState.READ_WRITE && e.Node != null
+            Boolean isEnabled = _currentNetworkSecurity.DBState == EDBState.CheckedOut && e.Node != null
                      && e.Node != _generalSettingsNode && e.Node != _wifiAccessPointNode && e.Node != _networkFirewallNode
                      && e.Node.Tag is IGroup && ((IGroup)e.Node.Tag).Name != ((IGroup)e.Node.Tag).ParentCollection.DefaultGroupName;
 
@@ -460,7 +460,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
                 return;
             }
 
-            if (_currentNetworkSecurity.DBState != EDBState.READ_WRITE)
+            if (_currentNetworkSecurity.DBState != EDBState.CheckedOut)
             {
                 return;
             }

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using DalsaVio._Controls;
 using DalsaVio._Localization;
 using DalsaVio.ComponentModel;
-using DalsaVio.Win32.Services;
 using DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity;
 using DalsaVio.VelraBex.Types.SecurityPolicy.EnvironmentManager;
 using DalsaVio.VelraBex.Types.SecurityPolicy.DeviceConfiguration;

@@ -268,7 +268,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel
          _groupSettingsNode.Nodes.Clear();
          // Context menus are only offered once the policy is persisted, so add, paste and delete
          // are unavailable on unsaved policies.
-         _groupSettingsNode.ContextMenu = _currentDeviceGpo.DBState == EDBState.Persisted ? contextMenuGroup : null;
+         _groupSettingsNode.ContextMenu = _currentDeviceGpo.DBState == EDBState.CheckedOut ? contextMenuGroup : null;
 
          CreateGroupsNodes(_currentDeviceGpo.GroupConfigurationCollection, _groupSettingsNode);
 
@@ -290,7 +290,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel
             // Node item store group template
             node.Tag = group;
 
-            if (_currentDeviceGpo.DBState == EDBState.Persisted)
+            if (_currentDeviceGpo.DBState == EDBState.CheckedOut)
             {
                // single group right-click contextual menu
                node.ContextMenu = contextMenuSingleGroup;
@@ -512,7 +512,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel
             return;
          }
 
-         if (_currentDeviceGpo.DBState != EDBState.Persisted)
+         if (_currentDeviceGpo.DBState != EDBState.CheckedOut)
          {
             return;
          }
@@ -616,7 +616,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel
       {
          // Editing is allowed only on persisted policies, on group nodes other than the default
          // group.
-         bool allowEdit = _currentDeviceGpo.DBState == EDBState.Persisted &&
+         bool allowEdit = _currentDeviceGpo.DBState == EDBState.CheckedOut &&
             e.Node != null && e.Node != _generalSettingNode &&
             e.Node.Tag is IGroup &&
             ((IGroup)e.Node.Tag).Name != ((IGroup)e.Node.Tag).ParentCollection.DefaultGroupName;
@@ -633,7 +633,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel
       {
          // No keyboard shortcut works until the policy is persisted, matching the context menu
          // rule.
-         if (_currentDeviceGpo.DBState != EDBState.Persisted)
+         if (_currentDeviceGpo.DBState != EDBState.CheckedOut)
          {
             return;
          }

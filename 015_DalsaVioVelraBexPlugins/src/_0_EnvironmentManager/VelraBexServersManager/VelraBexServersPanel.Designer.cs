@@ -84,15 +84,15 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
             this.serversDataGridView.AllowUserToDeleteRows = false;
             this.serversDataGridView.AllowUserToResizeRows = false;
             this.serversDataGridView.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.Fill;
-            this.serversDataGridView.BackgroundColor = _Controls.Drawing.Colors.Window;
+            this.serversDataGridView.BackgroundColor = DalsaVio._Controls.Drawing.Colors.Window;
             this.serversDataGridView.BorderStyle = System.Windows.Forms.BorderStyle.None;
             this.serversDataGridView.ColumnHeadersBorderStyle = System.Windows.Forms.DataGridViewHeaderBorderStyle.Single;
             dataGridViewCellStyle1.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
-            dataGridViewCellStyle1.BackColor = _Controls.Drawing.Colors.Control;
+            dataGridViewCellStyle1.BackColor = DalsaVio._Controls.Drawing.Colors.Control;
             dataGridViewCellStyle1.Font = new System.Drawing.Font("Segoe UI", 9F);
-            dataGridViewCellStyle1.ForeColor = _Controls.Drawing.Colors.WindowText;
-            dataGridViewCellStyle1.SelectionBackColor = _Controls.Drawing.Colors.ListView_SelectionBack;
-            dataGridViewCellStyle1.SelectionForeColor = _Controls.Drawing.Colors.WindowText;
+            dataGridViewCellStyle1.ForeColor = DalsaVio._Controls.Drawing.Colors.WindowText;
+            dataGridViewCellStyle1.SelectionBackColor = DalsaVio._Controls.Drawing.Colors.ListView_SelectionBack;
+            dataGridViewCellStyle1.SelectionForeColor = DalsaVio._Controls.Drawing.Colors.WindowText;
             dataGridViewCellStyle1.WrapMode = System.Windows.Forms.DataGridViewTriState.True;
             this.serversDataGridView.ColumnHeadersDefaultCellStyle = dataGridViewCellStyle1;
             this.serversDataGridView.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
@@ -106,11 +106,11 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
             this.Column_LastSyncDate,
             this.Column_Status});
             dataGridViewCellStyle2.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
-            dataGridViewCellStyle2.BackColor = _Controls.Drawing.Colors.Window;
+            dataGridViewCellStyle2.BackColor = DalsaVio._Controls.Drawing.Colors.Window;
             dataGridViewCellStyle2.Font = new System.Drawing.Font("Segoe UI", 9F);
-            dataGridViewCellStyle2.ForeColor = _Controls.Drawing.Colors.ControlText;
-            dataGridViewCellStyle2.SelectionBackColor = _Controls.Drawing.Colors.ListView_SelectionBack;
-            dataGridViewCellStyle2.SelectionForeColor = _Controls.Drawing.Colors.WindowText;
+            dataGridViewCellStyle2.ForeColor = DalsaVio._Controls.Drawing.Colors.ControlText;
+            dataGridViewCellStyle2.SelectionBackColor = DalsaVio._Controls.Drawing.Colors.ListView_SelectionBack;
+            dataGridViewCellStyle2.SelectionForeColor = DalsaVio._Controls.Drawing.Colors.WindowText;
             dataGridViewCellStyle2.WrapMode = System.Windows.Forms.DataGridViewTriState.False;
             this.serversDataGridView.DefaultCellStyle = dataGridViewCellStyle2;
             this.serversDataGridView.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -130,7 +130,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
             this.ColumnDbState.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.None;
             dataGridViewCellStyle3.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleCenter;
             dataGridViewCellStyle3.NullValue = global::DalsaVio._Resources.Shared.generic_notification_status_off;
-            dataGridViewCellStyle3.SelectionBackColor = _Controls.Drawing.Colors.Window;
+            dataGridViewCellStyle3.SelectionBackColor = DalsaVio._Controls.Drawing.Colors.Window;
             this.ColumnDbState.DefaultCellStyle = dataGridViewCellStyle3;
             this.ColumnDbState.FillWeight = 52.79188F;
             this.ColumnDbState.HeaderText = "";
@@ -275,7 +275,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
             // 
             // lbLoadingTargetList
             // 
-            this.lbLoadingTargetList.BackColor = _Controls.Drawing.Colors.Window;
+            this.lbLoadingTargetList.BackColor = DalsaVio._Controls.Drawing.Colors.Window;
             this.lbLoadingTargetList.Dock = System.Windows.Forms.DockStyle.Fill;
             this.lbLoadingTargetList.Location = new System.Drawing.Point(0, 28);
             this.lbLoadingTargetList.Margin = new System.Windows.Forms.Padding(5);
@@ -289,7 +289,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
             // 
             // lvTargetList
             // 
-            this.lvTargetList.BackColor = _Controls.Drawing.Colors.Window;
+            this.lvTargetList.BackColor = DalsaVio._Controls.Drawing.Colors.Window;
             this.lvTargetList.CanBrowseItem = null;
             this.lvTargetList.ColumnHeaderHeight = 0;
             this.lvTargetList.Columns.AddRange(new DalsaVio._Controls.ListViewColumnEx[] {
@@ -388,5 +388,32 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
         }
 
         #endregion
+
+        private DalsaVio._Controls.GroupBoxContainer gbMain;
+        private DalsaVio._Controls.GroupBox gbServerList;
+        private DalsaVio._Controls.GroupBox gbServerTargetsList;
+        private DalsaVio._Controls.SKDataGridView serversDataGridView;
+        private System.Windows.Forms.DataGridViewImageColumn ColumnDbState;
+        private System.Windows.Forms.DataGridViewImageColumn Column_Status;
+        private System.Windows.Forms.DataGridViewTextBoxColumn ColumnName;
+        private System.Windows.Forms.DataGridViewTextBoxColumn ColumnIpConsoleSync;
+        private System.Windows.Forms.DataGridViewTextBoxColumn ColumnIpAgentSync;
+        private System.Windows.Forms.DataGridViewComboBoxColumn ColumnGpo;
+        private System.Windows.Forms.DataGridViewTextBoxColumn ColumnDirectory;
+        private System.Windows.Forms.DataGridViewTextBoxColumn Column_LastSyncDate;
+        private System.Windows.Forms.ImageList DbStateImageList;
+        private System.Windows.Forms.Panel panel1;
+        private System.Windows.Forms.Panel buttonsLowerPanel;
+        private DalsaVio._Controls.ButtonEx gotoGpoButton;
+        private System.Windows.Forms.Label lbLoadingTargetList;
+        private DalsaVio._Controls.ListViewEx lvTargetList;
+        private DalsaVio._Controls.ListViewColumnEx lvcTarget;
+        private DalsaVio._Controls.SKControlBorder skControlBorder1;
+        private DalsaVio._Controls.ToolBarEx toolBarExLinks;
+        private DalsaVio._Controls.ToolBarExButton toolbarExButtonAdd;
+        private DalsaVio._Controls.ToolBarExButton toolBarExButtonRemove;
+        private DalsaVio._Controls.ToolBarExButton toolBarExButtonCheckout;
+        private DalsaVio._Controls.ToolBarExButton toolBarExButtonCheckin;
+        private DalsaVio._Controls.ToolBarExButton toolBarExButtonUndo;
     }
 }

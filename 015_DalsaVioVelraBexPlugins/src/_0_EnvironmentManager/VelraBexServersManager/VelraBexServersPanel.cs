@@ -88,11 +88,11 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
         /// </summary>
         private void SetupImages()
         {
-            _OuttedImageIndex = Utils.AddResourceImage(DbStateImageList, "generic_notification_edited");
-            _LockedImageIndex = Utils.AddResourceImage(DbStateImageList, "generic_notification_locked");
-            _NoneImageIndex = Utils.AddResourceImage(DbStateImageList, "generic_notification_none");
-            _CheckGreenImageIndex = Utils.AddResourceImage(DbStateImageList, "generic_notification_enabled");
-            _CheckRedImageIndex = Utils.AddResourceImage(DbStateImageList, "generic_notification_status_off");
+            _OuttedImageIndex = CommandPanel.Utils.AddResourceImage(DbStateImageList, "generic_notification_edited");
+            _LockedImageIndex = CommandPanel.Utils.AddResourceImage(DbStateImageList, "generic_notification_locked");
+            _NoneImageIndex = CommandPanel.Utils.AddResourceImage(DbStateImageList, "generic_notification_none");
+            _CheckGreenImageIndex = CommandPanel.Utils.AddResourceImage(DbStateImageList, "generic_notification_enabled");
+            _CheckRedImageIndex = CommandPanel.Utils.AddResourceImage(DbStateImageList, "generic_notification_status_off");
         }
 
         private void RefreshDataGridView()

@@ -48,9 +48,9 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.Dashboard
             //initialize default positions
             _OccupiedZone.Add(DashboardConfiguration.ChartPosition.TopLeft, true);
             _OccupiedZone.Add(DashboardConfiguration.ChartPosition.TopRight, true);
-            _OccupiedZone.Add(DashboardConfiguration.ChartPosition.BotLeft, true);
-            _OccupiedZone.Add(DashboardConfiguration.ChartPosition.BotRight, true);
-            _OccupiedZone.Add(DashboardConfiguration.ChartPosition.Under, true);
+            _OccupiedZone.Add(DashboardConfiguration.ChartPosition.BottomLeft, true);
+            _OccupiedZone.Add(DashboardConfiguration.ChartPosition.BottomRight, true);
+            _OccupiedZone.Add(DashboardConfiguration.ChartPosition.Legend, true);
         }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.Dashboard
         {
             return  _PinnedOutChart == 2 && 
                     (   (_OccupiedZone[DashboardConfiguration.ChartPosition.TopLeft] && _OccupiedZone[DashboardConfiguration.ChartPosition.TopRight]) ||
-                        (_OccupiedZone[DashboardConfiguration.ChartPosition.BotLeft] && _OccupiedZone[DashboardConfiguration.ChartPosition.BotRight])
+                        (_OccupiedZone[DashboardConfiguration.ChartPosition.BottomLeft] && _OccupiedZone[DashboardConfiguration.ChartPosition.BottomRight])
                     );
         }
 
@@ -81,7 +81,7 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.Dashboard
         {
             return  _PinnedOutChart == 2 ||
                     (   _PinnedOutChart == 1 &&
-                        _OccupiedZone[DashboardConfiguration.ChartPosition.BotLeft] ^ _OccupiedZone[DashboardConfiguration.ChartPosition.BotRight]
+                        _OccupiedZone[DashboardConfiguration.ChartPosition.BottomLeft] ^ _OccupiedZone[DashboardConfiguration.ChartPosition.BottomRight]
                     );
         }
 
@@ -104,7 +104,7 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.Dashboard
             {
                 bool chartIsPinned = tag.IsPinnedOut();
                 // NUMBER_ELT is left out of the count, but its occupancy is still recorded.
-                if (tag.Type != (DashboardConfiguration.ChartType.NUMBER_ELT))
+                if (tag.Type != (DashboardConfiguration.ChartType.CommonLegend))
                     _PinnedOutChart += (chartIsPinned) ? 1 : 0;
 
                 _OccupiedZone[conf.ChartPositions[tag.Type]] = !chartIsPinned;
@@ -131,11 +131,11 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.Dashboard
                 if (_PinnedOutChart == 4)
                 {
                     position = LayoutPosition.WholeZone;
-                    if (_OccupiedZone[DashboardConfiguration.ChartPosition.Under])
+                    if (_OccupiedZone[DashboardConfiguration.ChartPosition.Legend])
                         position = LayoutPosition.OptZone;
                 }
                 if (_PinnedOutChart != 4 &&
-                    _OccupiedZone[DashboardConfiguration.ChartPosition.Under] == false)
+                    _OccupiedZone[DashboardConfiguration.ChartPosition.Legend] == false)
                     position = LayoutPosition.OptZone;
             }  
             else
@@ -179,13 +179,13 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.Dashboard
                 case DashboardConfiguration.ChartPosition.TopRight:
                     position = LayoutPosition.ChartZoneTopRight;
                     break;
-                case DashboardConfiguration.ChartPosition.BotLeft:
+                case DashboardConfiguration.ChartPosition.BottomLeft:
                     position = LayoutPosition.ChartZoneBottomLeft;
                     break;
-                case DashboardConfiguration.ChartPosition.BotRight:
+                case DashboardConfiguration.ChartPosition.BottomRight:
                     position = LayoutPosition.ChartZoneBottomRight;
                     break;
-                case DashboardConfiguration.ChartPosition.Under:
+                case DashboardConfiguration.ChartPosition.Legend:
                     position = LayoutPosition.OptTop;
                     break;
             }

@@ -253,11 +253,11 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.Filters
 				switch (e.Name)
 				{
 					case "AgentMode":
-						if (filter.Info != ESystemInfo.Hostname)
+						if (filter.Info != ESystemInfo.HostName)
 							e.Browsable = false;
 						break;
 					case "Name":
-						if (filter.Info == ESystemInfo.Hostname)
+						if (filter.Info == ESystemInfo.HostName)
 							e.Browsable = false;
 						break;
 				}
@@ -304,7 +304,7 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.Filters
 				return;
 
 			IFFilter newIfFilter = new IFFilter();
-			newIfFilter.FilterType = ECondition.And;
+			newIfFilter.FilterType = ECondition.IF_AND;
 			parentFilter.Items.Add(newIfFilter);
 
 			DisplayAdvancedFilter();

@@ -70,7 +70,7 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.UI
 		/// </summary>
 		public DeviceLogMonitoringPanel()
 		{
-			_LogRequest = new LogRequests(EAlertType.DEVICE_LOGS);
+			_LogRequest = new LogRequests(EAlertType.Device);
 			_MonitoringParameters = Core.Instance.MonitoringConfig.DeviceLogsMonitoringParameters;
 			InitializeComponent();
 			DalsavioLoadComponent();
@@ -111,18 +111,18 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.UI
 			_colDeviceDest2.Text = FilterTest.MonitoringLabels(EDeviceInfo.Dest2);
 			_colDeviceSize.Text = FilterTest.MonitoringLabels(EDeviceInfo.Size);
 			_colDeviceType.Text = FilterTest.MonitoringLabels(EDeviceInfo.Type);
-			_colDeviceClass.Text = FilterTest.MonitoringLabels(EDeviceInfo.Class);
+			_colDeviceClass.Text = FilterTest.MonitoringLabels(EDeviceInfo.ClassId);
 			_colDeviceEnrollmentState.Text = FilterTest.MonitoringLabels(EDeviceInfo.EnrollmentState);
 			_colDeviceOwnerName.Text = FilterTest.MonitoringLabels(EDeviceInfo.OwnerName);
-			_colDeviceVendorID.Text = FilterTest.MonitoringLabels(EDeviceInfo.VendorID);
-			_colDeviceProductID.Text = FilterTest.MonitoringLabels(EDeviceInfo.ProductID);
-			_colDeviceSerialID.Text = FilterTest.MonitoringLabels(EDeviceInfo.SerialID);
+			_colDeviceVendorID.Text = FilterTest.MonitoringLabels(EDeviceInfo.VendorId);
+			_colDeviceProductID.Text = FilterTest.MonitoringLabels(EDeviceInfo.ProductId);
+			_colDeviceSerialID.Text = FilterTest.MonitoringLabels(EDeviceInfo.SerialId);
 			_colDeviceVendorName.Text = FilterTest.MonitoringLabels(EDeviceInfo.VendorName);
 			_colDeviceProductName.Text = FilterTest.MonitoringLabels(EDeviceInfo.ProductName);
 			_colDeviceRid.Text = FilterTest.MonitoringLabels(EDeviceInfo.Rid);
 			_colDeviceUserName.Text = FilterTest.MonitoringLabels(EDeviceInfo.UserName);
 			_colDeviceLogMode.Text = FilterTest.MonitoringLabels(EDeviceInfo.LogMode);
-			_colDeviceHostname.Text = FilterTest.MonitoringLabels(EDeviceInfo.Hostname);
+			_colDeviceHostname.Text = FilterTest.MonitoringLabels(EDeviceInfo.HostName);
 			_colDeviceIP.Text = FilterTest.MonitoringLabels(EDeviceInfo.IP);
 			_colDeviceAD.Text = FilterTest.MonitoringLabels(EDeviceInfo.AD);
 			_colDeviceHostId.Text = FilterTest.MonitoringLabels(EDeviceInfo.HostId);
@@ -214,13 +214,13 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.UI
 				// isServer takes precedence over isContainer when both are true.
 				if (isServer)
 				{
-					AddFilterItem(base._RootFilterOperator, EDeviceInfo.Hostname, EComparison.EQUALS, filteredName);
+					AddFilterItem(base._RootFilterOperator, EDeviceInfo.HostName, EComparison.EQUALS, filteredName);
 				}
 				else if (isContainer)
 				{
 					// A container matches AD by CONTAINS, so entries under it match too, while a
 					// single entry needs EQUALS.
-					AddFilterItem(base._RootFilterOperator, EDeviceInfo.AD, EComparison.CONTAINS, filteredName);
+					AddFilterItem(base._RootFilterOperator, EDeviceInfo.AD, EComparison.LIKE, filteredName);
 				}
 				else
 				{

@@ -18,8 +18,8 @@ using DalsaVio.VelraBex._Controls;
 using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Monitoring;
 using DalsaVio.VelraBex.Plugins._2_LogMonitoring.Filters;
-using DalsaVio.VelraBex.Plugins._2_LogMonitoring.Filters.FilterWindow;
-using DalsaVio.VelraBex.Plugins._2_LogMonitoring.LogsTest;
+using FilterItem = DalsaVio.VelraBex.Plugins._2_LogMonitoring.Filters.FilterItem;
+using Colors = DalsaVio._Controls.Drawing.Colors;
 using DalsaVio.VelraBex.Types;
 using DalsaVio.VelraBex.Types.CommonConfiguration;
 using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
@@ -120,8 +120,8 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.UI
 
 			/******/
 
-			miAddInclusion.Tag = EComparison.Equal;
-			miAddExclusion.Tag = EComparison.NotEqual;
+			miAddInclusion.Tag = EComparison.EQUALS;
+			miAddExclusion.Tag = EComparison.NOT_EQUALS;
 
 			miAddInclusion.Text = Messages.GetString("__g_mi_Add_inclusion_filter__");
 			miAddExclusion.Text = Messages.GetString("__g_mi_Add_exclusion_filter__");
@@ -208,15 +208,15 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.UI
 			
 			switch (condition)
 			{
-				case ECondition.And:
-					_RootFilterOperator.FilterType = ECondition.And;
+				case ECondition.IF_AND:
+					_RootFilterOperator.FilterType = ECondition.IF_AND;
 					_btnCondition.Text = Messages.GetString("__btn_and__");
 					_ttOr.RemoveAll();
 					_ttAnd.SetToolTip(_btnCondition, Messages.GetString("__tool_tip_and__"));
 					break;
 
-				case ECondition.Or:
-					_RootFilterOperator.FilterType = ECondition.Or;
+				case ECondition.IF_OR:
+					_RootFilterOperator.FilterType = ECondition.IF_OR;
 					_btnCondition.Text = Messages.GetString("__btn_or__");
 					_ttAnd.RemoveAll();
 					_ttOr.SetToolTip(_btnCondition, Messages.GetString("__tool_tip_or__"));
@@ -373,9 +373,9 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.UI
 			_RootFilterOperator.State = ELogState.Enabled;
 
 			// We're going to build OR and AND filters to allow more complex combination
-			if (_RootFilterOperator.FilterType == ECondition.NotExpression) // Never used in simple mode
+			if (_RootFilterOperator.FilterType == ECondition.IF_NOT) // Never used in simple mode
 			{
-				_RootFilterOperator.FilterType = ECondition.And;
+				_RootFilterOperator.FilterType = ECondition.IF_AND;
 			}
 
 			// We add all base filters
@@ -638,7 +638,7 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.UI
 		//Computes filter string
 		protected void ComputeFilter()
 		{
-			_filter = _RootFilterOperator.ToFilterString();
+			_filter = _RootFilterOperator.ToFilterString(false);
 		}
 
 		protected virtual FilterTest CreateFilterTest()
@@ -953,7 +953,7 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.UI
 		{
 			// Toggling AND/OR only changes results when filters exist, so the reload is skipped
 			// otherwise.
-			SetCondition(_RootFilterOperator.FilterType == ECondition.And ? ECondition.Or : ECondition.And);
+			SetCondition(_RootFilterOperator.FilterType == ECondition.IF_AND ? ECondition.IF_OR : ECondition.IF_AND);
 
 			if (_filterItems.Count > 0)
 			{
@@ -1741,7 +1741,7 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.UI
 			this.logTimespanPicker.Name = "logTimespanPicker";
 			this.logTimespanPicker.Padding = new System.Windows.Forms.Padding(5, 3, 5, 5);
 			this.logTimespanPicker.Size = new System.Drawing.Size(235, 242);
-			this.logTimespanPicker.DalsaVioTimeSpan = DalsaVio.VelraBex.Types.CommonConfiguration.Enums.ETimeSpan.NewValue;
+			this.logTimespanPicker.DalsaVioTimeSpan = DalsaVio.VelraBex.Types.CommonConfiguration.Enums.ETimeSpan.LastHour;
 			this.logTimespanPicker.StartDate = new System.DateTime(2015, 8, 24, 8, 37, 37, 523);
 			this.logTimespanPicker.TabIndex = 10;
 			this.logTimespanPicker.Leave += new System.EventHandler(this.logTimespanPicker_Leave);

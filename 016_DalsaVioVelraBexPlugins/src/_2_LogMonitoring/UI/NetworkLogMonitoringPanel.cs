@@ -81,11 +81,11 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.UI
 
 			_colNetworkAction.Text = FilterTest.MonitoringLabels(ENetworkInfo.Action);
 			_colNetworkAD.Text = FilterTest.MonitoringLabels(ENetworkInfo.AD);
-			_colNetworkHostname.Text = FilterTest.MonitoringLabels(ENetworkInfo.Hostname);
+			_colNetworkHostname.Text = FilterTest.MonitoringLabels(ENetworkInfo.HostName);
 			_colNetworkIP.Text = FilterTest.MonitoringLabels(ENetworkInfo.IP);
 			_colNetworkHostId.Text = FilterTest.MonitoringLabels(ENetworkInfo.HostId);
-			_colNetworkMetadata.Text = FilterTest.MonitoringLabels(ENetworkInfo.MetaData);
-			_colNetworkAgentMode.Text = FilterTest.MonitoringLabels(ENetworkInfo.AgentMode);
+			_colNetworkMetadata.Text = FilterTest.MonitoringLabels(ENetworkInfo.Metadata);
+			_colNetworkAgentMode.Text = FilterTest.MonitoringLabels(ENetworkInfo.LogMode);
 			_colNetworkStatus.Text = FilterTest.MonitoringLabels(ENetworkInfo.Status);
 			_colNetworkIpDst.Text = FilterTest.MonitoringLabels(ENetworkInfo.IpDst);
 			_colNetworkIpSrc.Text = FilterTest.MonitoringLabels(ENetworkInfo.IpSrc);
@@ -111,7 +111,7 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.UI
 			Core.Instance.LayoutTable.Add(_plLogs.Columns);
 			// The AgentMode field holds ECnxStates values, so filters on it are offered as that
 			// enum.
-			_enumFieldInfos.Add(ENetworkInfo.AgentMode, typeof(ECnxStates));
+			_enumFieldInfos.Add(ENetworkInfo.LogMode, typeof(ECnxStates));
 
 			// Fill filter list control.
 			FillComboBox(_cbFilterInfo, typeof(ENetworkInfo), _excludedInfos);
@@ -188,19 +188,19 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.UI
 			// for a container and by difference for anything else.
 			if (isServer)
 			{
-				AddFilterItem(_RootFilterOperator, ENetworkInfo.Hostname,
-					            EComparison.Different, filteredName);
+				AddFilterItem(_RootFilterOperator, ENetworkInfo.HostName,
+					            EComparison.NOT_EQUALS, filteredName);
 				return;
 			}
 
 			if (isContainer)
 			{
 				AddFilterItem(_RootFilterOperator, ENetworkInfo.AD,
-					            EComparison.Contained, filteredName);
+					            EComparison.LIKE, filteredName);
 				return;
 			}
 
-			AddFilterItem(_RootFilterOperator, ENetworkInfo.AD, EComparison.Different,
+			AddFilterItem(_RootFilterOperator, ENetworkInfo.AD, EComparison.NOT_EQUALS,
 				            filteredName);
 		}
 

@@ -93,15 +93,15 @@ public class SoftwareLogMonitoringPanel : DalsaVio.VelraBex.Plugins._2_LogMonito
 		InitSortColumnNames();
 		// The go-to-rule menu entry is removed here; the system panel keeps it.
 		_cmpLogs.MenuItems.Remove(miGotoRule);
-		_colSoftwareTimeStamp.Text = Messages.GetString("__g_column_date__", allowEmbdedResource: true);
-		_colSoftwareDescription.Text = Messages.GetString("__g_column_description__", allowEmbdedResource: true);
+		_colSoftwareTimeStamp.Text = Messages.GetString("__g_column_date__", true);
+		_colSoftwareDescription.Text = Messages.GetString("__g_column_description__", true);
 		_colSoftwareAction.Text = FilterTest.MonitoringLabels(ESoftwareInfo.Action);
-		_colSoftwareAD.Text = FilterTest.MonitoringLabels(ESoftwareInfo.LDAP);
+		_colSoftwareAD.Text = FilterTest.MonitoringLabels(ESoftwareInfo.AD);
 		_colSoftwareHostname.Text = FilterTest.MonitoringLabels(ESoftwareInfo.HostName);
 		_colSoftwareIP.Text = FilterTest.MonitoringLabels(ESoftwareInfo.IP);
-		_colSoftwareHostId.Text = FilterTest.MonitoringLabels(ESoftwareInfo.HostID);
+		_colSoftwareHostId.Text = FilterTest.MonitoringLabels(ESoftwareInfo.HostId);
 		_colSoftwareLog.Text = FilterTest.MonitoringLabels(ESoftwareInfo.Log);
-		_colSoftwareAgentMode.Text = FilterTest.MonitoringLabels(ESoftwareInfo.CnxState);
+		_colSoftwareAgentMode.Text = FilterTest.MonitoringLabels(ESoftwareInfo.LogMode);
 		_colSoftwareStatus.Text = FilterTest.MonitoringLabels(ESoftwareInfo.Status);
 		_colSoftwareType.Text = FilterTest.MonitoringLabels(ESoftwareInfo.Type);
 		_colSoftwareUserName.Text = FilterTest.MonitoringLabels(ESoftwareInfo.UserName);
@@ -116,7 +116,7 @@ public class SoftwareLogMonitoringPanel : DalsaVio.VelraBex.Plugins._2_LogMonito
 		Core.Instance.LayoutTable.Add(_plLogs.Columns);
 		// CnxState and Type are enum-valued, so the filter editor offers their enum members rather
 		// than free text.
-		_enumFieldInfos.Add(ESoftwareInfo.CnxState, typeof(ECnxStates));
+		_enumFieldInfos.Add(ESoftwareInfo.LogMode, typeof(ECnxStates));
 		_enumFieldInfos.Add(ESoftwareInfo.Type, typeof(ELogSender));
 		FillComboBox(_cbFilterInfo, typeof(ESoftwareInfo), null);
 	}
@@ -174,21 +174,21 @@ public class SoftwareLogMonitoringPanel : DalsaVio.VelraBex.Plugins._2_LogMonito
 		{
 			if (_filterItems.Count > 0)
 			{
-				Logger.Instance.LogUserMessage(Messages.GetString("__g_already_filtered__", allowEmbdedResource: true), eMessageSeverity.Warning);
+				Logger.Instance.LogUserMessage(Messages.GetString("__g_already_filtered__", true), eMessageSeverity.Warning);
 			}
 			if (isServer)
 			{
 				// Hosts match their name exactly; containers use Contains on LDAP so everything
 				// inside them matches, while a single object needs an exact LDAP match.
-				AddFilterItem(_RootFilterOperator, ESoftwareInfo.HostName, EComparison.IsEqual, filteredName);
+				AddFilterItem(_RootFilterOperator, ESoftwareInfo.HostName, EComparison.EQUALS, filteredName);
 			}
 			else if (isContainer)
 			{
-				AddFilterItem(_RootFilterOperator, ESoftwareInfo.LDAP, EComparison.Contains, filteredName);
+				AddFilterItem(_RootFilterOperator, ESoftwareInfo.AD, EComparison.LIKE, filteredName);
 			}
 			else
 			{
-				AddFilterItem(_RootFilterOperator, ESoftwareInfo.LDAP, EComparison.IsEqual, filteredName);
+				AddFilterItem(_RootFilterOperator, ESoftwareInfo.AD, EComparison.EQUALS, filteredName);
 			}
 		}
 	}

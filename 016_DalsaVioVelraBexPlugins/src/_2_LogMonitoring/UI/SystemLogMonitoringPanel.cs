@@ -103,23 +103,23 @@ public class SystemLogMonitoringPanel : DalsaVio.VelraBex.Plugins._2_LogMonitori
 	protected void DalsavioLoadComponent()
 	{
 		InitSortColumnNames();
-		_colSystemTimeStamp.Text = Messages.GetString("__g_column_date__", allowEmbdedResource: true);
-		_colSystemDescription.Text = Messages.GetString("__g_column_description__", allowEmbdedResource: true);
+		_colSystemTimeStamp.Text = Messages.GetString("__g_column_date__", true);
+		_colSystemDescription.Text = Messages.GetString("__g_column_description__", true);
 		_colSystemAction.Text = FilterTest.MonitoringLabels(ESystemInfo.Action);
 		_colSystemStatus.Text = FilterTest.MonitoringLabels(ESystemInfo.Status);
 		_colSystemSourcePath.Text = FilterTest.MonitoringLabels(ESystemInfo.SourcePath);
 		_colSystemSourceMd5.Text = FilterTest.MonitoringLabels(ESystemInfo.SourceMd5);
-		_colSystemSourceSha1.Text = FilterTest.MonitoringLabels(ESystemInfo.SourceSha1);
+		_colSystemSourceSha1.Text = FilterTest.MonitoringLabels(ESystemInfo.SourceSHA1);
 		_colSystemSourceIssuer.Text = FilterTest.MonitoringLabels(ESystemInfo.SourceIssuer);
 		_colSystemDestination.Text = FilterTest.MonitoringLabels(ESystemInfo.Destination);
 		_colSystemOption.Text = FilterTest.MonitoringLabels(ESystemInfo.Option);
 		_colSystemRid.Text = FilterTest.MonitoringLabels(ESystemInfo.Rid);
 		_colSystemUserName.Text = FilterTest.MonitoringLabels(ESystemInfo.UserName);
-		_colSystemLogMode.Text = FilterTest.MonitoringLabels(ESystemInfo.CnxState);
+		_colSystemLogMode.Text = FilterTest.MonitoringLabels(ESystemInfo.LogMode);
 		_colSystemIP.Text = FilterTest.MonitoringLabels(ESystemInfo.IP);
 		_colSystemHostname.Text = FilterTest.MonitoringLabels(ESystemInfo.HostName);
-		_colSystemAD.Text = FilterTest.MonitoringLabels(ESystemInfo.LDAP);
-		_colSystemHostId.Text = FilterTest.MonitoringLabels(ESystemInfo.HostID);
+		_colSystemAD.Text = FilterTest.MonitoringLabels(ESystemInfo.AD);
+		_colSystemHostId.Text = FilterTest.MonitoringLabels(ESystemInfo.HostId);
 		// AD and HostId start hidden; the saved layout loaded below may show them again.
 		_colSystemAD.Visible = false;
 		_colSystemHostId.Visible = false;
@@ -129,7 +129,7 @@ public class SystemLogMonitoringPanel : DalsaVio.VelraBex.Plugins._2_LogMonitori
 		XmlUtils.LoadSingleConfiguration(_plLogs.Columns, Core.Instance.XmlcoreConfiguration);
 		Core.Instance.LayoutTable.Add(_plLogs.Columns);
 		// Only CnxState is enum-valued here, so only it gets a member list in the filter editor.
-		_enumFieldInfos.Add(ESystemInfo.CnxState, typeof(ECnxStates));
+		_enumFieldInfos.Add(ESystemInfo.LogMode, typeof(ECnxStates));
 		// Unlike the software panel, the fields in _excludedInfos are kept out of the filter field
 		// list.
 		FillComboBox(_cbFilterInfo, typeof(ESystemInfo), _excludedInfos);
@@ -193,21 +193,21 @@ public class SystemLogMonitoringPanel : DalsaVio.VelraBex.Plugins._2_LogMonitori
 		{
 			if (_filterItems.Count > 0)
 			{
-				Logger.Instance.LogUserMessage(Messages.GetString("__g_already_filtered__", allowEmbdedResource: true), eMessageSeverity.Warning);
+				Logger.Instance.LogUserMessage(Messages.GetString("__g_already_filtered__", true), eMessageSeverity.Warning);
 			}
 			if (isServer)
 			{
 				// Hosts match exactly by name; containers use Contains on LDAP so all objects
 				// beneath them match, single objects need an exact LDAP value.
-				AddFilterItem(_RootFilterOperator, ESystemInfo.HostName, EComparison.IsEqual, filteredName);
+				AddFilterItem(_RootFilterOperator, ESystemInfo.HostName, EComparison.EQUALS, filteredName);
 			}
 			else if (isContainer)
 			{
-				AddFilterItem(_RootFilterOperator, ESystemInfo.LDAP, EComparison.Contains, filteredName);
+				AddFilterItem(_RootFilterOperator, ESystemInfo.AD, EComparison.LIKE, filteredName);
 			}
 			else
 			{
-				AddFilterItem(_RootFilterOperator, ESystemInfo.LDAP, EComparison.IsEqual, filteredName);
+				AddFilterItem(_RootFilterOperator, ESystemInfo.AD, EComparison.EQUALS, filteredName);
 			}
 		}
 	}

@@ -20,7 +20,7 @@ namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment.Entities
                 if (Date != default(DateTime))
                 {
                     // Date is converted to local time, so it is treated as UTC or unspecified.
-                    return Date.ToLocalTime().ToString(Types.ConsoleConfiguration.TimeFormat, System.Globalization.CultureInfo.CurrentCulture);
+                    return Date.ToLocalTime().ToString(_Types.ConsoleConfiguration.sTimeFormat, System.Globalization.CultureInfo.CurrentCulture);
                 }
                 return null;
             }

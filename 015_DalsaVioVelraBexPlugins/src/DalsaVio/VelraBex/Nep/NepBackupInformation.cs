@@ -429,7 +429,7 @@ namespace DalsaVio.VelraBex.Nep
                             if (_ni.HostId != null && DateTime.TryParse(ni.Name, out dt))
                             {
                                 dt = DateUtils.DateTimeUtcToLocal(dt);
-                                ni.Name = dt.ToString(ConsoleConfiguration.TimeFormat);
+                                ni.Name = dt.ToString(_Types.ConsoleConfiguration.sTimeFormat);
                             }
                             _niList.Add(ni);
                         }

@@ -165,7 +165,7 @@ namespace DalsaVio.VelraBex.Nep
           return false;
         }
         result = NativeMethods.CreateRecoveryFile(out m_handle, filename, password,
-                                                  Types.CipherConfiguration.Enums.EPasswordMinimumStrength.Rsa2048Sha2_Aes256PCBC);
+                                                  Types.CipherConfiguration.Enums.EPasswordMinimumStrength.High);
       }
       if (result == ERecoveryFileResult.EPasswordStrengthTooWeak)
       {

@@ -147,7 +147,7 @@ DROP TABLE #SessionIds
       }
       try 
       {
-        if (!Directory.CreateDirectory(Path.GetDirectoryName(m_path + messagesResource)).Exists)
+        if (!System.IO.Directory.CreateDirectory(Path.GetDirectoryName(m_path + messagesResource)).Exists)
         {
           return false;
         }
@@ -431,7 +431,7 @@ DROP TABLE #SessionIds
     public void KeepExistingFiles(IWin32Window parent)
     {
       string pattern = String.Format(CultureInfo.InvariantCulture, @"*{0}", NepDatabase.c_recoveryExtension);
-      string[] filenames = Directory.GetFiles(m_path, pattern, SearchOption.TopDirectoryOnly);
+      string[] filenames = System.IO.Directory.GetFiles(m_path, pattern, SearchOption.TopDirectoryOnly);
 
       if (filenames.Length == 0)
       {

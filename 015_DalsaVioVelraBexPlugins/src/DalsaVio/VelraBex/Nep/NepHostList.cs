@@ -24,6 +24,15 @@ namespace DalsaVio.VelraBex.Nep
 		}
 
 		/// <summary>
+		/// The hosts of this list that the other one also holds.
+		/// </summary>
+		public IEnumerable<HostInfo> Union(IEnumerable<HostInfo> hosts)
+		{
+			var included = new HashSet<HostInfo>(hosts);
+			return this.Where(host => included.Contains(host));
+		}
+
+		/// <summary>
 		/// The hosts of this list that the other one does not hold.
 		/// </summary>
 		public IEnumerable<HostInfo> NotIn(IEnumerable<HostInfo> hosts)

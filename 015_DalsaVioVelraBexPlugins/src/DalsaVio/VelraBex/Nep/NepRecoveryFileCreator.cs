@@ -85,7 +85,7 @@ namespace DalsaVio.VelraBex.Nep
 			labelNoComputers.Font = Fonts.MediumItalic;
 
 			this.FormBorderStyle = FormBorderStyle.Sizable;
-			textBoxTargetFilesDirectory.DialogBox = BrowseControl.eBrowseAccessor.FOLDER;
+			textBoxTargetFilesDirectory.DialogBox = BrowseControl.eBrowseAccessor.folder;
 			buttonCreate.Enabled = false;
 
 			DalsavioLoadComponent();

@@ -142,7 +142,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.GPOLi
             bool lContainsInheritedBlock = false;
             // For policy types that allow a single link, a first row that is this target's own
             // link, or a first row without link info, blocks adding another link.
-            if ((Gpo.GetSpecialAttributes(GpoType, EGpoSpecialAttributes.None) & EGpoSpecialAttributes.SingleLink) == EGpoSpecialAttributes.SingleLink
+            if ((Gpo.GetSpecialAttributes(GpoType, EGpoSpecialAttributes.None) & EGpoSpecialAttributes.IsTypeLinkableOnceOnOU) == EGpoSpecialAttributes.IsTypeLinkableOnceOnOU
                 && dgvLinks.Rows.Count > 0)
             {
                 var lGpoLinkInfo = dgvLinks.Rows[0].Tag as GpoLinkInfo;

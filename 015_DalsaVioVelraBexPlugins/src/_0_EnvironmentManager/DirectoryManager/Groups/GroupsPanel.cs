@@ -6,8 +6,6 @@ using DalsaVio._Controls;
 using static DalsaVio._Controls.Drawing;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel;
 using DalsaVio.VelraBex.Services;
-using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.Directory;
-using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.Directory.Computers;
 using DalsaVio._Localization;
 using DalsaVio._Resources;
 using DalsaVio._Utils;

@@ -47,10 +47,10 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Monitoring
 
         private static readonly Dictionary<EAlertType, string> selectColumns = new Dictionary<EAlertType, string>
         {
-            { EAlertType.SystemAlert,   ", [id],  [source], [dest], [option], [rid], [cnx_state] " },
-            { EAlertType.SoftwareAlert, ", [id],  [type], [modname], [log], [cnx_state] " },
-            { EAlertType.NetworkAlert,  ", [id],  [metadata], [ipsrc], [ipdst], [code], [proto1], [proto2], [rid], [cnx_state] " },
-            {EAlertType.DeviceAlert,    ", [MD5], [source], [dest1], [dest2], [size], [enrollmentstate], [ownername], [type], [classid], [rid], [cnx_state], [ProductID], [ProductName], [SerialID], [VendorID], [VendorName] " },
+            { EAlertType.System,   ", [id],  [source], [dest], [option], [rid], [cnx_state] " },
+            { EAlertType.Software, ", [id],  [type], [modname], [log], [cnx_state] " },
+            { EAlertType.Network,  ", [id],  [metadata], [ipsrc], [ipdst], [code], [proto1], [proto2], [rid], [cnx_state] " },
+            {EAlertType.Device,    ", [MD5], [source], [dest1], [dest2], [size], [enrollmentstate], [ownername], [type], [classid], [rid], [cnx_state], [ProductID], [ProductName], [SerialID], [VendorID], [VendorName] " },
         };
         private const string _commonSelectColumns = "[id], [index], [ltimestamp], [Action], [Status], [UserName], [hostname], [LDAP], [ip], [hostId] ";
         private const string _commonExportColumns = "DATEADD(second, [ltimestamp], CONVERT (Datetime, '1970-01-01', 20)) as [UTCdate], [UserName] , [hostname] , [ip] , [LDAP] , [HostId] , [action] , [status] ";
@@ -440,19 +440,19 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Monitoring
                     if (!db_client.ExecuteSelectWithPool(180, data_set, query))
                         return false;
 
-                    if (type == EAlertType.SystemAlert)
+                    if (type == EAlertType.System)
                     {
                         return SystemAlertsFromDataSet(data_set, alerts);
                     }
-                    else if (type == EAlertType.NetworkAlert)
+                    else if (type == EAlertType.Network)
                     {
                         return NetworkAlertsFromDataSet(data_set, alerts);
                     }
-                    else if (type == EAlertType.SoftwareAlert)
+                    else if (type == EAlertType.Software)
                     {
                         return SoftwareAlertsFromDataSet(data_set, alerts);
                     }
-                    else if (type == EAlertType.DeviceAlert)
+                    else if (type == EAlertType.Device)
                     {
                         return DeviceAlertsFromDataSet(data_set, alerts);
                     }

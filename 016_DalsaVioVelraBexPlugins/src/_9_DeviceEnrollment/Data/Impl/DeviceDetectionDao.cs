@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Management;
 using System.Text.RegularExpressions;
-using DalsaVio.VelraBex.Wizards;
+using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel.InnerPanels;
 using DalsaVio._Utils;
 using System.Reflection;
 
@@ -22,7 +22,7 @@ namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment.Data.Impl
 
             // Delete all totally unusable devices
             List<DeviceIdentification> _Return = new List<DeviceIdentification>(_Result.Count);
-            foreach (var oDevice in _Result)
+            foreach (DeviceIdentification oDevice in _Result)
             {
                 if (oDevice.DeviceType == Types.SecurityPolicy.DeviceConfiguration.Enums.EDeviceType.USB_storage
                     && oDevice.Drives != null && oDevice.Drives.Count > 0)

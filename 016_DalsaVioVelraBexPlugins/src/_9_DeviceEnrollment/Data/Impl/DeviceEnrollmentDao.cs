@@ -2,12 +2,13 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using DalsaVio._Utils;
+using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex.Plugins._9_DeviceEnrollment.Entities;
 using System.Collections.Generic;
 using System.Linq;
 using DalsaVio._Types;
-using DalsaVio.VelraBex.Wizards;
+using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel.InnerPanels;
 
 namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment.Data.Impl
 {

@@ -5,7 +5,7 @@ using System.Security.Cryptography;
 using System.Text;
 using DalsaVio._Localization;
 using DalsaVio.VelraBex.Plugins._9_DeviceEnrollment.Entities;
-using DalsaVio.VelraBex.Wizards;
+using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel.InnerPanels;
 
 namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment.Data.Impl
 {
@@ -134,8 +134,8 @@ namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment.Data.Impl
 
         private DeviceIdentification FindDevice(string keyId)
         {
-            System.Collections.Generic.IList<DalsaVio.VelraBex.Wizards.DeviceIdentification> devices = this.DeviceDetectionDao.DetectDevices();
-            foreach (DalsaVio.VelraBex.Wizards.DeviceIdentification device in devices)
+            System.Collections.Generic.IList<DeviceIdentification> devices = this.DeviceDetectionDao.DetectDevices();
+            foreach (DeviceIdentification device in devices)
             {
                 if (device.VendorID + "-" + device.ProductID + "-" + device.SerialID == keyId)
                 {

@@ -13,7 +13,7 @@ using DalsaVio.VelraBex.Plugins;
 using DalsaVio.VelraBex.Plugins._9_DeviceEnrollment.Data;
 using DalsaVio.VelraBex.Plugins._9_DeviceEnrollment.Entities;
 using DalsaVio.VelraBex.Services;
-using DalsaVio.VelraBex.Wizards;
+using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel.InnerPanels;
 using DalsaVio._Localization;
 using DalsaVio._Resources;
 using DalsaVio._Types;

@@ -14,6 +14,8 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.DeviceConfiguration.Enums
         UsbOther = 3,
         ActiveSync = 4,
         Pcmcia = 6,
-        CDDvd = 7
+        CDDvd = 7,
+        // names the device detection uses (MMC: memory cards, which enrollment leaves out)
+        USB = Usb, USB_storage = Usb, MMC = 8
     };
 }

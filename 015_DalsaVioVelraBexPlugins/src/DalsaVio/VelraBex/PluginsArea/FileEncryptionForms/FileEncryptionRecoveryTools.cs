@@ -900,7 +900,7 @@ namespace DalsaVio.VelraBex.PluginsArea.FileEncryptionForms
 			try
 			{
 				byte[] backup;
-				if (auth == ECipherAuthType.SmartCardPublicKey)
+				if (auth == ECipherAuthType.Smartcard)
 					backup = password;
 				else
 					backup = GetBackupHashFromBackupPwd(fu.BackupPassword);
@@ -973,11 +973,11 @@ namespace DalsaVio.VelraBex.PluginsArea.FileEncryptionForms
 		public static byte[] GetNewSmartCardAuthentication(ref byte[] secret, DalsaVio.VelraBex._Utils.SmartCardCertificate scc, string pincode)
 		{
 			byte[] keydata = null;
-			Scapi sca = null;
+			DalsaVio.VelraBex._Utils.Scapi sca = null;
 
 			try
 			{
-				sca = new Scapi();
+				sca = new DalsaVio.VelraBex._Utils.Scapi();
 
 				if (!sca.Open(scc.CSP)) return null;
 				if (!sca.SelectCertByMD5(scc.MD5)) return null;

@@ -135,7 +135,7 @@ namespace DalsaVio.VelraBex.PluginsArea.FileEncryptionForms {
         public bool RefreshUserList(bool active_key) {
             try {
                 FileEncryptionUserCollection fileEncryptionUserCollection = (base.ConfCollection as FileEncryptionUserCollection);
-                ThreadRequestUserList threadRequestUserList = new ThreadRequestUserList(this, new ThreadRequestUserList.UserListComputedThreadCallback(this.UserListUpdated), fileEncryptionUserCollection, active_key ? FileEncryptionRecoveryTools.ERevokeQuery.QueryActive : FileEncryptionRecoveryTools.ERevokeQuery.QueryRevoked);
+                ThreadRequestUserList threadRequestUserList = new ThreadRequestUserList(this, new ThreadRequestUserList.UserListComputedThreadCallback(this.UserListUpdated), fileEncryptionUserCollection, active_key ? FileEncryptionRecoveryTools.ERevokeQuery.NotRevoked : FileEncryptionRecoveryTools.ERevokeQuery.Revoked);
                 // A listing that is still running is aborted and joined before a new one starts.
                 // This keeps two threads from filling the same collection when the view is
                 // switched quickly.
@@ -220,13 +220,13 @@ namespace DalsaVio.VelraBex.PluginsArea.FileEncryptionForms {
                     if(fileEncryptionUser.BackupPassword == null) {
                         oneKeyNotBpp = true;
                     }
-                    if(fileEncryptionUser.AuthenticationMode == ECipherAuthType.NONE) {
+                    if(fileEncryptionUser.AuthenticationMode == ECipherAuthType.Gina) {
                         oneNoAuth = true;
                     }
-                    if(fileEncryptionUser.AuthenticationMode == ECipherAuthType.PASSWORD) {
+                    if(fileEncryptionUser.AuthenticationMode == ECipherAuthType.VelraBex) {
                         onePasswordAuth = true;
                     }
-                    if(fileEncryptionUser.AuthenticationMode == ECipherAuthType.SMARTCARD) {
+                    if(fileEncryptionUser.AuthenticationMode == ECipherAuthType.Smartcard) {
                         oneSmartcardAuth = true;
                     }
                 }
@@ -385,19 +385,19 @@ namespace DalsaVio.VelraBex.PluginsArea.FileEncryptionForms {
             // Password users get a new password hash. Smart-card users get a hash from the chosen
             // certificate and PIN, and the certificate hash is returned through the ref argument.
             // Any other mode leaves the hash null, which is reported as a failure below.
-            if(fileEncryptionUser.AuthenticationMode == ECipherAuthType.PASSWORD) {
+            if(fileEncryptionUser.AuthenticationMode == ECipherAuthType.VelraBex) {
                 using(ChangePasswordDialog changePasswordDialog = new ChangePasswordDialog(Shared.generic_network_ad_group, Messages.GetString("password"))) {
                     if(changePasswordDialog.ShowDialog(this) != System.Windows.Forms.DialogResult.OK) {
                         return;
                     }
                     baNewBhHash = FileEncryptionRecoveryTools.GetHashFromPassword(changePasswordDialog.Password);
                 }
-            } else if(fileEncryptionUser.AuthenticationMode == ECipherAuthType.SMARTCARD) {
+            } else if(fileEncryptionUser.AuthenticationMode == ECipherAuthType.Smartcard) {
                 // The button stays disabled while the certificate selector is open, so a second
                 // click cannot open another one. It is enabled again on every way out of that
                 // block.
                 this.toolBarExButtonChangePwd.Enabled = false;
-                using(CertSelector certSelector = new CertSelector(TypeCore.Instance.HardwareCSPs.ToArray())) {
+                using(CertSelector certSelector = new CertSelector(_Types.TypeCore.Instance.HardwareCSPs.ToArray())) {
                     if(certSelector.ShowDialog(this) != System.Windows.Forms.DialogResult.OK) {
                         this.toolBarExButtonChangePwd.Enabled = true;
                         return;
@@ -452,7 +452,7 @@ namespace DalsaVio.VelraBex.PluginsArea.FileEncryptionForms {
             // selection handler works out their state again.
             this.menuItemChangeSecondaryAuth.Enabled = (this.toolBarExButtonChangePwd.Enabled = false);
             try {
-                ThreadRequestChangePwd threadRequestChangePwd = new ThreadRequestChangePwd(this, new ThreadRequestChangePwd.RequestUserChangePwdCallBack(this.PasswordChanged), fileEncryptionUserCollection, ECipherAuthType.PASSWORD, baNewBhHash, baNewSmartCardCertificateHash);
+                ThreadRequestChangePwd threadRequestChangePwd = new ThreadRequestChangePwd(this, new ThreadRequestChangePwd.RequestUserChangePwdCallBack(this.PasswordChanged), fileEncryptionUserCollection, ECipherAuthType.VelraBex, baNewBhHash, baNewSmartCardCertificateHash);
                 this._threadRequestChangePwd = new Thread(new ThreadStart(threadRequestChangePwd.ThreadProc));
                 this._threadRequestChangePwd.Start();
             } catch(Exception e2) {
@@ -478,7 +478,7 @@ namespace DalsaVio.VelraBex.PluginsArea.FileEncryptionForms {
             // every exit path. It is disabled once more only after a hash is produced and the
             // request is about to start.
             this.menuItemChangeSmartCardAuth.Enabled = false;
-            using(CertSelector certSelector = new CertSelector(TypeCore.Instance.HardwareCSPs.ToArray())) {
+            using(CertSelector certSelector = new CertSelector(_Types.TypeCore.Instance.HardwareCSPs.ToArray())) {
                 if(certSelector.ShowDialog(this) != System.Windows.Forms.DialogResult.OK) {
                     this.menuItemChangeSmartCardAuth.Enabled = true;
                     return;
@@ -494,7 +494,7 @@ namespace DalsaVio.VelraBex.PluginsArea.FileEncryptionForms {
             }
             this.menuItemChangeSmartCardAuth.Enabled = false;
             try {
-                ThreadRequestChangePwd threadRequestChangePwd = new ThreadRequestChangePwd(this, new ThreadRequestChangePwd.RequestUserChangePwdCallBack(this.PasswordChanged), fileEncryptionUserCollection, ECipherAuthType.SMARTCARD, baNewBhHash, baNewSmartCardCertificateHash);
+                ThreadRequestChangePwd threadRequestChangePwd = new ThreadRequestChangePwd(this, new ThreadRequestChangePwd.RequestUserChangePwdCallBack(this.PasswordChanged), fileEncryptionUserCollection, ECipherAuthType.Smartcard, baNewBhHash, baNewSmartCardCertificateHash);
                 this._threadRequestChangePwd = new Thread(new ThreadStart(threadRequestChangePwd.ThreadProc));
                 this._threadRequestChangePwd.Start();
             } catch(Exception e2) {

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using DalsaVio.VelraBex._Utils;
 using DalsaVio._Controls;
+using DalsaVio._Utils;
 using DalsaVio._Localization;
 using DalsaVio._Resources;
 using static DalsaVio._Controls.Drawing;
@@ -234,8 +235,8 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels
 
         private void DalsavioLoadComponent()
         {
-            this.BatchListEditorPanelTests.GpoType = Types.GpoType.BATCH_USERDEFINEDTESTS;
-            this.BatchListEditorPanelActions.GpoType = Types.GpoType.BATCH_USERDEFINEDACTIONS;
+            this.BatchListEditorPanelTests.GpoType = Types.GpoType.Test;
+            this.BatchListEditorPanelActions.GpoType = Types.GpoType.Action;
 
             this.groupBox1.FontColor = Colors.GroupBoxSubTitle;
             this.groupBox2.FontColor = Colors.GroupBoxSubTitle;

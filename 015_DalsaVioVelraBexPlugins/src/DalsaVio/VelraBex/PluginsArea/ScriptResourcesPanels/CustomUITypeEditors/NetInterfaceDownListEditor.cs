@@ -10,6 +10,8 @@ using DalsaVio._Localization;
 using DalsaVio.Utils.FileDialog;
 using DalsaVio._Resources;
 using DalsaVio.VelraBex._Types;
+using NetInterfaceInfo = DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes.Network.NetInterfaceInfo;
+using NetInterfaceCollection = DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes.Network.NetInterfaceCollection;
 
 namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.CustomUITypeEditors
 {
@@ -191,7 +193,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.CustomUITypeEditor
                 foreach (string filename in filenames)
                 {
                     // Load Configuration in Threaded Config.
-                    XmlUtils.LoadConfiguration(thread_collection, filename, null);
+                    XmlUtils.LoadConfiguration(thread_collection, filename, (XmlGenerableEvent)null);
 
                     foreach (NetInterfaceInfo info in thread_collection)
                     {

@@ -14,6 +14,8 @@ using DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes;
 using DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes.Network;
 using DalsaVio.VelraBex.Directory;
 using DalsaVio.VelraBex._Types;
+using NetInterfaceInfo = DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes.Network.NetInterfaceInfo;
+using NetInterfaceCollection = DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes.Network.NetInterfaceCollection;
 
 namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.CustomUITypeEditors
 {

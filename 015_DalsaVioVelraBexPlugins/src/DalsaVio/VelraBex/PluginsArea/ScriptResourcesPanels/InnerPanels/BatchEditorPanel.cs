@@ -534,7 +534,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
                         StringBuilder CircularRef = null;
                         // An entry whose reference would form a cycle with the current gpo stays
                         // visible but greyed out and gets no click handler.
-                        if (Gpo.DoesStatementMakeCircularDependency(CurrentGpo, ref GUID, out CircularRef))
+                        if (Gpo.DoesStatementMakeCircularDependency(CurrentGpo, ref GUID, ref CircularRef))
                         {
                             submi.Enabled = false;
                         }
@@ -651,7 +651,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
                 StringBuilder CircularRef = null;
                 // The check runs before the test is attached, so a test that would form a cycle is
                 // never added. The user gets a logged error naming the gpo and the cycle.
-                if (Gpo.DoesStatementMakeCircularDependency(CurrentGpo, ref GUID, out CircularRef))
+                if (Gpo.DoesStatementMakeCircularDependency(CurrentGpo, ref GUID, ref CircularRef))
                 {
                     Logger.Instance.LogUserMessage(string.Format(Messages.GetString("__g_circular_statement_reference__"),
                                                                               CurrentGpo.Name,
@@ -861,8 +861,8 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
                 // Scroll positions are read before the nodes are cleared and written back in
                 // EndBuildTree before EndUpdate, so the view stays where the user left it. They
                 // are static, so every instance of this panel shares one pair.
-                _VScrollPosition = Win32.GetScrollPos((int)treeView1.Handle, (int)ScrollbarType.ScrollbarVertical);
-                _HScrollPosition = Win32.GetScrollPos((int)treeView1.Handle, (int)ScrollbarType.ScrollbarHorizontal);
+                _VScrollPosition = DalsaVio._Utils.Win32.GetScrollPos((int)treeView1.Handle, (int)ScrollbarType.ScrollbarVertical);
+                _HScrollPosition = DalsaVio._Utils.Win32.GetScrollPos((int)treeView1.Handle, (int)ScrollbarType.ScrollbarHorizontal);
 
                 BeginBuildTree();
 
@@ -920,9 +920,9 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
 
         private static bool IsCheckedOut(SKGpo gpo)
         {
-            // Checked out means the gpo is in the VERSIONNING database state; any other state, or
+            // Checked out means the gpo is in the CheckedOut database state; any other state, or
             // null, is read-only.
-            if (gpo != null && gpo.DBState == EDBState.VERSIONNING)
+            if (gpo != null && gpo.DBState == EDBState.CheckedOut)
             {
                 return true;
             }
@@ -991,8 +991,8 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
             {
                 treeView1.ExpandAll();
 
-                Win32.SetScrollPos((int)treeView1.Handle, (int)ScrollbarType.ScrollbarVertical, _VScrollPosition, false);
-                Win32.SetScrollPos((int)treeView1.Handle, (int)ScrollbarType.ScrollbarHorizontal, _HScrollPosition, false);
+                DalsaVio._Utils.Win32.SetScrollPos((int)treeView1.Handle, (int)ScrollbarType.ScrollbarVertical, _VScrollPosition, false);
+                DalsaVio._Utils.Win32.SetScrollPos((int)treeView1.Handle, (int)ScrollbarType.ScrollbarHorizontal, _HScrollPosition, false);
                 treeView1.EndUpdate();
 
                 treeView1.SelectedNode = NodeFromTag(treeView1.Nodes, selected);
@@ -1300,7 +1300,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
             Keyword newKeyword = null;
             try
             {
-                newKeyword = AddKeyWord(GetCurrent(), EKeyword.eAND, "IF AND");
+                newKeyword = AddKeyWord(GetCurrent(), EKeyword.IfAnd, "IF AND");
             }
             catch (Exception ex)
             {
@@ -1330,7 +1330,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
             Keyword newKeyword = null;
             try
             {
-                newKeyword = AddKeyWord(GetCurrent(), EKeyword.eOR, "IF OR");
+                newKeyword = AddKeyWord(GetCurrent(), EKeyword.IfOr, "IF OR");
             }
             catch (Exception ex)
             {
@@ -1360,7 +1360,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
             Keyword newKeyword = null;
             try
             {
-                newKeyword = AddKeyWord(GetCurrent(), EKeyword.eNOT, "IF NOT");
+                newKeyword = AddKeyWord(GetCurrent(), EKeyword.IfNot, "IF NOT");
             }
             catch (Exception ex)
             {
@@ -1423,7 +1423,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
             // and logs a warning naming the gpo and the cycle.
             Guid GUID = (Guid)e.NewValue;
             StringBuilder CircularRef = null;
-            if (Gpo.DoesStatementMakeCircularDependency(CurrentGpo, ref GUID, out CircularRef))
+            if (Gpo.DoesStatementMakeCircularDependency(CurrentGpo, ref GUID, ref CircularRef))
             {
                 e.Cancel = true;
                 Logger.Instance.LogUserMessage(string.Format(Messages.GetString("__g_circular_statement_reference__"),
@@ -1445,15 +1445,15 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
                 // dependencies are resolved, so references resolve against up-to-date lists.
                 var currentStatement = CurrentGpo as IStackable;
                 // Update TestList
-                SKTestGuidTypeConverter.TestList = Gpo.ListGpoFromGpoTypeByEnvironment(GpoType.eTest, Environment);
+                SKTestGuidTypeConverter.TestList = Gpo.ListGpoFromGpoTypeByEnvironment(GpoType.Test, Environment);
                 // Update ActionList
-                SKActionGuidTypeConverter.ActionList = Gpo.ListGpoFromGpoTypeByEnvironment(GpoType.eAction, Environment);
+                SKActionGuidTypeConverter.ActionList = Gpo.ListGpoFromGpoTypeByEnvironment(GpoType.Action, Environment);
                 // Update SecurityPolicyList
-                SKSecurityPolicyGuidTypeConverter.SecurityPolicyList = Gpo.ListGpoFromGpoTypeByEnvironment(GpoType.eSecurityPolicy, Environment);
+                SKSecurityPolicyGuidTypeConverter.SecurityPolicyList = Gpo.ListGpoFromGpoTypeByEnvironment(GpoType.SecurityPolicy, Environment);
                 // Update SKAgentConfigurationList
-                SKAgentConfigurationGuidTypeConverter.AgentConfigurationList = Gpo.ListGpoFromGpoTypeByEnvironment(GpoType.eAgentConfiguration, Environment);
+                SKAgentConfigurationGuidTypeConverter.AgentConfigurationList = Gpo.ListGpoFromGpoTypeByEnvironment(GpoType.AgentConfiguration, Environment);
                 //Update SKBatchList
-                SKBatchGuidTypeConverter.BatchList = Gpo.ListGpoFromGpoTypeByEnvironment(GpoType.eBatch, Environment);
+                SKBatchGuidTypeConverter.BatchList = Gpo.ListGpoFromGpoTypeByEnvironment(GpoType.Script, Environment);
 
                 Gpo.ResolveStatementDependencies(currentStatement);
             }

@@ -198,7 +198,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
         #region Private methods
 
         /// <summary>
-        /// True only for a non-null object, with permission, that is not already ToBeRemoved;
+        /// True only for a non-null object, with permission, that is not already NotFound;
         /// exceptions yield false.
         /// </summary>
         private bool CanRemoveBatch(SKGpo statement)
@@ -209,7 +209,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
                     return false;
                 if (Core.Instance.Permissions.IsPermitted(this._DatabasePermission) == false)
                     return false;
-                if (statement.DBState != EDBState.ToBeRemoved)
+                if (statement.DBState != EDBState.NotFound)
                     return true;
             }
             catch (Exception ex)
@@ -231,9 +231,9 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
 
             foreach (SKGpo item in DalsaVio.VelraBex.Services.Gpo.ListGpoFromGpoTypeByEnvironment( this.GpoType, this.Environment ))
             {
-                if (item.DBState != EDBState.Initial)
+                if (item.DBState != EDBState.NotFound)
                 {
-                    // Any object not in the Initial state has its state re-read from the service
+                    // Any object not in the NotFound state has its state re-read from the service
                     // before being merged.
                     DalsaVio.VelraBex.Services.Gpo.UpdateGpoDbState( item );
                 }
@@ -273,9 +273,9 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
                         {
                             oldStatement.DBState = newStatement.DBState;
                             // Name, versions and dates are only overwritten when the fresh copy is
-                            // not Initial; an Initial match keeps its local values and only takes
+                            // not NotFound; a NotFound match keeps its local values and only takes
                             // the state.
-                            if (newStatement.DBState != EDBState.Initial)
+                            if (newStatement.DBState != EDBState.NotFound)
                             {
                                 oldStatement.Name           = newStatement.Name;
                                 oldStatement.Version        = newStatement.Version;
@@ -367,7 +367,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
                         // Hidden or null entries still advance i, so i counts collection
                         // positions, not visible lines; with hidden entries before the match, the
                         // chosen index can point past the intended line.
-                        if (null == statement || ((int) statement.SpecialAttributes & (int) EGpoSpecialAttributes.Hidden) != 0)
+                        if (null == statement || ((int) statement.SpecialAttributes & (int) EGpoSpecialAttributes.IsHidden) != 0)
                         {
                             ++i;
                             continue;
@@ -426,16 +426,13 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
         protected virtual void DisplayLine( SKGpo statement )
         {
             ListViewLineEx item = new ListViewLineEx( 1, this.propertyListViewStatements.Lines, statement );
-            // Displaying a line marks the object Unchanged, so every redisplay resets the state of
-            // all visible entries.
-            statement.DBState = EDBState.Unchanged;
             item.Items.Add( new ListViewItemEx( "DBState", DalsaVio._Controls.eItemInfo.Img, false ) );
             item.Items.Add( new ListViewItemEx( "Name", DalsaVio._Controls.eItemInfo.Text, false ) );
         }
 
         /// <summary>
         /// Returns the created object, or null when permission is missing, the dialog is cancelled,
-        /// creation fails or BatchType is neither Adhoc nor Playbook.
+        /// creation fails or BatchType is neither Test nor Action.
         /// </summary>
         private SKGpo AddStatement()
         {
@@ -461,19 +458,19 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
                     if (dr == DialogResult.OK)
                     {
                         String name = dialog.GpoName;
-                        if (this.BatchType == EBatchType.Adhoc)
+                        if (this.BatchType == EBatchType.Test)
                         {
-                            newStatement = DalsaVio.VelraBex.Services.Gpo.CreateGpo( this.Environment, GpoType.DetectionGpo, name, 0 );
+                            newStatement = DalsaVio.VelraBex.Services.Gpo.CreateGpo( this.Environment, GpoType.Test, name, 0 );
                             if (null == newStatement)
                             {
                                 Logger.Instance.LogUserMessage( Messages.GetString( "__g_gpo_create_failed__", true ), eMessageSeverity.Critical );
                                 return null;
                             }
-                            (newStatement as UserDefinedTest).Children.Add( new Keyword( EKeyword.And ) );
+                            (newStatement as UserDefinedTest).Children.Add( new Keyword( EKeyword.IfAnd ) );
                         }
-                        else if (this.BatchType == EBatchType.Playbook)
+                        else if (this.BatchType == EBatchType.Action)
                         {
-                            newStatement = DalsaVio.VelraBex.Services.Gpo.CreateGpo( this.Environment, GpoType.Script, name, 0 );
+                            newStatement = DalsaVio.VelraBex.Services.Gpo.CreateGpo( this.Environment, GpoType.Action, name, 0 );
                         }
                         else
                             return null;
@@ -574,7 +571,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
 
         /// <summary>
         /// Menu items start enabled and are switched off step by step: no selection disables Remove
-        /// only, missing permission disables all three, and a null or ToBeRemoved selection
+        /// only, missing permission disables all three, and a null or NotFound selection
         /// disables Remove and Rename. Multi-selection disables Rename only.
         /// </summary>
         protected virtual void contextMenuListView_Popup( object sender, EventArgs e )
@@ -612,7 +609,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
                     return;
                 }
 
-                if (statement.DBState == EDBState.ToBeRemoved)
+                if (statement.DBState == EDBState.NotFound)
                 {
                     this.menuItemListViewRemove    .Enabled= false;
                     this.menuItemListViewRename    .Enabled= false;
@@ -698,20 +695,20 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
 
                 if (null != selectedGpo)
                 {
-                    // Non-Initial objects are refreshed from the service before the Remove button
+                    // Objects not NotFound are refreshed from the service before the Remove button
                     // state and data load are decided.
-                    if (selectedGpo.DBState != EDBState.Initial)
+                    if (selectedGpo.DBState != EDBState.NotFound)
                         DalsaVio.VelraBex.Services.Gpo.UpdateGpoDbState( selectedGpo );
 
-                    if (selectedGpo.DBState != EDBState.ToBeRemoved)
+                    if (selectedGpo.DBState != EDBState.NotFound)
                         this.toolBarExButtonRemove.Enabled = true;
                 }
 
                 // Load data in current SKGpo
                 if (null != selectedGpo)
                 {
-                    // Data is reloaded whenever the object is not Initial or has no data yet.
-                    if (selectedGpo.DBState != EDBState.Initial
+                    // Data is reloaded whenever the object is not NotFound or has no data yet.
+                    if (selectedGpo.DBState != EDBState.NotFound
                         || selectedGpo.Data == null)
                     {
                         DalsaVio.VelraBex.Services.Gpo.LoadGpoDataFromDatabase( selectedGpo );
@@ -934,7 +931,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
 
         #region Component Designer generated code
 
-        protected EBatchType _BatchType = EBatchType.Adhoc;
+        protected EBatchType _BatchType = EBatchType.Test;
         private DalsaVio._Controls.ListViewColumnEx listViewColumnExDBState;
         private DalsaVio._Controls.ListViewColumnEx listViewColumnExName;
         protected System.Windows.Forms.ContextMenu contextMenuListView;

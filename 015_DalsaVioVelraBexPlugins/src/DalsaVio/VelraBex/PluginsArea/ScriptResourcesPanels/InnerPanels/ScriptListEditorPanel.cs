@@ -223,16 +223,16 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
 		protected override void DisplayLine(SKGpo statement)
 		{
 			var currentLine = new ListViewLineEx(1, this.propertyListViewStatements.Lines, statement);
-			// A Locked statement shows its state in bold only. Any other state shows it in bold
+			// A CheckedOut statement shows its state in bold only. Any other state shows it in bold
 			// italic.
 			var itemFont = eItemInfo.Bold |
-				(statement.DBState == EDBState.Locked ? (eItemInfo)0 : eItemInfo.Italic);
+				(statement.DBState == EDBState.CheckedOut ? (eItemInfo)0 : eItemInfo.Italic);
 			currentLine.Items.Add(new ListViewItemEx("DBState", itemFont, false));
 
 			// The name cell uses the plain style only while the current user holds the lock. A
-			// Checkout statement shows the name under "LockedName".
-			itemFont = statement.DBState == EDBState.Locked ? (eItemInfo)0 : eItemInfo.Bold | eItemInfo.Italic;
-			string descriptorString = statement.DBState == EDBState.Checkout ?
+			// Locked statement shows the name under "LockedName".
+			itemFont = statement.DBState == EDBState.CheckedOut ? (eItemInfo)0 : eItemInfo.Bold | eItemInfo.Italic;
+			string descriptorString = statement.DBState == EDBState.Locked ?
 				"LockedName" : "Name";
 			currentLine.Items.Add(new ListViewItemEx(descriptorString, itemFont, false));
 		}
@@ -302,9 +302,9 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
 
 					if (currentGpo == null)
 						continue;
-					// The loop stops at the first line that is already Locked. Lines before it
+					// The loop stops at the first line that is already CheckedOut. Lines before it
 					// stay checked out, and the list is not redisplayed.
-					if (currentGpo.DBState == EDBState.Locked)
+					if (currentGpo.DBState == EDBState.CheckedOut)
 						return;
 						
 					Gpo.Checkout(currentGpo);
@@ -312,7 +312,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
 
 				// DisplayStatements rebuilds the lines, so the statement captured before the loop
 				// is selected again afterwards.
-				this.DisplayStatements();
+				this.DisplayStatements(-1);
 				
 				if(selectedGpo != null)
 					this.propertyListViewStatements.SelectLineFromItem(selectedGpo);
@@ -340,7 +340,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
 
 					SKGpo currentGpo = item.Tag as SKGpo;
 
-					if (currentGpo == null || currentGpo.DBState != EDBState.Locked)
+					if (currentGpo == null || currentGpo.DBState != EDBState.CheckedOut)
 						continue;
 
 					// User-defined tests and actions that still reference antivirus items are
@@ -388,7 +388,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
 
 					
 				}
-				this.DisplayStatements();
+				this.DisplayStatements(-1);
 				
 				if(selectedGpo != null)
 					this.propertyListViewStatements.SelectLineFromItem(selectedGpo);
@@ -420,7 +420,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
 					// An item checked out by another user needs a confirmation before its lock is
 					// broken. Answering anything but Yes stops the whole loop, and items already
 					// handled stay undone.
-					if (currentGpo.DBState == EDBState.Checkout
+					if (currentGpo.DBState == EDBState.Locked
 						&& Core.Instance.Permissions.IsPermitted(EPermission.CheckinAnyone)
 						&& MessageBoxes.ShowWarningYesNo(this,
 							Messages.FormatString("__g_gpo_confirm_break_lock__", currentGpo.Name, currentGpo.LockOwner))
@@ -432,7 +432,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
 					// The second argument is false here, while Commit passes true.
 					Gpo.Checkin(currentGpo, false, false);
 				}
-				this.DisplayStatements();
+				this.DisplayStatements(-1);
 				
 				if(selectedGpo != null)
 					this.propertyListViewStatements.SelectLineFromItem(selectedGpo);
@@ -450,11 +450,11 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
 			if (currentGpo == null)
 				return;
 			
-			// A rename needs the lock. A Managed item is checked out first, and DBState is then
+			// A rename needs the lock. A free (None) item is checked out first, and DBState is then
 			// read again, so the rename only goes ahead if the checkout succeeded.
-			if (currentGpo.DBState == EDBState.Managed)
+			if (currentGpo.DBState == EDBState.None)
 				this.Checkout();
-			if (currentGpo.DBState == EDBState.Locked)
+			if (currentGpo.DBState == EDBState.CheckedOut)
 				base.TryRenameCurrentStatement();
 		
 		}
@@ -476,8 +476,8 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
 					// Index 1 is the name cell. It is rebuilt so its style and descriptor follow
 					// the current DBState.
 					line.Items.RemoveAt(1);
-					eItemInfo itemFont = (gpo.DBState == EDBState.Locked ? (eItemInfo)0 : eItemInfo.Bold | eItemInfo.Italic);
-					string descriptorString = gpo.DBState == EDBState.Checkout ?
+					eItemInfo itemFont = (gpo.DBState == EDBState.CheckedOut ? (eItemInfo)0 : eItemInfo.Bold | eItemInfo.Italic);
+					string descriptorString = gpo.DBState == EDBState.Locked ?
 						"LockedName" : "Name";
 					line.Items.Add(new ListViewItemEx(descriptorString, itemFont, false));
 				}
@@ -526,12 +526,12 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
 				if (line != null)
 					Gpo = line.Tag as SKGpo;
 
-				canCheckout = (Gpo.DBState == EDBState.Managed);
-				canCheckin = (Gpo.DBState == EDBState.Locked);
+				canCheckout = (Gpo.DBState == EDBState.None);
+				canCheckin = (Gpo.DBState == EDBState.CheckedOut);
 				// Undo is allowed on your own lock. On another user's checkout it needs the
 				// CheckinAnyone permission.
-				canUndo = (Gpo.DBState == EDBState.Locked
-					|| (Gpo.DBState == EDBState.Checkout && permissions.IsPermitted(EPermission.CheckinAnyone)));
+				canUndo = (Gpo.DBState == EDBState.CheckedOut
+					|| (Gpo.DBState == EDBState.Locked && permissions.IsPermitted(EPermission.CheckinAnyone)));
 			}
 		}
 
@@ -576,7 +576,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
 				
 				// Commit already redisplays the list, so this second DisplayStatements only
 				// refreshes it again.
-				this.DisplayStatements();
+				this.DisplayStatements(-1);
 			}
 			catch(Exception ex)
 			{
@@ -601,7 +601,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
 		{
 			SKGpo currentStatement = this.CurrentStatement();
 			// Import is allowed only into a statement the current user has locked.
-			if (currentStatement == null || currentStatement.DBState != EDBState.Locked)
+			if (currentStatement == null || currentStatement.DBState != EDBState.CheckedOut)
 				return;
 
 			var factory = ControllerFactory.GetInstance<GpoImportController>();

@@ -1,0 +1,144 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+using System.Windows.Forms.Integration;
+using DalsaVio._Utils;
+using DalsaVio.VelraBex._Controls;
+using DalsaVio.VelraBex._Controls._BasePanel;
+using DalsaVio.VelraBex._Controls.Plugin;
+using DalsaVio.VelraBex.Interfaces;
+using DalsaVio.VelraBex.PluginsInterface;
+using DalsaVio.VelraBex.Services;
+using DalsaVio.VelraBex.Types.UserManagement.Permissions;
+
+namespace DalsaVio.VelraBex.Console
+{
+    /// <summary>
+    /// The management console: login, first-run wizard, then the main window with the plug-ins
+    /// found in the *.srp assemblies next to the executable.
+    /// </summary>
+    public static partial class Program
+    {
+        [STAThread]
+        static void Main(string[] args)
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            try
+            {
+                ReconnectProperty login = new ReconnectProperty();
+                if (!Login(login, ParseArguments(args, login)))
+                    return;
+
+                bool configuring = false;
+                ConfigureEnvironment(ref configuring);
+                if (!configuring)
+                    ShowMainWindow();
+            }
+            catch (Exception e)
+            {
+                Logger.Instance.ShowException(e);
+            }
+        }
+
+        /// <summary>
+        /// Reads the switches the console is restarted with (LoginService, the setup wizard):
+        /// -al auto login, -tc Windows authentication, -idb&lt;server&gt;, -u&lt;user&gt;, -p&lt;password&gt;.
+        /// The server defaults to the instance the installer names. Returns true for -al.
+        /// </summary>
+        public static bool ParseArguments(string[] args, ReconnectProperty login)
+        {
+            bool autoLogin = false;
+            login.Server = Environment.GetEnvironmentVariable("skenv_db_instance") ?? string.Empty;
+            foreach (string arg in args)
+            {
+                if (arg == "-al")
+                    autoLogin = true;
+                else if (arg == "-tc")
+                    login.Authentication = LoginService.EAuthenticationMode.Windows;
+                else if (arg.StartsWith("-idb"))
+                    login.Server = arg.Substring(4);
+                else if (arg.StartsWith("-u"))
+                    login.User = arg.Substring(2);
+                else if (arg.StartsWith("-p"))
+                    login.Password = arg.Substring(2);
+            }
+            return autoLogin;
+        }
+
+        /// <summary>
+        /// Connects with the given values, asking for them in OptionsLoginForm unless auto login;
+        /// false when the user cancels or the console restarts under the Windows account given.
+        /// </summary>
+        static bool Login(ReconnectProperty login, bool autoLogin)
+        {
+            while (true)
+            {
+                if (!autoLogin)
+                {
+                    using (OptionsLoginForm form = new OptionsLoginForm())
+                    {
+                        form.ReconnectProperty.Server = login.Server;
+                        form.ReconnectProperty.Authentication = login.Authentication;
+                        form.ReconnectProperty.User = login.User;
+                        if (form.ShowDialog() != DialogResult.OK)
+                            return false;
+                        login = form.ReconnectProperty;
+                    }
+                }
+
+                try
+                {
+                    LoginService.Instance.Connect(login.Authentication, login.User, login.Password, login.Server, autoLogin);
+                    return true;
+                }
+                catch (LoginService.CurrentProcessMustExitException)
+                {
+                    return false;
+                }
+                catch (LoginService.ConnectException e)
+                {
+                    MessageBoxes.ShowErrorOK_NoTranslate(null, e.Message);
+                    autoLogin = false;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Runs the first-run wizard when the console needs it (015, Program.Wizard.cs); sets
+        /// configuring when the wizard ran in place of the main window.
+        /// </summary>
+        static partial void ConfigureEnvironment(ref bool configuring);
+
+        static void ShowMainWindow()
+        {
+            VelrabexPluginManager manager = new VelrabexPluginManager();
+            Core.Instance.PluginManager = manager;
+
+            VelrabexForm form = new VelrabexForm();
+            form.controlsPanel = new ElementHost { Dock = DockStyle.Fill, Child = manager };
+            Core.Instance.MainWindowHandle = form.Handle;
+
+            ArrayList diff = new ArrayList();
+            PluginLoader.LoadPluginsFromDirectory(Core.Instance.CurrentDirectory, diff, typeof(IDiffPlugin));
+            if (diff.Count > 0)
+                Core.Instance.DiffFactory = (IDiffPlugin)Activator.CreateInstance((Type)diff[0]);
+
+            manager.InitPlugins(LoadPlugins(Core.Instance.CurrentDirectory, Core.Instance.Permissions, EUserMode.USER_MODE_ADMIN));
+            Application.Run(form);
+        }
+
+        /// <summary>
+        /// The plug-ins of the *.srp assemblies in the directory that the user's permissions and
+        /// mode allow, created and ordered by loading rank.
+        /// </summary>
+        public static PluginCollection LoadPlugins(string directory, PermissionCollection permissions, EUserMode mode)
+        {
+            ArrayList types = new ArrayList();
+            PluginLoader.LoadPluginsFromDirectory(directory, types, typeof(IPlugin));
+            PluginCollection plugins = new PluginCollection();
+            PluginLoader.InstantiatePlugins(types, plugins, null, permissions, mode);
+            return plugins;
+        }
+    }
+}
