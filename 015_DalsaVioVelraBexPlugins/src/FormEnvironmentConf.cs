@@ -290,7 +290,7 @@ namespace DalsaVio.VelraBex.Plugins
             {
                 #region check password
                 // Recovery of the Console Certificate to check Password
-                CertificateConfiguration checkingCertificates = new CertificateConfiguration()
+                DalsaVio.VelraBex._Types.CertificateConfiguration checkingCertificates = new DalsaVio.VelraBex._Types.CertificateConfiguration()
                 {
                     PrivateKey = { PasswordString = this.textBoxPassPhrase.Text },
                     ConsoleCertificate = new FilePathName(this.textBoxOutputDir.Text),

@@ -6,7 +6,6 @@ namespace DalsaVio.Reporting.Objects { }
 namespace DalsaVio.Utils.Caching { }
 namespace DalsaVio.Utils.License { }
 namespace DalsaVio.Utils.Validation { }
-namespace DalsaVio.Utils.Zip { }
 namespace DalsaVio.VelraBex.ComponentModel.Conversion.Directory.Settings { }
 namespace DalsaVio.VelraBex.Directory.ActiveDirectory { }
 namespace DalsaVio.VelraBex.DirectoryInterface.Managers { }

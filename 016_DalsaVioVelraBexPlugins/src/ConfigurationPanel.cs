@@ -212,7 +212,7 @@ namespace DalsaVio.VelraBex.Plugins
 				{
 					// Module has to be set before Object, so the grid binds the configuration for
 					// the current version type.
-					this.propertyGridView1.Module		= (long)Core.Instance.VersionType;
+					this.propertyGridView1.Module		= (long)_Types.TypeCore.Instance.GetPermitLicenceAccess();
 					this.propertyGridView1.Object		= Core.Instance.Configuration;
 					DalsaVio.VelraBex._Utils.MonitoringDatabase database = Core.Instance.MonitoringDbManager;
 					if(database != null)

@@ -538,6 +538,8 @@ namespace DalsaVio.VelraBex.Reporting
       TextBoxNumeric = 1,
       TextBoxAlaphaNumeric = 2,
       ComboBox = 3,
+      // the names 015's dashboards use
+      TextBox = TextBoxNumeric, TEXTBOX = TextBoxNumeric, tcTextBox = TextBoxNumeric, tcComboBox = ComboBox,
     }
 
     #endregion

@@ -17,7 +17,7 @@ namespace Dundas.Charting.WinControl {
 		public Chart() {
 			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
 			BackColor = Color.White;
-			Series = new ElementCollection<Series>();
+			Series = new SeriesCollection();
 			ChartAreas = new ElementCollection<ChartArea>();
 			Legends = new ElementCollection<Legend>();
 			Titles = new TitleCollection();
@@ -29,7 +29,7 @@ namespace Dundas.Charting.WinControl {
 		public event PaintEventHandler PostPaint;
 		public event EventHandler<ToolTipEventArgs> GetToolTipText;
 		public event EventHandler<DataPointLabelTextEventArgs> GetDataPointLabelText;
-		public ElementCollection<Series> Series { get; }
+		public SeriesCollection Series { get; }
 		public ElementCollection<ChartArea> ChartAreas { get; }
 		public ElementCollection<Legend> Legends { get; }
 		public TitleCollection Titles { get; }
@@ -80,6 +80,11 @@ namespace Dundas.Charting.WinControl {
 	}
 
 	public class ElementCollection<T> : List<T> { }
+
+	public class SeriesCollection : ElementCollection<Series> {
+		public Series this[string name] { get { return Find(s => s.Name == name); } }
+		public Series Add(string name) { Series series = new Series(name); Add(series); return series; }
+	}
 
 	public class TitleCollection : ElementCollection<Title> {
 		public Title Add(string text) { Title title = new Title(text); Add(title); return title; }
@@ -147,6 +152,8 @@ namespace Dundas.Charting.WinControl {
 		public bool Enabled { get; set; } = true;
 		public bool ShowInLegend { get; set; } = true;
 		public string ChartArea { get; set; } = string.Empty;
+		public AxisType XAxisType { get; set; }
+		public AxisType YAxisType { get; set; }
 		public ChartValueTypes XValueType { get; set; }
 		public ChartValueTypes YValueType { get; set; }
 		public int YValuesPerPoint { get; set; } = 1;
@@ -161,6 +168,8 @@ namespace Dundas.Charting.WinControl {
 		public DataPoint(Series series) { }
 		public DataPoint(double xValue, double yValue) { XValue = xValue; YValues = new[] { yValue }; }
 		public string Name { get; set; } = string.Empty;
+		/// <summary>An empty point takes its place on the axis but is not drawn.</summary>
+		public bool Empty { get; set; }
 		public double XValue { get; set; }
 		public double[] YValues { get; set; } = new double[] { 0 };
 	}
@@ -182,6 +191,7 @@ namespace Dundas.Charting.WinControl {
 		public ChartImageAlign BackImageAlign { get; set; }
 		public Color BorderColor { get; set; }
 		public Color ShadowColor { get; set; }
+		public bool EquallySizedAxesFont { get; set; }
 		/// <summary>The scale is worked out at each paint.</summary>
 		public void ReCalc() { }
 	}
@@ -204,6 +214,11 @@ namespace Dundas.Charting.WinControl {
 		public bool Reverse { get; set; }
 		public AxisScrollBar ScrollBar { get; } = new AxisScrollBar();
 		public bool StartFromZero { get; set; } = true;
+		/// <summary>NaN: worked out from the values.</summary>
+		public double Minimum { get; set; } = double.NaN;
+		public double Maximum { get; set; } = double.NaN;
+		public bool Logarithmic { get; set; }
+		public double LogarithmBase { get; set; } = 10;
 		public ScaleBreakStyle ScaleBreakStyle { get; } = new ScaleBreakStyle();
 		public List<CustomLabel> CustomLabels { get; } = new List<CustomLabel>();
 	}

@@ -203,7 +203,7 @@ namespace Dundas.Charting.WinControl {
 
 		private void DrawPie(Graphics g, Series s, Rectangle area) {
 			double total = 0;
-			foreach (DataPoint p in s.Points) if (p.YValues[0] > 0) total += p.YValues[0];
+			foreach (DataPoint p in s.Points) if (!p.Empty && p.YValues[0] > 0) total += p.YValues[0];
 			int d = Math.Min(area.Width, area.Height) - 10;
 			if (total <= 0 || d < 10) return;
 			Rectangle r = new Rectangle(area.X + (area.Width - d) / 2, area.Y + (area.Height - d) / 2, d, d);
@@ -211,7 +211,7 @@ namespace Dundas.Charting.WinControl {
 			float angle = -90;
 			for (int i = 0; i < s.Points.Count; i++) {
 				DataPoint p = s.Points[i];
-				if (p.YValues[0] <= 0) continue;
+				if (p.Empty || p.YValues[0] <= 0) continue;
 				float sweep = (float)(p.YValues[0] / total * 360);
 				GraphicsPath path = new GraphicsPath();
 				path.AddPie(r, angle, Math.Min(sweep, 359.99f));
@@ -260,9 +260,13 @@ namespace Dundas.Charting.WinControl {
 				}
 			if (stacked) foreach (double t in totals) max = Math.Max(max, t);
 			if (percent) max = 100;
-			double step = chartArea.AxisY.LabelStyle.Interval > 0 && (max - min) / chartArea.AxisY.LabelStyle.Interval <= 20 ? chartArea.AxisY.LabelStyle.Interval : NiceStep((max - min) / 5);
-			max = Math.Max(step, Math.Ceiling(max / step) * step);
-			min = Math.Floor(min / step) * step;
+			Axis valueAxis = chartArea.AxisY;
+			bool log = valueAxis.Logarithmic && valueAxis.LogarithmBase > 1;
+			double step = valueAxis.LabelStyle.Interval > 0 && (max - min) / valueAxis.LabelStyle.Interval <= 20 ? valueAxis.LabelStyle.Interval : NiceStep((max - min) / 5);
+			max = double.IsNaN(valueAxis.Maximum) ? Math.Max(step, Math.Ceiling(max / step) * step) : valueAxis.Maximum;
+			min = double.IsNaN(valueAxis.Minimum) ? Math.Floor(min / step) * step : valueAxis.Minimum;
+			if (log) min = Math.Max(min, 1);
+			if (max <= min) max = log ? min * valueAxis.LogarithmBase : min + step;
 			Font axisFont = chartArea.AxisY.LabelStyle.Font ?? Font, categoryFont = chartArea.AxisX.LabelStyle.Font ?? Font;
 			string format = chartArea.AxisY.LabelStyle.Format;
 			string[] categories = new string[count];
@@ -277,12 +281,14 @@ namespace Dundas.Charting.WinControl {
 			float bottom = (horizontal ? axisFont : categoryFont).Height + 4;
 			RectangleF plot = new RectangleF(area.X + left, area.Y + 4, area.Width - left - 8, area.Height - bottom - 4);
 			if (plot.Width < 10 || plot.Height < 10) return;
-			Func<double, float> at = v => horizontal ? plot.X + (float)((v - min) / (max - min) * plot.Width) : plot.Bottom - (float)((v - min) / (max - min) * plot.Height);
+			Func<double, double> scale = v => log ? Math.Log(Math.Max(v, min), valueAxis.LogarithmBase) : v;
+			double low = scale(min), high = scale(max);
+			Func<double, float> at = v => horizontal ? plot.X + (float)((scale(v) - low) / (high - low) * plot.Width) : plot.Bottom - (float)((scale(v) - low) / (high - low) * plot.Height);
 			float slot = (horizontal ? plot.Height : plot.Width) / count;
 			bool reverse = chartArea.AxisX.Reverse;
 			Func<int, float> slotStart = i => horizontal ? (reverse ? plot.Y + i * slot : plot.Bottom - (i + 1) * slot) : plot.X + (reverse ? count - 1 - i : i) * slot;
 			using (Pen grid = new Pen(chartArea.AxisY.MajorGrid.LineColor) { DashStyle = DashStyle.Dot })
-				for (double v = min; v <= max + step / 2; v += step) {
+				for (double v = min; v <= max * 1.0001 + (log ? 0 : step / 2); v = log ? v * valueAxis.LogarithmBase : v + step) {
 					float pos = at(v);
 					string text = Number(v, format);
 					SizeF size = g.MeasureString(text, axisFont);
@@ -308,15 +314,17 @@ namespace Dundas.Charting.WinControl {
 			double[] stack = new double[count];
 			foreach (Series s in shown) {
 				int bar = bars.IndexOf(s);
-				PointF[] line = new PointF[s.Points.Count];
+				List<PointF> line = new List<PointF>();
 				for (int i = 0; i < s.Points.Count; i++) {
 					DataPoint p = s.Points[i];
+					if (p.Empty) continue;
 					double y = percent ? (totals[i] > 0 ? p.YValues[0] / totals[i] * 100 : 0) : p.YValues[0];
 					float center = slotStart(i) + slot / 2;
 					RectangleF shape;
 					if (bar < 0) {
-						line[i] = horizontal ? new PointF(at(y), center) : new PointF(center, at(y));
-						shape = new RectangleF(line[i].X - 4, line[i].Y - 4, 8, 8);
+						PointF pt = horizontal ? new PointF(at(y), center) : new PointF(center, at(y));
+						line.Add(pt);
+						shape = new RectangleF(pt.X - 4, pt.Y - 4, 8, 8);
 					} else {
 						float thickness = slot * 0.8f / (stacked ? 1 : bars.Count);
 						float offset = slotStart(i) + slot * 0.1f + (stacked ? 0 : bar * thickness);
@@ -336,10 +344,10 @@ namespace Dundas.Charting.WinControl {
 						g.DrawString(label, p.Font ?? s.Font ?? Font, Brushes.Black, place);
 					}
 				}
-				if (bar < 0 && line.Length > 0)
+				if (bar < 0 && line.Count > 0)
 					using (Pen pen = new Pen(SeriesColor(s), Math.Max(1, s.BorderWidth)))
 					using (Brush marker = new SolidBrush(s.MarkerColor.IsEmpty ? SeriesColor(s) : s.MarkerColor)) {
-						if (s.Type == SeriesChartType.Line && line.Length > 1) g.DrawLines(pen, line);
+						if (s.Type == SeriesChartType.Line && line.Count > 1) g.DrawLines(pen, line.ToArray());
 						if (s.Type != SeriesChartType.Line || s.MarkerStyle != MarkerStyle.None)
 							foreach (PointF pt in line) g.FillEllipse(marker, pt.X - 3, pt.Y - 3, 6, 6);
 					}

@@ -21,6 +21,11 @@ using DalsaVio.VelraBex.Types.ServerConfiguration;
 namespace DalsaVio.VelraBex.Services
 {
     /// <summary>
+    /// Asks the user whether a policy file of another version is imported (true: go on).
+    /// </summary>
+    public delegate bool ShowImportGpoUI(Guid gpo, string inputVersion);
+
+    /// <summary>
     /// The policies (GPO) of the environment, read from and written to the database (sk_gpo_*):
     /// each GpoType is stored as its own SKGpo class, its content as XML data.
     /// </summary>

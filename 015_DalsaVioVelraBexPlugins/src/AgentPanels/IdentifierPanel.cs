@@ -263,6 +263,7 @@ namespace DalsaVio.VelraBex.Plugins.AgentPanels
 		private DalsaVio._Controls.SplitterPanel splitterPanel1;
 		private Panel panel1;
         private PropertyListView propertyListView1;
+        private StaticImageList staticImageList1 = new StaticImageList();
 		
 
 		private void DalsavioLoadComponent()

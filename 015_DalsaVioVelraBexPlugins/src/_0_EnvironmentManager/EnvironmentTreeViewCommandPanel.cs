@@ -588,7 +588,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager
 
                     // Node creation must happen on the UI thread, so the request is marshalled
                     // back with a blocking Invoke.
-                    Invoke(new Action(() =>
+                    Invoke(new System.Action(() =>
                         {
                             treeView.BeginUpdate();
                             Cursor.Current = Cursors.WaitCursor;

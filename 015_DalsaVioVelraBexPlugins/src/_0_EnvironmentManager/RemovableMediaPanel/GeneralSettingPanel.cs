@@ -12,6 +12,7 @@ using DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity;
 using DalsaVio.VelraBex.Types.SecurityPolicy.EnvironmentManager;
 using DalsaVio.VelraBex.Types.SecurityPolicy.DeviceConfiguration;
 using DalsaVio.VelraBex.Types.SecurityPolicy.SystemBehaviorConfiguration;
+using SystemBehaviorConfiguration = DalsaVio.VelraBex.Types.SecurityPolicy.SystemBehaviorConfiguration;
 using DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecurityComponents;
 using SKDC = DalsaVio.VelraBex.Types.SecurityPolicy.DeviceConfiguration;
 

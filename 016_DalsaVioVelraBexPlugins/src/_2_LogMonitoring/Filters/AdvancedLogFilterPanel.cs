@@ -233,15 +233,15 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.Filters
 				switch (e.Name)
 				{
 					case "AgentMode":
-						if (filter.Info != ESoftwareInfo.ProcessCount)
+						if (filter.Info != ESoftwareInfo.LogMode)
 							e.Browsable = false;
 						break;
 					case "LogType":
-						if (filter.Info != ESoftwareInfo.AllSoftware)
+						if (filter.Info != ESoftwareInfo.Type)
 							e.Browsable = false;
 						break;
 					case "Name":
-						if (filter.Info == ESoftwareInfo.AllSoftware || filter.Info == ESoftwareInfo.ProcessCount)
+						if (filter.Info == ESoftwareInfo.Type || filter.Info == ESoftwareInfo.LogMode)
 							e.Browsable = false;
 						break;
 				}
@@ -269,11 +269,11 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.Filters
 				switch (e.Name)
 				{
 					case "AgentMode":
-						if (filter.Info != EDeviceInfo.WorkingTablet)
+						if (filter.Info != EDeviceInfo.LogMode)
 							e.Browsable = false;
 						break;
 					case "Name":
-						if (filter.Info == EDeviceInfo.WorkingTablet)
+						if (filter.Info == EDeviceInfo.LogMode)
 							e.Browsable = false;
 						break;
 				}

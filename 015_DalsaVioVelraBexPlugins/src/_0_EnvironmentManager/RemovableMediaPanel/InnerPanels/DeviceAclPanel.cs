@@ -7,6 +7,7 @@ using System.Text;
 
 using DalsaVio.Utils;
 using DalsaVio.VelraBex._Controls;
+using DalsaVio.VelraBex._Types;
 using DalsaVio._Controls;
 using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
