@@ -72,7 +72,7 @@ namespace DalsaVio.VelraBex.Plugins
 				groupBoxAvContainer._GradientColor1 = Colors._Control;
 				groupBoxAvContainer._GradientColor2 = Colors._ControlLightLight;
 				groupBoxAvContainer.Font = Fonts._TitleMediumBold;
-				groupBoxAvContainer._FontBrush = Brushes._HighLight;
+				groupBoxAvContainer._FontBrush = DalsaVio._Controls.Drawing.Brushes._HighLight;
 				groupBoxAvContainer.RecalculateGradients();
 			}
 			catch(Exception ex)

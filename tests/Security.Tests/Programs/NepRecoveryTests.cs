@@ -62,11 +62,15 @@ namespace Security.Tests.Programs
                 for (int i = 0; i < 100 && message == null; i++)
                 {
                     Thread.Sleep(100);
-                    foreach (Form form in Application.OpenForms)
+                    try
                     {
-                        message = form.Text;
-                        form.BeginInvoke(new Action(form.Close));
+                        foreach (Form form in Application.OpenForms)
+                        {
+                            message = form.Text;
+                            form.BeginInvoke(new Action(form.Close));
+                        }
                     }
+                    catch (InvalidOperationException) { } // the list changed while the box opened: look again
                 }
             });
             closer.Start();
