@@ -54,3 +54,5 @@ namespace VelraBex.Shared.State { }
 namespace DalsaVio.Utils.Crypto { }
 namespace DalsaVio.VelraBex._Types.Policy { }
 namespace DalsaVio.VelraBex.Types.Conditions { }
+namespace DalsaVio.VelraBex.WpfUI.Infrastructure.Commanding { }
+namespace DalsaVio.VelraBex.WpfUI.ReportManagement { }

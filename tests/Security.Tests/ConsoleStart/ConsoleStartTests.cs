@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
+using DalsaVio.VelraBex._Controls;
 using DalsaVio.VelraBex.Console;
 using DalsaVio.VelraBex.Interfaces;
 using DalsaVio.VelraBex.Services;
@@ -58,6 +60,16 @@ namespace Security.Tests.ConsoleStart
 
 			Assert.Equal(new[] { typeof(GpoPlugin), typeof(ReportPlugin) },
 				plugins.Select(p => p.GetType()).Where(t => t.DeclaringType == typeof(ConsoleStartTests)));
+		}
+
+		[Fact]
+		public void Build_PutsThePluginAssembliesWhereTheConsoleLoadsThem()
+		{
+			// the plug-ins themselves read WPF images when created: Mono finds them, it can't create them
+			string bin = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "bin"));
+			var types = new ArrayList();
+			PluginLoader.LoadPluginsFromDirectory(bin, types, typeof(IPlugin));
+			Assert.Contains(types.Cast<Type>(), t => t.FullName == "DalsaVio.VelraBex.Reporting.ReportingCommandPanel");
 		}
 	}
 }
