@@ -575,7 +575,7 @@ namespace DalsaVio.VelraBex.Plugins
         {
             var dbExists = false;
             // The migration option is offered only when a database named "velrabex2" exists.
-            if (StoredProcedures.DoesDatabaseExist(Core.Instance.DatabaseConnection, "velrabex2", ref dbExists) && dbExists)
+            if (StoredProcedures.DoesDatabaseExist(Core.Instance.DatabaseConnection, "velrabex2", out dbExists) && dbExists)
             {
                 checkBoxMigrateConfiguration.Invoke(new ThreadStart(() => { checkBoxMigrateConfiguration.Visible = true; }));
             }

@@ -5,6 +5,7 @@ using System.Text;
 using System.Windows.Forms;
 
 using DalsaVio._Controls;
+using static DalsaVio._Controls.Drawing;
 using DalsaVio._Localization;
 using static DalsaVio.VelraBex.Core;
 using DalsaVio.VelraBex.Types;

@@ -10,6 +10,7 @@ namespace DalsaVio.VelraBex.Plugins
 	public class skEntityPanel : SkyUserControl
 	{
 		protected System.ComponentModel.Container components;
+		protected StaticImageList staticImageList1 = new StaticImageList();
 		protected object _Object;
 
 		[Browsable(false)]
