@@ -115,7 +115,7 @@ namespace DalsaVio.VelraBex._Types
 		NoList = 256,
 		Null = 512,
 		// names the callers use
-		Host = Name
+		Host = Name, HOSTNAME = Name, IPV4 = IP, IPV6 = IP, CIDRIPV4 = Subnet, kAddress = IP | Name | Subnet
 	}
 
 	public enum eAgentMode
@@ -765,7 +765,9 @@ namespace DalsaVio.VelraBex._Types
 	{
 		_hide,
 		_readonly,
-		_normal
+		_normal,
+		// policy states the console plug-ins set and test
+		Normal = _normal, Corrupted, Outdated, InDraftMode, InProductionLearningMode, eNOACK
 	}
 
 	public enum eStatusVersion

@@ -73,6 +73,11 @@ namespace DalsaVio.VelraBex._Types
 		_ALL = Full, V3 = EndpointSecurityAgent, V4 = EndpointSecurityAgent, V5 = EndpointSecurityAgent, V5A = EndpointSecurityAgent, V6 = EndpointSecurityAgent,
 		V7 = EndpointSecurityAgent, PERSONAL_SHIELD = EndpointSecurityAgent, VelraBex = EndpointSecurityAgent, SURVEY = EndpointSecurityAgent,
 		SFW = EndpointSecurityAgent, PCFW = EndpointSecurityAgent, EFW = EndpointSecurityAgent, DFW = EndpointSecurityAgent, ENTERPRISE = EndpointSecurityAgent,
-		Advanced = EndpointSecurityAgent, HD = DeviceControlSystem
+		Advanced = EndpointSecurityAgent, HD = DeviceControlSystem,
+		// edition names the console plug-ins (015) check; SpecificCustomer is a bit only Full carries
+		ANTIVIRUS = AntiVirusProtection, AntiVirus = AntiVirusProtection, Antivirus = AntiVirusProtection, CIPHER = FlexibleDataEncryption, CipherVersion = FlexibleDataEncryption, Major = FlexibleDataEncryption,
+		PREMIUM = PrirerixPremiumVersion, FreeVersion = PrirerixBasicVersion, FullVersion = Full, ENT_CLASSIC = EndpointSecuritySuite, ENT_PRO = EndpointSecuritySuite, Enterprise = EndpointSecuritySuite,
+		Value = EndpointSecurityAgent, Batch = EndpointSecurityAgent, LoginPasswordBypass = EndpointSecurityAgent, IPSBypass = IntrusionDetection, DeviceControlBypass = DeviceControlSystem, SmartControlBypass = DynamicPolicyEngine,
+		SpecificCustomer = 1 << 10
 	}
 }

@@ -18,7 +18,11 @@ namespace DalsaVio.VelraBex._Types
             Outted  = 1,
             Locked  = 2,
             REFRESH = 3,
-            InBase = None, Production = None, Edit = Outted, Workspace = Outted
+            InBase = None, Production = None, Edit = Outted, Workspace = Outted,
+            // names the console plug-ins use: stored and read only / checked out and editable / marked for removal
+            CheckedIn = None, NotModified = None, Normal = None, Saved = None, DEFAULT = None, No = None, NotDB = None, Unknown = None,
+            CheckedOut = Outted, OUTED = Outted, outted = Outted, Yes = Outted, New = Outted, NEW = Outted, InDB = Outted, DB_LOADED = Outted,
+            eREADWRITE = Outted, kPersistent = Outted, Official = Outted, Deleted = 4, Removed = Deleted
         }
 
         protected eDBState _DBState = eDBState.None;

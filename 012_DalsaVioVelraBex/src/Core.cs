@@ -200,6 +200,7 @@ namespace DalsaVio.VelraBex
 
 		public event SendConfigEventHandler SendConf;
 		public event PopRidEventHandler _PopRID;
+		public BuildPolicyMenuItemHandler _BuildPolicyMenuCallBack;
 
 		#endregion
 

@@ -63,7 +63,7 @@ namespace DalsaVio.VelraBex.Plugins
             if (lines.Count != networks.Count) return false;
             for (int i = 0; i < lines.Count; i++)
             {
-                if (lines[i].Items[1].ToString() != networks[i].Name) return false;
+                if (lines[i].Items[1].ToString() != ((skNetwork)networks[i]).Name) return false;
             }
             return true;
         }

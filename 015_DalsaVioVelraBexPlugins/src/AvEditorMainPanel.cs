@@ -315,7 +315,7 @@ namespace DalsaVio.VelraBex.Plugins
             this.avEditorPanel.BatchType = eBatchType.AntiVirus;
             this.avEditorPanel.CommandPanel = null;
             this.avEditorPanel.contextMenuTreeView = null;
-            this.avEditorPanel.DatabasePermission = DalsaVio.VelraBex._Types.ePermissions.Delete;
+            this.avEditorPanel.DatabasePermission = DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EPermission.Delete;
             this.avEditorPanel.ImageIndex = 238;
             this.avEditorPanel.Label = "...";
             this.avEditorPanel.Location = new System.Drawing.Point(3, 25);

@@ -352,7 +352,7 @@ namespace DalsaVio.VelraBex.Plugins
 			this.BatchListEditorPanelTests.BatchType = DalsaVio.VelraBex.Plugins.eBatchType.Test;
 			this.BatchListEditorPanelTests.CommandPanel = null;
 			this.BatchListEditorPanelTests.contextMenuTreeView = this.contextMenuTreeView;
-			this.BatchListEditorPanelTests.DatabasePermission = DalsaVio.VelraBex._Types.ePermissions.PERMISSION_BT;
+			this.BatchListEditorPanelTests.DatabasePermission = DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EPermission.BatchControl;
 			this.BatchListEditorPanelTests.ImageIndex = 77;
 			this.BatchListEditorPanelTests.Label = "User-Defined Test";
 			this.BatchListEditorPanelTests.Location = new System.Drawing.Point(3, 25);
@@ -408,7 +408,7 @@ namespace DalsaVio.VelraBex.Plugins
 			this.BatchListEditorPanelActions.BatchType = DalsaVio.VelraBex.Plugins.eBatchType.Action;
 			this.BatchListEditorPanelActions.CommandPanel = null;
 			this.BatchListEditorPanelActions.contextMenuTreeView = this.contextMenuTreeView;
-			this.BatchListEditorPanelActions.DatabasePermission = DalsaVio.VelraBex._Types.ePermissions.PERMISSION_BT;
+			this.BatchListEditorPanelActions.DatabasePermission = DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EPermission.BatchControl;
 			this.BatchListEditorPanelActions.ImageIndex = 209;
 			this.BatchListEditorPanelActions.Label = "User-Defined Action";
 			this.BatchListEditorPanelActions.Location = new System.Drawing.Point(3, 25);
@@ -437,7 +437,7 @@ namespace DalsaVio.VelraBex.Plugins
 			this.BatchListEditorPanelBatchs.BatchType = DalsaVio.VelraBex.Plugins.eBatchType.Batch;
 			this.BatchListEditorPanelBatchs.CommandPanel = null;
 			this.BatchListEditorPanelBatchs.contextMenuTreeView = this.contextMenuTreeView;
-			this.BatchListEditorPanelBatchs.DatabasePermission = DalsaVio.VelraBex._Types.ePermissions.PERMISSION_BT;
+			this.BatchListEditorPanelBatchs.DatabasePermission = DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EPermission.BatchControl;
 			this.BatchListEditorPanelBatchs.ImageIndex = 213;
 			this.BatchListEditorPanelBatchs.Label = "Batch";
 			this.BatchListEditorPanelBatchs.Location = new System.Drawing.Point(3, 25);

@@ -376,6 +376,41 @@ namespace DalsaVio.VelraBex.Plugins
 			}
 		}
 
+		// Imports the current entry from file, keeping its name and Guid
+		private void menuItemImport_Click(object sender, System.EventArgs e)
+		{
+			try
+			{
+				skStatement statement = this.CurrentStatement();
+				if (statement == null)
+				{
+					return;
+				}
+
+				using (OpenFileDialog fileDialog = new OpenFileDialog())
+				{
+					string name = statement.Name;
+					Guid guid = statement.Guid;
+
+					fileDialog.Filter = string.Format(DalsaVio._Localization.Messages.GetString("__all_files|(*.*)__", true), skStatement.PolicyExportExtension);
+					if (fileDialog.ShowDialog(this) != DialogResult.Cancel)
+					{
+						if (!XmlUtils.LoadConfiguration(statement, fileDialog.FileName, (XmlGenerableEvent)null))
+						{
+							throw new FormatException("invalid file!");
+						}
+						statement.Name = name;
+						statement.Guid = guid;
+						this.DisplayStatements(-1);
+					}
+				}
+			}
+			catch (System.Exception ex)
+			{
+				Logger.Instance.ShowException(ex);
+			}
+		}
+
 		private void propertyListViewStatements_DoubleClick(object sender, System.EventArgs e)
 		{
 			try

@@ -45,7 +45,7 @@ namespace DalsaVio.VelraBex.Plugins
         public CertificatListEditor()
         {
             this.listViewColumnExName = new ListViewColumnEx();
-            this.listViewColumnExName.ImageIndex = (int)eImageList.SmartCard;
+            this.listViewColumnExName.ImageName = "policy_application_path";
 
             this.Columns.AddRange(new ListViewColumnEx[] { this.listViewColumnExName });
 

@@ -130,7 +130,7 @@ namespace DalsaVio.VelraBex.Plugins
             _localisationCollectionPanel.BatchType = eBatchType.Ciphers;
             _localisationCollectionPanel.CommandPanel = null;
             _localisationCollectionPanel.contextMenuTreeView = null;
-            _localisationCollectionPanel.DatabasePermission = DalsaVio.VelraBex._Types.ePermissions.Manager;
+            _localisationCollectionPanel.DatabasePermission = DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EPermission.CipherControl;
             _localisationCollectionPanel.ImageIndex = 228;
             _localisationCollectionPanel.Label = "Encryption policy";
             _localisationCollectionPanel.Location = new System.Drawing.Point(3, 25);

@@ -231,10 +231,10 @@ namespace DalsaVio.VelraBex.Plugins
             this._configurationEditor.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
                         | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
-            this._configurationEditor.BatchType = DalsaVio.VelraBex._Types.eBatchType.ENV_BATCH_CONF;
+            this._configurationEditor.BatchType = DalsaVio.VelraBex.Plugins.eBatchType.config;
             this._configurationEditor.CommandPanel = null;
             this._configurationEditor.contextMenuTreeView = null;
-            this._configurationEditor.DatabasePermission = DalsaVio.VelraBex._Types.ePermissions.Edit;
+            this._configurationEditor.DatabasePermission = DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EPermission.AgentConfigurationUpdate;
             this._configurationEditor.ImageIndex = 211;
             this._configurationEditor.Label = "Configuration";
             this._configurationEditor.Location = new System.Drawing.Point(3, 25);

@@ -80,7 +80,7 @@ namespace DalsaVio.VelraBex.Plugins
             menuItemRemoveAllSlavesInMaster.Visible = false;
             menuItemNewSlaveInMaster.Visible = false;
             menuItem2.Visible = false;
-            Core.Instance._PopRID += PopRID;
+            Core.Instance._PopRID += rid => PopRID((uint)rid);
 
             Core.Instance.Configuration.PropertyChanged += Configuration_PropertyChanged;
             _BatchEditorMainPanel.CommandPanel = this;

@@ -337,7 +337,7 @@ namespace DalsaVio.VelraBex.Plugins
                 TreeNode policiesNode = EnvironmentManagerCommandPanel.GetChildNodeFromType(hosting, typeof(PolicyCollection));
                 if(policiesNode == null)
                 {
-                    policiesNode = EnvironmentManagerCommandPanel.NewPoliciesNode(pool.Policies);
+                    policiesNode = this.NewPoliciesNode(pool.Policies);
                     // Headers are inserted at the running position so that they keep the order
                     // expected by GetFirstNoneStaticNode.
                     hosting.Nodes.Insert(current, policiesNode);
@@ -355,7 +355,7 @@ namespace DalsaVio.VelraBex.Plugins
                     CipherConfigurationsNode = EnvironmentManagerCommandPanel.GetChildNodeFromType(hosting, typeof(CipherPolicyCollection));
                     if(CipherConfigurationsNode == null)
                     {
-                        CipherConfigurationsNode = EnvironmentManagerCommandPanel.NewCipherNode();
+                        CipherConfigurationsNode = this.NewCipherNode();
                         hosting.Nodes.Insert(current, CipherConfigurationsNode);
                         current ++;
                     }
@@ -367,7 +367,7 @@ namespace DalsaVio.VelraBex.Plugins
                     antivirusConfigurationsNode = EnvironmentManagerCommandPanel.GetChildNodeFromType(hosting, typeof(AntiVirusConfCollection));
                     if(antivirusConfigurationsNode == null)
                     {
-                        antivirusConfigurationsNode = EnvironmentManagerCommandPanel.NewAvNode();
+                        antivirusConfigurationsNode = this.NewAvNode();
                         hosting.Nodes.Insert(current, antivirusConfigurationsNode);
                         current ++;
                     }
@@ -379,7 +379,7 @@ namespace DalsaVio.VelraBex.Plugins
                     batchesNode = EnvironmentManagerCommandPanel.GetChildNodeFromType(hosting, typeof(skBatchCollection));
                     if(batchesNode == null)
                     {
-                        batchesNode = EnvironmentManagerCommandPanel.NewBatchNode();
+                        batchesNode = this.NewBatchNode();
                         hosting.Nodes.Insert(current, batchesNode);
                     }
                 }
@@ -481,7 +481,7 @@ namespace DalsaVio.VelraBex.Plugins
                     TreeNode policiesNode = EnvironmentManagerCommandPanel.GetChildNodeFromType(args.Node, typeof(PolicyCollection));
                     if(policiesNode == null)
                     {
-                        policiesNode = EnvironmentManagerCommandPanel.NewPoliciesNode(environment.Policies);
+                        policiesNode = this.NewPoliciesNode(environment.Policies);
                         args.Node.Nodes.Insert(current, policiesNode);
                     }
                     environment.Policies = this.LoadCollection(policiesNode.Nodes, environment, typeof(skPolicy)) as PolicyCollection;
@@ -494,7 +494,7 @@ namespace DalsaVio.VelraBex.Plugins
                     if (TypeCore.Instance.LicManager.isPermitEnv(environment.Guid, eVersion.CipherVersion)) {
                         TreeNode configurationsN = EnvironmentManagerCommandPanel.GetChildNodeFromType(args.Node, typeof(CipherPolicyCollection));
                         if(configurationsN == null) {
-                            configurationsN = EnvironmentManagerCommandPanel.NewCipherNode();
+                            configurationsN = this.NewCipherNode();
                             args.Node.Nodes.Insert(current, configurationsN);
                         }
                         current++;
@@ -503,7 +503,7 @@ namespace DalsaVio.VelraBex.Plugins
                     if (TypeCore.Instance.LicManager.isPermitEnv(environment.Guid, eVersion.AntiVirus)) {
                         TreeNode configurationsN = EnvironmentManagerCommandPanel.GetChildNodeFromType(args.Node, typeof(AntiVirusConfCollection));
                         if(configurationsN == null) {
-                            configurationsN = EnvironmentManagerCommandPanel.NewAvNode();
+                            configurationsN = this.NewAvNode();
                             args.Node.Nodes.Insert(current, configurationsN);
                         }
                         current++;
@@ -526,7 +526,7 @@ namespace DalsaVio.VelraBex.Plugins
                         TreeNode batchesNode = EnvironmentManagerCommandPanel.GetChildNodeFromType(args.Node, typeof(skBatchCollection));
                         if(batchesNode == null)
                         {
-                            batchesNode = EnvironmentManagerCommandPanel.NewBatchNode();
+                            batchesNode = this.NewBatchNode();
                             args.Node.Nodes.Insert(current, batchesNode);
                         }
                         current ++;
@@ -543,7 +543,7 @@ namespace DalsaVio.VelraBex.Plugins
                         TreeNode agentgestionNode = EnvironmentManagerCommandPanel.GetChildNodeFromType(args.Node, typeof(skAgentMngt));
                         if(agentgestionNode == null)
                         {
-                            agentgestionNode = EnvironmentManagerCommandPanel.NewAgentGestionNode();
+                            agentgestionNode = this.NewAgentGestionNode();
                             args.Node.Nodes.Insert(current, agentgestionNode);
                         }
                         agentgestionNode.Tag = environment.AgentMngt;
@@ -557,7 +557,7 @@ namespace DalsaVio.VelraBex.Plugins
                         TreeNode networksNode = EnvironmentManagerCommandPanel.GetChildNodeFromType(args.Node, typeof(NetworkCollection));
                         if(networksNode == null)
                         {
-                            networksNode = EnvironmentManagerCommandPanel.NewNetworksNode(environment.AgentMngt.Networks);
+                            networksNode = this.NewNetworksNode(environment.AgentMngt.Networks);
                             args.Node.Nodes.Insert(current, networksNode);
                         }
                         environment.AgentMngt.Networks = this.LoadCollection(networksNode.Nodes, environment, typeof(skNetwork)) as NetworkCollection;
@@ -602,7 +602,7 @@ namespace DalsaVio.VelraBex.Plugins
                 TreeNode networksNode = EnvironmentManagerCommandPanel.GetChildNodeFromType(node, typeof(NetworkCollection));
                 if(networksNode == null)
                 {
-                    networksNode = EnvironmentManagerCommandPanel.NewNetworksNode(environment.AgentMngt.Networks);
+                    networksNode = this.NewNetworksNode(environment.AgentMngt.Networks);
                     node.Nodes.Insert(1, networksNode);
                 }
                 environment.AgentMngt.Networks = this.LoadCollection(networksNode.Nodes, environment, typeof(skNetwork)) as NetworkCollection;
@@ -649,7 +649,7 @@ namespace DalsaVio.VelraBex.Plugins
                 {
                     if(agentNode == null)
                     {
-                        agentNode = EnvironmentManagerCommandPanel.NewNetworksNode(master.Networks);
+                        agentNode = this.NewNetworksNode(master.Networks);
                         args.Node.Nodes.Add(agentNode);
                     }
                     master.Networks = this.LoadCollection(agentNode.Nodes, master, typeof(skNetwork)) as NetworkCollection;
@@ -663,7 +663,7 @@ namespace DalsaVio.VelraBex.Plugins
                 TreeNode slaveNode = EnvironmentManagerCommandPanel.GetChildNodeFromType(args.Node, typeof(SlaveCollection));
                 if(slaveNode == null)
                 {
-                    slaveNode = EnvironmentManagerCommandPanel.NewSlavesNode(master.Slaves);
+                    slaveNode = this.NewSlavesNode(master.Slaves);
                     args.Node.Nodes.Add(slaveNode);
                 }
                 master.Slaves = this.LoadCollection(slaveNode.Nodes, master, typeof(skSlave)) as SlaveCollection;

@@ -17,6 +17,7 @@ namespace DalsaVio.VelraBex.Plugins
     using DalsaVio.VelraBex.Plugins;
     using DalsaVio.VelraBex.Reporting;
     using DalsaVio.VelraBex.Wizards;
+    using EPermission = DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EPermission;
 
     public sealed partial class EnvironmentManagerCommandPanel : VelraBexPanel
     {
@@ -695,7 +696,7 @@ namespace DalsaVio.VelraBex.Plugins
             try
             {
                 if (selected == null || selected.Tag == null || selected.Nodes == null) return false;
-                return Core.Instance.Permissions.IsPermitted(DalsaVio.VelraBex._Types.ePermissions.ADD);
+                return Core.Instance.Permissions.IsPermitted(EPermission.EnvironmentUpdate);
             }
             catch (Exception ex)
             {
@@ -714,7 +715,7 @@ namespace DalsaVio.VelraBex.Plugins
                 // general ADD right.
                 if (type == typeof(skPolicy))
                     return CanAddPolicy(selected);
-                return Core.Instance.Permissions.IsPermitted(DalsaVio.VelraBex._Types.ePermissions.ADD);
+                return Core.Instance.Permissions.IsPermitted(EPermission.EnvironmentUpdate);
             }
             catch (Exception ex)
             {
@@ -756,9 +757,9 @@ namespace DalsaVio.VelraBex.Plugins
                 if (entity == null) return false;
                 // Pool policies and environment policies need separate rights. Any owner that is
                 // not a pool falls under the environment right.
-                if (entity is skPool && Core.Instance.Permissions.IsPermitted(DalsaVio.VelraBex._Types.ePermissions.POOL_SECURITY_POLICY_CREATION))
+                if (entity is skPool && Core.Instance.Permissions.IsPermitted(EPermission.CreatePolicy))
                     return true;
-                if (!(entity is skPool) && Core.Instance.Permissions.IsPermitted(DalsaVio.VelraBex._Types.ePermissions.ENVIRONMENT_SECURITY_POLICY_CREATION))
+                if (!(entity is skPool) && Core.Instance.Permissions.IsPermitted(EPermission.CreatePolicy))
                     return true;
             }
             catch (Exception ex)

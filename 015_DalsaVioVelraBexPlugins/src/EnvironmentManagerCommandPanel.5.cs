@@ -9,6 +9,7 @@ using DalsaVio._Utils;
 using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex._Controls;
 using DalsaVio.VelraBex.Wizards;
+using ELegacyDBState = DalsaVio.VelraBex.Types.CommonConfiguration.Enums.ELegacyDBState;
 
 namespace DalsaVio.VelraBex.Plugins
 {
@@ -468,16 +469,18 @@ namespace DalsaVio.VelraBex.Plugins
                 }
 
                 ArrayList logCategories;
-                skEntity.eDBState dbState;
+                ELegacyDBState dbState;
+                string lockOwner = string.Empty;
 
                 // Log categories are read from the database only while CategoriesLog.isOutted is
                 // false. The database state found is stored back on CategoriesLog.
-                if (!Core.Instance.CategoriesLog.isOutted)
+                if (!Core.Instance.CategoriesLog.IsCheckedOut)
                 {
                     logCategories = Core.Instance.CategoriesLog.LogType;
-                    dbState = skEntity.eDBState.Unknown;
-                    CtxStoredProcedures.GetLogsCategories(Core.Instance.databaseConnection, ref logCategories, ref dbState);
-                    Core.Instance.CategoriesLog.dbState = dbState;
+                    dbState = ELegacyDBState.None;
+                    CtxStoredProcedures.GetLogsCategories(Core.Instance.databaseConnection, ref logCategories, ref dbState, ref lockOwner);
+                    Core.Instance.CategoriesLog.DBState = dbState;
+                    Core.Instance.CategoriesLog.LockOwner = lockOwner;
                 }
 
                 if (treeView1.SelectedNode.Tag is skMaster)
@@ -564,7 +567,7 @@ namespace DalsaVio.VelraBex.Plugins
         /// </summary>
         private void CheckAviraLicForEnv(Product2 product)
         {
-            if ((product.ProductVersion & SkyEAgentsVersions.Avira) == SkyEAgentsVersions.Avira)
+            if ((product.ProductVersion & eVersion.AntiVirusProtection) == eVersion.AntiVirusProtection)
             {
                 if (product.AviraLic.licData.dwRunMode == DalsaVio.AviraUpdateUtil.DataLayer.LicenseRunModeEnum.Expired)
                 {

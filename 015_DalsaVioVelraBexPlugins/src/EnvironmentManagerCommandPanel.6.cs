@@ -522,17 +522,9 @@ namespace DalsaVio.VelraBex.Plugins
                                 {
                                     // Locked networks are skipped so lists being edited are not
                                     // overwritten with database contents.
+                                    // The policy and configuration links are part of the network's saved data.
                                     if (network != null && network.DBState != skEntity.eDBState.Locked)
-                                    {
-                                        if (network.policiesCollection != null)
-                                            CtxStoredProcedures.GetPolicyList(Core.Instance.databaseConnection, network.policiesCollection, network);
-
-                                        if (network.enforcementCollection != null)
-                                            CtxStoredProcedures.GetEnforcementList(Core.Instance.databaseConnection, network.enforcementCollection, network);
-
-                                        if (network.batchCollection != null)
-                                            CtxStoredProcedures.GetBatchList(Core.Instance.databaseConnection, network.batchCollection, network);
-                                    }
+                                        StoredProcedures.GetDataskEntity(Core.Instance.databaseConnection, master, network);
                                 }
                             }
                         }

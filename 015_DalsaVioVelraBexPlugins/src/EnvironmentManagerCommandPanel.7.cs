@@ -12,6 +12,7 @@ using System.Text.RegularExpressions;
 using System.IO.Compression;
 
 using Ionic.Zip;
+using EPermission = DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EPermission;
 
 namespace DalsaVio.VelraBex.Plugins
 {
@@ -787,7 +788,7 @@ namespace DalsaVio.VelraBex.Plugins
                 // permissions
                 if (!(target is skPolicy))
                 {
-                    if (!(Core.Instance.Permissions.IsPermitted(ePermissions.PolicyQCheckOut) || Core.Instance.Permissions.IsPermitted(ePermissions.PolicyQCheckIn)))
+                    if (!(Core.Instance.Permissions.IsPermitted(EPermission.PolicyUpdate) || Core.Instance.Permissions.IsPermitted(EPermission.PolicyLinkUpdate)))
                         return null;
                 }
                 else
@@ -796,8 +797,8 @@ namespace DalsaVio.VelraBex.Plugins
                     // A policy with no parent entity is never checkable.
                     if (parent == null)
                         return null;
-                    if (parent is skPool && !Core.Instance.Permissions.IsPermitted(ePermissions.CanCheckOutPoolPolicy) ||
-                        parent is skEnvironment && !(Core.Instance.Permissions.IsPermitted(ePermissions.CanCheckOutEnvironmentPolicy)))
+                    if (parent is skPool && !Core.Instance.Permissions.IsPermitted(EPermission.PolicyUpdate) ||
+                        parent is skEnvironment && !(Core.Instance.Permissions.IsPermitted(EPermission.PolicyUpdate)))
                         return null;
                 }
                 return target;
@@ -862,8 +863,8 @@ namespace DalsaVio.VelraBex.Plugins
                     skEntity parent = GetPolicyParentEntity(node);
                     if (parent == null)
                         return false;
-                    if (parent is skPool && Core.Instance.Permissions.IsPermitted(ePermissions.CanCheckOutPoolPolicy) ||
-                        parent is skEnvironment && (Core.Instance.Permissions.IsPermitted(ePermissions.CanCheckOutEnvironmentPolicy)))
+                    if (parent is skPool && Core.Instance.Permissions.IsPermitted(EPermission.PolicyUpdate) ||
+                        parent is skEnvironment && (Core.Instance.Permissions.IsPermitted(EPermission.PolicyUpdate)))
                         return true;
                 }
                 return false;
@@ -889,8 +890,8 @@ namespace DalsaVio.VelraBex.Plugins
                 skEntity parent = GetPolicyParentEntity(node);
                 if (parent == null)
                     return false;
-                if (parent is skPool && Core.Instance.Permissions.IsPermitted(ePermissions.CanCheckOutPoolPolicy) ||
-                    parent is skEnvironment && (Core.Instance.Permissions.IsPermitted(ePermissions.CanCheckOutEnvironmentPolicy)))
+                if (parent is skPool && Core.Instance.Permissions.IsPermitted(EPermission.PolicyUpdate) ||
+                    parent is skEnvironment && (Core.Instance.Permissions.IsPermitted(EPermission.PolicyUpdate)))
                     return true;
 
                 return false;
@@ -929,7 +930,7 @@ namespace DalsaVio.VelraBex.Plugins
                 // Undo is allowed wherever check-in is allowed. It is also allowed for Removed or
                 // CheckedOut entities when the operator holds CanUndoCheckout, even without the
                 // check permissions.
-                return (CanCheckIn(node) || ((entity.DBState == skEntity.eDBState.Removed || entity.DBState == skEntity.eDBState.CheckedOut) && Core.Instance.Permissions.IsPermitted(ePermissions.CanUndoCheckout)));
+                return (CanCheckIn(node) || ((entity.DBState == skEntity.eDBState.Removed || entity.DBState == skEntity.eDBState.CheckedOut) && Core.Instance.Permissions.IsPermitted(EPermission.PolicyUpdate)));
 
             }
             catch (Exception ex)

@@ -14,6 +14,7 @@ using DalsaVio.VelraBex;
 using DalsaVio.VelraBex._Controls;
 using DalsaVio.VelraBex._Types;
 using DalsaVio.VelraBex._Utils;
+using EPermission = DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EPermission;
 
 namespace DalsaVio.VelraBex.Plugins
 {
@@ -119,7 +120,7 @@ namespace DalsaVio.VelraBex.Plugins
                 }
                 // Sending configuration or files needs either the modules or the agents
                 // configuration permission. Check-out state does not matter.
-                if (Core.Instance.Permissions.IsPermitted(ePermissions.MANAGE_MODULES_CONFIGURATION) || Core.Instance.Permissions.IsPermitted(ePermissions.MANAGE_AGENTS_CONFIGURATION))
+                if (Core.Instance.Permissions.IsPermitted(EPermission.ServerConfigurationUpdate) || Core.Instance.Permissions.IsPermitted(EPermission.AgentConfigurationUpdate))
                 {
                     this.menuItemSendConf.Enabled = true;
                     this.menuItemSendFiles.Enabled = true;
@@ -196,7 +197,7 @@ namespace DalsaVio.VelraBex.Plugins
                 {
                     this.menuItemNewPolicyInEnvironment.Enabled = true;
                 }
-                if (Core.Instance.Permissions.IsPermitted(ePermissions.MANAGE_MODULES_CONFIGURATION) || Core.Instance.Permissions.IsPermitted(ePermissions.MANAGE_AGENTS_CONFIGURATION))
+                if (Core.Instance.Permissions.IsPermitted(EPermission.ServerConfigurationUpdate) || Core.Instance.Permissions.IsPermitted(EPermission.AgentConfigurationUpdate))
                 {
                     this.menuItemSendAllConfs.Enabled = true;
                     this.menuItemAdvancedAgentsMode.Enabled = true;

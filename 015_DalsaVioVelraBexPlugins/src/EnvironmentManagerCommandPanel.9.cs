@@ -16,6 +16,7 @@ using System.Xml;
 using DalsaVio._Localization;
 using DalsaVio.VelraBex._Types.Cipher;
 using DalsaVio._Utils;
+using ELegacyDBState = DalsaVio.VelraBex.Types.CommonConfiguration.Enums.ELegacyDBState;
 
 
 namespace DalsaVio.VelraBex.Plugins
@@ -272,12 +273,14 @@ namespace DalsaVio.VelraBex.Plugins
 
       // Log categories are read from the database only while the cached set is not marked as
       // output; otherwise the cached LogType list is reused as it stands.
-      if (!Core.Instance.CategoriesLog.isOutted)
+      if (!Core.Instance.CategoriesLog.IsCheckedOut)
       {
         ArrayList result = Core.Instance.CategoriesLog.LogType;
-        skEntity.eDBState state = skEntity.eDBState.NotDB;
-        CtxStoredProcedures.GetLogsCategories(Core.Instance.databaseConnection, ref result, ref state);
-        Core.Instance.CategoriesLog.dbState = state;
+        ELegacyDBState state = ELegacyDBState.None;
+        string lockOwner = string.Empty;
+        CtxStoredProcedures.GetLogsCategories(Core.Instance.databaseConnection, ref result, ref state, ref lockOwner);
+        Core.Instance.CategoriesLog.DBState = state;
+        Core.Instance.CategoriesLog.LockOwner = lockOwner;
       }
       // With no categories there is nothing to write, and the type check below would index an
       // empty list.

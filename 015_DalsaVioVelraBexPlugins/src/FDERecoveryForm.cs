@@ -409,8 +409,8 @@ namespace DalsaVio.VelraBex.Plugins
                     new ThreadRequestUserList.UserListComputedThreadCallback(UserListUpdated),
                     userCollection,
                     active_key ?
-                        FDETools.eRevokeQuery.eActiveKeys
-                        : FDETools.eRevokeQuery.eRevokedKeys
+                        FDETools.eRevokeQuery.NotRevoked
+                        : FDETools.eRevokeQuery.Revoked
                     );
 
                 // Only one list request runs at a time. A request still in flight is aborted and
@@ -536,17 +536,17 @@ namespace DalsaVio.VelraBex.Plugins
                         noBppSelected = true;
                     }
 
-                    if (fu.AuthenticationMode == eCipherAuthType.Password)
+                    if (fu.AuthenticationMode == eCipherAuthType.velrabex)
                     {
                         authSelected = true;
                     }
 
-                    if (fu.AuthenticationMode == eCipherAuthType.Secondary)
+                    if (fu.AuthenticationMode == eCipherAuthType.velrabex)
                     {
                         secondaryAuthSelected = true;
                     }
 
-                    if (fu.AuthenticationMode == eCipherAuthType.SmartCard)
+                    if (fu.AuthenticationMode == eCipherAuthType.smart_card)
                     {
                         smartCardAuthSelected = true;
                     }
@@ -797,7 +797,7 @@ namespace DalsaVio.VelraBex.Plugins
             fuc.Add(fdeUser);
 
             // Retrieve hash
-            if (fdeUser.AuthenticationMode == eCipherAuthType.Secondary)
+            if (fdeUser.AuthenticationMode == eCipherAuthType.velrabex)
             {
                 using (userDialog pd = new userDialog(eUserDldg.NEW_PASSWORD_DLDG, 237, Messages.GetString("password")))
                 {
@@ -809,7 +809,7 @@ namespace DalsaVio.VelraBex.Plugins
 
                     newPasswordHash = FDETools.GetHashFromPassword(pd.Password);
                 }
-            } else if (fdeUser.AuthenticationMode == eCipherAuthType.SmartCard)
+            } else if (fdeUser.AuthenticationMode == eCipherAuthType.smart_card)
             {
                 this.toolBarExButtonChangePwd.Enabled = false;
                 using (CertSelector certPicker = new CertSelector(TypeCore.Instance.HardwareCSPs.ToArray()))
@@ -907,7 +907,7 @@ namespace DalsaVio.VelraBex.Plugins
                     this,
                     new ThreadRequestChangePwd.RequestUserChangePwdCallBack(PasswordChanged),
                     fuc,
-                     eCipherAuthType.Secondary,
+                     eCipherAuthType.velrabex,
                      newPasswordHash,
                      cardHash
                     );
@@ -973,7 +973,7 @@ namespace DalsaVio.VelraBex.Plugins
                     this,
                     new ThreadRequestChangePwd.RequestUserChangePwdCallBack(PasswordChanged),
                     fuc,
-                     eCipherAuthType.SmartCard,
+                     eCipherAuthType.smart_card,
                      newPasswordHash,
                      cardHash
                     );

@@ -506,7 +506,7 @@ namespace DalsaVio.VelraBex.Plugins
 			try
 			{
 				byte[] psh = null;
-				if (auth == eCipherAuthType.eCatPwd)
+				if (auth == eCipherAuthType.velrabex)
 					psh = password; 
 				else
 					psh = GetBackupHashFromBackupPwd(fu.BackupPwd);

@@ -194,7 +194,7 @@ namespace DalsaVio.VelraBex.Plugins
             // Stays null when the method returns early, before anything is written.
             newMaster = null;
 
-            _masterGpo = new SKMaster { Name = Configuration._masterName, SpecialAttributes = Gpo.GetSpecialAttributes(GpoType.Server, EGpoSpecialAttributes.None) };
+            _masterGpo = new SKMaster { Name = Configuration._masterName, SpecialAttributes = Gpo.GetSpecialAttributes(GpoType.ServerConfiguration, EGpoSpecialAttributes.None) };
 
             if (_masterGpo == null) return false;
 
@@ -252,11 +252,11 @@ namespace DalsaVio.VelraBex.Plugins
             if (gpo == null) return false;
 
             // DA
-            var da = Gpo.CreateGpo(newEnvironment, GpoType.Agent, "DefaultDynamicAgentPolicy", EGpoSpecialAttributes.IsUndeletable) as SKAgent;
+            var da = Gpo.CreateGpo(newEnvironment, GpoType.AgentConfiguration, "DefaultDynamicAgentPolicy", EGpoSpecialAttributes.IsUndeletable) as SKAgent;
             if (da == null) return false;
 
             // SA
-            var sa = Gpo.CreateGpo(newEnvironment, GpoType.StaticAgent,
+            var sa = Gpo.CreateGpo(newEnvironment, GpoType.AgentConfiguration,
                                                          "DefaultStaticAgentPolicy", EGpoSpecialAttributes.IsUndeletable);
             if (sa == null) return false;
 
@@ -289,13 +289,13 @@ namespace DalsaVio.VelraBex.Plugins
             // All three tests are attempted, even after a failure. The result is true only if
             // every one succeeded.
             var res = true;
-            var defaultTest = Test.GenerateDefaultTest();
+            var defaultTest = ScriptTypes.ScriptConfiguration.TestTypes.Test.GenerateDefaultTest();
             res &= CreateGpoWithoutService(defaultTest, environment, EGpoSpecialAttributes.Secured);
 
-            var connectedTest = Test.GenerateConnectedTest();
+            var connectedTest = ScriptTypes.ScriptConfiguration.TestTypes.Test.GenerateConnectedTest();
             res &= CreateGpoWithoutService(connectedTest, environment, EGpoSpecialAttributes.Secured);
 
-            var disconnectedTest = Test.GenerateDisconnectedTest();
+            var disconnectedTest = ScriptTypes.ScriptConfiguration.TestTypes.Test.GenerateDisconnectedTest();
             res &= CreateGpoWithoutService(disconnectedTest, environment, EGpoSpecialAttributes.Secured);
 
             return res;

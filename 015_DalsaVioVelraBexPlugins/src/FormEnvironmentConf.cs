@@ -183,8 +183,8 @@ namespace DalsaVio.VelraBex.Plugins
                 }
                     
                 Configuration._licenseFile = textBoxLicFile.Text;
-                // _isFDE is set only when every SCM_FOOTPRINT bit is present in ProductVersion.
-                Configuration._isFDE = (product.ProductVersion & ProductVersion.SCM_FOOTPRINT) == ProductVersion.SCM_FOOTPRINT;
+                // _isFDE is set only when the FlexibleDataEncryption bit is present in ProductVersion.
+                Configuration._isFDE = (product.ProductVersion & DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EVersions.FlexibleDataEncryption) == DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EVersions.FlexibleDataEncryption;
             }
             catch (Exception ex)
             {

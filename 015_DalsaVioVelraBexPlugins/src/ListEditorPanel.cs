@@ -36,7 +36,7 @@ namespace DalsaVio.VelraBex.Plugins
 		private   Guid							_ParentGuid			= Guid.Empty;
 		private   int							_ImageIndex			= -1;
 		private   string						_Label				= string.Empty;
-		private	  ePermissions					_DatabasePermission	= ePermissions.Read;
+		private	  DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EPermission					_DatabasePermission	= DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EPermission.Read;
 		protected eBatchType					_BatchType;
 
 		private	  DalsaVio._Controls.ListViewColumnEx		   listViewColumnExDBState;
@@ -203,7 +203,7 @@ namespace DalsaVio.VelraBex.Plugins
 		}
 
 		[Category("_DalsaVio")]
-		public		  ePermissions							DatabasePermission
+		public		  DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EPermission							DatabasePermission
 		{
 			get
 			{
@@ -237,7 +237,7 @@ namespace DalsaVio.VelraBex.Plugins
 		/// type is filled from the database by Guid, giving the stored version to compare against
 		/// the pending one.
 		/// </summary>
-		private static void CtxStoredProcedures_BeforeDatabaseUpdate(skStatement sender, EventArgs e)
+		private static bool CtxStoredProcedures_BeforeDatabaseUpdate(skStatement sender, EventArgs e)
 		{
 			if (sender != null)
 			{
@@ -248,6 +248,7 @@ namespace DalsaVio.VelraBex.Plugins
 				CtxStoredProcedures.GetDataBatchs(Instance.databaseConnection,cloned,sender.enumType);
 				SkyDiff.LaunchDifferentialComparison(cloned,sender);
 			}
+			return true;
 
 		}
 
@@ -839,6 +840,28 @@ namespace DalsaVio.VelraBex.Plugins
 			try
 			{
 				DisplayStatements(-1);
+			}
+			catch	(Exception exception)
+			{
+                DalsaVio._Utils.Logger.Instance.ShowException(exception, Logger.eLogMode.Dialog);
+			}
+		}
+
+		// Exports the current statement to file
+		protected void menuItemExport_Click(object sender, System.EventArgs e)
+		{
+			try
+			{
+				skStatement statement = CurrentStatement();
+				if (statement == null)	return;
+
+				using (SaveFileDialog fileDialog = new SaveFileDialog())
+				{
+					fileDialog.FileName	= new System.Text.RegularExpressions.Regex("[:/\\;<>]").Replace(statement.Name, "");
+					fileDialog.Filter	= string.Format(Messages.GetString("__all_files|(*.*)__", true), skStatement.PolicyExportExtension);
+					if (fileDialog.ShowDialog(this) != DialogResult.Cancel)
+						XmlUtils.SaveConfiguration(statement, fileDialog.FileName);
+				}
 			}
 			catch	(Exception exception)
 			{

@@ -22,7 +22,22 @@ namespace DalsaVio.VelraBex.Plugins
 			InitializeComponent();
 			DalsavioLoadComponent();
 			_UserMode = eUserMode.Advanced;
-			LoadWizards(Instance.Permissions);
+			PermissionCollection permissions = new PermissionCollection();
+			AddWizardPermissions(permissions, Instance.Permissions);
+			LoadWizards(permissions);
+		}
+
+		// The wizards check the older permission set: each of the console's permissions, by name
+		private static void AddWizardPermissions(PermissionCollection wizardPermissions, DalsaVio.VelraBex.Types.UserManagement.Permissions.PermissionCollection permissions)
+		{
+			foreach (DalsaVio.VelraBex.Types.UserManagement.Permissions.Permission permission in permissions)
+			{
+				Permission item = new Permission();
+				item.dbName = permission.DBName;
+				item.permit = (permission.Permit == DalsaVio.VelraBex.Types.UserManagement.Permissions.EPermit.True) ? ePermit._true : ePermit._false;
+				wizardPermissions.Add(item);
+				AddWizardPermissions(wizardPermissions, permission.Children);
+			}
 		}
 		
 		public TreeView TreeView

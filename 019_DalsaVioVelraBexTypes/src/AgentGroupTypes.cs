@@ -95,7 +95,7 @@ namespace DalsaVio.VelraBex.Types
 	/// <summary>
 	/// Describes an Agent group
 	/// </summary>
-	public class SKAgentGroup : SKEntity, IGuidIdentifiable, IGpoLinksTarget, IEquatable<SKAgentGroup>
+	public class SKAgentGroup : SKEntity, IGuidIdentifiable, IGpoLinksTarget, IServerLinksTarget, IEquatable<SKAgentGroup>
 	{
 		/// <summary>
 		/// File extension used for agent group exports.

@@ -14,5 +14,7 @@ namespace DalsaVio.VelraBex._Types.ExtendedXP
         ApplicationRule,
         ExtensionRule,
         TrustedRule,
+        ProtectedProcesses,
+        TYPE_UNDEFINED = None, TYPE_GENERALSETTINGS = GeneralSettings, TYPE_APPLICATION = ApplicationRule, TYPE_EXTENSION = ExtensionRule, TYPE_TRUST = TrustedRule, TrustedApplications = TrustedRule
 	}
 }

@@ -14,6 +14,11 @@ namespace DalsaVio.VelraBex._Utils
     /// </summary>
     public sealed partial class CtxStoredProcedures
     {
+        /// <summary>
+        /// Raised by UpdateBatchs before a statement is saved; false cancels the save.
+        /// </summary>
+        public static event DatabaseUpdateEntityEventHandler<skStatement> BeforeDatabaseUpdate;
+
         private static int ExecuteBatch(IDatabaseClient db, string procedure, params SqlParameter[] parameters)
         {
             try
@@ -97,6 +102,10 @@ namespace DalsaVio.VelraBex._Utils
         public static int UpdateBatchs(IDatabaseClient db, skEntity batch, eBatchType type)
         {
             if (batch == null)
+            {
+                return DBErrorCode.ERR_ECHEC;
+            }
+            if ((BeforeDatabaseUpdate != null) && (batch is skStatement) && (!BeforeDatabaseUpdate((skStatement)batch, new EventArgs())))
             {
                 return DBErrorCode.ERR_ECHEC;
             }

@@ -133,6 +133,44 @@ namespace DalsaVio.VelraBex._Utils
             }
             return DBErrorCode.ERR_SERVEREXCEPTION;
         }
+
+        /// <summary>
+        /// Fills the older console's licence manager (TypeCore.LicManager) from the same rows;
+        /// they hold no antivirus licence.
+        /// </summary>
+        public static int GetLicenceCollection(IDatabaseClient db, LicenceManager mngr)
+        {
+            try
+            {
+                if ((db == null) || (mngr == null))
+                {
+                    return -1;
+                }
+                using (DataSet ds = new DataSet())
+                {
+                    if (!db.ExecuteStoredProcedure(ds, "sk_lic_get", null) || ds.Tables.Count <= 0)
+                    {
+                        return DBErrorCode.ERR_ECHEC;
+                    }
+                    foreach (DataRow r in ds.Tables[0].Rows)
+                    {
+                        try
+                        {
+                            mngr.Add(r["data"] as byte[], null, (r["guid"] is System.DBNull) ? Guid.Empty : new Guid(r["guid"].ToString()));
+                        }
+                        catch
+                        {
+                        }
+                    }
+                    return DBErrorCode.ERR_SUCCESS;
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Instance.ShowException(ex, Logger.eLogMode.Universal, false);
+            }
+            return DBErrorCode.ERR_SERVEREXCEPTION;
+        }
         #endregion
 
         #region Private method used only in this class

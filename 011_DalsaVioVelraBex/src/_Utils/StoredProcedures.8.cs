@@ -84,6 +84,8 @@ namespace DalsaVio.VelraBex._Utils
 			if (entity == null)
 				return -1;
 
+			if (BeforeDatabaseUpdate != null)
+				BeforeDatabaseUpdate(entity, EventArgs.Empty);
 			byte[] data = XmlUtils.SaveConfigurationToByteArray(entity);
 			using (MD5 md5 = new MD5CryptoServiceProvider())
 			{
@@ -111,10 +113,9 @@ namespace DalsaVio.VelraBex._Utils
 			return policy == null ? -1 : Execute(db, "sk_policy_remove", new SqlParameter("@guid", policy.Guid));
 		}
 
-		public static void SetPolicyStatus(IDatabaseClient db, skPolicy policy, int status)
+		public static int SetPolicyStatus(IDatabaseClient db, skPolicy policy, int status)
 		{
-			if (policy != null)
-				Execute(db, "sk_policy_setstatus", new SqlParameter("@guid", policy.Guid), new SqlParameter("@status", status));
+			return policy == null ? -1 : Execute(db, "sk_policy_setstatus", new SqlParameter("@guid", policy.Guid), new SqlParameter("@status", status));
 		}
 
 		/// <summary>

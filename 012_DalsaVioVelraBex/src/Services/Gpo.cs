@@ -29,7 +29,7 @@ namespace DalsaVio.VelraBex.Services
     /// The policies (GPO) of the environment, read from and written to the database (sk_gpo_*):
     /// each GpoType is stored as its own SKGpo class, its content as XML data.
     /// </summary>
-    public static class Gpo
+    public static partial class Gpo
     {
         private static string _LastErrorMessage = null;
         private static eMessageSeverity _LastErrorSeverity = eMessageSeverity.Error;
@@ -128,7 +128,7 @@ namespace DalsaVio.VelraBex.Services
         /// <summary>
         /// The policies of one type in the environment (all types for null), without their content.
         /// </summary>
-        public static IEnumerable<SKGpo> ListGpoFromGpoTypeByEnvironment(GpoType? gpoType, SKEnvironment environment)
+        public static List<SKGpo> ListGpoFromGpoTypeByEnvironment(GpoType? gpoType, SKEnvironment environment)
         {
             List<SKGpoDatabaseInfo> infos;
             if (!StoredProcedures.GetGpoListFromTypeByEnvironment(Core.Instance.DatabaseConnection, gpoType, environment, out infos))
@@ -258,6 +258,7 @@ namespace DalsaVio.VelraBex.Services
             }
 
             SetLockOwner(gpo, Core.Instance.CurrentSqlLogin);
+            OnGpoAdded(gpo);
             return gpo;
         }
 

@@ -5,6 +5,7 @@ using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex.Types;
 using DalsaVio.VelraBex.Types.CommonConfiguration;
 using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
+using DalsaVio.VelraBex.Types.GpoIndexConfiguration;
 using DalsaVio.VelraBex.Types.Links;
 
 namespace DalsaVio.VelraBex.Services
@@ -140,6 +141,29 @@ namespace DalsaVio.VelraBex.Services
         public static bool DeleteAllGpoLinksFromEntry(Guid targetGuid)
         {
             return StoredProcedures.DeleteEntryGpoLinks(Core.Instance.DatabaseConnection, targetGuid);
+        }
+
+        /// <summary>
+        /// All the links of the Active Directory side, grouped by target; null when they can't be read.
+        /// </summary>
+        public static Dictionary<Guid, List<GpoIndexDatabaseInfo>> GenerateActiveDirectoryFullIndex(System.Windows.Forms.IWin32Window parentWindow)
+        {
+            var links = new List<GpoIndexDatabaseInfo>();
+            return StoredProcedures.GetFullIndex(Core.Instance.DatabaseConnection, links) ? GroupByTarget(links) : null;
+        }
+
+        /// <summary>
+        /// All the links of one internal directory, grouped by target; null when they can't be read.
+        /// </summary>
+        public static Dictionary<Guid, List<GpoIndexDatabaseInfo>> GenerateInternalDirectoryFullIndex(int internalDirectoryId)
+        {
+            var links = new List<GpoIndexDatabaseInfo>();
+            return StoredProcedures.GetIndexFromDirectory(Core.Instance.DatabaseConnection, links, internalDirectoryId) ? GroupByTarget(links) : null;
+        }
+
+        private static Dictionary<Guid, List<GpoIndexDatabaseInfo>> GroupByTarget(IEnumerable<GpoIndexDatabaseInfo> links)
+        {
+            return links.GroupBy(link => link.TargetGuid).ToDictionary(group => group.Key, group => group.OrderBy(link => link.LinkOrder).ToList());
         }
     }
 }

@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DalsaVio._Localization;
 using DalsaVio._Utils;
 using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex.Types;
 using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
 using DalsaVio.VelraBex.Types.Environment;
+using DalsaVio.VelraBex.Types.GpoIndexConfiguration;
 using DalsaVio.VelraBex.Types.InternalDirectory;
 using DalsaVio.VelraBex.Types.UserManagement.Permissions;
 
@@ -18,6 +20,17 @@ namespace DalsaVio.VelraBex.Services
     public static class InternalDirectory
     {
         private static readonly List<SKInternalDirectory> _directories = new List<SKInternalDirectory>();
+
+        public static string LastErrorMessage { get; private set; }
+
+        public static eMessageSeverity LastErrorSeverity { get; private set; }
+
+        private static bool Fail(string key, SKInternalDirectory directory)
+        {
+            LastErrorMessage = Messages.FormatString(key, directory == null ? string.Empty : directory.Name);
+            LastErrorSeverity = eMessageSeverity.Error;
+            return false;
+        }
 
         public static int Count
         {
@@ -136,9 +149,9 @@ namespace DalsaVio.VelraBex.Services
         {
             if (directory == null || (refresh && !RefreshStateFromDatabase(directory)))
             {
-                return false;
+                return Fail("__err_internal_directory_load__", directory);
             }
-            return directory.DBState != EDBState.NotFound;
+            return directory.DBState != EDBState.NotFound || Fail("__err_internal_directory_not_found__", directory);
         }
 
         public static bool CanCheckOut(SKInternalDirectory directory)
@@ -210,7 +223,7 @@ namespace DalsaVio.VelraBex.Services
         {
             if (directory == null || !StoredProcedures.CheckOutInternalDirectory(Core.Instance.DatabaseConnection, directory.Id))
             {
-                return false;
+                return Fail("__err_internal_directory_checkout__", directory);
             }
 
             SetLockOwner(directory, Core.Instance.CurrentSqlLogin);
@@ -221,7 +234,7 @@ namespace DalsaVio.VelraBex.Services
         {
             if (directory == null || !StoredProcedures.CheckInInternalDirectory(Core.Instance.DatabaseConnection, directory.Id))
             {
-                return false;
+                return Fail("__err_internal_directory_checkin__", directory);
             }
 
             SetLockOwner(directory, null);
@@ -250,7 +263,7 @@ namespace DalsaVio.VelraBex.Services
         {
             if (directory == null || !StoredProcedures.UpdateInternalDirectory(Core.Instance.DatabaseConnection, directory.Id, newName))
             {
-                return false;
+                return Fail("__err_internal_directory_rename__", directory);
             }
 
             directory.Name = newName;
@@ -261,11 +274,29 @@ namespace DalsaVio.VelraBex.Services
         {
             if (directory == null || !StoredProcedures.DeleteInternalDirectory(Core.Instance.DatabaseConnection, directory.Id))
             {
-                return false;
+                return Fail("__err_internal_directory_delete__", directory);
             }
 
             _directories.Remove(directory);
             return true;
+        }
+
+        /// <summary>
+        /// One entry per agent group of the directory for the servers' index: its Guid, rank and
+        /// the file of its configuration (gpoPath + Guid + gpoExt); null when the groups can't be read.
+        /// </summary>
+        public static IList<AgentGroupIndexInfo> GenerateIndexForDirectory(SKEnvironment environment, int internalDirectoryId, string gpoPath, string gpoExt)
+        {
+            SKInternalDirectory directory = GetInternalDirectoryList(environment).FirstOrDefault(d => d.Id == internalDirectoryId);
+            if (directory == null || !LoadAgentGroupsFromDatabase(directory))
+            {
+                Fail("__err_internal_directory_load__", directory);
+                return null;
+            }
+
+            return directory.AgentGroups.Cast<SKAgentGroup>()
+                .Select(agentGroup => new AgentGroupIndexInfo { Guid = agentGroup.Guid, Rank = agentGroup.Rank, Path = gpoPath + agentGroup.Guid + gpoExt })
+                .ToList();
         }
     }
 }

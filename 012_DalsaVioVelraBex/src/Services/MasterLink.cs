@@ -5,8 +5,10 @@ using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex.Types;
 using DalsaVio.VelraBex.Types.CommonConfiguration;
 using DalsaVio.VelraBex.Types.Environment;
+using DalsaVio.VelraBex.Types.GpoIndexConfiguration;
 using DalsaVio.VelraBex.Types.InternalDirectory;
 using DalsaVio.VelraBex.Types.Links;
+using DalsaVio.VelraBex.Types.ServersObjects;
 
 namespace DalsaVio.VelraBex.Services
 {
@@ -88,6 +90,68 @@ namespace DalsaVio.VelraBex.Services
             SKEnvironment environment = Core.Instance.CurrentEnvironment;
             List<MasterLinkDatabaseInfo> environmentLinks = GetMasterLinkListFromTarget(environment);
             return !(environmentLinks.Count == 1 && environmentLinks[0].ServerGuid == serverGuid);
+        }
+
+        /// <summary>
+        /// The servers of the list linked to a target, in link order, as the index lists them.
+        /// </summary>
+        private static List<VelraBexServer> GetIndexServers(IList<SyncServerObject> servers, Guid targetGuid)
+        {
+            return _links.Where(link => link.TargetGuid == targetGuid)
+                .Select(link => new { link, server = servers.FirstOrDefault(s => s.Guid == link.ServerGuid) })
+                .Where(x => x.server != null)
+                .OrderBy(x => x.link.LinkOrder)
+                .Select(x => new VelraBexServer(x.link) { IPAddress = x.server.AgentIPSync })
+                .ToList();
+        }
+
+        /// <summary>
+        /// The Active Directory entries (the environment included) the servers are linked to, each
+        /// with its servers.
+        /// </summary>
+        public static List<OrganizationalUnit> GenerateActiveDirectoryIndex(IList<SyncServerObject> servers)
+        {
+            var units = new List<OrganizationalUnit>();
+            foreach (Guid targetGuid in _links.Select(link => link.TargetGuid).Distinct())
+            {
+                IServerLinksTarget target = FindLinkTarget(targetGuid);
+                List<VelraBexServer> targetServers = GetIndexServers(servers, targetGuid);
+                if (target is SKAgentGroup || targetServers.Count == 0)
+                {
+                    continue;
+                }
+                units.Add(new OrganizationalUnit(targetServers) { OUGuid = targetGuid, OUName = target == null ? string.Empty : target.Name, DN = target == null ? string.Empty : target.FullPath });
+            }
+            return units;
+        }
+
+        /// <summary>
+        /// The agent groups of the internal directory, each with the servers linked to it; a group
+        /// without its own link takes the environment's servers when inheritEnvironmentLinks is set.
+        /// </summary>
+        public static List<AgentGroupContainer> GenerateInternalDirectoryIndex(IList<SyncServerObject> servers, int internalDirectoryId, bool inheritEnvironmentLinks)
+        {
+            SKEnvironment environment = Core.Instance.CurrentEnvironment;
+            SKInternalDirectory directory = InternalDirectory.GetInternalDirectoryList(environment).FirstOrDefault(d => d.Id == internalDirectoryId);
+            if (directory == null)
+            {
+                return null;
+            }
+
+            var containers = new List<AgentGroupContainer>();
+            foreach (SKAgentGroup agentGroup in directory.AgentGroups)
+            {
+                List<VelraBexServer> groupServers = GetIndexServers(servers, agentGroup.Guid);
+                if (groupServers.Count == 0 && inheritEnvironmentLinks && environment != null)
+                {
+                    groupServers = GetIndexServers(servers, environment.Guid);
+                }
+                if (groupServers.Count > 0)
+                {
+                    containers.Add(new AgentGroupContainer(groupServers) { Guid = agentGroup.Guid, Rank = agentGroup.Rank });
+                }
+            }
+            return containers;
         }
     }
 }

@@ -54,7 +54,7 @@ namespace DalsaVio.VelraBex.Plugins.AgentManager
             this.panel1.BatchType = eBatchType.collection;
             this.panel1.CommandPanel = null;
             this.panel1.contextMenuTreeView = null;
-            this.panel1.DatabasePermission = DalsaVio.VelraBex._Types.ePermissions.SmartmodeRight;
+            this.panel1.DatabasePermission = DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EPermission.EnvironmentUpdate;
             this.panel1.Dock = System.Windows.Forms.DockStyle.Left;
             this.panel1.ImageIndex = 21;
             this.panel1.Label = "add_collection";

@@ -329,7 +329,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager {
                 return;
             }
 
-            if (dragData.Gpo.GpoType == GpoType.Server) {
+            if (dragData.Gpo.GpoType == GpoType.ServerConfiguration) {
                 Logger.Instance.LogUserMessage(Messages.GetString("__g_create_servergpo_link_denied__", true), eMessageSeverity.Warning);
             }
             else {

@@ -14,6 +14,7 @@ using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel;
 using DalsaVio.VelraBex.Reporting;
 using DalsaVio.VelraBex.Services;
+using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
 
 namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager
 {
@@ -60,12 +61,12 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager
             }
         }
 
-		public override ePermissions[] PermissionRequired
+		public override EPermission[] PermissionRequired
 		{
 			get
 			{
                 // Only users with environment management permission can open this panel.
-                return new ePermissions[] { ePermissions.EPM_MANAGEMENT };
+                return new EPermission[] { EPermission.ManageEnvironment };
 			}
 		}
 

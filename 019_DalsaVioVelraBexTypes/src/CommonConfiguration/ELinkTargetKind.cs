@@ -14,6 +14,9 @@ namespace DalsaVio.VelraBex.Types.CommonConfiguration
         AgentGroup,
         DefaultActiveDirectoryGroup,
         Environment,
-        OrganizationUnit = OrganizationalUnit, AdGroup = Group, ActiveDirectory = DefaultActiveDirectoryGroup
+        OrganizationUnit = OrganizationalUnit, AdGroup = Group, ActiveDirectory = DefaultActiveDirectoryGroup,
+        Entry = Computer, eAgent = Computer, AD_Computer = Computer, EntryDomain = Domain, ActiveDirectoryDomain = Domain,
+        EntryOrganizationalUnit = OrganizationalUnit, GroupOfEntries = Group, GroupOfEntriesSgm = Group, AD_Group = Group, ActiveDirectoryGroup = Group,
+        ComputerGroup = AgentGroup, MachineGroup = AgentGroup, OrganizationalPerson = User, InternalDirectory = Container, ActiveDirectoryState = DefaultActiveDirectoryGroup
     }
 }

@@ -14,6 +14,11 @@ namespace DalsaVio.VelraBex.Types.RuleUtilities
 	{
 		public IGroup ParentRuleGroup { get; set; }
 
+		/// <summary>
+		/// The policy the rules belong to.
+		/// </summary>
+		public Guid PolicyGuid { get; set; }
+
 		public new Rule this[int index]
 		{
 			get { return List[index] as Rule; }
@@ -93,6 +98,63 @@ namespace DalsaVio.VelraBex.Types.RuleUtilities
 				ordered[i].Rank = i;
 				List.Add(ordered[i]);
 			}
+		}
+
+		/// <summary>
+		/// Adds the rule at the rank of the reference rule, which moves down with every rule after it.
+		/// </summary>
+		public void InsertBefore(Rule rule, Rule reference)
+		{
+			InsertAt(rule, reference.Rank);
+		}
+
+		public void InsertAfter(Rule rule, Rule reference)
+		{
+			InsertAt(rule, reference.Rank + 1);
+		}
+
+		private void InsertAt(Rule rule, int rank)
+		{
+			foreach (Rule other in Rules.Where(r => r.Rank >= rank))
+				other.Rank++;
+			rule.Rank = rank;
+			Add(rule);
+			EnsureRanksAreLocallyValid();
+		}
+
+		public void MoveRuleToTop(Rule rule)
+		{
+			rule.Rank = Rules.Min(r => r.Rank) - 1;
+			EnsureRanksAreLocallyValid();
+		}
+
+		public void MoveRuleToBottom(Rule rule)
+		{
+			rule.Rank = Rules.Max(r => r.Rank) + 1;
+			EnsureRanksAreLocallyValid();
+		}
+
+		/// <summary>
+		/// Swaps the rule with its neighbour of the next lower rank; the first rule stays.
+		/// </summary>
+		public void MoveRuleUp(Rule rule)
+		{
+			SwapRanks(rule, Rules.Where(r => r.Rank < rule.Rank).OrderByDescending(r => r.Rank).FirstOrDefault());
+		}
+
+		public void MoveRuleDown(Rule rule)
+		{
+			SwapRanks(rule, Rules.Where(r => r.Rank > rule.Rank).OrderBy(r => r.Rank).FirstOrDefault());
+		}
+
+		private void SwapRanks(Rule rule, Rule neighbour)
+		{
+			if (neighbour == null)
+				return;
+			int rank = rule.Rank;
+			rule.Rank = neighbour.Rank;
+			neighbour.Rank = rank;
+			EnsureRanksAreLocallyValid();
 		}
 
 		public void ClearAllRulesRids()

@@ -872,6 +872,20 @@ namespace DalsaVio._Controls
 
         #region Publics Functions
 
+        /// <summary>
+        /// Height that shows the header and every line without scrolling.
+        /// </summary>
+        public int PreferedHeight
+        {
+            get
+            {
+                int height = _ColumnHeaderHeight + 2;
+                foreach (ListViewLineEx line in _Lines)
+                    height += line.Bounds.Height;
+                return height;
+            }
+        }
+
         protected bool AllLinesCanFit()
         {
             try
@@ -2460,6 +2474,28 @@ namespace DalsaVio._Controls
         public void SelectAll()
         {
             SetSelectionOnAll(true);
+        }
+
+        /// <summary>
+        /// Selects the lines whose tag matches, and only those.
+        /// </summary>
+        public void SetSelection(Func<object, bool> match)
+        {
+            try
+            {
+                foreach (ListViewLineEx line in _Lines)
+                {
+                    line.Selected = match(line.Tag);
+                }
+                RebuildSelectedLists();
+
+                if (SelectedIndexChanged != null)
+                    SelectedIndexChanged(this, EventArgs.Empty);
+            }
+            catch (Exception e)
+            {
+                Logger.Instance.ShowException(e, Logger.eLogMode.Debug);
+            }
         }
 
         public void SelectLineFromItem(object obj)

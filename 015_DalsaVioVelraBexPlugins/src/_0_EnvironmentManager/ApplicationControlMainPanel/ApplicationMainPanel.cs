@@ -231,6 +231,14 @@ trustedRulePanel.TempRules.PolicyGuid = _currentApplicationControl.PolicyGuid;
 }
 
 /// <summary>
+/// Binds the general settings node to the behavior of the current application control.
+/// </summary>
+private void UpdateGeneralSettings()
+{
+_generalSettingsNode.Tag = _currentApplicationControl.ApplicationControlBehavior;
+}
+
+/// <summary>
 /// Updates the groups
 /// </summary>
 private void UpdateGroups()
@@ -293,7 +301,7 @@ baseNode.Expand();
 
 private static void SetNodeStyle(TreeNode node, IGroup group)
 {
-if (group.State == EEnableState.enumEnableState_Activated)
+if (group.State == EEnableState.Enabled)
 {
 node.ForeColor = DalsaVio._Controls.Drawing.Colors.ControlText;
 node.NodeFont = null;
@@ -305,7 +313,7 @@ node.NodeFont = new Font(node.TreeView.Font, FontStyle.Italic);
 
 private static string GetGroupNodeDisplayText(IGroup group)
 {
-if (group.State != EEnableState.enumEnableState_Activated)
+if (group.State != EEnableState.Enabled)
 return string.Format("{0} ({1})", group.Name, Messages.GetString("__enum_disabled__", true));
 return group.Name;
 }
@@ -499,7 +507,7 @@ SetMenuItemStatus(menuItemCopy, true, true);
 // For the default group, Rename and Delete stay visible but disabled, which matches the checks in
 // BeforeLabelEdit and the delete handler.
 SetMenuItemStatus(menuItemRenameGroup, true);
-if ((e.Node.Tag as IGroup).State == EEnableState.enumEnableState_Activated)
+if ((e.Node.Tag as IGroup).State == EEnableState.Enabled)
 {
 SetMenuItemStatus(menuItemDisable, true, true);
 }
@@ -519,7 +527,7 @@ if (e.Node.Tag is ExtensionRuleGroup && (e.Node.Tag as ExtensionRuleGroup).Name 
 //everything is allowed
 SetMenuItemStatus(menuItemCopy, true, true);
 SetMenuItemStatus(menuItemRenameGroup, true, true);
-if ((e.Node.Tag as IGroup).State == EEnableState.enumEnableState_Activated)
+if ((e.Node.Tag as IGroup).State == EEnableState.Enabled)
 {
 SetMenuItemStatus(menuItemDisable, true, true);
 }
@@ -724,12 +732,12 @@ UpdateGroups();
 
 private void menuItemEnable_Click(object sender, EventArgs e)
 {
-MenuItemEnableDisableClick(applicationControlTreeView.SelectedNode, EEnableState.enumEnableState_Activated);
+MenuItemEnableDisableClick(applicationControlTreeView.SelectedNode, EEnableState.Enabled);
 }
 
 private void menuItemDisable_Click(object sender, EventArgs e)
 {
-MenuItemEnableDisableClick(applicationControlTreeView.SelectedNode, EEnableState.enumEnableState_Deactivated);
+MenuItemEnableDisableClick(applicationControlTreeView.SelectedNode, EEnableState.Disabled);
 }
 
 private void MenuItemEnableDisableClick(TreeNode node, EEnableState newState)

@@ -152,7 +152,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationControlMain
 			listViewLineEx.Items.Add(new ListViewItemEx("LogId", eItemInfo.Normal, false));
 			listViewLineEx.Items.Add(new ListViewItemEx("Description", eItemInfo.Normal, false));
 			listViewLineEx.Items.Add(new ListViewItemEx("GroupName", eItemInfo.Bold, false));
-			listViewLineEx.Italic = (extensionRule.EffectiveState == EEnableState.Disabled);
+			listViewLineEx.Italic = (extensionRule.EffectiveState == ERuleState.Disabled);
 		}
 
 		protected override void ChangeItemState(object item, GpoRulePanel.ItemState newState)

@@ -531,7 +531,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationIdentifierM
 
 				if( importedEntries.Count > 0 &&
 					 ( result == CsvImportResult.Success ||
-						result == CsvImportResult.PartialSuccess ) )
+						result == CsvImportResult.Warning ) )
 				{
 					// DiffLines drops entries already in the list, and the HashSet drops repeats
 					// within the import. For example, 10 lines read with 7 new unique entries give
@@ -568,7 +568,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationIdentifierM
 						importedCount, csvImporter.LineRead ),
 						eMessageSeverity.Informative );
 				}
-				else if( result == CsvImportResult.FormatError )
+				else if( result == CsvImportResult.Error )
 				{
 					// Format errors are reported only for files. A clipboard paste passes no
 					// source name, so it fails without a message.
@@ -591,7 +591,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationIdentifierM
 							eMessageSeverity.Informative );
 					}
 				}
-				else if( result == CsvImportResult.ManyErrors )
+				else if( result == CsvImportResult.Abort )
 				{
 					Logger.Instance.LogUserMessage( Messages.GetString(
 						"__g__csv_import_too_many_errors__" ),
@@ -795,7 +795,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationIdentifierM
 				hashTypeColumn,
 				hashDescription} );
 			lvHashs.Dock = System.Windows.Forms.DockStyle.Fill;
-			lvHashs.LineColoration = DalsaVio._Controls.ListViewColoration.EvenOdd;
+			lvHashs.LineColoration = DalsaVio._Controls.ListViewColoration.TwoLineColoration;
 			lvHashs.Location = new System.Drawing.Point( 0, 25 );
 			lvHashs.Module = 0L;
 			lvHashs.Name = "lvHashs";

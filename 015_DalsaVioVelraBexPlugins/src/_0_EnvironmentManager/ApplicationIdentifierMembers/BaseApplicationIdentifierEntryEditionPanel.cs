@@ -190,7 +190,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationIdentifierM
             this.gbParameters.Controls.Add(this.panelContent);
             this.gbParameters.Controls.Add(this.panDescription);
             this.gbParameters.Dock = DockStyle.Fill;
-            this.gbParameters.ImageId = StaticImageList.eImages.Parameters;
+            this.gbParameters.ImageId = StaticImageList.eImages.settings;
             this.gbParameters.Label = "Paramètres";
             this.gbParameters.Location = new System.Drawing.Point(0, 0);
             this.gbParameters.Name = "gbParameters";
@@ -263,7 +263,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationIdentifierM
             // gbHelp2
             // 
             this.gbHelp2.Controls.Add(this.lbHelp);
-            this.gbHelp2.ImageId = StaticImageList.eImages.Help;
+            this.gbHelp2.ImageId = StaticImageList.eImages.Information_1;
             this.gbHelp2.Label = "Help";
             this.gbHelp2.Location = new System.Drawing.Point(0, 0);
             this.gbHelp2.Name = "gbHelp2";

@@ -1899,11 +1899,11 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.BasePanels
             switch (newState)
             {
                 case ItemState.Enabled:
-                    itemAsSkModel.State = EEnableState.Enable;
+                    itemAsSkModel.State = EEnableState.Enabled;
                     break;
 
                 case ItemState.Disabled:
-                    itemAsSkModel.State = EEnableState.Disable;
+                    itemAsSkModel.State = EEnableState.Disabled;
                     break;
             }
         }

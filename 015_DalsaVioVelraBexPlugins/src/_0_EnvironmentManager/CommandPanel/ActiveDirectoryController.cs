@@ -519,7 +519,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 			if (searchWholeDirectory)
 			{
 				// The result can't be transmitted to the search of DAO, for that we use a Linq request and send result of this request to the result list
-				result.AddRange(DirectoryDao.GetBaseDirectoryObjectList().Where(delegate(DirectoryInterface.Entities.DirectoryObject baseDirObj) { return ((baseDirObj.FullPath.Contains(filter))); })); // Add result of the request Linq
+				result.AddRange(DirectoryDao.GetBaseDirectoryObjectList().Where(delegate(DirectoryInterface.Entities.DirectoryObject baseDirObj) { return ((baseDirObj.DN.Contains(filter))); })); // Add result of the request Linq
 			}
 			// The limit + 1 trick applies to the combined base and search results. The database
 			// groups added afterwards are not counted toward it.
@@ -540,7 +540,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 				TreeNodeBase parentNode = null;
 				bool found = false;
 				// Outside the whole-directory case, matches from another domain are skipped.
-				if (searchWholeDirectory || item.DomainFullName == currentDomainPath)
+				if (searchWholeDirectory || ActiveDirectoryUtils.ExtractFullDomainNameFromDN(item.DN) == currentDomainPath)
 				{
 					SKActiveDirectoryEntry childEntry = BuildDirectoryEntry(item);
 
@@ -776,7 +776,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 			}
 
 			// A non-server policy cannot be linked to a computer known as a server.
-			if (data.Gpo.GpoType != GpoType.Server && entry.Kind == ELinkTargetKind.Entry && IsServer(entry.Name,false)) {
+			if (data.Gpo.GpoType != GpoType.ServerConfiguration && entry.Kind == ELinkTargetKind.Entry && IsServer(entry.Name,false)) {
 				if (displayLogMessage) {
 					Logger.Instance.LogUserMessage(Messages.GetString("__g_create_gpo_link_on_server_denied__"), eMessageSeverity.warning);
 				}
@@ -784,7 +784,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 			}
 
 			// Server policies are always refused here, whatever the target.
-			if (data.Gpo.GpoType == GpoType.Server) {
+			if (data.Gpo.GpoType == GpoType.ServerConfiguration) {
 				if (displayLogMessage) {
 					Logger.Instance.LogUserMessage(Messages.GetString("__g_create_servergpo_link_denied__"), eMessageSeverity.warning);
 				}

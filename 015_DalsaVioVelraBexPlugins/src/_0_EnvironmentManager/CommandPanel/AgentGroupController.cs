@@ -354,7 +354,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 
 			// Links to server policies are always refused on agent groups, even with the right
 			// permission.
-			if (gpoDragData.Gpo.GpoType == Types.GpoType.Server)
+			if (gpoDragData.Gpo.GpoType == Types.GpoType.ServerConfiguration)
 			{
 				if (displayLogMessage)
 				{
@@ -539,7 +539,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 						// EndImport runs even when loading fails, but an exception from
 						// LoadConfiguration skips it.
 						_currentAgentGroup.BeginImport();
-						if (!XmlUtils.LoadConfiguration(_currentAgentGroup, oFdlg.FileName, null))
+						if (!XmlUtils.LoadConfiguration(_currentAgentGroup, oFdlg.FileName, (XmlGenerableEvent)null))
 						{
 							Logger.Instance.LogUserMessage("__g_data_import_failed__", eMessageSeverity.Critical);
 						}

@@ -88,7 +88,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 			// The store's Guid is used as the node key and this controller as its handler, so
 			// later tree events return here.
 			_applicationIdentifierNode = NodeAccessor.CreateNode(_currentIdentifierStore.Name, _currentIdentifierStore.Guid.ToString(), _identifierImageIndex,
-							   this, _currentIdentifierStore, null);
+							   this, _currentIdentifierStore, null, FilterState.NotFiltered);
 			return _applicationIdentifierNode;
 		}
 

@@ -71,7 +71,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
             if (_CurrentCertificatesStore == null)
                 throw new ArgumentException("obj");
             else
-                return NodeAccessor.CreateNode(_CurrentCertificatesStore.Name, Guid.Empty.ToString(), _certificateImageIndex, this, _CurrentCertificatesStore);
+                return NodeAccessor.CreateNode(_CurrentCertificatesStore.Name, Guid.Empty.ToString(), _certificateImageIndex, this, _CurrentCertificatesStore, null, FilterState.NotFiltered);
         }
 
         public void RequestNodes(TreeNodeBase parentNode)

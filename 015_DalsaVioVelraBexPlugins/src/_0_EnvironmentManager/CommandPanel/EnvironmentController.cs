@@ -372,7 +372,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 					);
 
 					#region Check consoleKey
-					if (string.IsNullOrEmpty(TypeCore.Instance.ConsoleKey))
+					if (string.IsNullOrEmpty(_Types.TypeCore.Instance.ConsoleKey))
 					{
 						Logger.Instance.LogUserMessage(Messages.GetString("__g_error_console_certificate__"), eMessageSeverity.severityEmergency);
 						throw new OperationCanceledException();
@@ -724,7 +724,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 				});
 
 			Func<int, Dictionary<Guid, List<GpoIndexDatabaseInfo>>> generateInternalDirectoryFullIndex =
-				Caching.Memoize((dirId) =>
+				Caching.Memoize((int dirId) =>
 				{
 					return GpoLink.GenerateInternalDirectoryFullIndex(dirId);
 				});
@@ -935,7 +935,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 			}
 			var isActiveDirDirectory = indexType == EIndexType.ActiveDirectory || indexType == EIndexType.ActiveAndInternalDirectory;
 
-			Dictionary<string, ApplicationIdentifierConfiguration.EHashType> apphash;
+			Dictionary<string, Types.ApplicationIdentifierConfiguration.EHashType> apphash;
 
 			// The hash values are chosen by directory kind: Active Directory and combined indexes
 			// select Active Directory hashes, and internal indexes use internalDirectoryId.

@@ -203,10 +203,10 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 
 				foreach (GpoType gpoType in Enum.GetValues(typeof(GpoType)))
 				{
-					// The global policy type is the root itself, and script types sit under the
-					// script node, so they get no container of their own.
-					if ((gpoType == GpoType.DomainGlobalGpo) || (gpoType == GpoType.Script) ||
-					    (gpoType == GpoType.ScriptLibrary))
+					// Script, test and action policies sit under the script node, so they get no
+					// container of their own.
+					if ((gpoType == GpoType.Script) || (gpoType == GpoType.Test) ||
+					    (gpoType == GpoType.Action))
 					{
 						continue;
 					}
@@ -234,7 +234,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 			var gpo = sender as SKGpo;
 
 			// Script policies live under the script node, so no container node is made for them.
-			if ((gpo == null) || (gpo.GpoType == GpoType.Script) || (gpo.GpoType == GpoType.ScriptLibrary))
+			if ((gpo == null) || (gpo.GpoType == GpoType.Script) || (gpo.GpoType == GpoType.Test) || (gpo.GpoType == GpoType.Action))
 			{
 				return;
 			}
@@ -342,7 +342,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 			// These results are discarded. The calls are kept only for any loading they do before
 			// the script node is built.
 			Gpo.ListGpoFromGpoTypeByEnvironment(GpoType.Script, this._currentInformation.Environment);
-			Gpo.ListGpoFromGpoTypeByEnvironment(GpoType.ScriptLibrary, this._currentInformation.Environment);
+			Gpo.ListGpoFromGpoTypeByEnvironment(GpoType.Test, this._currentInformation.Environment);
 
 			return ControllerFactory.GetInstance<ScriptController>()?.Create(new DummyStatement());
 		}
@@ -544,13 +544,13 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 			{
 				case GpoType.AgentConfiguration:
 					return GPOContainerController._agentConfigurationImageIndex;
-				case GpoType.CipherConfiguration:
+				case GpoType.Cipher:
 					return GPOContainerController._cipherImageIndex;
-				case GpoType.LegacyScript:
+				case GpoType.Script:
 					return GPOContainerController._scriptsImageIndex;
 				case GpoType.ServerConfiguration:
 					return GPOContainerController._serverConfigurationImageIndex;
-				case GpoType.TmpActions:
+				case GpoType.TemporaryActions:
 					return GPOContainerController._temporaryActionsImageIndex;
 				case GpoType.SecurityPolicy:
 					return GPOContainerController._securityPolicyImageIndex;
@@ -709,12 +709,12 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 		{
 			{GpoType.ServerConfiguration, 0},
 			{GpoType.AgentConfiguration, 1},
-			{GpoType.TmpActions, 2},
+			{GpoType.TemporaryActions, 2},
 			{GpoType.SecurityPolicy, 3},
-			{GpoType.CipherConfiguration, 4},
-			{GpoType.LegacyScript, 5},
-			{GpoType.Script, 6},
-			{GpoType.ScriptLibrary, 7}
+			{GpoType.Cipher, 4},
+			{GpoType.Script, 5},
+			{GpoType.Test, 6},
+			{GpoType.Action, 7}
 		};
 
 		/// <summary>

@@ -182,7 +182,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
             // The script type converter reads a static batch list, which has to be filled with
             // this environment's scripts before temporary actions are shown.
             if (gpo is SKTemporaryActions)
-                SKBatchGuidTypeConverter.BatchList = Services.Gpo.ListGpoFromGpoTypeByEnvironment(GpoType.Batch, Environment);
+                SKBatchGuidTypeConverter.BatchList = Services.Gpo.ListGpoFromGpoTypeByEnvironment(GpoType.Script, Environment);
 
             if (container != null)
                 container.Control = DefaultMainPanel;
@@ -233,7 +233,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
             // time.
             if (_currentGpo.SendVersion > 0)
                 properties.Sent = _currentGpo.SendDate.ToLocalTime().ToString(
-                    ConsoleConfiguration.TimeFormat, CultureInfo.InvariantCulture);
+                    _Types.ConsoleConfiguration.sTimeFormat, CultureInfo.InvariantCulture);
             return properties;
         }
 
@@ -247,14 +247,14 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
             // Computers are shown only when the Active Directory filter includes the Computers
             // flag.
             var filterComputers = (ControllerFactory.GetInstance<ActiveDirectoryController>().EntitiesToShow &
-                                   ADEntityTypes.Computers) == ADEntityTypes.Computers;
+                                   DirectoryInterface.EDirectoryKindFilters.Computers) == DirectoryInterface.EDirectoryKindFilters.Computers;
 
             // Policy data loads lazily from the database the first time details are shown.
             if (!_currentGpo.IsGpoAlreadyLoadedFromDatabase)
                 Services.Gpo.LoadGpoDataFromDatabase(_currentGpo);
 
             if (_currentGpo is SKTemporaryActions)
-                SKBatchGuidTypeConverter.BatchList = Services.Gpo.ListGpoFromGpoTypeByEnvironment(GpoType.Batch, Environment);
+                SKBatchGuidTypeConverter.BatchList = Services.Gpo.ListGpoFromGpoTypeByEnvironment(GpoType.Script, Environment);
 
             DefaultMainPanel.ComputersDisplayed = filterComputers;
             PolicyPanel.ComputersDisplayed = filterComputers;
@@ -299,7 +299,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
                     return _agentConfigurationImageIndex;
                 case GpoType.Cipher:
                     return _cipherImageIndex;
-                case GpoType.Batch:
+                case GpoType.Script:
                     return _scriptsImageIndex;
                 case GpoType.ServerConfiguration:
                     return _serverConfigurationImageIndex;
@@ -700,7 +700,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
             return UserActionResult.Failed;
         }
 
-        private static UserActionResult LoadXmlFromFile(IXmlGenerable xml, XmlNode root, Guid identifier, GpoType gpoType, string fullPath, bool displayUI, bool forceIdentifiers, bool allowConversion)
+        private static UserActionResult LoadXmlFromFile(object xml, XmlNode root, Guid identifier, GpoType gpoType, string fullPath, bool displayUI, bool forceIdentifiers, bool allowConversion)
         {
             string gpoVersion = string.Empty;
             ShowImportGpoUI action = null;

@@ -33,15 +33,16 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
         /// </summary>
         private static readonly Dictionary<GpoType, string> icon_paths = new Dictionary<GpoType, string>
         {
-            { GpoType.Server, "environment_server_settings" },
-            { GpoType.Dynamic, "policy_settings_dynamic_policy" },
-            { GpoType.Encryption, "policy_settings_encryption_policy" },
-            { GpoType.ActionsAndSignal, "policy_script_script" },
-            { GpoType.Static, "policy_settings_static_policy" },
+            { GpoType.ServerConfiguration, "environment_server_settings" },
+            { GpoType.AgentConfiguration, "policy_settings_dynamic_policy" },
+            { GpoType.Cipher, "policy_settings_encryption_policy" },
+            { GpoType.Script, "policy_script_script" },
+            { GpoType.TemporaryActions, "policy_settings_static_policy" },
             { GpoType.SecurityPolicy, "policy_settings_security_policy" },
-            { GpoType.ScriptTest, "policy_script_test" },
-            { GpoType.ScriptAction, "policy_script_action" },
-            { GpoType.EventPolicy, "policy_script_action" }
+            { GpoType.Test, "policy_script_test" },
+            { GpoType.Action, "policy_script_action" },
+            { GpoType.ActionOnDetection, "policy_script_action" },
+            { GpoType.Antivirus, "policy_settings_policies" }
         };
 
         #endregion
@@ -60,7 +61,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
                 new ObservableCollection<GpoTypeVm>(
                     Enum.GetValues(typeof(GpoType))
                         .Cast<GpoType>()
-                        .Where(t => t != GpoType.ScriptTest && t != GpoType.ScriptAction && t != GpoType.EventPolicy)
+                        .Where(t => t != GpoType.Test && t != GpoType.Action && t != GpoType.ActionOnDetection)
                         .Where(t => Core.Instance.Permissions.IsPermitted(Gpo.GpoTypeToPermission(t)))
                         .OrderBy(t => GPOContainerController.GpoTypeRanks.GetValueOrDefault(t, int.MaxValue))
                         .Select(

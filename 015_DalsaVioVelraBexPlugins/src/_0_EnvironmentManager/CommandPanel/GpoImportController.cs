@@ -427,9 +427,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 			// them to Guid.Empty.
 			if (gpo is SKBatch || gpo is UserDefinedTest)
 			{
-				Gpo.ResolveStatementDependencies(gpo as IStackable);
+				Gpo.ResolveStatementDependencies(gpo as ScriptTypes.ScriptConfiguration.IStackable);
 				List<IReferencedStatement> remainingReferencedChildren = new List<IReferencedStatement>();
-				ListReferencedStatements(gpo as IStackable, ref remainingReferencedChildren);
+				ListReferencedStatements(gpo as ScriptTypes.ScriptConfiguration.IStackable, ref remainingReferencedChildren);
 				foreach (IReferencedStatement childStatement in remainingReferencedChildren)
 				{
 					var guid = childStatement.ReferenceGuid;
@@ -450,7 +450,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 		/// Collects referenced statements, keeping one per reference guid. A referenced statement's
 		/// children are not searched. Duplicates are searched through like ordinary statements.
 		/// </summary>
-		private void ListReferencedStatements(IStackable statement, ref List<IReferencedStatement> dummyStatements)
+		private void ListReferencedStatements(ScriptTypes.ScriptConfiguration.IStackable statement, ref List<IReferencedStatement> dummyStatements)
 		{
 			if (dummyStatements == null)
 			{

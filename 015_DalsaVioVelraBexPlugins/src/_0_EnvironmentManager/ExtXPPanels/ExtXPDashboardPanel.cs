@@ -90,7 +90,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels
 				    ReportingConfiguration.ReportingConnection = _clientConnexion;
 				}
 				dashboard.Body.ChartManagerList.Clear ();
-				dashboard.Body.SetChartsParams ();
+				((IChartManager)dashboard.Body).SetChartsParams ();
 			    dashboard.UpdateDashBoard();
 			}
 			catch ( Exception ex )

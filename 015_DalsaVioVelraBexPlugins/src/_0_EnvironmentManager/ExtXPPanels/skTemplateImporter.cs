@@ -434,11 +434,11 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels
                     if (string.IsNullOrEmpty(_rootName))
                     {
                         //root name is the folder name
-                        _rootName = Directory.GetParent(Path.GetDirectoryName(item.Key)).Name;
+                        _rootName = System.IO.Directory.GetParent(Path.GetDirectoryName(item.Key)).Name;
                     }
                     else
                     {
-                        _tmpFolderName = Directory.GetParent(Path.GetDirectoryName(item.Key)).Name;
+                        _tmpFolderName = System.IO.Directory.GetParent(Path.GetDirectoryName(item.Key)).Name;
                         if (!_rootName.Equals(_tmpFolderName))
                         {
                             _result = false;

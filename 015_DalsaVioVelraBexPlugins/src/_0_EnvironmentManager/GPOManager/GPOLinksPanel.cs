@@ -14,6 +14,7 @@ using DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.StatementGuidTypeConvert
 using DalsaVio.VelraBex.Services;
 using DalsaVio.VelraBex.Types;
 using DalsaVio.VelraBex.Types.CommonConfiguration;
+using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
 using DalsaVio.VelraBex.Types.Links;
 using DalsaVio.VelraBex.Types.UserManagement.Permissions;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel;
@@ -112,7 +113,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager
 
             // The converter's list must be filled before rows are added, because each row's
             // condition text is converted through it.
-            SKTestGuidTypeConverter.TestList = Services.Gpo.ListGpoFromGpoTypeByEnvironment(GpoType.Setting, Gpo.Environment);
+            SKTestGuidTypeConverter.TestList = Services.Gpo.ListGpoFromGpoTypeByEnvironment(GpoType.Test, Gpo.Environment);
 
             // Load all links of the gpo
             foreach (var gpoLink in GpoLink.GetGpoLinkListForGpo(Gpo))
@@ -166,7 +167,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager
 
             // Mandatory links are drawn in italics on top of the inherited font, so other style
             // bits such as bold are kept.
-            if (((int)gpoLink.SpecialAttributes & ((int)ELinkSpecialAttributes.Mandatory)) != 0)
+            if (((int)gpoLink.SpecialAttributes & ((int)EGpoSpecialAttributes.IsUndeletable)) != 0)
             {
                 FontStyle fontStyle = row.InheritedStyle.Font.Style | FontStyle.Italic;
                 row.DefaultCellStyle.Font = new Font(row.InheritedStyle.Font, fontStyle);
@@ -239,7 +240,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager
 
             // Removal needs one selected link, the right that matches the policy's type, and the
             // link not being mandatory.
-            if (gpoLink != null && _CurrentPermission != null && _CurrentPermission.IsPermitted(GpoLink.GpoTypeToPermission(gpoLink.Gpo.GpoType)) && ((gpoLink.SpecialAttributes & ELinkSpecialAttributes.Mandatory) == 0))
+            if (gpoLink != null && _CurrentPermission != null && _CurrentPermission.IsPermitted(GpoLink.GpoTypeToPermission(gpoLink.Gpo.GpoType)) && ((gpoLink.SpecialAttributes & EGpoSpecialAttributes.IsUndeletable) == 0))
             {
                 _removeLinkButton.Enabled = true;
             }

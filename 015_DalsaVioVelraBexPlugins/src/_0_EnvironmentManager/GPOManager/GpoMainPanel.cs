@@ -122,12 +122,12 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager
 
 		private void DalsavioLoadComponent()
 		{
-			_GpoLinkTab.Text = Messages.GetString("__g_links__", filtering: true);
-			_exportToolbarButton.Text = Messages.GetString("__g_tbutton_export__", filtering: true);
-			_importToolbarButton.Text = Messages.GetString("__g_tbutton_load__", filtering: true);
-			_undoToolbarButton.Text = Messages.GetString("__g_tbutton_undo__", filtering: true);
-			_checkInToolBarExButton.Text = Messages.GetString("__g_tbutton_checkin__", filtering: true);
-			_checkOutToolbarButton.Text = Messages.GetString("__g_tbutton_checkout__", filtering: true);
+			_GpoLinkTab.Text = Messages.GetString("__g_links__", true);
+			_exportToolbarButton.Text = Messages.GetString("__g_tbutton_export__", true);
+			_importToolbarButton.Text = Messages.GetString("__g_tbutton_load__", true);
+			_undoToolbarButton.Text = Messages.GetString("__g_tbutton_undo__", true);
+			_checkInToolBarExButton.Text = Messages.GetString("__g_tbutton_checkin__", true);
+			_checkOutToolbarButton.Text = Messages.GetString("__g_tbutton_checkout__", true);
 		}
 
 		/// <summary>
@@ -232,12 +232,12 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager
 
 		private void CheckIntoolbarButton_Click(object sender, EventArgs e)
 		{
-			_gpoController.GpoCheckIn(needConfirmation: true);
+			_gpoController.GpoCheckIn(true);
 		}
 
 		private void CheckOutToolbarButton_Click(object sender, EventArgs e)
 		{
-			_gpoController.GpoCheckOut(needConfirmation: true);
+			_gpoController.GpoCheckOut(true);
 		}
 
 		protected override void Dispose(bool disposing)

@@ -75,9 +75,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager
                     // and this cast cannot meet another type.
                     return (GpoType)this.listViewGpo.SelectedItems[0].Tag;
                 }
-                // With nothing selected the getter reports SECURITY, so callers cannot tell an
-                // empty selection from a real SECURITY choice; check CheckSelected first.
-                return GpoType.SECURITY;
+                // With nothing selected the getter reports SecurityPolicy, so callers cannot tell an
+                // empty selection from a real SecurityPolicy choice; check CheckSelected first.
+                return GpoType.SecurityPolicy;
             }
             set
             {
@@ -109,11 +109,6 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager
             List<KeyValuePair<string, GpoType>> sortedGpoTypes = new List<KeyValuePair<string, GpoType>>();
             foreach (GpoType gpoType in Enum.GetValues(typeof(GpoType)))
             {
-                // NOT_APPLICABLE is no creatable type and never appears in the list.
-                if (gpoType == GpoType.NOT_APPLICABLE)
-                {
-                    continue;
-                }
                 sortedGpoTypes.Add(new KeyValuePair<string, GpoType>(GpoName.GetLocalized(gpoType), gpoType));
             }
             // on trie la liste des items pour l'affichage dans le menu contextuel
@@ -137,9 +132,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager
             {
                 // on retire les GPOs qu'il ne faut pas afficher dans ce tableau car elles sont affichées dans un sous-tableau
                 // et on retire les objets pour lesquels on n'a pas les permissions
-                if (sortedGpoType.Value != GpoType.PARENT_CONTROL
-                    && sortedGpoType.Value != GpoType.PARENT_CONTROL_LOGS
-                    && Core.Instance.Permissions.IsPermitted(Gpo.GpoTypeToPermission(sortedGpoType.Value)))
+                if (Core.Instance.Permissions.IsPermitted(Gpo.GpoTypeToPermission(sortedGpoType.Value)))
                 {
                     ListViewItem item = new ListViewItem(sortedGpoType.Key)
                     {

@@ -339,7 +339,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
         {
             if (group is NetworkFirewallRuleCollection)
             {
-                if ((group.State == EEnableState.ENABLED) && _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState == EEnabledDisabledSetting.DISABLED)
+                if ((group.State == EEnableState.Enabled) && _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState == EEnabledDisabledSetting.DISABLED)
                 {
                     node.ForeColor = Colors.ControlText;
                     node.NodeFont = null;
@@ -353,7 +353,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
 
             if (group is WifiAccessPointRuleCollection)
             {
-                if ((group.State == EEnableState.ENABLED) && _currentNetworkSecurity.WifiEncryptionSettings.AllowWifi == eAllowedDenied.Allowed  && _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState == EEnabledDisabledSetting.DISABLED)
+                if ((group.State == EEnableState.Enabled) && _currentNetworkSecurity.WifiEncryptionSettings.AllowWifi == eAllowedDenied.Allowed  && _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState == EEnabledDisabledSetting.DISABLED)
                 {
                     node.ForeColor = Colors.ControlText;
                     node.NodeFont = null;
@@ -375,7 +375,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
         {
             if (group is NetworkFirewallRuleCollection)
             {
-                if ((group.State != EEnableState.ENABLED) || _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState != EEnabledDisabledSetting.DISABLED)
+                if ((group.State != EEnableState.Enabled) || _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState != EEnabledDisabledSetting.DISABLED)
                 {
                     return string.Format("{0} ({1})", group.Name, Messages.GetString("__enum_disabled__"));
                 }
@@ -385,7 +385,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
 
             if (group is WifiAccessPointRuleCollection)
             {
-                if ((group.State != EEnableState.ENABLED) || _currentNetworkSecurity.WifiEncryptionSettings.AllowWifi != eAllowedDenied.Allowed || _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState != EEnabledDisabledSetting.DISABLED)
+                if ((group.State != EEnableState.Enabled) || _currentNetworkSecurity.WifiEncryptionSettings.AllowWifi != eAllowedDenied.Allowed || _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState != EEnabledDisabledSetting.DISABLED)
                 {
                     return string.Format("{0} ({1})", group.Name, Messages.GetString("__enum_disabled__"));
                 }
@@ -591,7 +591,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
                 // Enable and Disable are both greyed out unless ThorState is DISABLED. In that
                 // case Enable is the item shown.
                 bool enabled = _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState == EEnabledDisabledSetting.DISABLED;
-                bool visibleDisable = (group.State == EEnableState.ENABLED) && enabled;
+                bool visibleDisable = (group.State == EEnableState.Enabled) && enabled;
                 menuItemDisable.Visible = visibleDisable;
                 menuItemEnable.Visible = !visibleDisable;
                 menuItemEnable.Enabled = enabled;
@@ -606,12 +606,12 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
 
         private void MenuItemEnable_Click(object sender, EventArgs e)
         {
-            MenuItemEnableDisableClick(_NetworkSecurityComponentsTreeview.SelectedNode, EEnableState.ENABLED);
+            MenuItemEnableDisableClick(_NetworkSecurityComponentsTreeview.SelectedNode, EEnableState.Enabled);
         }
 
         private void MenuItemDisable_Click(object sender, EventArgs e)
         {
-            MenuItemEnableDisableClick(_NetworkSecurityComponentsTreeview.SelectedNode, EEnableState.DISABLED);
+            MenuItemEnableDisableClick(_NetworkSecurityComponentsTreeview.SelectedNode, EEnableState.Disabled);
         }
 
         private void MenuItemEnableDisableClick(TreeNode node, EEnableState newState)

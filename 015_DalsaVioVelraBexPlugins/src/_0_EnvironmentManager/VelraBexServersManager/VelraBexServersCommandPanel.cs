@@ -120,7 +120,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
         public void AddExternalServer(SKServerObject server)
         {
             // Unlike the other actions, this one throws instead of returning false.
-            if (server == null || !CurrentPermissions.IsPermitted(GpoLink.GpoTypeToPermission(GpoType.SES)))
+            if (server == null || !CurrentPermissions.IsPermitted(GpoLink.GpoTypeToPermission(GpoType.ServerConfiguration)))
             {
                 // A missing SES permission also throws ArgumentNullException, not only a null
                 // server.
@@ -134,7 +134,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
 
         public bool RemoveExternalServer(SKServerObject server)
         {
-            if (server == null || !CurrentPermissions.IsPermitted(GpoLink.GpoTypeToPermission(GpoType.SES)))
+            if (server == null || !CurrentPermissions.IsPermitted(GpoLink.GpoTypeToPermission(GpoType.ServerConfiguration)))
             {
                 return false;
             }
@@ -242,7 +242,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
 
         public bool Checkout(SKServerObject server)
         {
-            if (server == null || !CurrentPermissions.IsPermitted(GpoLink.GpoTypeToPermission(GpoType.SES)))
+            if (server == null || !CurrentPermissions.IsPermitted(GpoLink.GpoTypeToPermission(GpoType.ServerConfiguration)))
             {
                 return false;
             }
@@ -262,7 +262,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
 
         public bool Checkin(SKServerObject server)
         {
-            if (server == null || !CurrentPermissions.IsPermitted(GpoLink.GpoTypeToPermission(GpoType.SES)))
+            if (server == null || !CurrentPermissions.IsPermitted(GpoLink.GpoTypeToPermission(GpoType.ServerConfiguration)))
             {
                 return false;
             }
@@ -317,7 +317,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
         public bool UndoCheckout(SKServerObject server)
         {
             var permissions = CurrentPermissions;
-            if (server == null || !permissions.IsPermitted(GpoLink.GpoTypeToPermission(GpoType.SES)))
+            if (server == null || !permissions.IsPermitted(GpoLink.GpoTypeToPermission(GpoType.ServerConfiguration)))
             {
                 return false;
             }

@@ -98,14 +98,14 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
         private void RefreshDataGridView()
         {
             EnvironmentController environmentController = ControllerFactory.GetInstance<EnvironmentController>();
-            serversDataGridView.Columns[serversDataGridView.Columns.IndexOf(Column_LastSyncDate)].DefaultCellStyle.Format = ConsoleConfiguration.TimeFormat;
+            serversDataGridView.Columns[serversDataGridView.Columns.IndexOf(Column_LastSyncDate)].DefaultCellStyle.Format = DalsaVio.VelraBex._Types.ConsoleConfiguration.sTimeFormat;
 
             if (environmentController != null)
             {
                 // The policy list is a static on the converter and is shared globally;
                 // AddExternalServer reads it to fill each row's combo items, so it must be set
                 // before rows are added.
-                DalsaVio.VelraBex.Types.ServersObjects.SKGpoServerGuidTypeConverter.GpoServerList = DalsaVio.VelraBex.Services.Gpo.ListGpoFromGpoTypeByEnvironment(DalsaVio.VelraBex.Types.GpoType.GPO_EXTERNALDIRECTORY_PANEL, environmentController.Current as SKEnvironment);
+                DalsaVio.VelraBex.Types.ServersObjects.SKGpoServerGuidTypeConverter.GpoServerList = DalsaVio.VelraBex.Services.Gpo.ListGpoFromGpoTypeByEnvironment(DalsaVio.VelraBex.Types.GpoType.ServerConfiguration, environmentController.Current as SKEnvironment);
             }
 
             _CurrentServersInformation = serverController.DisplayDetails();
@@ -176,11 +176,11 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
             bool readOnly = true;
 
             imageIndex = _NoneImageIndex;
-            if (server.DBState == EDBState.DB_CHECKOUT)
+            if (server.DBState == EDBState.Locked)
             {
                 imageIndex = _LockedImageIndex;
             }
-            else if (server.DBState == EDBState.DB_MODIFIED)
+            else if (server.DBState == EDBState.CheckedOut)
             {
                 imageIndex = _OuttedImageIndex;
                 readOnly = false;
@@ -260,7 +260,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
 
             if (_CurrentPermissions != null)
             {
-                enableModify = _CurrentPermissions.IsPermitted(Services.GpoLink.GpoTypeToPermission(GpoType.GPO_EXTERNALDIRECTORY_PANEL)) ;
+                enableModify = _CurrentPermissions.IsPermitted(Services.GpoLink.GpoTypeToPermission(GpoType.ServerConfiguration)) ;
             }
 
             bool cortexModify = _CurrentPermissions != null && _CurrentPermissions.IsPermitted(DalsaVio.VelraBex.Types.CommonConfiguration.Enums.EPermission.PERMISSION_ENVIRONMENT_CORTEX_CONFIGURATION_MODIFY);
@@ -299,13 +299,13 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
                 switch (server.DBState)
                 {
                     // State: V
-                    case EDBState.DB_VALID:
+                    case EDBState.None:
                         allOuted = false;
                         enableUndo = false;
                         break;
 
                     // State: R
-                    case EDBState.DB_CHECKOUT:
+                    case EDBState.Locked:
                         allOuted = false;
                         enableRemove = false;
                         allCheckedout = false;
@@ -315,7 +315,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
                         break;
 
                     // State: O
-                    case EDBState.DB_MODIFIED:
+                    case EDBState.CheckedOut:
                         allCheckedout = false;
                         break;
 
@@ -547,7 +547,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
                 {
                     // Double-click checks out only servers in DB_VALID; servers that are checked
                     // out or modified ignore it.
-                    if (server.DBState == EDBState.DB_VALID)
+                    if (server.DBState == EDBState.None)
                     {
                         serverController.Checkout(server);
                         RefreshDataGridView();

@@ -20,6 +20,7 @@ using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Monitoring;
 using DalsaVio.VelraBex.Plugins._2_LogMonitoring.Filters;
 using FilterItem = DalsaVio.VelraBex.Plugins._2_LogMonitoring.Filters.FilterItem;
 using Colors = DalsaVio._Controls.Drawing.Colors;
+using ComboBoxItem = DalsaVio.VelraBex.Reporting.ExtXPChartManager.ComboBoxItem;
 using DalsaVio.VelraBex.Types;
 using DalsaVio.VelraBex.Types.CommonConfiguration;
 using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;

@@ -18,6 +18,9 @@ namespace DalsaVio.VelraBex.Types.CommonConfiguration.Enums
         IsLinkableOnceOnOU = 1 << 3,
         IsTypeLinkableOnceOnOU = 1 << 4,
         IsConditionReadOnly = 1 << 5,
-        NeedsConversion = 1 << 28
+        NeedsConversion = 1 << 28,
+        // link attributes (SKGpoLink.SpecialAttributes) and the names the console plug-ins use
+        Enabled = 1 << 6, OverrideCascading = 1 << 7, BlockInheritance = 1 << 8, BlockOu = BlockInheritance,
+        NoAttribute = None, Secured = IsUndeletable, Special = IsUndeletable, UniqueGpo = IsLinkableOnceOnOU, UniqueType = IsTypeLinkableOnceOnOU
     }
 }

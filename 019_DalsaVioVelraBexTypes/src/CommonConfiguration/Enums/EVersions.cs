@@ -24,6 +24,7 @@ namespace DalsaVio.VelraBex.Types.CommonConfiguration.Enums
 		/// 0x7F.
 		/// </summary>
 		EndpointSecuritySuite         = 0x3F,
-		UltimateSecuritySuite         = (EndpointSecuritySuite | FlexibleDataEncryption)
+		UltimateSecuritySuite         = (EndpointSecuritySuite | FlexibleDataEncryption),
+		USE_FDE_ONLY = FlexibleDataEncryption
 	}
 }

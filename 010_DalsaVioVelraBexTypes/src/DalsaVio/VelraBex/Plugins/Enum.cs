@@ -50,7 +50,8 @@ namespace DalsaVio.VelraBex.Plugins
 		antivirus,
 		collection,
 		undef, remote, UserDefined,
-		BATCH = enforc, ACTION = action, Test = test, agentConfiguration = config
+		BATCH = enforc, ACTION = action, Test = test, agentConfiguration = config,
+		Action = action, Batch = enforc, AntiVirus = antivirus, Cipher = cipher, Ciphers = cipher, Configuration = config, INSTALL_OR_UPDATE = remote
 	}
 
 	public enum eComparison

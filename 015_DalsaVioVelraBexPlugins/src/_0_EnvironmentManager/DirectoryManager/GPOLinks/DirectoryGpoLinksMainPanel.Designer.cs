@@ -75,7 +75,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.GPOLi
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.panDynamicAgent.CurrentPermissions = null;
-            this.panDynamicAgent.GpoType = DalsaVio.VelraBex.Types.GpoType.AgentMainPolicy;
+            this.panDynamicAgent.GpoType = DalsaVio.VelraBex.Types.GpoType.AgentConfiguration;
             this.panDynamicAgent.LinkTarget = null;
             this.panDynamicAgent.Location = new System.Drawing.Point(0, 28);
             this.panDynamicAgent.Name = "panDynamicAgent";
@@ -105,7 +105,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.GPOLi
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.panStaticAgent.CurrentPermissions = null;
-            this.panStaticAgent.GpoType = DalsaVio.VelraBex.Types.GpoType.AgentStaticConfiguration;
+            this.panStaticAgent.GpoType = DalsaVio.VelraBex.Types.GpoType.AgentConfiguration;
             this.panStaticAgent.LinkTarget = null;
             this.panStaticAgent.Location = new System.Drawing.Point(0, 28);
             this.panStaticAgent.Name = "panStaticAgent";
@@ -135,7 +135,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.GPOLi
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.panSecurity.CurrentPermissions = null;
-            this.panSecurity.GpoType = DalsaVio.VelraBex.Types.GpoType.AgentSecurityPolicy;
+            this.panSecurity.GpoType = DalsaVio.VelraBex.Types.GpoType.SecurityPolicy;
             this.panSecurity.LinkTarget = null;
             this.panSecurity.Location = new System.Drawing.Point(0, 28);
             this.panSecurity.Name = "panSecurity";
@@ -165,7 +165,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.GPOLi
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.panEncryption.CurrentPermissions = null;
-            this.panEncryption.GpoType = DalsaVio.VelraBex.Types.GpoType.AgentEncryptionPolicy;
+            this.panEncryption.GpoType = DalsaVio.VelraBex.Types.GpoType.Cipher;
             this.panEncryption.LinkTarget = null;
             this.panEncryption.Location = new System.Drawing.Point(0, 28);
             this.panEncryption.Name = "panEncryption";
@@ -195,7 +195,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.GPOLi
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.panScript.CurrentPermissions = null;
-            this.panScript.GpoType = DalsaVio.VelraBex.Types.GpoType.AgentScriptPolicy;
+            this.panScript.GpoType = DalsaVio.VelraBex.Types.GpoType.Script;
             this.panScript.LinkTarget = null;
             this.panScript.Location = new System.Drawing.Point(0, 28);
             this.panScript.Name = "panScript";

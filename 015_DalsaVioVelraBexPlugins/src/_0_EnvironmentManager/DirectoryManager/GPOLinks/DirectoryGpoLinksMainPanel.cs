@@ -149,7 +149,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.GPOLi
             {
                 // Refreshes the shared test policy list and the product's group list before links
                 // are read, since group consolidation matches parent groups against that list.
-                SKTestGuidTypeConverter.TestList = Gpo.ListGpoFromGpoTypeByEnvironment(GpoType.AgentTestPolicy, controller.Current as SKEnvironment);
+                SKTestGuidTypeConverter.TestList = Gpo.ListGpoFromGpoTypeByEnvironment(GpoType.Test, controller.Current as SKEnvironment);
                 _VelraBexGroups.Clear();
                 _VelraBexGroups.AddRange(GroupService.GetAllGroups((SKEnvironment)controller.Current));
             }

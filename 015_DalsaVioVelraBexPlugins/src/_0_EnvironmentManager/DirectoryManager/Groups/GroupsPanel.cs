@@ -39,7 +39,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.Group
                     _directoryEntry = value;
                     // A new AdGroup is built on every assignment, so a reused panel never shows
                     // the hierarchy of the previous entry.
-                    _AdGroup = new AdGroup { Guid = _directoryEntry.Guid, DN = _directoryEntry.FullPath, Environment = _directoryEntry.Environment };
+                    _AdGroup = new AdGroup { Guid = _directoryEntry.Guid, DN = _directoryEntry.FullPath };
 
                     try {
                         // This fills ParentGroups and GroupMembers in place. The display reads a

@@ -159,7 +159,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.Serve
         /// </summary>
         private void RefreshAvailableServersList()
         {
-            SKGpoServerGuidTypeConverter.GpoServerList = Gpo.ListGpoFromGpoTypeByEnvironment(DalsaVio.VelraBex.Types.GpoType.SERVER, Core.Instance.CurrentEnvironment);
+            SKGpoServerGuidTypeConverter.GpoServerList = Gpo.ListGpoFromGpoTypeByEnvironment(DalsaVio.VelraBex.Types.GpoType.ServerConfiguration, Core.Instance.CurrentEnvironment);
 
             _availableMastersList = new List<SKServerObject>(Server.LoadServersFromDatabase(Core.Instance.CurrentEnvironment));
 
@@ -180,7 +180,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.Serve
             this._appliedServersList = MasterLink.GetMasterLinkListFromTarget(this.ServerTarget);
             this._appliedServersList.Sort(CompareMasterLinkByLinkOrder);
             this.GetInheritedMastersList();
-            bool isServerPermitted = Core.Instance.Permissions.IsPermitted(GpoLink.GpoTypeToPermission(DalsaVio.VelraBex.Types.GpoType.SERVER));
+            bool isServerPermitted = Core.Instance.Permissions.IsPermitted(GpoLink.GpoTypeToPermission(DalsaVio.VelraBex.Types.GpoType.ServerConfiguration));
 
             if (isServerPermitted)
                 this.CheckAppliedServersLists();

@@ -92,7 +92,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager.ViewModels
             {
                 // Templates apply only to ThemisClientPolicy; a null type keeps the selector
                 // disabled.
-                return SelectedPolicyType != null && SelectedPolicyType.Type == GpoType.ThemisClientPolicy;
+                return SelectedPolicyType != null && SelectedPolicyType.Type == GpoType.SecurityPolicy;
             }
         }
 

@@ -16,7 +16,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager.ViewModels
             {
                 new GpoFileInfoVm
                 {
-                    GpoType = GpoType.Security,
+                    GpoType = GpoType.SecurityPolicy,
                     ImportName = "Test",
                     IconName = "/DalsaVio._Resources;component/policy/settings/security_policy.png",
                     GpoTypeName = "Sécurité",

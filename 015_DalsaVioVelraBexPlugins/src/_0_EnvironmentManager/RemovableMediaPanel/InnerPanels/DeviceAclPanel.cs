@@ -384,7 +384,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel.In
                 Items =
                 {
                     new ListViewItemEx("State",
-                        this.ParentGroup.State == EEnableState.Enable ? eItemInfo.Positive : eItemInfo.Normal ,false),
+                        this.ParentGroup.State == EEnableState.Enabled ? eItemInfo.Positive : eItemInfo.Normal ,false),
                     new ListViewItemEx("RuleName" ,eItemInfo.Normal,false),
                 }
             };
@@ -657,7 +657,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel.In
                     // rules from files read earlier stay in _Rules, later files are not read, and
                     // no completion message is logged.
                     if (!XmlUtils.LoadConfiguration(rules,
-                        filename, null))
+                        filename, (XmlGenerableEvent)null))
                     {
                         Logger.Instance.LogUserMessage(
                             Messages.FormatString("Rule import failed : {0}",

@@ -139,7 +139,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel.In
 		#region Rules
 		protected override void AddRule()
 		{
-			using (var neweditor = new DeviceAddEditor(this._currentFamily))
+			using (var neweditor = new DalsaVio.VelraBex.Wizards.DeviceAddEditor((DalsaVio.VelraBex._Types.eDeviceFamily)this._currentFamily))
 			{
 				if (neweditor.ShowDialog(this) == DialogResult.OK)
 				{
@@ -148,9 +148,11 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel.In
 					HashSet<Rule> rulesToSelect = new HashSet<Rule>();
 					foreach (object item in neweditor.DeviceIdentificationList)
 					{
-						DeviceIdentification part = item as DeviceIdentification;
-						if (part == null)
+						// the editor lists the devices in the wizards' types
+						DalsaVio.VelraBex.Wizards.DeviceIdentification found = item as DalsaVio.VelraBex.Wizards.DeviceIdentification;
+						if (found == null)
 							continue;
+						DeviceIdentification part = new DeviceIdentification { DeviceType = (EDeviceType)found.DeviceType, VendorID = found.VendorID, ProductID = found.ProductID, SerialID = found.SerialID, DeviceEnrollmentType = (EDeviceEnrollmentType)found.DeviceEnrollmentType, Description = found.Description };
 
 						DeviceGroupRule rule = new DeviceGroupRule();
 						part.CloneTo(rule);
@@ -211,7 +213,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel.In
 			line.Items.Add(new ListViewItemEx("Description", eItemInfo.NormalFlag, false));
 
 			// Disabled rules are drawn in italics.
-			line.Italic = (rule.EffectiveState == EEnableState.Disable);
+			line.Italic = (rule.EffectiveState == EEnableState.Disabled);
 		}
 		#endregion
 

@@ -19,5 +19,6 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.SystemBehaviorConfiguration.Enu
       DriverName = 1,
       DriverHash = 2,
       Description = 3,
+        ECOL_NONE = All, ECOL_DRIVERNAME = DriverName, ECOL_DRIVERHASHCODE = DriverHash, ECOL_DESCRIPTION = Description
 	}
 }
