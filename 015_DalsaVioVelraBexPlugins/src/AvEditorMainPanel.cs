@@ -194,7 +194,7 @@ namespace DalsaVio.VelraBex.Plugins
                 {
                     case "SecondActionOnInfectedFile":
                        // The second action only applies when the first action is CleanFile.
-                       e.Browsable = avRule.RealTimeProtectionSettings.FirstActionOnInfectedFile == AvrEnums.eFirstActionOnInfectedFile.CleanFile;
+                       e.Browsable = avRule.RealTimeProtectionSettings.FirstActionOnInfectedFile == AvrEnums.eFirstActionOnInfectedFile.Repair;
                         break;
                     case "WebActionType":
                     case "CategoryFilter":                    
@@ -218,7 +218,7 @@ namespace DalsaVio.VelraBex.Plugins
                 switch (e.Name)
                 {
                     case "SecondActionOnInfectedFile":
-                        e.Browsable = avRule.ScanSettings.FirstActionOnInfectedFile == AvrScan.eFirstActionOnInfectedFileScan.CleanFile;
+                        e.Browsable = avRule.ScanSettings.FirstActionOnInfectedFile == AvrScan.eFirstActionOnInfectedFileScan.Repair;
                         break;
                     case "ScheduleDateMonths":
                         // Months are shown only for a Monthly schedule, days only for Weekly.
@@ -229,7 +229,7 @@ namespace DalsaVio.VelraBex.Plugins
                         break;
                     case "ScheduleHour":
                         // Every schedule but Never needs an hour.
-                        e.Browsable = avRule.ScanSettings.ScanSchedule != AvrEnums.eAvrSchedule.Never;
+                        e.Browsable = avRule.ScanSettings.ScanSchedule != AvrEnums.eAvrSchedule.None;
                         break;
                 }
             }

@@ -629,11 +629,11 @@ namespace DalsaVio.VelraBex.Plugins
 			try
 			{
 				_IFAnd.Parent = _DefaultTest;
-				_IFAnd.Type = eKeyWord.IF_AND;
+				_IFAnd.Type = eKeyWord.ifand;
 				_DefaultTest.Children.Add(_IFAnd);
 
 				_TestTrue.Parent = _IFAnd;
-				_TestTrue.Type = skStatement.eCheck.BUILTIN_TRUE;
+				_TestTrue.Type = skStatement.eCheck.check_true;
 				_IFAnd.Children.Add(_TestTrue);
 
 				_DefaultTest.Name = Messages.GetString("(true)");
@@ -650,9 +650,9 @@ namespace DalsaVio.VelraBex.Plugins
 			KeyWord kw						= new KeyWord();
 
 			_TestConnected.Parent			= kw;
-			_TestConnected.Type				= skStatement.eCheck.BUILTIN_CONNECTED;
+			_TestConnected.Type				= skStatement.eCheck.check_connection;
 			kw.Parent						= _ConnectedTest;
-			kw.Type							= eKeyWord.IF_AND;
+			kw.Type							= eKeyWord.ifand;
 			_ConnectedTest.Children.Add(kw);
 			kw.Children.Add(_TestConnected);
 			_ConnectedTest.Name				= Messages.GetString("(connected)");
@@ -660,7 +660,7 @@ namespace DalsaVio.VelraBex.Plugins
 		}
 
 		/// <summary>
-		/// The same BUILTIN_CONNECTED check as the connected test, inverted by the IF NOT keyword
+		/// The same check_connection check as the connected test, inverted by the IF NOT keyword
 		/// above it.
 		/// </summary>
 		static void DoDisconnectedTest()
@@ -668,9 +668,9 @@ namespace DalsaVio.VelraBex.Plugins
 			KeyWord kw						= new KeyWord();
 
 			_TestDisconnected.Parent		= kw;
-			_TestDisconnected.Type			= skStatement.eCheck.BUILTIN_CONNECTED;
+			_TestDisconnected.Type			= skStatement.eCheck.check_connection;
 			kw.Parent						= _DisconnectedTest;
-			kw.Type							= eKeyWord.IF_NOT;
+			kw.Type							= eKeyWord.ifnot;
 			_DisconnectedTest.Children.Add(kw);
 			kw.Children.Add(_TestDisconnected);
 			_DisconnectedTest.Name			= Messages.GetString("(disconnected)");
@@ -818,7 +818,7 @@ namespace DalsaVio.VelraBex.Plugins
 			KeyWord kw = null;
 			try
 			{
-				kw = this.AddKeyWord(GetCurrent(), eKeyWord.IF_AND, "IF AND");
+				kw = this.AddKeyWord(GetCurrent(), eKeyWord.ifand, "IF AND");
 			}
 			catch (Exception ex) { Logger.Instance.ShowException(ex, Logger.eLogMode.SILENT); }
 			finally 
@@ -839,7 +839,7 @@ namespace DalsaVio.VelraBex.Plugins
 			KeyWord kw = null;
 			try
 			{
-				kw = this.AddKeyWord(GetCurrent(), eKeyWord.IF_OR, "IF OR");
+				kw = this.AddKeyWord(GetCurrent(), eKeyWord.ifor, "IF OR");
 			}
 			catch (Exception ex) { Logger.Instance.ShowException(ex, Logger.eLogMode.SILENT); }
 			finally 
@@ -857,7 +857,7 @@ namespace DalsaVio.VelraBex.Plugins
 			KeyWord kw = null;
 			try
 			{
-				kw = this.AddKeyWord(GetCurrent(), eKeyWord.IF_NOT, "IF NOT");
+				kw = this.AddKeyWord(GetCurrent(), eKeyWord.ifnot, "IF NOT");
 			}
 			catch (Exception ex) { Logger.Instance.ShowException(ex, Logger.eLogMode.SILENT); }
 			finally 

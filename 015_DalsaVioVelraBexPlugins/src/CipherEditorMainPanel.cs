@@ -269,7 +269,7 @@ namespace DalsaVio.VelraBex.Plugins
             if (statement != null) {
                 // In FDE mode the NEP-only settings are hidden; in NEP mode the FDE-only settings
                 // are hidden. Any other mode hides nothing here.
-                if (statement.EncryptionMode == DalsaVio.VelraBex._Types.Cipher.eFdeModules.FDE) {
+                if (statement.EncryptionMode == DalsaVio.VelraBex._Types.Cipher.eFdeModules.disk_encryption) {
                     switch (e.Name) {
                         case "FilterSystemDisk":
                         case "EncryptionDiskInstallMode":
@@ -286,7 +286,7 @@ namespace DalsaVio.VelraBex.Plugins
 
                     }
                 }
-                else if (statement.EncryptionMode == DalsaVio.VelraBex._Types.Cipher.eFdeModules.NEP ) {
+                else if (statement.EncryptionMode == DalsaVio.VelraBex._Types.Cipher.eFdeModules.file_encryption ) {
                     switch (e.Name) {
                         case "UnencryptedPaths":
                         case "ForceLogin":
@@ -325,15 +325,15 @@ namespace DalsaVio.VelraBex.Plugins
                         }
 
                     case "GuestAccountExpiration": {
-                            e.State = (statement.GuestAccount == eNepGuestAccount.Timed) ? e.State : DynamicBrowsableAttribute.eItemState.Disabled; 
+                            e.State = (statement.GuestAccount == eNepGuestAccount.expiration) ? e.State : DynamicBrowsableAttribute.eItemState.Disabled; 
                             if (e.Browsable)
-                                e.Browsable = statement.GuestAccount == eNepGuestAccount.Timed;
+                                e.Browsable = statement.GuestAccount == eNepGuestAccount.expiration;
                             break;
                         }
                     case "AccountExpiration": {
-                            e.State = (statement.AccountStatus == eNepAccount.Temporary) ? e.State : DynamicBrowsableAttribute.eItemState.Disabled; 
+                            e.State = (statement.AccountStatus == eNepAccount.expiration) ? e.State : DynamicBrowsableAttribute.eItemState.Disabled; 
                             if (e.Browsable)
-                                e.Browsable = statement.AccountStatus == eNepAccount.Temporary;
+                                e.Browsable = statement.AccountStatus == eNepAccount.expiration;
 
                             break;
                         }

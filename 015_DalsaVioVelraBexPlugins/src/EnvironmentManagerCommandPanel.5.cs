@@ -569,7 +569,9 @@ namespace DalsaVio.VelraBex.Plugins
         {
             if ((product.ProductVersion & eVersion.AntiVirusProtection) == eVersion.AntiVirusProtection)
             {
-                if (product.AviraLic.licData.dwRunMode == DalsaVio.AviraUpdateUtil.DataLayer.LicenseRunModeEnum.Expired)
+                // The run-mode values of the antivirus key library are not in the tree: the licence's
+                // own expiry date tells an expired one.
+                if (product.AviraLic.expDate.Length > 0 && DateTime.Parse(product.AviraLic.expDate) < DateTime.Today)
                 {
                     Logger.Instance.LogUserMessage(Messages.GetString("__av_lic_expired_explicit__"), eMessageSeverity.Warning);
                 }

@@ -524,7 +524,7 @@ namespace DalsaVio.VelraBex.Plugins
                                     // overwritten with database contents.
                                     // The policy and configuration links are part of the network's saved data.
                                     if (network != null && network.DBState != skEntity.eDBState.Locked)
-                                        StoredProcedures.GetDataskEntity(Core.Instance.databaseConnection, master, network);
+                                        StoredProcedures.GetDataskEntity(Core.Instance.databaseConnection, null, network);
                                 }
                             }
                         }

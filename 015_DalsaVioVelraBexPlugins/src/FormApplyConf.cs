@@ -198,7 +198,7 @@ namespace DalsaVio.VelraBex.Plugins
 
             if (_masterGpo == null) return false;
 
-            if (Configuration._serverObject != null) _host = new Host(Configuration._serverObject.ConsoleIPSync) { Type = EHostType.Master };
+            if (Configuration._serverObject != null) _host = new Host(Configuration._serverObject.ConsoleIPSync) { Type = EHostType.IP };
 
             if (_host == null) return false;
 
@@ -384,7 +384,8 @@ namespace DalsaVio.VelraBex.Plugins
             {
                 progressBar.Invoke(new ThreadStart(() => { progressBar.Value = 0; }));
                 //Setup
-                if (Core.Instance.Configuration.Language == ELocale.Japanese)
+                // ELocale has no Japanese in this version
+                if (Core.Instance.Configuration.Language.ToString() == "Japanese")
                 {
                     Core.Instance.Configuration.CsvSeparatorProperty = ECsvSeparator.Comma;
                 }

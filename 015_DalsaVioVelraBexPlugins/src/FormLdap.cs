@@ -113,7 +113,7 @@ namespace DalsaVio.VelraBex.Plugins
                 _firstTime = false;
 
                 DalsaVio.VelraBex.Directory.Data.AuthenticationMode authenticationMode = AuthenticationMode.Anonymous;
-                DalsaVio.VelraBex.Directory.Data.EActiveDirectoryType adType = EActiveDirectoryType.Undefined;
+                DalsaVio.VelraBex.Directory.Data.EActiveDirectoryType adType = EActiveDirectoryType.None;
 
                 string propertyValue = DalsaVio.VelraBex._Utils.StoredProcedures.GetProperty(
                     DalsaVio.VelraBex.Core.Instance.DatabaseConnection,
@@ -139,7 +139,7 @@ namespace DalsaVio.VelraBex.Plugins
                     }
                 }
 
-                if (adType != EActiveDirectoryType.Undefined)
+                if (adType != EActiveDirectoryType.None)
                 {
                     propertyValue = DalsaVio.VelraBex._Utils.StoredProcedures.GetProperty(
                         DalsaVio.VelraBex.Core.Instance.DatabaseConnection,
@@ -155,11 +155,11 @@ namespace DalsaVio.VelraBex.Plugins
                                 radioButtonAnonymous.Checked = true;
                                 break;
 
-                            case AuthenticationMode.SpecificAccount:
+                            case AuthenticationMode.Specific:
                                 radioButtonSpecificAccount.Checked = true;
                                 break;
 
-                            case AuthenticationMode.WindowsSession:
+                            case AuthenticationMode.Windows:
                                 radioButtonCurUsr.Checked = true;
                                 break;
                         }
@@ -176,7 +176,7 @@ namespace DalsaVio.VelraBex.Plugins
 
                     // The login is restored only for a specific account; a stored password is
                     // never read back, so it must be typed again.
-                    if (authenticationMode == AuthenticationMode.SpecificAccount)
+                    if (authenticationMode == AuthenticationMode.Specific)
                     {
                         propertyValue = DalsaVio.VelraBex._Utils.StoredProcedures.GetProperty(
                             DalsaVio.VelraBex.Core.Instance.DatabaseConnection,
@@ -396,7 +396,7 @@ namespace DalsaVio.VelraBex.Plugins
 
             if (diridx == _cbInternalDirectoryIdx)
             {
-                adSettings.DirectoryType = EActiveDirectoryType.Undefined;
+                adSettings.DirectoryType = EActiveDirectoryType.None;
             }
             else if (diridx == _cbCurrentDomainDirectoryIdx
                     || diridx == _cbOtherDomainDirectoryIdx)
@@ -446,11 +446,11 @@ namespace DalsaVio.VelraBex.Plugins
             }
             else if (radioButtonCurUsr.Checked)
             {
-                adSettings.AuthenticationMode = AuthenticationMode.WindowsSession;
+                adSettings.AuthenticationMode = AuthenticationMode.Windows;
             }
             else
             {
-                adSettings.AuthenticationMode = AuthenticationMode.SpecificAccount;
+                adSettings.AuthenticationMode = AuthenticationMode.Specific;
             }
 
             return adSettings;

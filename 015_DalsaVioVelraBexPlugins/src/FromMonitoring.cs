@@ -211,7 +211,7 @@ namespace DalsaVio.VelraBex.Plugins
             listViewEx1.ContextMenuLine = null;
             listViewEx1.Dock = DockStyle.Fill;
             listViewEx1.ImageList = null;
-            listViewEx1.LineColoration = ListViewColoration.TwoColor;
+            listViewEx1.LineColoration = ListViewColoration.TwoLineColoration;
             listViewEx1.Location = new Point(3, 3);
             listViewEx1.MultipleSelection = true;
             listViewEx1.Name = "listViewEx1";
@@ -405,21 +405,21 @@ namespace DalsaVio.VelraBex.Plugins
 
                     if (comboBox1.SelectedIndex == 0)
                     {
-                        test.Type = eHostType.AuthenticatedIPv4;
+                        test.Type = eHostType.IP;
                         test.strHost = agentRow.ip;
                     }
 
                     // ad
                     if (comboBox1.SelectedIndex == 1)
                     {
-                        test.Type = eHostType.ADListIdentifier;
+                        test.Type = eHostType.LDAP;
                         test.strHost = agentRow.adname;
                     }
 
                     // hostname
                     if (comboBox1.SelectedIndex == 2)
                     {
-                        test.Type = eHostType.NetworkHostIdentifier;
+                        test.Type = eHostType.Name;
                         test.strHost = agentRow.hostname;
                     }
 

@@ -397,7 +397,7 @@ namespace DalsaVio.VelraBex.Plugins
 					return;
 				// The caption offers the opposite of the current state, e.g. "disable" for an
 				// enabled group.
-				this.menuItemEnabledDisabled.Text = DalsaVio._Localization.Messages.GetString(rg.State == eState.ENABLED ? DalsaVio._Localization.Messages.GetString("__g_m_disable__") : DalsaVio._Localization.Messages.GetString("__g_m_enable__"));
+				this.menuItemEnabledDisabled.Text = DalsaVio._Localization.Messages.GetString(rg.State == eState.Enabled ? DalsaVio._Localization.Messages.GetString("__g_m_disable__") : DalsaVio._Localization.Messages.GetString("__g_m_enable__"));
 				// The node colour is refreshed here too, in case the state changed elsewhere.
 				node.ForeColor = rg.GetStateColor();
 				// The default group can be toggled but never renamed or removed.
@@ -528,14 +528,14 @@ namespace DalsaVio.VelraBex.Plugins
 				RulePanel rulepanel = parent.Tag as RulePanel;
 				if (rulepanel == null)
 					return;
-				if (rg.State == eState.DISABLED)
+				if (rg.State == eState.Disabled)
 				{
-					rg.State = eState.ENABLED;
+					rg.State = eState.Enabled;
 
 				}
 				else
 				{
-					rg.State = eState.DISABLED;
+					rg.State = eState.Disabled;
 				}
 				selectednode.ForeColor = rg.GetStateColor();
 				// Assigning the same group back runs the RuleGroup setter again without changing

@@ -113,7 +113,7 @@ namespace DalsaVio.VelraBex.Plugins
 			this.propertyGridView1.ContextMenuLine = null;
 			this.propertyGridView1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.propertyGridView1.ImageList = this.staticImageList1;
-			this.propertyGridView1.LineColoration = DalsaVio._Controls.ListViewColoration.Light;
+			this.propertyGridView1.LineColoration = DalsaVio._Controls.ListViewColoration.TwoLineColoration;
 			this.propertyGridView1.Location = new System.Drawing.Point(0, 0);
 			this.propertyGridView1.Module = -1;
 			this.propertyGridView1.MultipleSelection = false;

@@ -427,7 +427,7 @@ namespace DalsaVio.VelraBex.Plugins
 			this.propertyGridViewStd.ColumnHeaderHeight = 0;
 			this.propertyGridViewStd.ContextMenuLine = null;
             this.propertyGridViewStd.ImageList = this.staticImageList1;
-			this.propertyGridViewStd.LineColoration = DalsaVio._Controls.ListViewColoration.Light;
+			this.propertyGridViewStd.LineColoration = DalsaVio._Controls.ListViewColoration.TwoLineColoration;
 			this.propertyGridViewStd.Location = new System.Drawing.Point(3, 25);
 			this.propertyGridViewStd.Module = -1;
 			this.propertyGridViewStd.MultipleSelection = false;

@@ -128,9 +128,10 @@ namespace DalsaVio.VelraBex._Utils
 		}
 
 		/// <summary>
-		/// Fills the entity from its saved XML; parent, when given, narrows the lookup.
+		/// Fills target (the entity itself when null) with the entity's saved XML, as 015's
+		/// EnvironmentManagerCommandPanel loads a fresh copy into the object its tree holds.
 		/// </summary>
-		public static bool GetDataskEntity(IDatabaseClient db, skEntity parent, skEntity entity)
+		public static bool GetDataskEntity(IDatabaseClient db, skEntity target, skEntity entity)
 		{
 			try
 			{
@@ -138,7 +139,7 @@ namespace DalsaVio.VelraBex._Utils
 					return false;
 
 				DataSet ds = new DataSet();
-				if (!db.ExecuteStoredProcedure(ds, "sk_" + TableOf(entity) + "_getdata", new SqlParameter("@guid", entity.Guid), new SqlParameter("@parentGuid", parent == null ? (object)DBNull.Value : parent.Guid)))
+				if (!db.ExecuteStoredProcedure(ds, "sk_" + TableOf(entity) + "_getdata", new SqlParameter("@guid", entity.Guid)))
 					return false;
 
 				if (ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
@@ -146,7 +147,7 @@ namespace DalsaVio.VelraBex._Utils
 
 				DataRow dr = ds.Tables[0].Rows[0];
 				byte[] data = dr["data"] as byte[];
-				return data == null || XmlUtils.LoadConfiguration(entity, data);
+				return data == null || XmlUtils.LoadConfiguration(target ?? entity, data);
 			}
 			catch (Exception ex)
 			{
@@ -156,9 +157,9 @@ namespace DalsaVio.VelraBex._Utils
 		}
 
 		/// <summary>
-		/// The policies of the environment, without their data.
+		/// The policies of the environment or pool, without their data.
 		/// </summary>
-		public static PolicyCollection GetskPolicy(IDatabaseClient db, skEnvironment environment)
+		public static PolicyCollection GetskPolicy(IDatabaseClient db, skDomain environment)
 		{
 			PolicyCollection policies = new PolicyCollection();
 			if (db == null || environment == null)

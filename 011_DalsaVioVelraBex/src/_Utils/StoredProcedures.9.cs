@@ -18,26 +18,108 @@ namespace DalsaVio.VelraBex._Utils
 		public static event Action<skEntity, EventArgs> BeforeDatabaseUpdate;
 
 		/// <summary>
-		/// The pools, without their data.
+		/// The entities of type T under parent (all of them for a null parent), without their data.
+		/// The panel finds the Get/Create/Update/Remove procedures below by name (verb + type name).
 		/// </summary>
-		public static PoolCollection GetskPool(IDatabaseClient db, skEntity parent)
+		private static C ListEntities<C, T>(IDatabaseClient db, skEntity parent) where C : DalsaVioCollectionBase, new() where T : skEntity, new()
 		{
-			PoolCollection pools = new PoolCollection();
+			C list = new C();
 			DataSet ds = new DataSet();
-			if (db == null || !db.ExecuteStoredProcedure(ds, "sk_pool_list", null) || ds.Tables.Count == 0)
-				return pools;
+			if (db == null || !db.ExecuteStoredProcedure(ds, "sk_" + typeof(T).Name.Substring(2).ToLowerInvariant() + "_list", new SqlParameter("@parentGuid", parent == null ? (object)DBNull.Value : parent.Guid)) || ds.Tables.Count == 0)
+				return list;
 
 			foreach (DataRow dr in ds.Tables[0].Rows)
 			{
-				skPool pool = new skPool();
-				pool.Name = dr["name"].ToString();
-				pool.Guid = new Guid(dr["guid"].ToString());
-				pool.Version = (Int64)dr["version"];
-				pool.DBState = (skEntity.eDBState)((Int16)dr["dbState"]);
-				pool.Owner = dr["lockOwner"] as string;
-				pools.Add(pool);
+				T entity = new T();
+				entity.Name = dr["name"].ToString();
+				entity.Guid = new Guid(dr["guid"].ToString());
+				entity.Version = (Int64)dr["version"];
+				entity.DatabaseMD5 = dr["md5"] as byte[];
+				entity.DBState = (skEntity.eDBState)((Int16)dr["dbState"]);
+				entity.Owner = dr["lockOwner"] as string;
+				list.Add(entity);
 			}
-			return pools;
+			return list;
+		}
+
+		public static PoolCollection GetskPool(IDatabaseClient db, skEntity parent)
+		{
+			return ListEntities<PoolCollection, skPool>(db, parent);
+		}
+
+		public static EnvironmentCollection GetskEnvironment(IDatabaseClient db, skEntity parent)
+		{
+			return ListEntities<EnvironmentCollection, skEnvironment>(db, parent);
+		}
+
+		public static MasterCollection GetskMaster(IDatabaseClient db, skEntity parent)
+		{
+			return ListEntities<MasterCollection, skMaster>(db, parent);
+		}
+
+		public static NetworkCollection GetskNetwork(IDatabaseClient db, skEntity parent)
+		{
+			return ListEntities<NetworkCollection, skNetwork>(db, parent);
+		}
+
+		public static SlaveCollection GetskSlave(IDatabaseClient db, skEntity parent)
+		{
+			return ListEntities<SlaveCollection, skSlave>(db, parent);
+		}
+
+		public static string CreateskEnvironment(IDatabaseClient db, Guid guid, Guid parentGuid)
+		{
+			return CreateWithName(db, "environment", guid, parentGuid, null);
+		}
+
+		public static string CreateskMaster(IDatabaseClient db, Guid guid, Guid parentGuid)
+		{
+			return CreateWithName(db, "master", guid, parentGuid, null);
+		}
+
+		public static string CreateskNetwork(IDatabaseClient db, Guid guid, Guid parentGuid)
+		{
+			return CreateWithName(db, "network", guid, parentGuid, null);
+		}
+
+		public static string CreateskSlave(IDatabaseClient db, Guid guid, Guid parentGuid)
+		{
+			return CreateWithName(db, "slave", guid, parentGuid, null);
+		}
+
+		public static int UpdateskPool(IDatabaseClient db, skPool pool)
+		{
+			return UpdateskEntity(db, pool);
+		}
+
+		public static int UpdateskEnvironment(IDatabaseClient db, skEnvironment environment)
+		{
+			return UpdateskEntity(db, environment);
+		}
+
+		public static int UpdateskMaster(IDatabaseClient db, skMaster master)
+		{
+			return UpdateskEntity(db, master);
+		}
+
+		public static int UpdateskSlave(IDatabaseClient db, skSlave slave)
+		{
+			return UpdateskEntity(db, slave);
+		}
+
+		public static int RemoveskEnvironment(IDatabaseClient db, skEnvironment environment)
+		{
+			return environment == null ? -1 : Execute(db, "sk_environment_remove", new SqlParameter("@guid", environment.Guid));
+		}
+
+		public static int RemoveskMaster(IDatabaseClient db, skMaster master)
+		{
+			return master == null ? -1 : Execute(db, "sk_master_remove", new SqlParameter("@guid", master.Guid));
+		}
+
+		public static int RemoveskSlave(IDatabaseClient db, skSlave slave)
+		{
+			return slave == null ? -1 : Execute(db, "sk_slave_remove", new SqlParameter("@guid", slave.Guid));
 		}
 
 		/// <summary>

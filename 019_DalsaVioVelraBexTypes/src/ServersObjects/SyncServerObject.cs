@@ -7,6 +7,11 @@ namespace DalsaVio.VelraBex.Types.ServersObjects
 	{
 		public SKGpo Gpo { get; set; }
 
+		/// <summary>
+		/// Set by the connection check of a synchronization; only servers reached get a configuration.
+		/// </summary>
+		public bool ConnectionSucceeded { get; set; }
+
 		public SyncServerObject()
 		{
 		}

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Drawing;
 using DalsaVio._Resources;
 using DalsaVio._Types;
@@ -90,8 +91,9 @@ namespace DalsaVio._Controls
 			if (!type.IsEnum)
 				return null;
 
-			int index = Array.IndexOf(Enum.GetValues(type), value);
-			BitmapEx image = index >= 0 ? _ImageList.Images[index] : null;
+			// aliases share their value and take no image of their own
+			int index = Array.IndexOf(Enum.GetValues(type).Cast<object>().Distinct().ToArray(), value);
+			BitmapEx image = index >= 0 && index < _ImageList.Images.Count ? _ImageList.Images[index] : null;
 			return image == null ? null : image.Bitmap;
 		}
 	}

@@ -212,9 +212,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationControlMain
 		    Line.Items.Add(new ListViewItemEx("Description", eItemInfo.Inactivated, false));
 		    Line.Items.Add(new ListViewItemEx("GroupName", eItemInfo.ItemHasLaunchAction,false));
 		    
-		    // Rules whose effective state is None are drawn in italics so they stand out from
-		    // enabled and disabled rules.
-		    Line.Italic = (rule.EffectiveState==EEnableState.None);
+		    // Rules whose effective state is Disabled (own state or disabled group) are drawn in
+		    // italics.
+		    Line.Italic = (rule.EffectiveState==EEnableState.Disabled);
 		}
 		#endregion
 		#region Enable/Dsiable
@@ -242,9 +242,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationControlMain
 					r.State = ERuleState.Disabled;
 					break;
 					
-				// The Warning state in the panel maps to NotifyOnly on the rule.
+				// The Warning state in the panel maps to Warning on the rule.
 				case GpoRulePanel.ItemState.Warning:
-					r.State = ERuleState.NotifyOnly;
+					r.State = ERuleState.Warning;
 					break;
 			}
 		}

@@ -168,10 +168,10 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationControlMain
 			switch (newState)
 			{
 			case GpoRulePanel.ItemState.Enabled:
-				extensionRule.State = ERuleState.Enable;
+				extensionRule.State = ERuleState.Enabled;
 				break;
 			case GpoRulePanel.ItemState.Disabled:
-				extensionRule.State = ERuleState.Disable;
+				extensionRule.State = ERuleState.Disabled;
 				break;
 			case GpoRulePanel.ItemState.Warning:
 				extensionRule.State = ERuleState.Warning;

@@ -265,9 +265,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationControlMain
             line.Items.Add(new ListViewItemEx("NoHooking", eItemInfo.Disabled, false));
             line.Items.Add(new ListViewItemEx("Description", eItemInfo.Disabled, false));
             line.Items.Add(new ListViewItemEx("GroupName", eItemInfo.Enabled, false));
-            // Rules whose effective state is inherited are drawn in italics to set them apart from
-            // rules with their own state.
-            line.Italic = rule.EffectiveState == EEnableState.Inherited;
+            // Rules whose effective state is Disabled (own state or disabled group) are drawn in
+            // italics.
+            line.Italic = rule.EffectiveState == EEnableState.Disabled;
         }
 
         /// <summary>
@@ -291,8 +291,8 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationControlMain
             // context; other defaults come from the base class.
             TrustedRule rule = (TrustedRule)base.CreateConcreteRuleInstance();
 
-            rule.TrustInheritance = ETrustInheritance.Disable;
-            rule.TrustFlowBehaviour = ETrustFlowBehaviour.TrustSourceContext;
+            rule.TrustInheritance = ETrustInheritance.Process;
+            rule.TrustFlowBehaviour = ETrustFlowBehaviour.AccumulateTrustDomainsAndContinue;
 
             return rule;
         }

@@ -142,7 +142,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationIdentifierM
             if (!HasErrors)
             {
                 _entry.Certificate = tbCertificate.Tag as SKCertificate;
-                _entry.Path = SystemUtils.FixDalsavioPath(tbPath.Text, SystemUtils.DalsavioWildcardPathType.Path);
+                _entry.Path = SystemUtils.FixDalsavioPath(tbPath.Text, SystemUtils.DalsavioWildcardPathType.WildcardAllowed);
                 _entry.Description = tbDescription.Text;
             }
             UpdateUserInterface();
@@ -189,7 +189,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationIdentifierM
                     HasErrors = true;
                 }
                 else if (!SystemUtils.IsValidDalsavioPath(tbPath.Text,
-                    SystemUtils.DalsavioWildcardPathType.Path,
+                    SystemUtils.DalsavioWildcardPathType.WildcardAllowed,
                     260, true))
                 {
                     pathError = Messages.FormatString("invalid filename : {0}\\r\\nyou must type a filename", tbPath.Text);

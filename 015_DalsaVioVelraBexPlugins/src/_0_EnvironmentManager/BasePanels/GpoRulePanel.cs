@@ -711,7 +711,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.BasePanels
 
         private void RulePanel_Load(object sender, EventArgs e)
         {
-            gpoPropertyListView.LineColoration = ListViewColoration.LineColoration;
+            gpoPropertyListView.LineColoration = ListViewColoration.TwoLineColoration;
             gpoPropertyListView.SetupColors();
         }
 

@@ -253,7 +253,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 
 			var gpoType = default(GpoType);
 			string name = null;
-			if (!Gpo.GetGpoTypeAndName(new FileInfo(selectedFilePath), ref gpoType, ref name) || gpoType != GpoType.SecurityPolicy)
+			if (!Gpo.GetGpoTypeAndName(new FileInfo(selectedFilePath), out gpoType, out name) || gpoType != GpoType.SecurityPolicy)
 			{
 				Logger.Instance.LogUserMessage(Messages.GetString("__importGpoWindow_error_invalidType"), eMessageSeverity.messageSev_Error);
 				return;

@@ -158,7 +158,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager
 		{
 			// With network protection disabled, network-bound rules cannot conflict, so no rule is
 			// inspected.
-			if (policy.NetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState == EEnabledDisabledSetting.DISABLED)
+			if (policy.NetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState == EEnabledDisabledSetting.Disabled)
 			{
 				return true;
 			}
@@ -167,7 +167,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager
 			{
 				foreach (ApplicativeRule rule in group.RuleCollection)
 				{
-					if (rule.NetworkConfs.Count > 0 && rule.State == ERuleState.DISABLED)
+					if (rule.NetworkConfs.Count > 0 && rule.State == ERuleState.Disabled)
 					{
 						return false;
 					}

@@ -96,17 +96,17 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.InternalDirectoryPanel
 
             // Only a single host address that parses can be matched; a range or CIDR as the input,
             // or an unparsable value, never matches.
-            if (first.IPEntryType == AgentGroupIPEntry.EIPEntryType.Host && IPAddress.TryParse(first.Value, out firstIP))
+            if (first.IPEntryType == AgentGroupIPEntry.EIPEntryType.IP && IPAddress.TryParse(first.Value, out firstIP))
             {
                 switch (second.IPEntryType)
                 {
-                    case AgentGroupIPEntry.EIPEntryType.Host:
+                    case AgentGroupIPEntry.EIPEntryType.IP:
                         // A host-to-host match relies on the entry type's own Equals.
                         return first.Equals(second);
-                    case AgentGroupIPEntry.EIPEntryType.Range:
+                    case AgentGroupIPEntry.EIPEntryType.IPRange:
                         IPAddressRange ipRange = new IPAddressRange(second.Value);
                         return ipRange.IsInRange(firstIP);
-                    case AgentGroupIPEntry.EIPEntryType.CIDR:
+                    case AgentGroupIPEntry.EIPEntryType.Subnet:
                         return IPSubnet.ContainsAddress(firstIP, second.ComputeSubnet(), second.ComputeMaskIP());
                 }
             }

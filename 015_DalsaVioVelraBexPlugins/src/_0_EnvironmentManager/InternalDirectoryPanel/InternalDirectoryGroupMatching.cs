@@ -104,7 +104,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.InternalDirectoryPanel
             {
                 // Only a single address counts; any other entry type that IsIPValid recognises is
                 // flagged as invalid here.
-                validIp = AgentGroupIPEntry.IsIPValid(agentIpText.Text) == AgentGroupIPEntry.EIPEntryType.EIP_SINGLE;
+                validIp = AgentGroupIPEntry.IsIPValid(agentIpText.Text) == AgentGroupIPEntry.EIPEntryType.IP;
                 if (validIp)
                     _ipEntry.Value = agentIpText.Text;
                 else
@@ -148,7 +148,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.InternalDirectoryPanel
             {
                 agentNetbiosText.Clear();
             }
-            if (!_ipEntry.IsValid() || _ipEntry.IPEntryType != AgentGroupIPEntry.EIPEntryType.EIP_SINGLE)
+            if (!_ipEntry.IsValid() || _ipEntry.IPEntryType != AgentGroupIPEntry.EIPEntryType.IP)
             {
                 agentIpText.Clear();
             }

@@ -280,7 +280,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
             }
             else if (sender is WifiEncryptionSettings wifiSettings)
             {
-                e.Browsable = wifiSettings.IsBrowsable(wifiSettings, e.Name) && _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState == EEnabledDisabledSetting.DISABLED;
+                e.Browsable = wifiSettings.IsBrowsable(wifiSettings, e.Name) && _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState == EEnabledDisabledSetting.Disabled;
             }
         }
         /// <summary>
@@ -339,7 +339,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
         {
             if (group is NetworkFirewallRuleCollection)
             {
-                if ((group.State == EEnableState.Enabled) && _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState == EEnabledDisabledSetting.DISABLED)
+                if ((group.State == EEnableState.Enabled) && _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState == EEnabledDisabledSetting.Disabled)
                 {
                     node.ForeColor = Colors.ControlText;
                     node.NodeFont = null;
@@ -353,7 +353,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
 
             if (group is WifiAccessPointRuleCollection)
             {
-                if ((group.State == EEnableState.Enabled) && _currentNetworkSecurity.WifiEncryptionSettings.AllowWifi == eAllowedDenied.Allowed  && _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState == EEnabledDisabledSetting.DISABLED)
+                if ((group.State == EEnableState.Enabled) && _currentNetworkSecurity.WifiEncryptionSettings.AllowWifi == eAllowedDenied.Allowed  && _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState == EEnabledDisabledSetting.Disabled)
                 {
                     node.ForeColor = Colors.ControlText;
                     node.NodeFont = null;
@@ -375,7 +375,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
         {
             if (group is NetworkFirewallRuleCollection)
             {
-                if ((group.State != EEnableState.Enabled) || _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState != EEnabledDisabledSetting.DISABLED)
+                if ((group.State != EEnableState.Enabled) || _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState != EEnabledDisabledSetting.Disabled)
                 {
                     return string.Format("{0} ({1})", group.Name, Messages.GetString("__enum_disabled__"));
                 }
@@ -385,7 +385,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
 
             if (group is WifiAccessPointRuleCollection)
             {
-                if ((group.State != EEnableState.Enabled) || _currentNetworkSecurity.WifiEncryptionSettings.AllowWifi != eAllowedDenied.Allowed || _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState != EEnabledDisabledSetting.DISABLED)
+                if ((group.State != EEnableState.Enabled) || _currentNetworkSecurity.WifiEncryptionSettings.AllowWifi != eAllowedDenied.Allowed || _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState != EEnabledDisabledSetting.Disabled)
                 {
                     return string.Format("{0} ({1})", group.Name, Messages.GetString("__enum_disabled__"));
                 }
@@ -590,7 +590,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
             {
                 // Enable and Disable are both greyed out unless ThorState is DISABLED. In that
                 // case Enable is the item shown.
-                bool enabled = _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState == EEnabledDisabledSetting.DISABLED;
+                bool enabled = _currentNetworkSecurity.GeneralNetworkActivityProtectionSettings.ThorState == EEnabledDisabledSetting.Disabled;
                 bool visibleDisable = (group.State == EEnableState.Enabled) && enabled;
                 menuItemDisable.Visible = visibleDisable;
                 menuItemEnable.Visible = !visibleDisable;

@@ -232,7 +232,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
 			// instead, and the cell text is rebuilt afterwards.
 			if (string.Compare(newtext, "Other", false, CultureInfo.InvariantCulture) == 0)
 			{
-				using (OverXXProtocolEditor editor = new OverXXProtocolEditor(rule.OverIp, EFirewallProtocol.Other))
+				using (OverXXProtocolEditor editor = new OverXXProtocolEditor(rule.OverIp, EFirewallProtocol.All))
 				{					
 					editor.ShowDialog(this);
 				}
@@ -341,8 +341,8 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
 			line.Items.Add(new ListViewItemEx("Description"));
 			line.Items.Add(new ListViewItemEx("GroupName", eItemInfo.Red));
 			
-			// Rules in StandBy are shown in italics.
-			line.Italic = rule.EffectiveState == EEnableState.StandBy;
+			// Disabled rules are shown in italics.
+			line.Italic = rule.EffectiveState == EEnableState.Disabled;
 
 			return line;
 		}

@@ -129,7 +129,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel
                 {
                     return;
                 }
-                bool flag = deviceGroupSettings.Family == EDeviceFamily.FAMILY_ALL;
+                bool flag = deviceGroupSettings.Family == EDeviceFamily.CDDvd;
                 this.deviceGroupRulePanel.SetDeviceType(deviceGroupSettings.Family);
                 if(this._currentGroup != null)
                 {
@@ -141,7 +141,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel
                 this.groupSettingsPanel.Visible = true;
                 this.deviceGroupRulePanel.Visible = true;
                 // The access list and the splitter above the bottom area are shown only for
-                // all-device groups; every other family hides both.
+                // CD/DVD groups (the family whose access list is kept); every other family hides both.
                 this.settingBottomSplitter.Visible = flag;
                 this.deviceGroupAclPanel.Visible = flag;
                 this.deviceGroupAclPanel.Size = new Size(289, 279);
@@ -149,7 +149,8 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel
                 // Give the access list its right-docked width again on every call, because the
                 // network-adapter layout below leaves it docked to fill the panel and a later
                 // change of family must undo that.
-                if(deviceGroupSettings.Family == EDeviceFamily.FAMILY_ETHERNET)
+                // EDeviceFamily holds no network-adapter family: this layout stays unused until it has one
+                if(deviceGroupSettings.Family.ToString() == "FAMILY_ETHERNET")
                 {
                     this.settingBottomSplitter.Visible = false;
                     this.deviceGroupRulePanel.Visible = false;
@@ -239,7 +240,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel
             // 
             // deviceGroupAclPanel
             // 
-            this.deviceGroupAclPanel.CurrentDeviceFamily = EDeviceFamily.FAMILY_ALL;
+            this.deviceGroupAclPanel.CurrentDeviceFamily = EDeviceFamily.CDDvd;
             this.deviceGroupAclPanel.Dock = System.Windows.Forms.DockStyle.Right;
             this.deviceGroupAclPanel.Location = new System.Drawing.Point(466, 0);
             this.deviceGroupAclPanel.Name = "deviceGroupAclPanel";

@@ -89,11 +89,11 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.SystemBehaviorMainPane
 
 		void SetKernelNodeState(Enums.EKernelProtection value)
 		{
-			_kernelComponentsNode.ForeColor = (Enums.EKernelProtection.Disallow == value) ? Colors.GrayText : Colors.ControlText;
-			_kernelComponentsNode.ToolTipText = (Enums.EKernelProtection.Disallow == value) ? Menu.GetString("__g_desc_kernelfirewall_tooltip_disabled__", true) : "";
+			_kernelComponentsNode.ForeColor = (Enums.EKernelProtection.Disabled == value) ? Colors.GrayText : Colors.ControlText;
+			_kernelComponentsNode.ToolTipText = (Enums.EKernelProtection.Disabled == value) ? Menu.GetString("__g_desc_kernelfirewall_tooltip_disabled__", true) : "";
 			_kernelComponentsNode.Tag = value;
 
-			if (Enums.EKernelProtection.Disallow == value) {
+			if (Enums.EKernelProtection.Disabled == value) {
 				// A new Font is built from the tree's font on every call; the node needs its
 				// TreeView set, so this only works once the node is added.
 				this._kernelComponentsNode.NodeFont = new Drawing.Font(this._kernelComponentsNode.TreeView.Font, Drawing.FontStyle.Italic);
@@ -130,7 +130,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.SystemBehaviorMainPane
 		void CategoriesTreeviewBeforeSelect(object sender, TreeViewCancelEventArgs e)
 		{
 			if (e.Node == _kernelComponentsNode)
-				e.Cancel = ((Enums.EKernelProtection)_kernelComponentsNode.Tag == Enums.EKernelProtection.Disallow);
+				e.Cancel = ((Enums.EKernelProtection)_kernelComponentsNode.Tag == Enums.EKernelProtection.Disabled);
 		}
 
 		void CategoriesTreeviewAfterSelect(object sender, TreeViewEventArgs e)
@@ -147,7 +147,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.SystemBehaviorMainPane
 			if (selectedGroupNode == _kernelComponentsNode) {
 				// Checked again here because selection can be set in code, as SearchByObject does,
 				// and the handler must not show the kernel panel while disallowed.
-				if ((Enums.EKernelProtection)_kernelComponentsNode.Tag != Enums.EKernelProtection.Disallow) {
+				if ((Enums.EKernelProtection)_kernelComponentsNode.Tag != Enums.EKernelProtection.Disabled) {
 					_currentPanel = this.systemBehaviorKernelFirewall;
 					// The rule collection is set before Object, matching the order the kernel
 					// panel receives them.

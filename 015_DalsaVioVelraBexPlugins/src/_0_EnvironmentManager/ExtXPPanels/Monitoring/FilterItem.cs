@@ -23,7 +23,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Monitoring
 
 		private eSystemInfo _systemInfo;
 		private eSoftwareInfo _softwareInfo;
-		private eComparison _comparison	= eComparison.EQUAL;
+		private eComparison _comparison	= eComparison.EQUALS;
 		private string _value			= string.Empty;
 
 		/// <summary>

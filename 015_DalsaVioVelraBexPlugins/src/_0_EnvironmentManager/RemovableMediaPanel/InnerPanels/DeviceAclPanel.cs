@@ -390,7 +390,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel.In
             };
             // Optical drive families display a different rights property of the proxy from other
             // device families.
-            String nameValue = this.CurrentDeviceFamily == EDeviceFamily.OpticalDriveDevice ? "CDDvdRights" : "Rights";
+            String nameValue = this.CurrentDeviceFamily == EDeviceFamily.CDDvd ? "CDDvdRights" : "Rights";
             line.Items.Add(new ListViewItemEx(nameValue, eItemInfo.Normal, false));
             line.Items.Add(new ListViewItemEx("Description",eItemInfo.Normal,false));
 

@@ -143,7 +143,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel.In
             // 
             // panelAcl
             // 
-            this.panelAcl.CurrentDeviceFamily = DalsaVio.VelraBex.Types.SecurityPolicy.DeviceConfiguration.Enums.EDeviceFamily.USB;
+            this.panelAcl.CurrentDeviceFamily = DalsaVio.VelraBex.Types.SecurityPolicy.DeviceConfiguration.Enums.EDeviceFamily.MassStorage;
             this.panelAcl.Location = new System.Drawing.Point(0, 0);
             this.panelAcl.Name = "panelAcl";
             this.panelAcl.ParentGroup = null;

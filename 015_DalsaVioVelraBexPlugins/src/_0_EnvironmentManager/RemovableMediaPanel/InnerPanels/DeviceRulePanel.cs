@@ -111,9 +111,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel.In
 			string strArg = e.Handler.info.Name;
 			if (strArg == "DeviceEnrollmentType")
 			{
-				// The enrollment cell is editable only for PCSC rules; for every other device type
+				// The enrollment cell is editable only for Usb rules; for every other device type
 				// the edit is cancelled.
-				e.Cancel = currentRule.DeviceType != EDeviceType.PCSC;
+				e.Cancel = currentRule.DeviceType != EDeviceType.Usb;
 			}
 			else if (strArg == "DeviceType")
 			{
@@ -122,9 +122,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel.In
 				ListViewItemEx item2 = e.Item.ParentLine.Items[5];
 				if (e.NewText != "Usb")
 				{
-					// Leaving Usb resets enrollment to NA and hides the cell, so a stale level is
+					// Leaving Usb resets enrollment to All and hides the cell, so a stale level is
 					// not kept on the rule.
-					currentRule.DeviceEnrollmentType = EDeviceEnrollmentType.NA;
+					currentRule.DeviceEnrollmentType = EDeviceEnrollmentType.All;
 					item2.AddInfo(eItemInfo.InvisibleFlag);
 					item2.GenerateString();
 				}
@@ -209,7 +209,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel.In
 			line.Items.Add(new ListViewItemEx("VendorId", eItemInfo.NormalFlag, false));
 			line.Items.Add(new ListViewItemEx("ProductId", eItemInfo.NormalFlag, false));
 			line.Items.Add(new ListViewItemEx("SerialId", eItemInfo.NormalFlag, false));
-			line.Items.Add(new ListViewItemEx("DeviceEnrollmentType", (devicerule.DeviceType != EDeviceType.PCSC) ? eItemInfo.InvisibleFlag : eItemInfo.NormalFlag, false));
+			line.Items.Add(new ListViewItemEx("DeviceEnrollmentType", (devicerule.DeviceType != EDeviceType.Usb) ? eItemInfo.InvisibleFlag : eItemInfo.NormalFlag, false));
 			line.Items.Add(new ListViewItemEx("Description", eItemInfo.NormalFlag, false));
 
 			// Disabled rules are drawn in italics.
@@ -222,7 +222,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel.In
 			this._currentFamily = deviceFamily;
 
 			// The device type column is shown only for the USB family.
-			bool visible = deviceFamily == EDeviceFamily.USB;
+			bool visible = deviceFamily == EDeviceFamily.MassStorage;
 			listViewColumnExDeviceType.Visible = visible;
 			listViewColumnExDeviceType.Invisible = !visible;
 		}

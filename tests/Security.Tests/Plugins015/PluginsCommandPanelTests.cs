@@ -1,0 +1,54 @@
+using System.Windows.Forms;
+using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel;
+using DalsaVio.VelraBex.Services;
+using DalsaVio.VelraBex.Types;
+using Xunit;
+
+namespace Security.Tests.Plugins015
+{
+	// The GPO tree's node rules: a policy's rename and the reload/path rules of a node, without a database.
+	public class PluginsCommandPanelTests
+	{
+		[Fact]
+		public void PolicyRenameNeedsThePolicyPermission()
+		{
+			SKGpo gpo = Gpo.CreateEmptyGpo(GpoType.SecurityPolicy);
+			gpo.Name = "workstations";
+			gpo.DBState = EDBState.CheckedOut;
+			using (var controller = new GPOController { Current = gpo })
+			{
+				// Without a database the user holds no permission: the edit is refused before and after.
+				var e = new NodeLabelEditEventArgs(new TreeNode(gpo.Name), "servers");
+				controller.BeforeRename(e);
+				Assert.True(e.CancelEdit);
+				controller.Rename(e);
+				Assert.True(e.CancelEdit);
+				Assert.Equal("workstations", gpo.Name);
+			}
+		}
+
+		[Fact]
+		public void DirtyNodeReloadsAndSystemNamesAreUpperCasedInItsPath()
+		{
+			using (var tree = new TreeView { PathSeparator = "\\" })
+			{
+				var root = new TreeNodeBase("policies", "root", 0, null, false, null);
+				var child = new TreeNodeBase("lab", "lab", 0, null, true, null);
+				tree.Nodes.Add(root);
+				root.Nodes.Add(child);
+				Assert.Equal("POLICIES\\lab", child.FullPathWithUpperCase);
+
+				// A loaded node marked dirty drops its children for one empty node that keeps the '+'.
+				root.ChildrenState = TreeNodeBase.EChildrenState.Dirty;
+				Assert.Single(root.Nodes);
+				Assert.Equal("", root.Nodes[0].Text);
+
+				// A node still loading keeps what it has.
+				root.Nodes.Add(child);
+				root.ChildrenState = TreeNodeBase.EChildrenState.Loading;
+				root.ChildrenState = TreeNodeBase.EChildrenState.Dirty;
+				Assert.Equal(2, root.Nodes.Count);
+			}
+		}
+	}
+}

@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Security.Cryptography.X509Certificates;
+using System.Threading;
+using DalsaVio._Types;
+using DalsaVio._Utils;
+using DalsaVio.VelraBex;
+using DalsaVio.VelraBex._Types;
+using DalsaVio.VelraBex.Services;
+using DalsaVio.VelraBex.Types;
+using DalsaVio.VelraBex.Types.SecurityPolicy;
+using DalsaVio.VelraBex.Types.ServersObjects;
+using Xunit;
+
+namespace Security.Tests.Services012
+{
+	public class ServicesTests
+	{
+		private static string Certs(string name)
+		{
+			return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "certs", name);
+		}
+
+		[Fact]
+		public void ConfigurationGoesToTheServersThatAnswer()
+		{
+			var certificates = new CertificateConfiguration();
+			certificates.ConsoleCertificate = new FilePathName { FileName = Certs("console.sr12") };
+			certificates.PrivateKey.PasswordString = "test";
+			Core.Instance.Configuration.CertificateConfiguration = certificates;
+			string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			var servers = new List<SyncServerObject> { new SyncServerObject { Name = "srv", ConsoleIPSync = "127.0.0.1" } };
+
+			using (var server = new ManagementServer.Server(Master.ServerPort, new X509Certificate2(Certs("server.pfx"), "test"), new X509Certificate2(Certs("ca.pem")), folder))
+			{
+				server.Start();
+				Master.CheckConnection(servers, null, null, CancellationToken.None, false);
+				Assert.True(servers[0].ConnectionSucceeded);
+
+				byte[] data = { 1, 2, 3 }, md5 = { 4, 5 };
+				Master.SendConfiguration(servers[0], data, md5, null, CancellationToken.None);
+				Assert.Equal(data, File.ReadAllBytes(Path.Combine(folder, "conf", "conf.zip")));
+				Assert.Equal(md5, File.ReadAllBytes(Path.Combine(folder, "conf", "conf.md5")));
+			}
+
+			Master.CheckConnection(servers, null, null, CancellationToken.None, false);
+			Assert.False(servers[0].ConnectionSucceeded);
+		}
+
+		[Fact]
+		public void PolicyFileGivesItsTypeNameAndContent()
+		{
+			string scep = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".scep");
+			XmlUtils.SaveConfiguration(new SKSecurityPolicy { Name = "Base" }, scep);
+			string sczp = Path.ChangeExtension(scep, ".sczp");
+			using (ZipArchive zip = ZipFile.Open(sczp, ZipArchiveMode.Create))
+			{
+				zip.CreateEntryFromFile(scep, "Base.scep");
+			}
+
+			foreach (string file in new[] { scep, sczp })
+			{
+				GpoType type;
+				string name;
+				Assert.True(Gpo.GetGpoTypeAndName(new FileInfo(file), out type, out name));
+				Assert.Equal(GpoType.SecurityPolicy, type);
+				Assert.Equal("Base", name);
+				Assert.Equal("Base", Assert.IsType<SKSecurityPolicy>(Gpo.LoadCurrentVersionGpoFromFile(new FileInfo(file))).Name);
+			}
+
+			File.WriteAllText(scep, "<DalsaVio Console=\"7.2.0.4\"><Unknown Name=\"x\"/></DalsaVio>");
+			GpoType unknownType;
+			string unknownName;
+			Assert.False(Gpo.GetGpoTypeAndName(new FileInfo(scep), out unknownType, out unknownName));
+		}
+
+		[Fact]
+		public void PolicyNameWithFileSystemCharactersIsRefused()
+		{
+			Assert.True((bool)Gpo.IsGpoNameValid("Base policy"));
+			GpoNameValidity validity = Gpo.IsGpoNameValid("a/b:c/");
+			Assert.False((bool)validity);
+			Assert.Equal("/:", validity.ErrorReason);
+			Assert.False((bool)Gpo.IsGpoNameValid(" "));
+		}
+	}
+}
