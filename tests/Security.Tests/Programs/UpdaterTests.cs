@@ -13,7 +13,11 @@ namespace Security.Tests.Programs
         static Process Start(string dir, string exe, string args)
         {
             var path = Path.Combine(dir, exe);
-            return Process.Start(new ProcessStartInfo(Mono ? "mono" : path, (Mono ? "\"" + path + "\" " : "") + args) { WorkingDirectory = dir, UseShellExecute = false });
+            // The output is read here so that the program never waits on the test host's own pipe.
+            var process = Process.Start(new ProcessStartInfo(Mono ? "mono" : path, (Mono ? "\"" + path + "\" " : "") + args) { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
+            return process;
         }
 
         [Fact]

@@ -96,7 +96,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
             throw new ArgumentException("obj");
           // Every dashboard node gets an empty Guid as its key, so all dashboard nodes share the
           // same key.
-          return this.NodeAccessor.CreateNode(Messages.GetString("__dashboard_node__"), Guid.Empty.ToString(), this._DashboardImageIndex, this._DashboardImageIndex, obj, this._cmDashboard);
+          return this.NodeAccessor.CreateNode(Messages.GetString("__dashboard_node__"), Guid.Empty.ToString(), this._DashboardImageIndex, this, obj, this._cmDashboard, FilterState.NotFiltered);
         }
 
         /// <summary>
@@ -121,6 +121,11 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
         public void GetComputerEvent(DataSet ds, int nbEvent, int nbDay, int nbComputer)
         {
           Report.GetComputerEvent(ReportingConfiguration.ReportingConnection, "velrabex..rp_computer_event", ds, nbEvent, nbDay, nbComputer);
+        }
+
+        public Properties GetProperties()
+        {
+          return null;
         }
 
         public void RequestNodes(TreeNodeBase parentNode)

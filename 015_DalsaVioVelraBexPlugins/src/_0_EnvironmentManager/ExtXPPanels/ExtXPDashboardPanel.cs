@@ -76,7 +76,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels
 
 			// Create Body
 			dashboard.SetBody (body);
-			dashboard.Body.ReportPeriod = DashBoardBody.eReportPeriod.e_period_today;
+			dashboard.Body.ReportPeriod = DashBoardBody.eReportPeriod.Histo24H;
 			dashboard.Body.IsRealtime = true;
 
 			dashboard.SuspendLayout ();
