@@ -254,7 +254,7 @@ namespace DalsaVio.VelraBex.Plugins
 
 				TreeNode	first = new TreeNode(Localization.GetString("Identification Filter"),4,4);
 					first.Tag		= file;
-					first.Checked	= file.State == eLogState.VALID ? true : false;
+					first.Checked	= file.State == ELogState.Enabled ? true : false;
 					treeView1.Nodes.Add(first);
 				// The nodes argument is not used here; the root is always added to
 				// treeView1.Nodes.
@@ -288,7 +288,7 @@ namespace DalsaVio.VelraBex.Plugins
 
 				TreeNode	first = new TreeNode(Localization.GetString("Media Identification Filter"),6,6);
 					first.Tag		= file;
-					first.Checked	= file.State == eLogState.VALID ? true : false;
+					first.Checked	= file.State == ELogState.Enabled ? true : false;
 					treeView1.Nodes.Add(first);
 				TreeNode	result = RefreshNodes(first.Nodes, file.Items, selected);
 				
@@ -349,7 +349,7 @@ namespace DalsaVio.VelraBex.Plugins
 
 				TreeNode	first = new TreeNode(item.Label,i,i);
 					first.Tag		= item;
-					first.Checked	= item.State == eLogState.VALID ? true : false;
+					first.Checked	= item.State == ELogState.Enabled ? true : false;
 				nodes.Add(first);
 				TreeNode	result = RefreshNodes(first.Nodes, item.Items, selected);
 				
@@ -701,7 +701,7 @@ namespace DalsaVio.VelraBex.Plugins
 							item is LogFilterColor)
 						{
 							if (item is LogFilterColor &&
-								item.State == eLogState.VALID)
+								item.State == ELogState.Enabled)
 							{
 								_filter_color_changed = true;
 							}
@@ -750,7 +750,7 @@ namespace DalsaVio.VelraBex.Plugins
 						else if (filter is LogFilterColor)
 						{
 							if (!(item is LogFilterParent)) return;
-							if (item.State == eLogState.VALID)
+							if (item.State == ELogState.Enabled)
 							{
 								_filter_color_changed = true;
 							}
@@ -802,13 +802,13 @@ namespace DalsaVio.VelraBex.Plugins
 				{
 					if (_Filters != null) _Filters.Remove(item);
 					// Check if there is a "Color"	filter child
-					if (item.State == eLogState.VALID &&
+					if (item.State == ELogState.Enabled &&
 						(item is LogFilterParent || item is IdentificationFilter) &&
 						item.Items != null && item.Items.Count > 0)
 					{
 						foreach (LogFilter child in item.Items)
 						{
-							if (child != null && child.State != eLogState.NONE)
+							if (child != null && child.State != ELogState.Disabled)
 							{
 								if (child is LogFilterColor)
 								{
@@ -828,23 +828,23 @@ namespace DalsaVio.VelraBex.Plugins
 				{
 					if (item.Parent.Items != null) item.Parent.Items.Remove(item);
 					if (item is LogFilterColor &&
-						item.State == eLogState.VALID &&
+						item.State == ELogState.Enabled &&
 						item.Parent != null &&
-						item.Parent.State == eLogState.VALID)
+						item.Parent.State == ELogState.Enabled)
 					{
 						_filter_color_changed = true;
 					}
 					if (item	is IFFilter			&&
 						item.Parent	is LogFilterColor &&
 						item.Parent != null &&
-						item.Parent.State == eLogState.VALID)
+						item.Parent.State == ELogState.Enabled)
 					{
 						_filter_color_changed = true;
 					}
 					if (item is IdentificationFilterTest &&
-						item.State == eLogState.VALID &&
+						item.State == ELogState.Enabled &&
 						item.Parent != null &&
-						item.Parent.State == eLogState.VALID)
+						item.Parent.State == ELogState.Enabled)
 					{
 						_identification_color_changed = true;
 					}
@@ -1053,7 +1053,7 @@ namespace DalsaVio.VelraBex.Plugins
 				if (filter == null) return;
 				if (filter is LogFilterColor &&
 					filter.Parent != null &&
-					filter.Parent.State == eLogState.VALID)
+					filter.Parent.State == ELogState.Enabled)
 				{
 					_filter_color_changed = true;
 					return;
@@ -1069,7 +1069,7 @@ namespace DalsaVio.VelraBex.Plugins
 					{
 						if (child != null &&
 							child is LogFilterColor &&
-							child.State == eLogState.VALID)
+							child.State == ELogState.Enabled)
 						{
 							_filter_color_changed = true;
 							break;
@@ -1097,7 +1097,7 @@ namespace DalsaVio.VelraBex.Plugins
 				if (item == null) return;
 				// A checked node means VALID and an unchecked node means NONE. The refresh in the
 				// finally block rebuilds the tree even when the check was rejected.
-				item.State = e.Node.Checked ? eLogState.VALID : eLogState.NONE;
+				item.State = e.Node.Checked ? ELogState.Enabled : ELogState.Disabled;
 
 				// Check if there is a "Color"	filter child
 				SetColorChanged(item);
@@ -1162,7 +1162,7 @@ namespace DalsaVio.VelraBex.Plugins
 					if (filter == null) return;
 					// For these Info values, Name must parse as an Int32. An edit that does not
 					// parse is cancelled before it is applied.
-					if (filter.Info == eSystemInfo.VALID_LOCALRESOURCE_ID	&&
+					if (filter.Info == ESystemInfo.Rid	&&
 						String.Compare(e.Item.PropertyName.ToString(),"Name") == 0)
 					{
 						try 
@@ -1180,7 +1180,7 @@ namespace DalsaVio.VelraBex.Plugins
 				{
 					NetworkFilterTest filter = test as NetworkFilterTest;
 					if (filter == null) return;
-					if (filter.Info == eNetworkInfo.VALID_APPLICATIONS_NUMBER &&
+					if (filter.Info == ENetworkInfo.Rid &&
 						String.Compare(e.Item.PropertyName.ToString(),"Name") == 0)
 					{
 						try 
@@ -1581,20 +1581,20 @@ namespace DalsaVio.VelraBex.Plugins
 					case	"AgentMode" :
 						// Which fields show depends on Info. AgentMode appears only for the
 						// authorised or policy state, and Name is hidden in those same states.
-						if (filter.Info != eSoftwareInfo.VALID_AUTHORIZED)
+						if (filter.Info != ESoftwareInfo.LogMode)
 						{
 							e.Browsable = false;
 						}	
 						break;
 					case	"NameType" :
-						if (filter.Info != eSoftwareInfo.VALID_DENIED)
+						if (filter.Info != ESoftwareInfo.Type)
 						{
 							e.Browsable = false;
 						}	
 						break;
 					case	"Name" :
-						if (filter.Info == eSoftwareInfo.VALID_DENIED ||
-							filter.Info == eSoftwareInfo.VALID_AUTHORIZED)
+						if (filter.Info == ESoftwareInfo.Type ||
+							filter.Info == ESoftwareInfo.LogMode)
 						{
 							e.Browsable = false;
 						}	
@@ -1608,13 +1608,13 @@ namespace DalsaVio.VelraBex.Plugins
 				switch (e.Name)
 				{
 					case	"AgentMode" :
-						if (filter.Info != eSystemInfo.VALID_POLICY_MODIFICATION)
+						if (filter.Info != ESystemInfo.LogMode)
 						{
 							e.Browsable = false;
 						}	
 						break;
 					case	"Name" :
-						if (filter.Info == eSystemInfo.VALID_POLICY_MODIFICATION)
+						if (filter.Info == ESystemInfo.LogMode)
 						{
 							e.Browsable = false;
 						}	
@@ -1628,13 +1628,13 @@ namespace DalsaVio.VelraBex.Plugins
 				switch (e.Name)
 				{
 					case	"AgentMode" :
-						if (filter.Info != eDeviceInfo.VALID_HOTPLUG)
+						if (filter.Info != EDeviceInfo.LogMode)
 						{
 							e.Browsable = false;
 						}	
 						break;
 					case	"Name" :
-						if (filter.Info == eDeviceInfo.VALID_HOTPLUG)
+						if (filter.Info == EDeviceInfo.LogMode)
 						{
 							e.Browsable = false;
 						}	
@@ -1648,13 +1648,13 @@ namespace DalsaVio.VelraBex.Plugins
 				switch (e.Name)
 				{
 					case	"AgentMode" :
-						if (filter.Info != eNetworkInfo.VALID_POLICY_MODIFICATION)
+						if (filter.Info != ENetworkInfo.LogMode)
 						{
 							e.Browsable = false;
 						}	
 						break;
 					case	"Name" :
-						if (filter.Info == eNetworkInfo.VALID_POLICY_MODIFICATION)
+						if (filter.Info == ENetworkInfo.LogMode)
 						{
 							e.Browsable = false;
 						}	

@@ -728,7 +728,7 @@ namespace DalsaVio.VelraBex.Plugins
 																											 this.listViewColumnExDeviceLogMode});
 			this.propertyListViewDeviceAlerts.ContextMenuLine = this.contextMenu1;
 			this.propertyListViewDeviceAlerts.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.propertyListViewDeviceAlerts.LineColoration = DalsaVio._Controls.ListViewColoration.One;
+			this.propertyListViewDeviceAlerts.LineColoration = DalsaVio._Controls.ListViewColoration.None;
 			this.propertyListViewDeviceAlerts.Location = new System.Drawing.Point(0, 3);
 			this.propertyListViewDeviceAlerts.Name = "propertyListViewDeviceAlerts";
 			this.propertyListViewDeviceAlerts.Size = new System.Drawing.Size(829, 117);
@@ -845,7 +845,7 @@ namespace DalsaVio.VelraBex.Plugins
 																											  this.listViewColumnExSoftwareLogMode});
 			this.propertyListViewSoftwareAlerts.ContextMenuLine = this.contextMenu1;
 			this.propertyListViewSoftwareAlerts.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.propertyListViewSoftwareAlerts.LineColoration = DalsaVio._Controls.ListViewColoration.One;
+			this.propertyListViewSoftwareAlerts.LineColoration = DalsaVio._Controls.ListViewColoration.None;
 			this.propertyListViewSoftwareAlerts.Location = new System.Drawing.Point(0, 3);
 			this.propertyListViewSoftwareAlerts.Name = "propertyListViewSoftwareAlerts";
 			this.propertyListViewSoftwareAlerts.Size = new System.Drawing.Size(829, 117);
@@ -914,7 +914,7 @@ namespace DalsaVio.VelraBex.Plugins
 																											  this.listViewColumnExNetworkProtocol});
 			this.propertyListViewNetworkAlerts.ContextMenuLine = this.contextMenu1;
 			this.propertyListViewNetworkAlerts.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.propertyListViewNetworkAlerts.LineColoration = DalsaVio._Controls.ListViewColoration.One;
+			this.propertyListViewNetworkAlerts.LineColoration = DalsaVio._Controls.ListViewColoration.None;
 			this.propertyListViewNetworkAlerts.Location = new System.Drawing.Point(0, 3);
 			this.propertyListViewNetworkAlerts.Name = "propertyListViewNetworkAlerts";
 			this.propertyListViewNetworkAlerts.Size = new System.Drawing.Size(829, 117);
@@ -1004,7 +1004,7 @@ namespace DalsaVio.VelraBex.Plugins
 																											 this.listViewColumnExSystemLogMode});
 			this.propertyListViewSystemAlerts.ContextMenuLine = this.contextMenu1;
 			this.propertyListViewSystemAlerts.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.propertyListViewSystemAlerts.LineColoration = DalsaVio._Controls.ListViewColoration.One;
+			this.propertyListViewSystemAlerts.LineColoration = DalsaVio._Controls.ListViewColoration.None;
 			this.propertyListViewSystemAlerts.Location = new System.Drawing.Point(0, 3);
 			this.propertyListViewSystemAlerts.Name = "propertyListViewSystemAlerts";
 			this.propertyListViewSystemAlerts.Size = new System.Drawing.Size(829, 117);
@@ -1429,7 +1429,7 @@ namespace DalsaVio.VelraBex.Plugins
 				cellToolTip.RemoveAll();
 				if (item != null && item.PropertyName != null)
 				{
-					if (item.PropertyName.ToString() == eSystemInfo.STATUS.ToString() || item.PropertyName.ToString() == eSystemInfo.ACTION.ToString())
+					if (item.PropertyName.ToString() == ESystemInfo.Status.ToString() || item.PropertyName.ToString() == ESystemInfo.Action.ToString())
 					{
 						cellToolTip.Show(Logs.GetString(item.ToString()), list, list.PointToClient(Control.MousePosition).X + 10, list.PointToClient(Control.MousePosition).Y, 3000);
 					}
@@ -1513,7 +1513,7 @@ namespace DalsaVio.VelraBex.Plugins
 
 				foreach (LogFilterParent filter in filters)
 				{
-					if (filter == null || filter.State == eLogState.DISABLED || filter.Items == null || filter.Items.Count <= 0)
+					if (filter == null || filter.State == ELogState.Disabled || filter.Items == null || filter.Items.Count <= 0)
 					{
 						continue;
 					}	
@@ -1525,7 +1525,7 @@ namespace DalsaVio.VelraBex.Plugins
 							LogFilterColor colorItem = item as LogFilterColor;
 							if(colorItem != null)
 							{
-								if (colorItem == null || colorItem.State == eLogState.DISABLED || colorItem.Color == null)
+								if (colorItem == null || colorItem.State == ELogState.Disabled || colorItem.Color == null)
 								{
 									continue;
 								}
@@ -1537,7 +1537,7 @@ namespace DalsaVio.VelraBex.Plugins
 								if (colorItem.Items == null || colorItem.Items.Count <= 0 || !(colorItem.Items[0] is IFFilter) || this.ChildrenMatch(colorItem.Items[0] as IFFilter) > 0)
 								{
 	                                //
-                                    if (LogFilterColor.Brushes[colorItem.Color.C.ToArgb()] == null)
+                                    if (LogFilterColor.Brushes[colorItem.Color.Color.ToArgb()] == null)
                                     {
                                         // Assigning Color back to itself relies on the setter to
                                         // create the cached brush for this ARGB value; the brush
@@ -1545,9 +1545,9 @@ namespace DalsaVio.VelraBex.Plugins
                                         colorItem.Color = colorItem.Color;
                                     }
 
-                                    if (LogFilterColor.Brushes[colorItem.Color.C.ToArgb()] != null)
+                                    if (LogFilterColor.Brushes[colorItem.Color.Color.ToArgb()] != null)
                                     {
-                            			line.BackGroundBrush = LogFilterColor.Brushes[colorItem.Color.C.ToArgb()] as SolidBrush;
+                            			line.BackGroundBrush = LogFilterColor.Brushes[colorItem.Color.Color.ToArgb()] as SolidBrush;
                                     }
 								}
 							}
@@ -1666,7 +1666,7 @@ namespace DalsaVio.VelraBex.Plugins
 				switch (test.Comparison)
 				{
 					//
-					case eComparison.LIKE:
+					case EComparison.LIKE:
 	
 						Regex r = RegexFromQuery(test.Name);
 						if (r == null)
@@ -1677,26 +1677,26 @@ namespace DalsaVio.VelraBex.Plugins
 						//
 						switch (test.Info)
 						{
-							case eSystemInfo.ACTION:
+							case ESystemInfo.Action:
 								return r.IsMatch(_system_log.Action) ? +1 : 0;
-							case eSystemInfo.STATUS:
+							case ESystemInfo.Status:
 								return r.IsMatch(_system_log.Status) ? +1 : 0;
-							case eSystemInfo.SOURCE:
+							case ESystemInfo.SourcePath:
 								return r.IsMatch(_system_log.Source) ? +1 : 0;
-							case eSystemInfo.DESTINATION:
+							case ESystemInfo.Destination:
 								return r.IsMatch(_system_log.Destination) ? +1 : 0;
-							case eSystemInfo.OPTION:
+							case ESystemInfo.Option:
 								return r.IsMatch(_system_log.Option) ? +1 : 0;
-							case eSystemInfo.USERNAME:
+							case ESystemInfo.UserName:
 								return r.IsMatch(_system_log.UserName) ? +1 : 0;
-							case eSystemInfo.RID:
+							case ESystemInfo.Rid:
 								return r.IsMatch(_system_log.Rid.ToString()) ? +1 : 0;
 							default:
 								return -1;
 						}
 	
 					//
-					case eComparison.APE:
+					case EComparison.NOT_LIKE:
 
 						Regex n = RegexFromQuery(test.Name);
 						if (n == null)
@@ -1707,42 +1707,42 @@ namespace DalsaVio.VelraBex.Plugins
 						//
 						switch (test.Info)
 						{
-							case eSystemInfo.ACTION:
+							case ESystemInfo.Action:
 								return n.IsMatch(_system_log.Action) ? +0 : +1;
-							case eSystemInfo.STATUS:
+							case ESystemInfo.Status:
 								return n.IsMatch(_system_log.Status) ? +0 : +1;
-							case eSystemInfo.SOURCE:
+							case ESystemInfo.SourcePath:
 								return n.IsMatch(_system_log.Source) ? +0 : +1;
-							case eSystemInfo.DESTINATION:
+							case ESystemInfo.Destination:
 								return n.IsMatch(_system_log.Destination) ? +0 : +1;
-							case eSystemInfo.OPTION:
+							case ESystemInfo.Option:
 								return n.IsMatch(_system_log.Option) ? +0 : +1;
-							case eSystemInfo.USERNAME:
+							case ESystemInfo.UserName:
 								return n.IsMatch(_system_log.UserName) ? +0 : +1;
-							case eSystemInfo.RID:
+							case ESystemInfo.Rid:
 								return n.IsMatch(_system_log.Rid.ToString()) ? +0 : +1;
 							default:
 								return -1;
 						}
 	
-					case eComparison.EQUALS:
+					case EComparison.EQUALS:
 						switch (test.Info)
 						{
-							case eSystemInfo.ACTION:
+							case ESystemInfo.Action:
 								// EQUALS uses String.Compare with default culture and case
 								// sensitivity, unlike LIKE, which ignores case.
 								return (0 == String.Compare(test.Name, _system_log.Action) ? +1 : 0);
-							case eSystemInfo.STATUS:
+							case ESystemInfo.Status:
 								return (0 == String.Compare(test.Name, _system_log.Status) ? +1 : 0);
-							case eSystemInfo.SOURCE:
+							case ESystemInfo.SourcePath:
 								return (0 == String.Compare(test.Name, _system_log.Source) ? +1 : 0);
-							case eSystemInfo.DESTINATION:
+							case ESystemInfo.Destination:
 								return (0 == String.Compare(test.Name, _system_log.Destination) ? +1 : 0);
-							case eSystemInfo.OPTION:
+							case ESystemInfo.Option:
 								return (0 == String.Compare(test.Name, _system_log.Option) ? +1 : 0);
-							case eSystemInfo.USERNAME:
+							case ESystemInfo.UserName:
 								return (0 == String.Compare(test.Name, _system_log.UserName) ? +1 : 0);
-							case eSystemInfo.RID:
+							case ESystemInfo.Rid:
 								return (0 == String.Compare(test.Name, _system_log.Rid.ToString()) ? +1 : 0);
 							default:
 								return -1;
@@ -1750,22 +1750,22 @@ namespace DalsaVio.VelraBex.Plugins
 	
 					//
 					
-					case eComparison.NOT_EQUALS:
+					case EComparison.NOT_EQUALS:
 						switch (test.Info)
 						{
-							case eSystemInfo.ACTION:
+							case ESystemInfo.Action:
 								return (0 == String.Compare(test.Name, _system_log.Action) ? 0 : +1);
-							case eSystemInfo.STATUS:
+							case ESystemInfo.Status:
 								return (0 == String.Compare(test.Name, _system_log.Status) ? 0 : +1);
-							case eSystemInfo.SOURCE:
+							case ESystemInfo.SourcePath:
 								return (0 == String.Compare(test.Name, _system_log.Source) ? 0 : +1);
-							case eSystemInfo.DESTINATION:
+							case ESystemInfo.Destination:
 								return (0 == String.Compare(test.Name, _system_log.Destination) ? 0 : +1);
-							case eSystemInfo.OPTION:
+							case ESystemInfo.Option:
 								return (0 == String.Compare(test.Name, _system_log.Option) ? 0 : +1);
-							case eSystemInfo.USERNAME:
+							case ESystemInfo.UserName:
 								return (0 == String.Compare(test.Name, _system_log.UserName) ? 0 : +1);
-							case eSystemInfo.RID:
+							case ESystemInfo.Rid:
 								return (0 == String.Compare(test.Name, _system_log.Rid.ToString()) ? 0 : +1);
 							default:
 								return -1;
@@ -1791,7 +1791,7 @@ namespace DalsaVio.VelraBex.Plugins
 				switch (test.Comparison)
 				{
 					//
-					case eComparison.LIKE:
+					case EComparison.LIKE:
 	
 						Regex r = RegexFromQuery(test.Name);
 						if (r == null)
@@ -1802,32 +1802,32 @@ namespace DalsaVio.VelraBex.Plugins
 						//
 						switch (test.Info)
 						{
-							case eNetworkInfo.ACTION:
+							case ENetworkInfo.Action:
 								return r.IsMatch(_network_log.Action) ? +1 : 0;
-							case eNetworkInfo.STATUS:
+							case ENetworkInfo.Status:
 								return r.IsMatch(_network_log.Status) ? +1 : 0;
-							case eNetworkInfo.METADATA:
+							case ENetworkInfo.Metadata:
 								return r.IsMatch(_network_log.MetaData) ? +1 : 0;
-							case eNetworkInfo.IP_DST:
+							case ENetworkInfo.IpDst:
 								return r.IsMatch(_network_log.IpDst) ? +1 : 0;
-							case eNetworkInfo.IP_SRC:
+							case ENetworkInfo.IpSrc:
 								return r.IsMatch(_network_log.IpSrc) ? +1 : 0;
-							case eNetworkInfo.CODE:
+							case ENetworkInfo.Code:
 								return r.IsMatch(_network_log.Code) ? +1 : 0;
-							case eNetworkInfo.PROTO_1:
+							case ENetworkInfo.Proto1:
 								return r.IsMatch(_network_log.Proto1) ? +1 : 0;
-							case eNetworkInfo.PROTO_2:
+							case ENetworkInfo.Proto2:
 								return r.IsMatch(_network_log.Proto2) ? +1 : 0;
-							case eNetworkInfo.USERNAME:
+							case ENetworkInfo.UserName:
 								return r.IsMatch(_network_log.UserName) ? +1 : 0;
-							case eNetworkInfo.RID:
+							case ENetworkInfo.Rid:
 								return r.IsMatch(_network_log.Rid.ToString()) ? +1 : 0;
 							default:
 								return -1;
 						}
 	
 					//
-					case eComparison.APE:
+					case EComparison.NOT_LIKE:
 	
 						Regex n = RegexFromQuery(test.Name);
 						if (n == null)
@@ -1838,80 +1838,80 @@ namespace DalsaVio.VelraBex.Plugins
 						//
 						switch (test.Info)
 						{
-							case eNetworkInfo.ACTION:
+							case ENetworkInfo.Action:
 								return n.IsMatch(_network_log.Action) ? +0 : +1;
-							case eNetworkInfo.STATUS:
+							case ENetworkInfo.Status:
 								return n.IsMatch(_network_log.Status) ? +0 : +1;
-							case eNetworkInfo.METADATA:
+							case ENetworkInfo.Metadata:
 								return n.IsMatch(_network_log.MetaData) ? +0 : +1;
-							case eNetworkInfo.IP_DST:
+							case ENetworkInfo.IpDst:
 								return n.IsMatch(_network_log.IpDst) ? +0 : +1;
-							case eNetworkInfo.IP_SRC:
+							case ENetworkInfo.IpSrc:
 								return n.IsMatch(_network_log.IpSrc) ? +0 : +1;
-							case eNetworkInfo.CODE:
+							case ENetworkInfo.Code:
 								return n.IsMatch(_network_log.Code) ? +0 : +1;
-							case eNetworkInfo.PROTO_1:
+							case ENetworkInfo.Proto1:
 								return n.IsMatch(_network_log.Proto1) ? +0 : +1;
-							case eNetworkInfo.PROTO_2:
+							case ENetworkInfo.Proto2:
 								return n.IsMatch(_network_log.Proto2) ? +0 : +1;
-							case eNetworkInfo.USERNAME:
+							case ENetworkInfo.UserName:
 								return n.IsMatch(_network_log.UserName) ? +0 : +1;
-							case eNetworkInfo.RID:
+							case ENetworkInfo.Rid:
 								return n.IsMatch(_network_log.Rid.ToString()) ? +0 : +1;
 							default:
 								return -1;
 						}
 	
-					case eComparison.EQUALS:
+					case EComparison.EQUALS:
 						switch (test.Info)
 						{
-							case eNetworkInfo.ACTION:
+							case ENetworkInfo.Action:
 								return (0 == String.Compare(test.Name, _network_log.Action) ? +1 : 0);
-							case eNetworkInfo.STATUS:
+							case ENetworkInfo.Status:
 								return (0 == String.Compare(test.Name, _network_log.Status) ? +1 : 0);
-							case eNetworkInfo.METADATA:
+							case ENetworkInfo.Metadata:
 								return (0 == String.Compare(test.Name, _network_log.MetaData) ? +1 : 0);
-							case eNetworkInfo.IP_DST:
+							case ENetworkInfo.IpDst:
 								return (0 == String.Compare(test.Name, _network_log.IpDst) ? +1 : 0);
-							case eNetworkInfo.IP_SRC:
+							case ENetworkInfo.IpSrc:
 								return (0 == String.Compare(test.Name, _network_log.IpSrc) ? +1 : 0);
-							case eNetworkInfo.CODE:
+							case ENetworkInfo.Code:
 								return (0 == String.Compare(test.Name, _network_log.Code) ? +1 : 0);
-							case eNetworkInfo.PROTO_1:
+							case ENetworkInfo.Proto1:
 								return (0 == String.Compare(test.Name, _network_log.Proto1) ? +1 : 0);
-							case eNetworkInfo.PROTO_2:
+							case ENetworkInfo.Proto2:
 								return (0 == String.Compare(test.Name, _network_log.Proto2) ? +1 : 0);
-							case eNetworkInfo.USERNAME:
+							case ENetworkInfo.UserName:
 								return (0 == String.Compare(test.Name, _network_log.UserName) ? +1 : 0);
-							case eNetworkInfo.RID:
+							case ENetworkInfo.Rid:
 								return (0 == String.Compare(test.Name, _network_log.Rid.ToString()) ? +1 : 0);
 							default:
 								return -1;
 						}
 	
 					//
-					case eComparison.NOT_EQUALS:
+					case EComparison.NOT_EQUALS:
 						switch (test.Info)
 						{
-							case eNetworkInfo.ACTION:
+							case ENetworkInfo.Action:
 								return (0 == String.Compare(test.Name, _network_log.Action) ? 0 : +1);
-							case eNetworkInfo.STATUS:
+							case ENetworkInfo.Status:
 								return (0 == String.Compare(test.Name, _network_log.Status) ? 0 : +1);
-							case eNetworkInfo.METADATA:
+							case ENetworkInfo.Metadata:
 								return (0 == String.Compare(test.Name, _network_log.MetaData) ? 0 : +1);
-							case eNetworkInfo.IP_DST:
+							case ENetworkInfo.IpDst:
 								return (0 == String.Compare(test.Name, _network_log.IpDst) ? 0 : +1);
-							case eNetworkInfo.IP_SRC:
+							case ENetworkInfo.IpSrc:
 								return (0 == String.Compare(test.Name, _network_log.IpSrc) ? 0 : +1);
-							case eNetworkInfo.CODE:
+							case ENetworkInfo.Code:
 								return (0 == String.Compare(test.Name, _network_log.Code) ? 0 : +1);
-							case eNetworkInfo.PROTO_1:
+							case ENetworkInfo.Proto1:
 								return (0 == String.Compare(test.Name, _network_log.Proto1) ? 0 : +1);
-							case eNetworkInfo.PROTO_2:
+							case ENetworkInfo.Proto2:
 								return (0 == String.Compare(test.Name, _network_log.Proto2) ? 0 : +1);
-							case eNetworkInfo.USERNAME:
+							case ENetworkInfo.UserName:
 								return (0 == String.Compare(test.Name, _network_log.UserName) ? 0 : +1);
-							case eNetworkInfo.RID:
+							case ENetworkInfo.Rid:
 								return (0 == String.Compare(test.Name, _network_log.Rid.ToString()) ? 0 : +1);
 							default:
 								return -1;
@@ -1937,7 +1937,7 @@ namespace DalsaVio.VelraBex.Plugins
 				switch (test.Comparison)
 				{
 					//
-					case eComparison.LIKE:
+					case EComparison.LIKE:
 	
 						Regex r = RegexFromQuery(test.Name);
 						if (r == null)
@@ -1948,24 +1948,24 @@ namespace DalsaVio.VelraBex.Plugins
 						//
 						switch (test.Info)
 						{
-							case eSoftwareInfo.ACTION:
+							case ESoftwareInfo.Action:
 								return r.IsMatch(_software_log.Action) ? +1 : 0;
-							case eSoftwareInfo.STATUS:
+							case ESoftwareInfo.Status:
 								return r.IsMatch(_software_log.Status) ? +1 : 0;
-							case eSoftwareInfo.TYPE:
+							case ESoftwareInfo.Type:
 								return r.IsMatch(_software_log.Type) ? +1 : 0;
-							case eSoftwareInfo.MODNAME:
+							case ESoftwareInfo.ModName:
 								return r.IsMatch(_software_log.ModName) ? +1 : 0;
-							case eSoftwareInfo.LOG:
+							case ESoftwareInfo.Log:
 								return r.IsMatch(_software_log.Log) ? +1 : 0;
-							case eSoftwareInfo.USERNAME:
+							case ESoftwareInfo.UserName:
 								return r.IsMatch(_software_log.UserName) ? +1 : 0;
 							default:
 								return -1;
 						}
 	
 					//
-					case eComparison.APE:
+					case EComparison.NOT_LIKE:
 	
 						Regex n = RegexFromQuery(test.Name);
 						if (n == null)
@@ -1976,57 +1976,57 @@ namespace DalsaVio.VelraBex.Plugins
 						//
 						switch (test.Info)
 						{
-							case eSoftwareInfo.ACTION:
+							case ESoftwareInfo.Action:
 								return n.IsMatch(_software_log.Action) ? +0 : +1;
-							case eSoftwareInfo.STATUS:
+							case ESoftwareInfo.Status:
 								return n.IsMatch(_software_log.Status) ? +0 : +1;
-							case eSoftwareInfo.TYPE:
+							case ESoftwareInfo.Type:
 								return n.IsMatch(_software_log.Type) ? +0 : +1;
-							case eSoftwareInfo.MODNAME:
+							case ESoftwareInfo.ModName:
 								return n.IsMatch(_software_log.ModName) ? +0 : +1;
-							case eSoftwareInfo.LOG:
+							case ESoftwareInfo.Log:
 								return n.IsMatch(_software_log.Log) ? +0 : +1;
-							case eSoftwareInfo.USERNAME:
+							case ESoftwareInfo.UserName:
 								return n.IsMatch(_software_log.UserName) ? +0 : +1;
 							default:
 								return -1;
 						}
 	
 					//
-					case eComparison.EQUALS:
+					case EComparison.EQUALS:
 						switch (test.Info)
 						{
-							case eSoftwareInfo.ACTION:
+							case ESoftwareInfo.Action:
 								return (0 == String.Compare(test.Name, _software_log.Action) ? +1 : 0);
-							case eSoftwareInfo.STATUS:
+							case ESoftwareInfo.Status:
 								return (0 == String.Compare(test.Name, _software_log.Status) ? +1 : 0);
-							case eSoftwareInfo.TYPE:
+							case ESoftwareInfo.Type:
 								return (0 == String.Compare(test.Name, _software_log.Type) ? +1 : 0);
-							case eSoftwareInfo.MODNAME:
+							case ESoftwareInfo.ModName:
 								return (0 == String.Compare(test.Name, _software_log.ModName) ? +1 : 0);
-							case eSoftwareInfo.LOG:
+							case ESoftwareInfo.Log:
 								return (0 == String.Compare(test.Name, _software_log.Log) ? +1 : 0);
-							case eSoftwareInfo.USERNAME:
+							case ESoftwareInfo.UserName:
 								return (0 == String.Compare(test.Name, _software_log.UserName) ? +1 : 0);
 							default:
 								return -1;
 						}
 	
 					//
-					case eComparison.NOT_EQUALS:
+					case EComparison.NOT_EQUALS:
 						switch (test.Info)
 						{
-							case eSoftwareInfo.ACTION:
+							case ESoftwareInfo.Action:
 								return (0 == String.Compare(test.Name, _software_log.Action) ? 0 : +1);
-							case eSoftwareInfo.STATUS:
+							case ESoftwareInfo.Status:
 								return (0 == String.Compare(test.Name, _software_log.Status) ? 0 : +1);
-							case eSoftwareInfo.TYPE:
+							case ESoftwareInfo.Type:
 								return (0 == String.Compare(test.Name, _software_log.Type) ? 0 : +1);
-							case eSoftwareInfo.MODNAME:
+							case ESoftwareInfo.ModName:
 								return (0 == String.Compare(test.Name, _software_log.ModName) ? 0 : +1);
-							case eSoftwareInfo.LOG:
+							case ESoftwareInfo.Log:
 								return (0 == String.Compare(test.Name, _software_log.Log) ? 0 : +1);
-							case eSoftwareInfo.USERNAME:
+							case ESoftwareInfo.UserName:
 								return (0 == String.Compare(test.Name, _software_log.UserName) ? 0 : +1);
 							default:
 								return -1;
@@ -2051,7 +2051,7 @@ namespace DalsaVio.VelraBex.Plugins
 				switch (test.Comparison)
 				{
 					//
-					case eComparison.LIKE:
+					case EComparison.LIKE:
 	
 						Regex r = RegexFromQuery(test.Name);
 						if (r == null)
@@ -2062,32 +2062,32 @@ namespace DalsaVio.VelraBex.Plugins
 						//
 						switch (test.Info)
 						{
-							case eDeviceInfo.ACTION:
+							case EDeviceInfo.Action:
 								return r.IsMatch(_device_log.Action) ? +1 : 0;
-							case eDeviceInfo.STATUS:
+							case EDeviceInfo.Status:
 								return r.IsMatch(_device_log.Status) ? +1 : 0;
-							case eDeviceInfo.SOURCE:
+							case EDeviceInfo.Source:
 								return r.IsMatch(_device_log.Source) ? +1 : 0;
-							case eDeviceInfo.DEST1:
+							case EDeviceInfo.Dest1:
 								return r.IsMatch(_device_log.Dest1) ? +1 : 0;
-							case eDeviceInfo.DEST2:
+							case EDeviceInfo.Dest2:
 								return r.IsMatch(_device_log.Dest2) ? +1 : 0;
-							case eDeviceInfo.SIZE:
+							case EDeviceInfo.Size:
 								return r.IsMatch(_device_log.Size.ToString()) ? +1 : 0;
-							case eDeviceInfo.TYPE:
+							case EDeviceInfo.Type:
 								return r.IsMatch(_device_log.Type) ? +1 : 0;
-							case eDeviceInfo.CLASS:
+							case EDeviceInfo.ClassId:
 								return r.IsMatch(_device_log.Class) ? +1 : 0;
-							case eDeviceInfo.USERNAME:
+							case EDeviceInfo.UserName:
 								return r.IsMatch(_device_log.UserName) ? +1 : 0;
-							case eDeviceInfo.RID:
+							case EDeviceInfo.Rid:
 								return r.IsMatch(_device_log.Rid.ToString()) ? +1 : 0;
 							default:
 								return -1;
 						}
 	
 					//
-					case eComparison.APE:
+					case EComparison.NOT_LIKE:
 	
 						Regex n = RegexFromQuery(test.Name);
 						if (n == null)
@@ -2098,80 +2098,80 @@ namespace DalsaVio.VelraBex.Plugins
 						//
 						switch (test.Info)
 						{
-							case eDeviceInfo.ACTION:
+							case EDeviceInfo.Action:
 								return n.IsMatch(_device_log.Action) ? 0 : +1;
-							case eDeviceInfo.STATUS:
+							case EDeviceInfo.Status:
 								return n.IsMatch(_device_log.Status) ? 0 : +1;
-							case eDeviceInfo.SOURCE:
+							case EDeviceInfo.Source:
 								return n.IsMatch(_device_log.Source) ? 0 : +1;
-							case eDeviceInfo.DEST1:
+							case EDeviceInfo.Dest1:
 								return n.IsMatch(_device_log.Dest1) ? 0 : +1;
-							case eDeviceInfo.DEST2:
+							case EDeviceInfo.Dest2:
 								return n.IsMatch(_device_log.Dest2) ? 0 : +1;
-							case eDeviceInfo.SIZE:
+							case EDeviceInfo.Size:
 								return n.IsMatch(_device_log.Size.ToString()) ? 0 : +1;
-							case eDeviceInfo.TYPE:
+							case EDeviceInfo.Type:
 								return n.IsMatch(_device_log.Type) ? 0 : +1;
-							case eDeviceInfo.CLASS:
+							case EDeviceInfo.ClassId:
 								return n.IsMatch(_device_log.Class) ? 0 : +1;
-							case eDeviceInfo.USERNAME:
+							case EDeviceInfo.UserName:
 								return n.IsMatch(_device_log.UserName) ? 0 : +1;
-							case eDeviceInfo.RID:
+							case EDeviceInfo.Rid:
 								return n.IsMatch(_device_log.Rid.ToString()) ? 0 : +1;
 							default:
 								return -1;
 						}
 	
-					case eComparison.EQUALS:
+					case EComparison.EQUALS:
 						switch (test.Info)
 						{
-							case eDeviceInfo.ACTION:
+							case EDeviceInfo.Action:
 								return (0 == String.Compare(test.Name, _device_log.Action) ? +1 : 0);
-							case eDeviceInfo.STATUS:
+							case EDeviceInfo.Status:
 								return (0 == String.Compare(test.Name, _device_log.Status) ? +1 : 0);
-							case eDeviceInfo.SOURCE:
+							case EDeviceInfo.Source:
 								return (0 == String.Compare(test.Name, _device_log.Source) ? +1 : 0);
-							case eDeviceInfo.DEST1:
+							case EDeviceInfo.Dest1:
 								return (0 == String.Compare(test.Name, _device_log.Dest1) ? +1 : 0);
-							case eDeviceInfo.DEST2:
+							case EDeviceInfo.Dest2:
 								return (0 == String.Compare(test.Name, _device_log.Dest2) ? +1 : 0);
-							case eDeviceInfo.SIZE:
+							case EDeviceInfo.Size:
 								return (0 == String.Compare(test.Name, _device_log.Size.ToString()) ? +1 : 0);
-							case eDeviceInfo.TYPE:
+							case EDeviceInfo.Type:
 								return (0 == String.Compare(test.Name, _device_log.Type) ? +1 : 0);
-							case eDeviceInfo.CLASS:
+							case EDeviceInfo.ClassId:
 								return (0 == String.Compare(test.Name, _device_log.Class) ? +1 : 0);
-							case eDeviceInfo.USERNAME:
+							case EDeviceInfo.UserName:
 								return (0 == String.Compare(test.Name, _device_log.UserName) ? +1 : 0);
-							case eDeviceInfo.RID:
+							case EDeviceInfo.Rid:
 								return (0 == String.Compare(test.Name, _device_log.Rid.ToString()) ? +1 : 0);
 							default:
 								return -1;
 						}
 	
 					//
-					case eComparison.NOT_EQUALS:
+					case EComparison.NOT_EQUALS:
 						switch (test.Info)
 						{
-							case eDeviceInfo.ACTION:
+							case EDeviceInfo.Action:
 								return (0 == String.Compare(test.Name, _device_log.Action) ? 0 : +1);
-							case eDeviceInfo.STATUS:
+							case EDeviceInfo.Status:
 								return (0 == String.Compare(test.Name, _device_log.Status) ? 0 : +1);
-							case eDeviceInfo.SOURCE:
+							case EDeviceInfo.Source:
 								return (0 == String.Compare(test.Name, _device_log.Source) ? 0 : +1);
-							case eDeviceInfo.DEST1:
+							case EDeviceInfo.Dest1:
 								return (0 == String.Compare(test.Name, _device_log.Dest1) ? 0 : +1);
-							case eDeviceInfo.DEST2:
+							case EDeviceInfo.Dest2:
 								return (0 == String.Compare(test.Name, _device_log.Dest2) ? 0 : +1);
-							case eDeviceInfo.SIZE:
+							case EDeviceInfo.Size:
 								return (0 == String.Compare(test.Name, _device_log.Size.ToString()) ? 0 : +1);
-							case eDeviceInfo.TYPE:
+							case EDeviceInfo.Type:
 								return (0 == String.Compare(test.Name, _device_log.Type) ? 0 : +1);
-							case eDeviceInfo.CLASS:
+							case EDeviceInfo.ClassId:
 								return (0 == String.Compare(test.Name, _device_log.Class) ? 0 : +1);
-							case eDeviceInfo.USERNAME:
+							case EDeviceInfo.UserName:
 								return (0 == String.Compare(test.Name, _device_log.UserName) ? 0 : +1);
-							case eDeviceInfo.RID:
+							case EDeviceInfo.Rid:
 								return (0 == String.Compare(test.Name, _device_log.Rid.ToString()) ? 0 : +1);
 							default:
 								return -1;
@@ -2193,7 +2193,7 @@ namespace DalsaVio.VelraBex.Plugins
 		{
 			try
 			{
-				if (test == null || test.State == eLogState.DISABLED || test.Name == null || test.Name.Length <= 0)
+				if (test == null || test.State == ELogState.Disabled || test.Name == null || test.Name.Length <= 0)
 				{
 					return -1;
 				}
@@ -2228,7 +2228,7 @@ namespace DalsaVio.VelraBex.Plugins
 		{
 			try
 			{
-				if (parent == null || parent.State == eLogState.DISABLED || parent.Items == null || parent.Items.Count <= 0)
+				if (parent == null || parent.State == ELogState.Disabled || parent.Items == null || parent.Items.Count <= 0)
 				{
 					return -1;
 				}
@@ -2238,7 +2238,7 @@ namespace DalsaVio.VelraBex.Plugins
 				int  token = -1;
 				foreach (LogFilter child in parent.Items)
 				{
-					if (child == null || child.State == eLogState.DISABLED)
+					if (child == null || child.State == ELogState.Disabled)
 					{
 						continue;
 					}
@@ -2258,8 +2258,8 @@ namespace DalsaVio.VelraBex.Plugins
 					
 					if (token >= 0)
 					{
-						if (((parent.Type == eCondition.OR  && token == 0)) || 
-							((parent.Type == eCondition.AND && token == 1)))
+						if (((parent.FilterType == ECondition.IF_OR  && token == 0)) || 
+							((parent.FilterType == ECondition.IF_AND && token == 1)))
 						{
 							return token;
 						}
@@ -2268,7 +2268,7 @@ namespace DalsaVio.VelraBex.Plugins
 					}
 				}
 
-				return parent.Type == eCondition.OR ? has ? 1 : 0 : 0;
+				return parent.FilterType == ECondition.IF_OR ? has ? 1 : 0 : 0;
 			}
 			catch (Exception exc)
 			{
@@ -2796,22 +2796,22 @@ namespace DalsaVio.VelraBex.Plugins
                 }
 
                 //
-                if (type == eAlertType.SYSTEM)
+                if (type == eAlertType.System)
 				{
 					_real_count_system = count;
 					_system_count = count;
 				}
-				else if (type == eAlertType.NETWORK)
+				else if (type == eAlertType.Network)
 				{
 					_real_count_network = count;
 					_network_count = count;
 				}
-				else if (type == eAlertType.SOFTWARE)
+				else if (type == eAlertType.Software)
 				{
 					_real_count_software = count;
 					_software_count = count;
 				}
-				else if (type == eAlertType.MEDIA)
+				else if (type == eAlertType.Device)
 				{
 					// MEDIA is the alert type used for device logs throughout this panel.
 					_real_count_device = count;
@@ -2856,19 +2856,19 @@ namespace DalsaVio.VelraBex.Plugins
 
 					//
 					ListViewEx list = null;
-					if (type == eAlertType.SYSTEM)
+					if (type == eAlertType.System)
 					{
 						list = this.propertyListViewSystemAlerts;
 					}
-					else if (type == eAlertType.NETWORK)
+					else if (type == eAlertType.Network)
 					{
 						list = this.propertyListViewNetworkAlerts;
 					}
-					else if (type == eAlertType.SOFTWARE)
+					else if (type == eAlertType.Software)
 					{
 						list = this.propertyListViewSoftwareAlerts;
 					}
-					else if (type == eAlertType.MEDIA)
+					else if (type == eAlertType.Device)
 					{
 						list = this.propertyListViewDeviceAlerts;
 					}
@@ -2890,22 +2890,22 @@ namespace DalsaVio.VelraBex.Plugins
 					try
 					{
 						//
-						if (list == propertyListViewSystemAlerts && type == eAlertType.SYSTEM)
+						if (list == propertyListViewSystemAlerts && type == eAlertType.System)
 						{
 							this.DisplaySystemAlerts(alerts, list);
 							_system_first_review = false;
 						}
-						else if (list == propertyListViewNetworkAlerts && type == eAlertType.NETWORK)
+						else if (list == propertyListViewNetworkAlerts && type == eAlertType.Network)
 						{
 							this.DisplayNetworkAlerts(alerts, list);
 							_network_first_review = false;
 						}
-						else if (list == propertyListViewSoftwareAlerts && type == eAlertType.SOFTWARE)
+						else if (list == propertyListViewSoftwareAlerts && type == eAlertType.Software)
 						{
 							this.DisplaySoftwareAlerts(alerts, list);
 							_software_first_review = false;
 						}
-						else if (list == propertyListViewDeviceAlerts && type == eAlertType.MEDIA)
+						else if (list == propertyListViewDeviceAlerts && type == eAlertType.Device)
 						{
 							this.DisplayDeviceAlerts(alerts, list);
 							_device_first_review = false;
@@ -2993,7 +2993,7 @@ namespace DalsaVio.VelraBex.Plugins
 				rid = log.Rid;
 				if (rid > 0)
 				{
-					DalsaVio.VelraBex.Core.Instance.PopRID(rid);
+					DalsaVio.VelraBex.Core.Instance.PopRid(rid);
 				}
 			}
 			catch (Exception exc)
@@ -3080,8 +3080,8 @@ namespace DalsaVio.VelraBex.Plugins
 
 				using (OptionsWindow optionWindow = new OptionsWindow())
 				{
-					optionWindow._timeSpanControl.StartDateTimePicker.Value = _FilterManager.StartPeriod.Time;
-					optionWindow._timeSpanControl.EndDateTimePicker.Value = _FilterManager.EndPeriod.Time;
+					optionWindow._timeSpanControl.StartDate = _FilterManager.StartPeriod.Time;
+					optionWindow._timeSpanControl.EndDate = _FilterManager.EndPeriod.Time;
 					optionWindow._timeSpanControl.DalsaVioTimeSpan = _FilterManager.TimeSpan;
 					
 					//
@@ -3092,8 +3092,8 @@ namespace DalsaVio.VelraBex.Plugins
 						InitFirstReview();
 
 						//
-						_FilterManager.StartPeriod.Time = optionWindow._timeSpanControl.StartDateTimePicker.Value;
-						_FilterManager.EndPeriod.Time = optionWindow._timeSpanControl.EndDateTimePicker.Value;
+						_FilterManager.StartPeriod.Time = optionWindow._timeSpanControl.StartDate;
+						_FilterManager.EndPeriod.Time = optionWindow._timeSpanControl.EndDate;
 						_FilterManager.TimeSpan = optionWindow._timeSpanControl.DalsaVioTimeSpan;
 					
 						//Database Options
@@ -3439,7 +3439,7 @@ namespace DalsaVio.VelraBex.Plugins
 			try
 			{
 				MonitoringDatabase db = DalsaVio.VelraBex.Core.Instance.MonitoringDbManager as MonitoringDatabase;
-				if (db == null || db.Connection == null || (db.Connection.Closed && !db.Connection.tryReconnect()))
+				if (db == null || db.Connection == null || (db.Connection.Closed && !db.Connection.TryReconnect()))
 				{
 					groupBox2.Label = Messages.GetString("__g_groupbox_logpanel2__") + Messages.GetString("No Database Connectivity");
 					groupBox2.Invalidate();
@@ -3480,33 +3480,33 @@ namespace DalsaVio.VelraBex.Plugins
 				temp.HostsFilter = string.Empty;
 				// Host and device-ID filters are combined with OR, and the per-type filter
 				// collection with AND.
-				temp.HostsFilter = _FilterManager.IdentificationFilters.ToFilterString("OR");
+				temp.HostsFilter = _FilterManager.IdentificationFilters.ToFilterString("OR", false);
 				temp.DeviceIDsFilter = string.Empty;
-				temp.DeviceIDsFilter = _FilterManager.DeviceIDFilters.ToFilterString("OR");
+				temp.DeviceIDsFilter = _FilterManager.DeviceIDFilters.ToFilterString("OR", false);
 
 				if (this.radioButtonSystem.Checked)
 				{
-					temp.Type = eAlertType.SYSTEM;
+					temp.Type = eAlertType.System;
 					temp.TableName = "vw_SystemLog";
-					temp.Filter = _FilterManager.SystemFilters.ToFilterString("AND");
+					temp.Filter = _FilterManager.SystemFilters.ToFilterString("AND", false);
 				}
 				else if (this.radioButtonNetwork.Checked)
 				{
-					temp.Type = eAlertType.NETWORK;
+					temp.Type = eAlertType.Network;
 					temp.TableName = "vw_NetworkLog";
-					temp.Filter = _FilterManager.NetworkFilters.ToFilterString("AND");
+					temp.Filter = _FilterManager.NetworkFilters.ToFilterString("AND", false);
 				}
 				else if (this.radioButtonSoftware.Checked)
 				{
-					temp.Type = eAlertType.SOFTWARE;
+					temp.Type = eAlertType.Software;
 					temp.TableName = "vw_SoftwareLog";
-					temp.Filter = _FilterManager.SoftwareFilters.ToFilterString("AND");
+					temp.Filter = _FilterManager.SoftwareFilters.ToFilterString("AND", false);
 				}
 				else if (this.radioButtonDevice.Checked)
 				{
-					temp.Type = eAlertType.MEDIA;
+					temp.Type = eAlertType.Device;
 					temp.TableName = "vw_MediaLog";
-					temp.Filter = _FilterManager.DeviceFilters.ToFilterString("AND");
+					temp.Filter = _FilterManager.DeviceFilters.ToFilterString("AND", false);
 				}
 				else
 				{
@@ -3569,47 +3569,47 @@ namespace DalsaVio.VelraBex.Plugins
 				temp.Time0 = this._time_0;
 				temp.Time1 = this._time_1;
 				temp.HostsFilter = string.Empty;
-				temp.HostsFilter = _FilterManager.IdentificationFilters.ToFilterString("OR");
+				temp.HostsFilter = _FilterManager.IdentificationFilters.ToFilterString("OR", false);
 				temp.DeviceIDsFilter = string.Empty;
-				temp.DeviceIDsFilter = _FilterManager.DeviceIDFilters.ToFilterString("OR");
+				temp.DeviceIDsFilter = _FilterManager.DeviceIDFilters.ToFilterString("OR", false);
 
 				if (this.radioButtonSystem.Checked)
 				{
-					temp.Type = eAlertType.SYSTEM;
+					temp.Type = eAlertType.System;
 					// RealCount carries the last count for this type to the request, so it must
 					// stay in step with what CountReceived stored.
 					temp.RealCount = this._real_count_system;
 					temp.TableName = "vw_SystemLog";
 					temp.SortColumnName  = this._sort_column_system_name;
 					temp.SortOrderAsc    = this._sort_order_system_asc;
-					temp.Filter = this._FilterManager.SystemFilters.ToFilterString("AND");
+					temp.Filter = this._FilterManager.SystemFilters.ToFilterString("AND", false);
 				}
 				else if (this.radioButtonNetwork.Checked)
 				{
-					temp.Type = eAlertType.NETWORK;
+					temp.Type = eAlertType.Network;
 					temp.RealCount = this._real_count_network;
 					temp.TableName = "vw_NetworkLog";
 					temp.SortColumnName  = this._sort_column_network_name;
 					temp.SortOrderAsc    = this._sort_order_network_asc;
-					temp.Filter = this._FilterManager.NetworkFilters.ToFilterString("AND");
+					temp.Filter = this._FilterManager.NetworkFilters.ToFilterString("AND", false);
 				}
 				else if (this.radioButtonSoftware.Checked)
 				{
-					temp.Type = eAlertType.SOFTWARE;
+					temp.Type = eAlertType.Software;
 					temp.RealCount = this._real_count_software;
 					temp.TableName = "vw_SoftwareLog";
 					temp.SortColumnName  = this._sort_column_software_name;
 					temp.SortOrderAsc    = this._sort_order_software_asc;
-					temp.Filter = this._FilterManager.SoftwareFilters.ToFilterString("AND");
+					temp.Filter = this._FilterManager.SoftwareFilters.ToFilterString("AND", false);
 				}
 				else if (this.radioButtonDevice.Checked)
 				{
-					temp.Type = eAlertType.MEDIA;
+					temp.Type = eAlertType.Device;
 					temp.RealCount = this._real_count_device;
 					temp.TableName = "vw_MediaLog";
 					temp.SortColumnName  = this._sort_column_device_name;
 					temp.SortOrderAsc    = this._sort_order_device_asc;
-					temp.Filter = this._FilterManager.DeviceFilters.ToFilterString("AND");
+					temp.Filter = this._FilterManager.DeviceFilters.ToFilterString("AND", false);
 				}
 				else
 				{
@@ -4180,45 +4180,45 @@ namespace DalsaVio.VelraBex.Plugins
 				temp.Time0 = this._time_0;
 				temp.Time1 = this._time_1;
 				temp.HostsFilter = string.Empty;
-				temp.HostsFilter = _FilterManager.IdentificationFilters.ToFilterString("OR");
+				temp.HostsFilter = _FilterManager.IdentificationFilters.ToFilterString("OR", false);
 				temp.DeviceIDsFilter = string.Empty;
-				temp.DeviceIDsFilter = _FilterManager.DeviceIDFilters.ToFilterString("OR");
+				temp.DeviceIDsFilter = _FilterManager.DeviceIDFilters.ToFilterString("OR", false);
 
 				if (this.radioButtonSystem.Checked)
 				{
-					temp.Type = eAlertType.SYSTEM;
+					temp.Type = eAlertType.System;
 					temp.RealCount = this._real_count_system;
 					temp.TableName = "vw_SystemLog";
 					temp.SortColumnName  = this._sort_column_system_name;
 					temp.SortOrderAsc    = this._sort_order_system_asc;
-					temp.Filter = this._FilterManager.SystemFilters.ToFilterString("AND");
+					temp.Filter = this._FilterManager.SystemFilters.ToFilterString("AND", false);
 				}
 				else if (this.radioButtonNetwork.Checked)
 				{
-					temp.Type = eAlertType.NETWORK;
+					temp.Type = eAlertType.Network;
 					temp.RealCount = this._real_count_network;
 					temp.TableName = "vw_NetworkLog";
 					temp.SortColumnName  = this._sort_column_network_name;
 					temp.SortOrderAsc    = this._sort_order_network_asc;
-					temp.Filter = this._FilterManager.NetworkFilters.ToFilterString("AND");
+					temp.Filter = this._FilterManager.NetworkFilters.ToFilterString("AND", false);
 				}
 				else if (this.radioButtonSoftware.Checked)
 				{
-					temp.Type = eAlertType.SOFTWARE;
+					temp.Type = eAlertType.Software;
 					temp.RealCount = this._real_count_software;
 					temp.TableName = "vw_SoftwareLog";
 					temp.SortColumnName  = this._sort_column_software_name;
 					temp.SortOrderAsc    = this._sort_order_software_asc;
-					temp.Filter = this._FilterManager.SoftwareFilters.ToFilterString("AND");
+					temp.Filter = this._FilterManager.SoftwareFilters.ToFilterString("AND", false);
 				}
 				else if (this.radioButtonDevice.Checked)
 				{
-					temp.Type = eAlertType.MEDIA;
+					temp.Type = eAlertType.Device;
 					temp.RealCount = this._real_count_device;
 					temp.TableName = "vw_MediaLog";
 					temp.SortColumnName  = this._sort_column_device_name;
 					temp.SortOrderAsc    = this._sort_order_device_asc;
-					temp.Filter = this._FilterManager.DeviceFilters.ToFilterString("AND");
+					temp.Filter = this._FilterManager.DeviceFilters.ToFilterString("AND", false);
 				}
 				else
 				{

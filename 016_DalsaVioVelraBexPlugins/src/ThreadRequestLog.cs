@@ -61,8 +61,8 @@ namespace DalsaVio.VelraBex.Plugins
 		AdminLogThreadCallback m_update;
 		UpdatePageCallback m_updateCombo;
 
-		LogFilterManager m_filterManager;
-		public LogFilterManager FilterManager
+		Types.Monitoring.Logs.LogFilterManager m_filterManager;
+		public Types.Monitoring.Logs.LogFilterManager FilterManager
 		{
 			get { return m_filterManager; }
 			set { m_filterManager = value; }

@@ -30,7 +30,7 @@ namespace Security.Tests.Programs
             // The console is not built here: the updater.exe stand-in takes its place and logs its start as well.
             File.Copy(Path.Combine(bin, "updater.exe"), Path.Combine(dir, "srConsole.exe"));
             if (Mono) // Mono starts a program by its bare name only when the file is executable.
-                Process.Start("chmod", "+x updater.exe srConsole.exe").WaitForExit();
+                Process.Start(new ProcessStartInfo("chmod", "+x updater.exe srConsole.exe") { WorkingDirectory = dir, UseShellExecute = false }).WaitForExit();
             // Without arguments the updater returns at once: its process id stands for the console that has exited.
             var console = Start(dir, "csupdater.exe", "");
             console.WaitForExit();

@@ -13,7 +13,7 @@ namespace DalsaVio.VelraBex.Plugins
         {
             // A new device ID filter starts disabled, so it adds nothing to a query until it is
             // switched on.
-            this.State = eLogState.Disabled;
+            this.State = ELogState.Disabled;
         }
 
         public DeviceIDFilter(DeviceIDFilter filter)

@@ -16,8 +16,8 @@ namespace DalsaVio.VelraBex.Plugins
         public DeviceIDFilterTest()
         {
             // Exact match by default; LIKE needs the user to choose "contains".
-            this.Comparison = eComparison.EQUALS;
-            this.State = eLogState.Disabled;
+            this.Comparison = EComparison.EQUALS;
+            this.State = ELogState.Disabled;
             this.Name = Messages.GetString("Media Identification Filter");
         }
 
@@ -53,10 +53,10 @@ namespace DalsaVio.VelraBex.Plugins
                     return string.Empty;
                 // Wildcard handling is asked for only on the LIKE forms. Escaping is left to
                 // ParseForTSQL.
-                string data = SQLWildcard.ParseForTSQL(_Name, (_Comparison == eComparison.LIKE) || (_Comparison == eComparison.NOT_LIKE));
+                string data = SQLWildcard.ParseForTSQL(_Name, (Comparison == EComparison.LIKE) || (Comparison == EComparison.NOT_LIKE));
                 // For example, "[VendorID] = 'x'", where the third part is exactly what
                 // ParseForTSQL returns. A missing table entry leaves an empty slot.
-                return string.Format("{0} {1} {2}", Columns[_Info], Comparisons[_Comparison], data);
+                return string.Format("{0} {1} {2}", Columns[_Info], Comparisons[Comparison], data);
             }
             catch (Exception exc)
             {

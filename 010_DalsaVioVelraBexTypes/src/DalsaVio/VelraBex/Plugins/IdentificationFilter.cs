@@ -13,7 +13,7 @@ namespace DalsaVio.VelraBex.Plugins {
 	public class IdentificationFilter:LogFilter {
 
 		public IdentificationFilter():base() {
-			State = eLogState.Disabled;
+			State = ELogState.Disabled;
 		}
 		public IdentificationFilter(IdentificationFilter filter):base(filter) {
 		}
@@ -62,8 +62,8 @@ namespace DalsaVio.VelraBex.Plugins {
 		public IdentificationFilterTest():base() {
 			// New tests default to exact match, start disabled and carry a localized placeholder
 			// name.
-			Comparison = eComparison.EQUALS;
-			State = eLogState.Disabled;
+			Comparison = EComparison.EQUALS;
+			State = ELogState.Disabled;
 			Name = _Localization.Messages.GetString("Identification Filter");
 		}
 		
@@ -100,12 +100,12 @@ namespace DalsaVio.VelraBex.Plugins {
 				string s = _Name.Replace("'","''");
 				// LIKE without user wildcards is wrapped as a contains match: "pc1" becomes
 				// N'%pc1%'. A value that already has % or _ is used as typed.
-				if ((_Comparison==eComparison.LIKE || _Comparison==eComparison.NOT_LIKE) && s.IndexOf("%")<0 && s.IndexOf("_")<0)
+				if ((Comparison==EComparison.LIKE || Comparison==EComparison.NOT_LIKE) && s.IndexOf("%")<0 && s.IndexOf("_")<0)
 					s = "N'%" + s + "%'";
 				else
 					s = "N'" + s + "'";
 				
-				return string.Format("{0} {1} {2}", FilterTest.Columns[_Info], FilterTest.Comparisons[_Comparison], s);
+				return string.Format("{0} {1} {2}", FilterTest.Columns[_Info], FilterTest.Comparisons[Comparison], s);
 			} catch (Exception e) {
 				Logger.Instance.ShowException(e);
 			}
