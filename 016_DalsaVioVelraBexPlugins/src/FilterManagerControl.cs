@@ -385,13 +385,13 @@ namespace DalsaVio.VelraBex.Plugins
 			{
 				// The order in which these images are added fixes the icon indexes 0 to 6 that
 				// RefreshNode, RefreshIdentification and RefreshDevice use.
-				imageList1.Images.Add(StaticImageList._Images[(int)StaticImageList.eIndex.PUZZLE].Bitmap);
-				imageList1.Images.Add(StaticImageList._Images[(int)StaticImageList.eIndex.FILTER].Bitmap);
-				imageList1.Images.Add(StaticImageList._Images[(int)StaticImageList.eIndex.SEARCH].Bitmap);
-				imageList1.Images.Add(StaticImageList._Images[(int)StaticImageList.eIndex.COLOR].Bitmap);
-				imageList1.Images.Add(StaticImageList._Images[(int)StaticImageList.eIndex.PC].Bitmap);
-				imageList1.Images.Add(StaticImageList._Images[(int)StaticImageList.eIndex.DETECT].Bitmap);
-				imageList1.Images.Add(StaticImageList._Images[(int)StaticImageList.eIndex.MEMORYCARD].Bitmap);
+				imageList1.Images.Add(StaticImageList._Images[(int)StaticImageList.eImages.group_1].Bitmap);
+				imageList1.Images.Add(StaticImageList._Images[(int)StaticImageList.eImages.firewall].Bitmap);
+				imageList1.Images.Add(StaticImageList._Images[(int)StaticImageList.eImages.normalrule].Bitmap);
+				imageList1.Images.Add(StaticImageList._Images[(int)StaticImageList.eImages.camembert_1].Bitmap);
+				imageList1.Images.Add(StaticImageList._Images[(int)StaticImageList.eImages.computer].Bitmap);
+				imageList1.Images.Add(StaticImageList._Images[(int)StaticImageList.eImages.network_card].Bitmap);
+				imageList1.Images.Add(StaticImageList._Images[(int)StaticImageList.eImages.removable_media].Bitmap);
 
 				propertyGridView1.CanBrowseItem = new BrowsableAttributeHandler(IsBrowsableattrib);
 			}
@@ -623,7 +623,7 @@ namespace DalsaVio.VelraBex.Plugins
 			// 
 			this.groupBox1.Control = this.treeView1;
 			this.groupBox1.Controls.Add(this.treeView1);
-			this.groupBox1.ImageIndex = DalsaVio._Controls.StaticImageList.eIndex.PUZZLE;
+			this.groupBox1.ImageIndex = (int)DalsaVio._Controls.StaticImageList.eImages.group_1;
 			this.groupBox1.Label = "Filters :";
 			this.groupBox1.Location = new System.Drawing.Point(0, 0);
 			this.groupBox1.Name = "groupBox1";
@@ -892,7 +892,7 @@ namespace DalsaVio.VelraBex.Plugins
 			try 
 			{
 				IFFilter filter = new IFFilter();
-				filter.Type = eCondition.AND;
+				filter.FilterType = ECondition.IF_AND;
 				AddItem(filter);
 			}
 			catch (Exception exc)
@@ -906,7 +906,7 @@ namespace DalsaVio.VelraBex.Plugins
 			try 
 			{
 				IFFilter filter = new IFFilter();
-				filter.Type = eCondition.OR;
+				filter.FilterType = ECondition.IF_OR;
 				AddItem(filter);
 			}
 			catch (Exception exc)
@@ -1693,7 +1693,7 @@ namespace DalsaVio.VelraBex.Plugins
 				}
 				string					_Filename		= string.Empty;
 				IWin32Window			_parent			= null;
-				IXmlGenerable			_Generable		= null;
+				object			_Generable		= null;
 
 				private IOXmlGenerableParameter()
 				{
@@ -1703,11 +1703,11 @@ namespace DalsaVio.VelraBex.Plugins
 				{
 					_parent = owner;
 				}
-				public void SaveAs(string extention, IXmlGenerable generable)
+				public void SaveAs(string extention, object generable)
 				{
 					try 
 					{
-						using (SaveFileDialog save = new SaveFileDialog())
+						using (System.Windows.Forms.SaveFileDialog save = new System.Windows.Forms.SaveFileDialog())
 						{	
 			
 							// The localised filter pattern is formatted with the extension as its
@@ -1732,11 +1732,11 @@ namespace DalsaVio.VelraBex.Plugins
 						Logger.Instance.ShowException(exc, Logger.eLogMode.MODAL);
 					}
 				}
-				public void OpenAs(string extention, IXmlGenerable generable)
+				public void OpenAs(string extention, object generable)
 				{
 					try 
 					{
-						using (OpenFileDialog open = new OpenFileDialog())
+						using (System.Windows.Forms.OpenFileDialog open = new System.Windows.Forms.OpenFileDialog())
 						{	
 							// Set options
 							open.Multiselect = false;

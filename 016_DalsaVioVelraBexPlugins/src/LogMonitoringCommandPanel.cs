@@ -1,10 +1,11 @@
 using System;
 using System.Text;
-using DalsaVio.VelraBex._Types;
+using DalsaVio.VelraBex.Interfaces;
 using System.Resources;
 using DalsaVio.VelraBex.Wizards;
 using DalsaVio._Localization;
 using DalsaVio._Utils;
+using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
 
 namespace DalsaVio.VelraBex.Plugins
 {
@@ -19,7 +20,7 @@ namespace DalsaVio.VelraBex.Plugins
 		{
 			ResourceManager rm = new ResourceManager(typeof(LogMonitoringCommandPanel));
 			Description = Messages.GetString("Log Monitoring");
-			ImageIndex = 114;
+			ImageId = DalsaVio._Controls.StaticImageList.eImages.syslog;
 			LoadingRank = 2;
 		}//InitializeComponent
 
@@ -51,11 +52,11 @@ namespace DalsaVio.VelraBex.Plugins
 			}
 		}//Destroy
 
-		public override ePermissions[] PermissionRequired
+		public override EPermission[] PermissionRequired
 		{
 			// A new array is returned on each get, so callers cannot alter the required
 			// permissions.
-			get { return new ePermissions[] { ePermissions.READ }; }
+			get { return new EPermission[] { EPermission.VIEW_CENTRAL_LOGS_API }; }
 		}//PermissionRequired
 	}
 }//LogMonitoringCommandPanel

@@ -280,8 +280,6 @@ namespace DalsaVio.VelraBex.Plugins
 		{
 			try
 			{
-				_FilterManager  = DalsaVio.VelraBex.Core.Instance.FilterManager;
-
 				if (_FilterManager == null)
 				{
 					_FilterManager  = new LogFilterManager();
@@ -1431,7 +1429,7 @@ namespace DalsaVio.VelraBex.Plugins
 				{
 					if (item.PropertyName.ToString() == ESystemInfo.Status.ToString() || item.PropertyName.ToString() == ESystemInfo.Action.ToString())
 					{
-						cellToolTip.Show(Logs.GetString(item.ToString()), list, list.PointToClient(Control.MousePosition).X + 10, list.PointToClient(Control.MousePosition).Y, 3000);
+						cellToolTip.Show(Messages.GetString(item.ToString()), list, list.PointToClient(Control.MousePosition).X + 10, list.PointToClient(Control.MousePosition).Y, 3000);
 					}
 				}
 			}
@@ -3082,7 +3080,7 @@ namespace DalsaVio.VelraBex.Plugins
 				{
 					optionWindow._timeSpanControl.StartDate = _FilterManager.StartPeriod.Time;
 					optionWindow._timeSpanControl.EndDate = _FilterManager.EndPeriod.Time;
-					optionWindow._timeSpanControl.DalsaVioTimeSpan = _FilterManager.TimeSpan;
+					optionWindow._timeSpanControl.DalsaVioTimeSpan = (DalsaVio.VelraBex.Types.CommonConfiguration.Enums.ETimeSpan)_FilterManager.TimeSpan;
 					
 					//
 					_Timer.Stop();
@@ -3094,12 +3092,11 @@ namespace DalsaVio.VelraBex.Plugins
 						//
 						_FilterManager.StartPeriod.Time = optionWindow._timeSpanControl.StartDate;
 						_FilterManager.EndPeriod.Time = optionWindow._timeSpanControl.EndDate;
-						_FilterManager.TimeSpan = optionWindow._timeSpanControl.DalsaVioTimeSpan;
+						_FilterManager.TimeSpan = (DalsaVioTimeSpan)optionWindow._timeSpanControl.DalsaVioTimeSpan;
 					
 						//Database Options
 						if (!this.CheckDatabaseConnectivity())
 						{
-							DalsaVio.VelraBex.Core.Instance.Configuration.Db = optionWindow.Options.Db;
 							
 							//
 							if (TypeCore.Instance.connecEvent != null)
@@ -3114,9 +3111,9 @@ namespace DalsaVio.VelraBex.Plugins
 							DalsaVio.VelraBex.Core.Instance.Configuration.AlertsPerPage = optionWindow.Options.AlertsPerPage;
 						}
 
-						if (optionWindow.Options._AlertMonitotingInterval != DalsaVio.VelraBex.Core.Instance.Configuration._AlertMonitotingInterval)
+						if (optionWindow.Options.AlertMonitoringInterval * 1000 != DalsaVio.VelraBex.Core.Instance.Configuration._AlertMonitotingInterval)
 						{
-							DalsaVio.VelraBex.Core.Instance.Configuration._AlertMonitotingInterval = optionWindow.Options.AlertMonitotingInterval;
+							DalsaVio.VelraBex.Core.Instance.Configuration._AlertMonitotingInterval = optionWindow.Options.AlertMonitoringInterval * 1000;
 							_Timer.Interval = DalsaVio.VelraBex.Core.Instance.Configuration._AlertMonitotingInterval;
 						}
 

@@ -226,6 +226,17 @@ namespace DalsaVio.VelraBex.Plugins
 			_Columns[EDeviceInfo.VendorName] = VendorName;
 			_Columns[EDeviceInfo.ProductName] = ProductName;
 
+			// 010's identification and media ID tests (016's legacy log panel)
+			_Columns[eIdentificationInfo.IP] = IP;
+			_Columns[eIdentificationInfo.HostID] = HostId;
+			_Columns[eIdentificationInfo.HostName] = HostName;
+			_Columns[eIdentificationInfo.AD] = LDAP;
+			_Columns[eDeviceIDInfo.VendorID] = VendorId;
+			_Columns[eDeviceIDInfo.ProductID] = ProductId;
+			_Columns[eDeviceIDInfo.SerialID] = SerialId;
+			_Columns[eDeviceIDInfo.VendorName] = VendorName;
+			_Columns[eDeviceIDInfo.ProductName] = ProductName;
+
 			// Operators and label texts are keyed by the same EComparison values, so the SQL and
 			// the readable label always describe the same comparison.
 			_Comparisons[EComparison.LIKE]         = SqlLike;

@@ -66,7 +66,7 @@ namespace DalsaVio.VelraBex.Plugins
         /// Items.
         /// </summary>
         [Browsable(false)]        
-        public LogFilterCollection Items { get { return _Items; } }
+        public LogFilterCollection Items { get { return _Items; } set { _Items = value; } }
 
         /// <summary>
         /// Parent.
