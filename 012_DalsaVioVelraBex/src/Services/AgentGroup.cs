@@ -40,13 +40,6 @@ namespace DalsaVio.VelraBex.Services
             return false;
         }
 
-        private static void SetLockOwner(SKAgentGroup agentGroup, string lockOwner)
-        {
-            agentGroup.LockOwner = lockOwner;
-            agentGroup.DBState = string.IsNullOrEmpty(lockOwner) ? EDBState.None
-                : (string.Equals(lockOwner, Core.Instance.CurrentSqlLogin, StringComparison.OrdinalIgnoreCase) ? EDBState.CheckedOut : EDBState.Locked);
-        }
-
         public static bool IsDefault(SKAgentGroup agentGroup)
         {
             return agentGroup.Rank == SKInternalDirectory.DefaultAgentGroupRank;
@@ -105,7 +98,7 @@ namespace DalsaVio.VelraBex.Services
             agentGroup.Name = info.Name;
             agentGroup.Rank = info.Rank;
             agentGroup.SpecialAttributes = info.SpecialAttributes;
-            SetLockOwner(agentGroup, info.LockOwner);
+            EntityLock.SetLockOwner(agentGroup, info.LockOwner);
             return true;
         }
 
@@ -138,7 +131,7 @@ namespace DalsaVio.VelraBex.Services
                 return null;
             }
 
-            SetLockOwner(agentGroup, Core.Instance.CurrentSqlLogin);
+            EntityLock.SetLockOwner(agentGroup, Core.Instance.CurrentSqlLogin);
             directory.AddAgentGroup(agentGroup);
             return agentGroup;
         }
@@ -150,7 +143,7 @@ namespace DalsaVio.VelraBex.Services
                 return Fail("__g_agent_group_cant_checkout__", agentGroup, false);
             }
 
-            SetLockOwner(agentGroup, Core.Instance.CurrentSqlLogin);
+            EntityLock.SetLockOwner(agentGroup, Core.Instance.CurrentSqlLogin);
             return true;
         }
 
@@ -180,7 +173,7 @@ namespace DalsaVio.VelraBex.Services
                 return Fail("__g_agent_group_cant_checkin__", agentGroup, false);
             }
 
-            SetLockOwner(agentGroup, null);
+            EntityLock.SetLockOwner(agentGroup, null);
             if (!commitChanges)
             {
                 byte[] data, md5;

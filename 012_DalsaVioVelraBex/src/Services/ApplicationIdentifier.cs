@@ -64,7 +64,7 @@ namespace DalsaVio.VelraBex.Services
             identifier.UpdateDate = info.UpdateDate;
             identifier.GpoCount = info.GpoCount;
             identifier.IdentifierAttributes = info.IdentifierAttributes;
-            SetLockOwner(identifier, info.LockOwner);
+            EntityLock.SetLockOwner(identifier, info.LockOwner);
             if (!getEntries)
             {
                 return;
@@ -112,13 +112,6 @@ namespace DalsaVio.VelraBex.Services
         private static HashEntry ToHashEntry(ApplicationIdentifierHashEntryDatabaseInfo info)
         {
             return new HashEntry { Value = info.Value, Description = info.Description, DatabaseIndex = info.Index };
-        }
-
-        private static void SetLockOwner(SKApplicationIdentifier identifier, string lockOwner)
-        {
-            identifier.LockOwner = lockOwner;
-            identifier.DBState = string.IsNullOrWhiteSpace(lockOwner) ? EDBState.None
-                : (string.Equals(lockOwner, Core.Instance.CurrentSqlLogin, StringComparison.OrdinalIgnoreCase) ? EDBState.CheckedOut : EDBState.Locked);
         }
 
         /// <summary>
@@ -353,7 +346,7 @@ namespace DalsaVio.VelraBex.Services
                 return Fail("__err_application_identifier_create__", identifier.Name);
             }
 
-            SetLockOwner(identifier, Core.Instance.CurrentSqlLogin);
+            EntityLock.SetLockOwner(identifier, Core.Instance.CurrentSqlLogin);
             _identifiers.Add(identifier);
             return identifier.IdentifierEntries.Count == 0 || WriteEntries(identifier);
         }
@@ -381,7 +374,7 @@ namespace DalsaVio.VelraBex.Services
                 return Fail("__err_application_identifier_checkout__", identifier == null ? string.Empty : identifier.Name);
             }
 
-            SetLockOwner(identifier, Core.Instance.CurrentSqlLogin);
+            EntityLock.SetLockOwner(identifier, Core.Instance.CurrentSqlLogin);
             return RefreshFromDatabase(identifier, true);
         }
 
@@ -408,7 +401,7 @@ namespace DalsaVio.VelraBex.Services
                 return Fail("__err_application_identifier_checkin__", identifier.Name);
             }
 
-            SetLockOwner(identifier, null);
+            EntityLock.SetLockOwner(identifier, null);
             return commitChanges || RefreshFromDatabase(identifier, identifier.EntriesLoaded);
         }
 

@@ -111,18 +111,8 @@ namespace DalsaVio.VelraBex.Services
             gpo.SendDate = info.SendDate;
             gpo.SpecialAttributes = info.SpecialAttributes;
             gpo.Environment = info.Environment;
-            SetLockOwner(gpo, info.LockOwner);
+            EntityLock.SetLockOwner(gpo, info.LockOwner);
             return gpo;
-        }
-
-        /// <summary>
-        /// Checked out by the current login, locked by another, or free.
-        /// </summary>
-        private static void SetLockOwner(SKGpo gpo, string lockOwner)
-        {
-            gpo.LockOwner = lockOwner;
-            gpo.DBState = string.IsNullOrWhiteSpace(lockOwner) ? EDBState.None
-                : (string.Equals(lockOwner, Core.Instance.CurrentSqlLogin, StringComparison.OrdinalIgnoreCase) ? EDBState.CheckedOut : EDBState.Locked);
         }
 
         /// <summary>
@@ -203,7 +193,7 @@ namespace DalsaVio.VelraBex.Services
             gpo.Name = info.Name;
             gpo.SendVersion = info.SendVersion;
             gpo.SendDate = info.SendDate;
-            SetLockOwner(gpo, info.LockOwner);
+            EntityLock.SetLockOwner(gpo, info.LockOwner);
             return true;
         }
 
@@ -257,7 +247,7 @@ namespace DalsaVio.VelraBex.Services
                 return null;
             }
 
-            SetLockOwner(gpo, Core.Instance.CurrentSqlLogin);
+            EntityLock.SetLockOwner(gpo, Core.Instance.CurrentSqlLogin);
             OnGpoAdded(gpo);
             return gpo;
         }
@@ -269,7 +259,7 @@ namespace DalsaVio.VelraBex.Services
                 return Fail("__err_gpo_checkout__", gpo == null ? string.Empty : gpo.Name);
             }
 
-            SetLockOwner(gpo, Core.Instance.CurrentSqlLogin);
+            EntityLock.SetLockOwner(gpo, Core.Instance.CurrentSqlLogin);
             return true;
         }
 
@@ -294,7 +284,7 @@ namespace DalsaVio.VelraBex.Services
                 return Fail("__err_gpo_checkin__", gpo.Name);
             }
 
-            SetLockOwner(gpo, null);
+            EntityLock.SetLockOwner(gpo, null);
             return commitChanges || (UpdateGpoDbState(gpo) && LoadGpoDataFromDatabase(gpo));
         }
 

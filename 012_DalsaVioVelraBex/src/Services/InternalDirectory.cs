@@ -56,18 +56,8 @@ namespace DalsaVio.VelraBex.Services
         private static SKInternalDirectory FromDatabaseInfo(SKInternalDirectoryDatabaseInfo info)
         {
             var directory = new SKInternalDirectory(info.Environment) { Id = info.Id, Guid = info.Guid, Name = info.Name };
-            SetLockOwner(directory, info.LockOwner);
+            EntityLock.SetLockOwner(directory, info.LockOwner);
             return directory;
-        }
-
-        /// <summary>
-        /// Checked out by the current login, locked by another, or free.
-        /// </summary>
-        private static void SetLockOwner(SKInternalDirectory directory, string lockOwner)
-        {
-            directory.LockOwner = lockOwner;
-            directory.DBState = string.IsNullOrEmpty(lockOwner) ? EDBState.None
-                : (string.Equals(lockOwner, Core.Instance.CurrentSqlLogin, StringComparison.OrdinalIgnoreCase) ? EDBState.CheckedOut : EDBState.Locked);
         }
 
         public static IEnumerable<SKInternalDirectory> GetInternalDirectoryList(SKEnvironment environment)
@@ -141,7 +131,7 @@ namespace DalsaVio.VelraBex.Services
             }
 
             directory.Name = info.Name;
-            SetLockOwner(directory, info.LockOwner);
+            EntityLock.SetLockOwner(directory, info.LockOwner);
             return true;
         }
 
@@ -214,7 +204,7 @@ namespace DalsaVio.VelraBex.Services
             }
 
             directory.Id = id.Value;
-            SetLockOwner(directory, Core.Instance.CurrentSqlLogin);
+            EntityLock.SetLockOwner(directory, Core.Instance.CurrentSqlLogin);
             _directories.Add(directory);
             return directory;
         }
@@ -226,7 +216,7 @@ namespace DalsaVio.VelraBex.Services
                 return Fail("__err_internal_directory_checkout__", directory);
             }
 
-            SetLockOwner(directory, Core.Instance.CurrentSqlLogin);
+            EntityLock.SetLockOwner(directory, Core.Instance.CurrentSqlLogin);
             return true;
         }
 
@@ -237,7 +227,7 @@ namespace DalsaVio.VelraBex.Services
                 return Fail("__err_internal_directory_checkin__", directory);
             }
 
-            SetLockOwner(directory, null);
+            EntityLock.SetLockOwner(directory, null);
             return true;
         }
 
