@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using DalsaVio._Controls;
@@ -17,32 +18,33 @@ namespace Security.Tests.Deployment
     [Collection("WinForms")]
     public class DeploymentTests : IDisposable
     {
-        readonly HttpListener _server = new HttpListener();
+        readonly TcpListener _server = new TcpListener(IPAddress.Loopback, 0);
         readonly List<string> _served = new List<string> { "/dalsavio/index", "/agent_pro.msi" };
         readonly int _port, _workers, _ports;
 
-        // A product server on 127.0.0.1 answering the paths in _served.
+        // A product server on 127.0.0.1 answering the paths in _served, on its own thread so that
+        // a thread pool kept busy by the deployment doesn't stall it.
         public DeploymentTests()
         {
             ThreadPool.GetMaxThreads(out _workers, out _ports);
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            _port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            _server.Prefixes.Add("http://127.0.0.1:" + _port + "/");
             _server.Start();
+            _port = ((IPEndPoint)_server.LocalEndpoint).Port;
             new Thread(() =>
             {
-                while (_server.IsListening)
+                try
                 {
-                    try
-                    {
-                        var context = _server.GetContext();
-                        context.Response.StatusCode = _served.Contains(context.Request.Url.AbsolutePath) ? 200 : 404;
-                        context.Response.Close();
-                    }
-                    catch (Exception) { }
+                    while (true)
+                        using (var client = _server.AcceptTcpClient())
+                        {
+                            var stream = client.GetStream();
+                            var reader = new StreamReader(stream);
+                            var path = reader.ReadLine().Split(' ')[1];
+                            while (reader.ReadLine() != "") { }
+                            var answer = Encoding.ASCII.GetBytes("HTTP/1.1 " + (_served.Contains(path) ? "200 OK" : "404 Not Found") + "\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                            stream.Write(answer, 0, answer.Length);
+                        }
                 }
+                catch (Exception) { }
             }) { IsBackground = true }.Start();
             Configuration.ServerAddress = "127.0.0.1";
             Configuration.Port = _port.ToString();
@@ -124,18 +126,21 @@ namespace Security.Tests.Deployment
             }
         }
 
+        // Twelve listed addresses on five workers: the last block takes the remainder.
         [Fact]
-        public void AddressIsDeployedThroughRpcUpExec()
+        public void ListedAddressesAreDeployedThroughRpcUpExec()
         {
+            new FormStart().Dispose();
+            ThreadPool.SetMaxThreads(5, _ports);
             Configuration.IpStart = Configuration.IpEnd = 0;
-            Configuration.IpAddresses = new List<string> { "127.0.0.7" };
+            Configuration.IpAddresses = Enumerable.Range(1, 12).Select(i => "127.0.0." + i).ToList();
             var log = Path.Combine(Miscelaneous.ApplicationPath, "pelvoTro.log");
             var before = File.Exists(log) ? new FileInfo(log).Length : 0;
 
-            var item = Deploy().Items.Cast<ListViewItem>().Single();
+            var items = Deploy().Items.Cast<ListViewItem>().ToList();
 
-            Assert.Equal("127.0.0.7", item.Text);
-            Assert.Equal(0, item.StateImageIndex);
+            Assert.Equal(Configuration.IpAddresses, items.Select(i => i.Text).OrderBy(a => int.Parse(a.Substring(8))));
+            Assert.All(items, item => Assert.Equal(0, item.StateImageIndex));
             using (var reader = new StreamReader(log))
             {
                 reader.BaseStream.Seek(before, SeekOrigin.Begin);

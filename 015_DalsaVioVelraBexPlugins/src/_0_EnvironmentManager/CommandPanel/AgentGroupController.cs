@@ -541,7 +541,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 						_currentAgentGroup.BeginImport();
 						if (!XmlUtils.LoadConfiguration(_currentAgentGroup, oFdlg.FileName, (XmlGenerableEvent)null))
 						{
-							Logger.Instance.LogUserMessage("__g_data_import_failed__", eMessageSeverity.Critical);
+							Logger.Instance.LogUserMessage(Messages.GetString("__g_data_import_failed__"), eMessageSeverity.Critical);
 						}
 						_currentAgentGroup.EndImport();
 					}

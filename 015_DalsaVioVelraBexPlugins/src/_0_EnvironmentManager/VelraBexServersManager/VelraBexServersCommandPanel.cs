@@ -338,7 +338,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
             // calls in this file passing true.
             if (!Server.Checkin(server, false))
             {
-                Logger.Instance.LogUserMessage("__g_external_server_checkin_failed__", eMessageSeverity.error);
+                Logger.Instance.LogUserMessage(Messages.GetString("__g_external_server_checkin_failed__"), eMessageSeverity.error);
                 return false;
             }
             return true;

@@ -154,8 +154,7 @@ namespace pelvoTro.Forms
 				uint numberOfThreads = (uint)((ulong)((long)workerThreads) > (ulong)Configuration.NumberOfIp ? Configuration.NumberOfIp : ((uint)workerThreads));
 				uint startingIp = Configuration.IpStart;
 				// With 10 workers and 25 addresses, each range covers 25 / 10 = 2 addresses. The
-				// remaining addresses go to the last range only when the start/end form is used
-				// (see below).
+				// remaining addresses go to the last range (see below).
 				uint intervalle = Configuration.NumberOfIp / numberOfThreads;
 				if (intervalle == 0U)
 				{
@@ -163,11 +162,11 @@ namespace pelvoTro.Forms
 				}
 				for (int i = 0; i < (int)numberOfThreads; i++)
 				{
-					// When IpStart > 0, addresses are numeric and the last range runs up to IpEnd
-					// inclusive, which picks up the division remainder. In the example above it
-					// covers 7 addresses instead of 2. When IpStart is 0, the ranges are indices
-					// into Configuration.IpAddresses and the last range is not extended.
-					FormDeployement.AgentDeployementThreadHandle tmp = ((ulong)((long)i) == (ulong)((long)((int)(numberOfThreads - 1U))) && Configuration.IpStart > 0U) ? new FormDeployement.AgentDeployementThreadHandle(startingIp, Configuration.IpEnd + 1U) : new FormDeployement.AgentDeployementThreadHandle(startingIp, startingIp + intervalle);
+					// The last range picks up the division remainder: when IpStart > 0, addresses are
+					// numeric and it runs up to IpEnd inclusive; when IpStart is 0, the ranges are
+					// indices into Configuration.IpAddresses and it runs to the end of the list. In
+					// the example above it covers 7 addresses instead of 2.
+					FormDeployement.AgentDeployementThreadHandle tmp = ((ulong)((long)i) == (ulong)((long)((int)(numberOfThreads - 1U)))) ? new FormDeployement.AgentDeployementThreadHandle(startingIp, Configuration.IpStart > 0U ? Configuration.IpEnd + 1U : Configuration.NumberOfIp) : new FormDeployement.AgentDeployementThreadHandle(startingIp, startingIp + intervalle);
 					// Each range waits on the shared event with no timeout and runs only once. All
 					// ranges are queued first and then released together by the Set below.
 					ThreadPool.RegisterWaitForSingleObject(this._threadPoolResetEvent, new WaitOrTimerCallback(tmp.DeployBis), null, -1, true);

@@ -212,7 +212,7 @@ DROP TABLE #SessionIds
       catch (ConfigurationErrorsException ex)
       {
         Logger.Instance.ShowException(ex, false);
-        Logger.Instance.LogUserMessage("__g_nep_config_file_creation_error__", eMessageSeverity.Warning);
+        Logger.Instance.LogUserMessage(Messages.GetString("__g_nep_config_file_creation_error__"), eMessageSeverity.Warning);
         return false;
       }
       return true;
