@@ -1,3 +1,6 @@
+// The English table (src/Messages.en.resx) is the satellite en\DalsaVio._Localization.resources.dll; every culture falls back to it.
+[assembly: System.Resources.NeutralResourcesLanguage("en", System.Resources.UltimateResourceFallbackLocation.Satellite)]
+
 namespace DalsaVio._Localization
 {
 	using System;
@@ -68,17 +71,17 @@ namespace DalsaVio._Localization
 		}
 
 		/// <summary>
-		/// Returns the string of the tables, or null when they hold none.
+		/// Returns the string of the tables in culture (CultureInfo by default), or null when they hold none.
 		/// </summary>
-		private static string GetTableString(string key)
+		private static string GetTableString(string key, CultureInfo culture = null)
 		{
 			if (_NoTables)
 				return null;
 			try
 			{
-				return _Resources.GetString(key, _CultureInfo);
+				return _Resources.GetString(key, culture ?? _CultureInfo);
 			}
-			catch (MissingManifestResourceException)
+			catch (SystemException e) when (e is MissingManifestResourceException || e is MissingSatelliteAssemblyException)
 			{
 				_NoTables = true;
 				return null;
@@ -96,22 +99,15 @@ namespace DalsaVio._Localization
 		/// </summary>
 		public static string GetString(string key, bool replaceVariables)
 		{
-			string text = GetTableString(key) ?? key;
-			return replaceVariables ? ReplaceVariables(text) : text;
+			return GetString(key, null, replaceVariables);
 		}
 
 		/// <summary>
-		/// The string of key in the given culture's table, or key itself.
+		/// The string of key in the given culture's table (CultureInfo when null), or key itself.
 		/// </summary>
 		public static string GetString(string key, System.Globalization.CultureInfo culture, bool replaceVariables)
 		{
-			string text = null;
-			if (_Resources != null)
-			{
-				try { text = _Resources.GetString(key, culture); }
-				catch (MissingManifestResourceException) { }
-			}
-			text = text ?? key;
+			string text = GetTableString(key, culture) ?? key;
 			return replaceVariables ? ReplaceVariables(text) : text;
 		}
 

@@ -1,7 +1,8 @@
 using System;
 
-using DalsaVio.VelraBex._Types;
+using DalsaVio.VelraBex.Interfaces;
 using DalsaVio._Utils;
+using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
 
 namespace DalsaVio.VelraBex.Plugins
 {
@@ -19,7 +20,7 @@ namespace DalsaVio.VelraBex.Plugins
         private void InitializeComponent()
         {
             this.Description = "Debug";
-            this.ImageIndex = 131;
+            this.ImageId = DalsaVio._Controls.StaticImageList.eImages.debug;
             this.LoadingRank = Int32.MaxValue;
         }
         #endregion
@@ -41,11 +42,11 @@ namespace DalsaVio.VelraBex.Plugins
             }
         }
 
-        public override ePermissions[] PermissionRequired
+        public override EPermission[] PermissionRequired
         {
             get
             {
-                return new ePermissions[] { ePermissions.AlertMonitor };
+                return new EPermission[] { EPermission.AlertMonitor };
             }
         }
         #endregion

@@ -21,7 +21,8 @@ using DalsaVio.VelraBex.Xslt.Migration;
 namespace DalsaVio.VelraBex.DBInstaller
 {
     /// <summary>
-    /// Informational page with no input; it always moves on.
+    /// First page of the uninstallation: the databases to remove are chosen here, as the install
+    /// pages choose those to create; it always moves on.
     /// </summary>
     public class DBWizard11 : BaseForm
     {
@@ -60,6 +61,22 @@ namespace DalsaVio.VelraBex.DBInstaller
             // Shares its title key with the other informational page; only the body text differs.
             this.Text = Messages.GetString("__dbinstall__g_desc_wizard1__", true);
             this.Label2.Text = Messages.GetString("__dbinstall__g_label_wizard11_info__", true);
+            this.checkBoxMain.Text = Messages.GetString("Uninstall Main Database", true);
+            this.checkBoxAlert.Text = Messages.GetString("Uninstall Alert Database", true);
+            this.checkBoxKey.Text = Messages.GetString("Uninstall encryption key database", true);
+        }
+
+        /// <summary>
+        /// Stored on every Next, as the install pages do, so the following pages see the choice.
+        /// </summary>
+        protected override void HideForm(object sender, WizardFormArgs args)
+        {
+            if (args.IsNextButton)
+            {
+                DbWizardData.Instance.DoConfiguration = this.checkBoxMain.Checked;
+                DbWizardData.Instance.DoAlert = this.checkBoxAlert.Checked;
+                DbWizardData.Instance.DoDbKey = this.checkBoxKey.Checked;
+            }
         }
 
         /// <summary>
@@ -73,13 +90,30 @@ namespace DalsaVio.VelraBex.DBInstaller
 
         #region Windows Form Designer generated code
         private System.ComponentModel.IContainer components;
+        private CheckBox checkBoxMain;
+        private CheckBox checkBoxAlert;
+        private CheckBox checkBoxKey;
 
         /// <summary>
         /// Required method for Designer support - do not modify the contents of this method with the code editor.
         /// </summary>
         private void InitializeComponent()
         {
+            this.checkBoxMain = new CheckBox();
+            this.checkBoxAlert = new CheckBox();
+            this.checkBoxKey = new CheckBox();
             this.SuspendLayout();
+            CheckBox[] boxes = { this.checkBoxMain, this.checkBoxAlert, this.checkBoxKey };
+            string[] names = { "checkBoxMain", "checkBoxAlert", "checkBoxKey" };
+            for (int i = 0; i < boxes.Length; i++)
+            {
+                boxes[i].Checked = true;
+                boxes[i].Location = new System.Drawing.Point(0x2a, 0x76 + i * 0x1c);
+                boxes[i].Name = names[i];
+                boxes[i].Size = new System.Drawing.Size(0x1b0, 0x1c);
+                boxes[i].TabIndex = 0x17 + i;
+                this.Controls.Add(boxes[i]);
+            }
             // 
             // DBWizard11
             // 

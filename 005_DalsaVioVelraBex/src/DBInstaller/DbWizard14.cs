@@ -363,7 +363,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 			// The main database is checked to see if it is installed
 			//
 			this.CallCallback(Messages.GetString("Checking main database previous installation..."), false, false);
-			SqlDataReader reader = DbManager[DbWizardData.Instance.DbLogin, DbWizardData.Instance.DbId].ExecuteSelect("SELECT * FROM master.dbo.sysdatabases WHERE name = 'velrabex2'") as SqlDataReader;
+			SqlDataReader reader = DbManager[DbWizardData.Instance.DbLogin, DbWizardData.Instance.DbId].ExecuteSelect("SELECT * FROM master.dbo.sysdatabases WHERE name = 'velrabex3'") as SqlDataReader;
 			// A missing main or alert database stops the whole run, unlike the key database which
 			// is simply skipped.
 			if(reader == null || !reader.HasRows)

@@ -10,10 +10,13 @@ namespace DalsaVio._Utils
 		/// <summary>
 		/// Quotes are doubled and the value is put between quotes. For a LIKE comparison
 		/// (wildcard true) the user's * and ? become % and _, while a literal _ or [ is escaped;
-		/// % stays a wildcard.
+		/// % stays a wildcard. A LIKE value with no wildcard (*, ? or %) is wrapped as %text%, so a
+		/// plain word matches anywhere, as the log panel's own filter does.
 		/// </summary>
 		public static string ParseForTSQL(string value, bool wildcard)
 		{
+			if (wildcard && value.IndexOfAny(new char[] { '*', '?', '%' }) < 0)
+				value = "%" + value + "%";
 			var sb = new StringBuilder("'");
 			foreach (char c in value)
 			{

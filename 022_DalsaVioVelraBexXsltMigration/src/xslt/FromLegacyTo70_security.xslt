@@ -7,8 +7,8 @@
       <xsl:apply-templates select="@*|node()"/>
     </SKSecurityPolicy>
   </xsl:template>
-  <!-- Deprecated attributes are dropped and reported. -->
-  <xsl:template match="@Loki|@enforcementGuid">
+  <!-- Deprecated attributes are dropped and reported; SystemControl's Loki stays. -->
+  <xsl:template match="TrustedApplication/@Loki|@enforcementGuid">
     <xsl:message>DEPRECATED_ATTRIBUTE|<xsl:value-of select="name()"/></xsl:message>
   </xsl:template>
 </xsl:stylesheet>

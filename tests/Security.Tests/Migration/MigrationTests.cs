@@ -21,7 +21,7 @@ namespace Security.Tests.Migration
         [Fact]
         public void LegacyPolicyIsConvertedWithReportAndWarning()
         {
-            XmlDocument doc = Load("<DalsaVio><skPolicy Name='p'><TrustedApplication Loki='1' Path='a.exe'/></skPolicy></DalsaVio>");
+            XmlDocument doc = Load("<DalsaVio><skPolicy Name='p'><SystemControl Loki='1'/><TrustedApplication Loki='1' Path='a.exe'/></skPolicy></DalsaVio>");
             XsltGpoConverter converter = new XsltGpoConverter(new XsltReportWriter(), null, Guid.Empty, false);
             Guid id = Guid.NewGuid();
             Assert.True(converter.AddSource(id, doc.DocumentElement));
@@ -35,6 +35,7 @@ namespace Security.Tests.Migration
             XmlNode app = result.SelectSingleNode("SKSecurityPolicy/TrustedApplication");
             Assert.Equal("a.exe", app.Attributes["Path"].Value);
             Assert.Null(app.Attributes["Loki"]);
+            Assert.Equal("1", result.SelectSingleNode("SKSecurityPolicy/SystemControl/@Loki").Value);
             XsltMessage warning = converter.GetMessages(id).Single();
             Assert.Equal(XsltMessageType.POLICY_ATTRIBUTE_DEPRECATED, warning.MessageType);
             Assert.Equal("Loki", warning.AttributeName);

@@ -12,11 +12,14 @@ using DalsaVio.VelraBex.Plugins._9_DeviceEnrollment.Data;
 using DalsaVio.VelraBex.Plugins._9_DeviceEnrollment.Entities;
 using DalsaVio.VelraBex.Plugins._9_DeviceEnrollment.Services.Impl;
 using DalsaVio.VelraBex.Plugins;
+using DalsaVio.VelraBex._Controls;
+using DalsaVio.VelraBex.Interfaces;
 using DalsaVio.VelraBex.PluginsInterface;
 using DalsaVio.VelraBex.Types.Monitoring.Logs;
 using DalsaVio.VelraBex.Types.Monitoring.Logs.Resources;
 using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
 using DalsaVio.VelraBex.Types.SecurityPolicy.SystemBehaviorConfiguration;
+using DalsaVio.VelraBex.Types.UserManagement.Permissions;
 using Xunit;
 
 namespace Security.Tests.Plugins016
@@ -87,6 +90,18 @@ namespace Security.Tests.Plugins016
 		private static IEnumerable<ISkyDiffItem> Flatten(ISkyDiffItem item)
 		{
 			return new[] { item }.Concat(item.GetChildren().SelectMany(Flatten));
+		}
+
+		[Fact]
+		public void ConsoleLoadsTheDebugPluginWithItsLogPanelForAlertMonitors()
+		{
+			// the loader's own pick (an Interfaces.IPlugin, permitted, created); listing the PluginArea types needs
+			// PresentationFramework, which Mono lacks
+			var permissions = new PermissionCollection();
+			permissions.Add(new Permission { DBName = "AlertMonitor", DBPermit = EPermit.True });
+			var plugins = new PluginCollection();
+			PluginLoader.InstantiatePlugins(new ArrayList { typeof(DebugCommandPanel) }, plugins, null, permissions, EUserMode.USER_MODE_ADMIN);
+			Assert.IsType<DebugMainPanel>(Assert.Single(plugins).MainPanel);
 		}
 
 		[Fact]

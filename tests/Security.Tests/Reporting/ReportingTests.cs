@@ -60,6 +60,47 @@ namespace Security.Tests.Reporting
 		}
 
 		[Fact]
+		public void WorkstationIntegrityReportDrawsTheRowsOfItsQueriesAndHidesTheFilteredRanking()
+		{
+			var report = new Report_WorkStationIntegrity();
+			var dashBoard = new DashBoard(true) { Size = new Size(1041, 1000) };
+			dashBoard.SetBody(report);
+			// the rows of rp_workstation_integrity 'totalblk' and 'topblkh', set as ChartManager.RefreshChart sets them
+			var kinds = new DataTable();
+			kinds.Columns.Add("kind");
+			kinds.Columns.Add("nb", typeof(int));
+			kinds.Rows.Add("ACCESS-REG", 75);
+			kinds.Rows.Add("LOAD-DRIVER", 25);
+			var hosts = new DataTable();
+			hosts.Columns.Add("hostname");
+			hosts.Columns.Add("nb", typeof(int));
+			hosts.Rows.Add("pc7", 12);
+			hosts.Rows.Add("pc9", 4);
+			ChartOf(report, "chart1").DataSource = kinds;
+			ChartOf(report, "chart3").DataSource = hosts;
+			string file = Path.GetTempFileName();
+
+			dashBoard.SaveDashBoardAsImage(file);
+
+			using (var image = new Bitmap(file))
+			{
+				// the first two colours of the BrightPastel palette
+				int registry = PixelsOf(image, Color.FromArgb(65, 140, 240)), driver = PixelsOf(image, Color.FromArgb(252, 180, 65));
+				Assert.True(driver > 500, "LOAD-DRIVER slice: " + driver);
+				Assert.True(registry > 2 * driver, "ACCESS-REG slice: " + registry + " against " + driver);
+			}
+			File.Delete(file);
+			Chart hostChart = ChartOf(report, "chart3");
+			Assert.Equal(new[] { "pc7", "pc9" }, hostChart.Series[0].Points.Select(p => p.AxisLabel));
+			Assert.Equal(new[] { 12.0, 4.0 }, hostChart.Series[0].Points.Select(p => p.YValues[0]));
+
+			report.HostName = "pc7";
+			report.BeforeExecuteQueries();
+			Assert.True(ChartOf(report, "chart2").Visible);
+			Assert.False(hostChart.Visible);
+		}
+
+		[Fact]
 		public void LicenceReportSplitsAgentsAgainstTheLicence()
 		{
 			var counts = new DataTable();

@@ -53,6 +53,14 @@ namespace Security.Tests.Types
 		}
 
 		[Fact]
+		public void ContainsFilterWithoutWildcardMatchesTheWordAnywhere()
+		{
+			var test = new NetworkFilterTest { Info = ENetworkInfo.UserName, Comparison = EComparison.LIKE, Name = "ali" };
+
+			Assert.Equal("[UserName] LIKE '%ali%'", test.ToFilterString(false));
+		}
+
+		[Fact]
 		public void EqualsFilterKeepsWildcardCharactersLiteral()
 		{
 			var test = new NetworkFilterTest { Info = ENetworkInfo.UserName, Comparison = EComparison.EQUALS, Name = "a_b*" };
