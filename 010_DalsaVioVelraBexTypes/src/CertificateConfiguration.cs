@@ -58,7 +58,7 @@ namespace DalsaVio.VelraBex._Types
         public byte[] CertificateCaBuffer
         {
             get { return _CertificateCaBuffer; }
-            private set { _CertificateCaBuffer = value; }
+            set { _CertificateCaBuffer = value; }
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace DalsaVio.VelraBex._Types
         public byte[] CertificateBuffer
         {
             get { return _CertificateBuffer; }
-            private set { _CertificateBuffer = value; }
+            set { _CertificateBuffer = value; }
         }
 
         private DalsaVio._Types.FilePathName _ConsoleCertificate = new DalsaVio._Types.FilePathName();
@@ -180,6 +180,9 @@ namespace DalsaVio.VelraBex._Types
 
                     this._CertificateBuffer = bytes_console;
                     this._CertificateCaBuffer = bytes_ca;
+                    // The console certificate's passphrase is the console key (antivirus password,
+                    // sending configurations).
+                    TypeCore.Instance.ConsoleKey = PrivateKey.PasswordString;
 
                     bytes_console = null;
                     bytes_ca = null;
@@ -193,6 +196,16 @@ namespace DalsaVio.VelraBex._Types
             }
 
             return false;
+        }
+
+        /// <summary>
+        /// A stored certificate gives the console key as a parsed one does.
+        /// </summary>
+        public override void FromXml(XmlNode node, XmlGenerableEvent ev)
+        {
+            base.FromXml(node, ev);
+            if (CertificateCaBuffer != null)
+                TypeCore.Instance.ConsoleKey = PrivateKey.PasswordString;
         }
 
         public override void ToXmlCallBack(object sender, XmlTextWriter w)

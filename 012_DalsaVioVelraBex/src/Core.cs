@@ -21,6 +21,7 @@ using DalsaVio.VelraBex.Types.Monitoring.Logs;
 using DalsaVio.VelraBex.Types.Monitoring.Logs.Resources;
 using DalsaVio.VelraBex.Types.UserManagement.Permissions;
 using ConsoleConfiguration = DalsaVio.VelraBex._Types.ConsoleConfiguration;
+using LogFilterManager = DalsaVio.VelraBex._Types.LogFilterManager;
 
 namespace DalsaVio.VelraBex
 {

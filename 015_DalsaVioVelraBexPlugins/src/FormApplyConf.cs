@@ -256,7 +256,7 @@ namespace DalsaVio.VelraBex.Plugins
             if (da == null) return false;
 
             // SA
-            var sa = Gpo.CreateGpo(newEnvironment, GpoType.AgentConfiguration,
+            var sa = Gpo.CreateGpo(newEnvironment, GpoType.TemporaryActions,
                                                          "DefaultStaticAgentPolicy", EGpoSpecialAttributes.IsUndeletable);
             if (sa == null) return false;
 
@@ -582,6 +582,9 @@ namespace DalsaVio.VelraBex.Plugins
             }
             // The result is stored before the form update, so ComputeAction sees it.
             Configuration.Saved = SaveConfiguration();
+            // What the wizard set in the console's configuration is stored before the console relaunches.
+            if (Configuration.Saved)
+                StoredProcedures.SaveConfiguration(Core.Instance.DatabaseConnection, XmlUtils.SaveConfigurationToByteArray(Core.Instance));
             CallUpdate();
         }
 

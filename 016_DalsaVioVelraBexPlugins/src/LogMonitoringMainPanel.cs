@@ -280,6 +280,8 @@ namespace DalsaVio.VelraBex.Plugins
 		{
 			try
 			{
+				_FilterManager  = DalsaVio.VelraBex.Core.Instance.FilterManager;
+
 				if (_FilterManager == null)
 				{
 					_FilterManager  = new LogFilterManager();
@@ -3097,12 +3099,9 @@ namespace DalsaVio.VelraBex.Plugins
 						//Database Options
 						if (!this.CheckDatabaseConnectivity())
 						{
-							
-							//
-							if (TypeCore.Instance.connecEvent != null)
-							{
-								TypeCore.Instance.connecEvent();
-							}
+							// The options (MonitoringParameters) hold no Db: the console's own is set
+							// again, and its setter rebuilds the connection (TypeCore.connecEvent).
+							DalsaVio.VelraBex.Core.Instance.Configuration.Db = DalsaVio.VelraBex.Core.Instance.Configuration.Db;
 						}
 					
 						//AlertPerPage Options

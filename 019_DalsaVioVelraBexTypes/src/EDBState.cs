@@ -11,7 +11,6 @@ namespace DalsaVio.VelraBex.Types
         CheckedOut,
         Locked,
         NotFound,
-        Checkin = None, Checkout = CheckedOut, ReadOnly = Locked,
-        DB_VALID = None, DB_CHECKOUT = CheckedOut, DB_MODIFIED = CheckedOut, New = NotFound
+        Checkin = None, Checkout = CheckedOut, ReadOnly = Locked, New = NotFound
     }
 }

@@ -20,6 +20,6 @@ namespace DalsaVio.VelraBex.Types
         Test = 8,
         Action = 9,
         ActionOnDetection = 10,
-        Antivirus = 3,
+        Antivirus = 11,
     }
 }

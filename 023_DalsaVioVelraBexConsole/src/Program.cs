@@ -1,14 +1,19 @@
 using System;
 using System.Collections;
+using System.Collections.ObjectModel;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
+using dalsavio.Control.LoadingAnimation;
+using DalsaVio._Controls;
 using DalsaVio._Utils;
 using DalsaVio.VelraBex._Controls;
-using DalsaVio.VelraBex._Controls._BasePanel;
 using DalsaVio.VelraBex._Controls.Plugin;
+using DalsaVio.VelraBex._Utils;
+using DalsaVio.VelraBex.Directory.Data;
 using DalsaVio.VelraBex.Interfaces;
 using DalsaVio.VelraBex.PluginsInterface;
 using DalsaVio.VelraBex.Services;
+using DalsaVio.VelraBex.Types.Environment;
 using DalsaVio.VelraBex.Types.UserManagement.Permissions;
 
 namespace DalsaVio.VelraBex.Console
@@ -29,6 +34,7 @@ namespace DalsaVio.VelraBex.Console
                 ReconnectProperty login = new ReconnectProperty();
                 if (!Login(login, ParseArguments(args, login)))
                     return;
+                SetUpAfterLogin();
 
                 bool configuring = false;
                 ConfigureEnvironment(ref configuring);
@@ -105,6 +111,34 @@ namespace DalsaVio.VelraBex.Console
         }
 
         /// <summary>
+        /// What the console sets up once logged in: its configuration (sk_console_load); the
+        /// monitoring connection on the log database that its Db names, rebuilt on each change of
+        /// Db; the directory of the console's environment, opened from its saved settings as the
+        /// setup wizard opens it.
+        /// </summary>
+        public static void SetUpAfterLogin()
+        {
+            XmlUtils.LoadConfiguration(Core.Instance, StoredProcedures.loadConfiguration(Core.Instance.DatabaseConnection));
+            _Types.TypeCore.Instance.connecEvent = () => Core.Instance.MonitoringDbManager = new MonitoringDatabase(Core.Instance.DatabaseConnection, Core.Instance.Configuration.Db);
+            _Types.TypeCore.Instance.connecEvent();
+
+            ReadOnlyCollection<SKEnvironment> environments;
+            if (!VelrabexEnvironment.LoadEnvironmentsFromDatabase(out environments) || environments.Count == 0)
+                return;
+            Core.Instance.CurrentEnvironment = environments[0];
+            ActiveDirectorySettings directory = new ActiveDirectorySettings();
+            try
+            {
+                if (directory.LoadConfiguration() && directory.DirectoryType != EActiveDirectoryType.None)
+                    Core.Instance.DirectoryConnection = new DirectoryDao(directory);
+            }
+            catch (Exception e)
+            {
+                Logger.Instance.ShowException(e);
+            }
+        }
+
+        /// <summary>
         /// Runs the first-run wizard when the console needs it (015, Program.Wizard.cs); sets
         /// configuring when the wizard ran in place of the main window.
         /// </summary>
@@ -115,9 +149,16 @@ namespace DalsaVio.VelraBex.Console
             VelrabexPluginManager manager = new VelrabexPluginManager();
             Core.Instance.PluginManager = manager;
 
-            VelrabexForm form = new VelrabexForm();
-            form.controlsPanel = new ElementHost { Dock = DockStyle.Fill, Child = manager };
+            // the loading animation (Core.GetLoadingAnimationHandler) covers the plug-in manager while shown
+            SkyForm form = new SkyForm { WindowState = FormWindowState.Maximized };
+            UserControlMetroLoadingAnimation animation = new UserControlMetroLoadingAnimation();
+            ElementHost loading = new ElementHost { Dock = DockStyle.Fill, Child = animation, Visible = false };
+            form.Controls.Add(loading);
+            form.Controls.Add(new ElementHost { Dock = DockStyle.Fill, Child = manager });
             Core.Instance.MainWindowHandle = form.Handle;
+            Core.Instance.SetLoadingAnimationMethods(
+                message => form.Invoke((Action)(() => { animation.Message = message; loading.Visible = true; })),
+                () => form.Invoke((Action)(() => loading.Visible = false)));
 
             ArrayList diff = new ArrayList();
             PluginLoader.LoadPluginsFromDirectory(Core.Instance.CurrentDirectory, diff, typeof(IDiffPlugin));
@@ -126,6 +167,7 @@ namespace DalsaVio.VelraBex.Console
 
             manager.InitPlugins(LoadPlugins(Core.Instance.CurrentDirectory, Core.Instance.Permissions, EUserMode.USER_MODE_ADMIN));
             Application.Run(form);
+            StoredProcedures.SaveConfiguration(Core.Instance.DatabaseConnection, XmlUtils.SaveConfigurationToByteArray(Core.Instance));
         }
 
         /// <summary>

@@ -2,7 +2,8 @@
 // NetworkConnection (the real server is not on this machine). It speaks the same frames:
 // TLS with the console's client certificate, a network-order int32 length, then a ModPeers
 // buffer. It keeps the files of a synchronisation in a folder: SyncReceiveFiles stores them,
-// SyncSendFile returns one, SyncFileStatus gives its size; any other request gets error 8.
+// SyncSendFile returns one, SyncFileStatus gives its MD5, size and date; any other request
+// gets error 8.
 // Usage: ManagementServer <port> <server.pfx> <password> <ca.pem> <folder>
 using System;
 using System.IO;
@@ -10,6 +11,7 @@ using System.Net;
 using System.Net.Security;
 using System.Net.Sockets;
 using System.Security.Authentication;
+using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
@@ -134,7 +136,7 @@ namespace ManagementServer
 				}
 				else
 				{
-					result = function == "SyncSendFile" ? File.ReadAllBytes(path) : BigEndian((int)new FileInfo(path).Length);
+					result = function == "SyncSendFile" ? File.ReadAllBytes(path) : FileStatus(path);
 				}
 			}
 			else
@@ -142,6 +144,23 @@ namespace ManagementServer
 				error = ErrorModPeers;
 			}
 			return Frame(module, answerFunction, result, error);
+		}
+
+		/// <summary>
+		/// The MD5 of the file (16 bytes), then its size and its last write time (Unix seconds),
+		/// each a big-endian int32, as 015's ServerFile reads them.
+		/// </summary>
+		private static byte[] FileStatus(string path)
+		{
+			byte[] data = File.ReadAllBytes(path);
+			using (MD5 md5 = MD5.Create())
+			using (MemoryStream status = new MemoryStream())
+			{
+				status.Write(md5.ComputeHash(data), 0, 16);
+				status.Write(BigEndian(data.Length), 0, 4);
+				status.Write(BigEndian((int)new DateTimeOffset(File.GetLastWriteTimeUtc(path)).ToUnixTimeSeconds()), 0, 4);
+				return status.ToArray();
+			}
 		}
 
 		/// <summary>

@@ -27,11 +27,6 @@ namespace DalsaVio.VelraBex._Utils
          get { return _msg.ToInt(9); }
       }
 
-      public bool IsAnswer
-      {
-         get { return _msg.ToInt(ModDial.cFLAG) == 1; }
-      }
-
       public string moduleName
       {
          get { return _msg.ToString(ModDial.HEADER_LENGTH); }
@@ -40,11 +35,6 @@ namespace DalsaVio.VelraBex._Utils
       public string functionName
       {
          get { return _msg.ToString(ModDial.HEADER_LENGTH + moduleName.Length + 1); }
-      }
-
-      public string answerFunctionName
-      {
-         get { return _msg.ToString(ModDial.HEADER_LENGTH + moduleName.Length + functionName.Length + 2); }
       }
 
       public ModPeers(eModNames module, eModFunctions func, NetMessage param)

@@ -68,12 +68,12 @@ namespace DalsaVio.VelraBex._Utils
 
 		public static int CheckOutskEntity(IDatabaseClient db, skEntity entity)
 		{
-			return entity == null ? -1 : Execute(db, "sk_" + TableOf(entity) + "_checkout", new SqlParameter("@guid", entity.Guid));
+			return entity == null ? -1 : entity is skEnvironment ? CheckoutEnvironment(db, entity.Guid) : Execute(db, "sk_" + TableOf(entity) + "_checkout", new SqlParameter("@guid", entity.Guid));
 		}
 
 		public static int CheckInskEntity(IDatabaseClient db, skEntity entity)
 		{
-			return entity == null ? -1 : Execute(db, "sk_" + TableOf(entity) + "_checkin", new SqlParameter("@guid", entity.Guid));
+			return entity == null ? -1 : entity is skEnvironment ? CheckinEnvironment(db, entity.Guid) : Execute(db, "sk_" + TableOf(entity) + "_checkin", new SqlParameter("@guid", entity.Guid));
 		}
 
 		/// <summary>

@@ -1,14 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using DalsaVio._Utils;
 using DalsaVio.VelraBex._Types;
+using DalsaVio.VelraBex.Types.Environment;
 
 namespace DalsaVio.VelraBex._Utils
 {
 	/// <summary>
 	/// The rest of the older generation's entity API that 015's EnvironmentManagerCommandPanel
-	/// calls (pools, policy moves, entity properties, master send bookkeeping).
+	/// calls (pools, policy moves, entity properties, master send bookkeeping). The environment
+	/// members go through the environment procedures of Storedprocedures.cs, with their parameters.
 	/// </summary>
 	public static partial class StoredProcedures
 	{
@@ -49,7 +52,12 @@ namespace DalsaVio.VelraBex._Utils
 
 		public static EnvironmentCollection GetskEnvironment(IDatabaseClient db, skEntity parent)
 		{
-			return ListEntities<EnvironmentCollection, skEnvironment>(db, parent);
+			EnvironmentCollection list = new EnvironmentCollection();
+			List<SKEnvironment> environments;
+			if (GetEnvironments(db, out environments) == 0)
+				foreach (SKEnvironment environment in environments)
+					list.Add(new skEnvironment { Name = environment.Name, Guid = environment.Guid, Version = environment.Version, Owner = environment.LockOwner });
+			return list;
 		}
 
 		public static MasterCollection GetskMaster(IDatabaseClient db, skEntity parent)
@@ -69,7 +77,8 @@ namespace DalsaVio.VelraBex._Utils
 
 		public static string CreateskEnvironment(IDatabaseClient db, Guid guid, Guid parentGuid)
 		{
-			return CreateWithName(db, "environment", guid, parentGuid, null);
+			string name;
+			return CreateEnvironment(db, guid, out name) == 0 ? name : null;
 		}
 
 		public static string CreateskMaster(IDatabaseClient db, Guid guid, Guid parentGuid)
@@ -94,7 +103,7 @@ namespace DalsaVio.VelraBex._Utils
 
 		public static int UpdateskEnvironment(IDatabaseClient db, skEnvironment environment)
 		{
-			return UpdateskEntity(db, environment);
+			return environment == null ? -1 : UpdateEnvironment(db, new SKEnvironment { Guid = environment.Guid, Name = environment.Name, Version = environment.Version });
 		}
 
 		public static int UpdateskMaster(IDatabaseClient db, skMaster master)
@@ -109,7 +118,7 @@ namespace DalsaVio.VelraBex._Utils
 
 		public static int RemoveskEnvironment(IDatabaseClient db, skEnvironment environment)
 		{
-			return environment == null ? -1 : Execute(db, "sk_environment_remove", new SqlParameter("@guid", environment.Guid));
+			return environment == null ? -1 : RemoveEnvironment(db, environment.Guid);
 		}
 
 		public static int RemoveskMaster(IDatabaseClient db, skMaster master)

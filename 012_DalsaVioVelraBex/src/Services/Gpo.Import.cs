@@ -219,7 +219,9 @@ namespace DalsaVio.VelraBex.Services
         /// <summary>
         /// The policy document ready to be read: as it is when of the current version, else
         /// converted (after the user agreed through showUI, when given). Null with an error when
-        /// it can't be converted; userCancelled tells whether the user refused.
+        /// it holds a policy of another type than gpoType or can't be converted; userCancelled
+        /// tells whether the user refused. With forceIdentifiers the conversion also writes the
+        /// application identifiers it finds to the database.
         /// </summary>
         public static XmlNode ImportGpo(XmlNode root, Guid identifier, GpoType gpoType, ShowImportGpoUI showUI, bool forceIdentifiers, bool allowConversion,
             ref string gpoVersion, ref bool userCancelled)
@@ -229,6 +231,12 @@ namespace DalsaVio.VelraBex.Services
             if (root == null)
             {
                 Fail("__err_gpo_import__", string.Empty);
+                return null;
+            }
+            XmlElement element = root.ChildNodes.OfType<XmlElement>().FirstOrDefault();
+            if (element != null && GpoClasses.Any(c => c.Key != gpoType && c.Value.Name == element.Name))
+            {
+                Fail("__importGpoWindow_error_invalidType", string.Empty);
                 return null;
             }
 
@@ -245,7 +253,7 @@ namespace DalsaVio.VelraBex.Services
             }
 
             SKEnvironment environment = Core.Instance.CurrentEnvironment;
-            var converter = new XsltGpoConverter(new XsltReportWriter(), Core.Instance.DatabaseConnection, environment == null ? Guid.Empty : environment.Guid, false);
+            var converter = new XsltGpoConverter(new XsltReportWriter(), Core.Instance.DatabaseConnection, environment == null ? Guid.Empty : environment.Guid, forceIdentifiers);
             _converters[identifier] = Tuple.Create(converter, operation);
             _converted.Remove(identifier);
             if (!converter.AddSource(identifier, root, operation))

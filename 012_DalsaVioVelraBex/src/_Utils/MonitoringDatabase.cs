@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Data;
+using System.Data.SqlClient;
 using DalsaVio._Utils;
 
 namespace DalsaVio.VelraBex._Utils
@@ -9,9 +10,32 @@ namespace DalsaVio.VelraBex._Utils
 	/// </summary>
 	public class MonitoringDatabase
 	{
+		/// <summary>
+		/// The log database (the master's DatabaseConfiguration.DatabaseName).
+		/// </summary>
+		public const string DatabaseName = "velrabex";
+
 		public IDatabaseClient Connection { get; set; }
 
 		public IDatabaseClient DashboardConnection { get; set; }
+
+		/// <summary>
+		/// Logs in to the log database on the instance (Configuration.Db) with the credentials of
+		/// the console's connection, once for the log viewers and once for the dashboards; a login
+		/// that fails leaves its connection null.
+		/// </summary>
+		public MonitoringDatabase(IDatabaseClient console, string instance)
+		{
+			SqlConnectionStringBuilder login = new SqlConnectionStringBuilder(console.ConnectionString);
+			Connection = Login(login, instance, EDbId.LogMonitoringCnx);
+			DashboardConnection = Login(login, instance, EDbId.DashboardCnx);
+		}
+
+		private static IDatabaseClient Login(SqlConnectionStringBuilder login, string instance, EDbId id)
+		{
+			DatabaseManager manager = new DatabaseManager();
+			return manager.Login(DatabaseClientType.srLogDatabase, login.IntegratedSecurity, instance, login.UserID, login.Password, DatabaseName, id) ? manager[login.UserID, id] : null;
+		}
 
 		/// <summary>
 		/// Names of the databases on the monitoring connection's server (016 ConfigurationPanel).

@@ -2,13 +2,21 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using DalsaVio._Types;
+using DalsaVio._Utils;
+using DalsaVio.VelraBex;
 using DalsaVio.VelraBex._Controls;
+using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex.Console;
 using DalsaVio.VelraBex.Interfaces;
 using DalsaVio.VelraBex.Services;
 using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
 using DalsaVio.VelraBex.Types.UserManagement.Permissions;
 using Xunit;
+using TypeCore = DalsaVio.VelraBex._Types.TypeCore;
 
 namespace Security.Tests.ConsoleStart
 {
@@ -70,6 +78,59 @@ namespace Security.Tests.ConsoleStart
 			var types = new ArrayList();
 			PluginLoader.LoadPluginsFromDirectory(bin, types, typeof(IPlugin));
 			Assert.Contains(types.Cast<Type>(), t => t.FullName == "DalsaVio.VelraBex.Reporting.ReportingCommandPanel");
+		}
+
+		[Fact]
+		public void LoadedConfiguration_SetsTheCertificateAndTheConsoleKey()
+		{
+			// what sk_console_save holds after the setup wizard loaded the console certificate
+			string file = Path.Combine(Path.GetTempPath(), "srConsoleTest.sr12");
+			File.WriteAllText(file, "-----BEGIN CERTIFICATE-----\nCA\n-----END CERTIFICATE-----\nCONSOLE");
+			var saved = new Core();
+			saved.Configuration.CertificateConfiguration.PrivateKey.PasswordString = "phrase";
+			saved.Configuration.CertificateConfiguration.ConsoleCertificate = new FilePathName(file);
+			byte[] data = XmlUtils.SaveConfigurationToByteArray(saved);
+			TypeCore.Instance.ConsoleKey = null;
+
+			var loaded = new Core();
+			Assert.True(XmlUtils.LoadConfiguration(loaded, data));
+
+			Assert.Equal(saved.Configuration.CertificateConfiguration.CertificateCaBuffer, loaded.Configuration.CertificateConfiguration.CertificateCaBuffer);
+			Assert.Equal("CONSOLE", System.Text.Encoding.ASCII.GetString(loaded.Configuration.CertificateConfiguration.CertificateBuffer));
+			Assert.Equal("phrase", TypeCore.Instance.ConsoleKey);
+			TypeCore.Instance.ConsoleKey = null;
+		}
+
+		[Fact]
+		public void SetUpAfterLogin_LogsInToTheLogDatabaseThatDbNames_AgainOnEachChange()
+		{
+			// a server that drops each connection: each login fails at once, and is counted
+			var server = new TcpListener(IPAddress.Loopback, 0);
+			server.Start();
+			int attempts = 0;
+			new Thread(() => { try { while (true) { TcpClient c = server.AcceptTcpClient(); Interlocked.Increment(ref attempts); c.Close(); } } catch (SocketException) { } }) { IsBackground = true }.Start();
+			try
+			{
+				Core.Instance.DatabaseConnection = new MSSQLDatabaseClient();	// no stored configuration, no environment
+				Core.Instance.Configuration.Db = "localhost," + ((IPEndPoint)server.LocalEndpoint).Port;
+
+				Program.SetUpAfterLogin();
+				MonitoringDatabase first = Core.Instance.MonitoringDbManager;
+				Assert.Null(first.Connection);
+				Assert.Equal(2, attempts);	// the log viewers' and the dashboards' logins
+
+				Core.Instance.Configuration.Db = Core.Instance.Configuration.Db;
+				Assert.NotSame(first, Core.Instance.MonitoringDbManager);
+				Assert.Equal(4, attempts);
+			}
+			finally
+			{
+				TypeCore.Instance.connecEvent = null;
+				Core.Instance.DatabaseConnection = null;
+				Core.Instance.MonitoringDbManager = null;
+				Core.Instance.Configuration.Db = string.Empty;
+				server.Stop();
+			}
 		}
 	}
 }

@@ -1,7 +1,16 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Windows.Forms;
+using DalsaVio._Utils;
+using DalsaVio.VelraBex;
+using DalsaVio.VelraBex.Plugins;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel;
 using DalsaVio.VelraBex.Services;
 using DalsaVio.VelraBex.Types;
+using DalsaVio.VelraBex.Types.Environment;
+using Security.Tests.Services012;
 using Xunit;
 
 namespace Security.Tests.Plugins015
@@ -25,6 +34,27 @@ namespace Security.Tests.Plugins015
 				Assert.True(e.CancelEdit);
 				Assert.Equal("workstations", gpo.Name);
 			}
+		}
+
+		[Fact]
+		public void FirstRunMakesTheSecurityDynamicAndStaticPolicies()
+		{
+			var database = new RecordingDatabase("sk_gpo_create");
+			IDatabaseClient previous = Core.Instance.DatabaseConnection;
+			Core.Instance.DatabaseConnection = database.Client;
+			try
+			{
+				var wizardPage = (FormApplyConf)FormatterServices.GetUninitializedObject(typeof(FormApplyConf));
+				GC.SuppressFinalize(wizardPage);
+				typeof(FormApplyConf).GetMethod("SetupDefaultGpo", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(wizardPage, new object[] { new SKEnvironment { Guid = Guid.NewGuid(), Name = "env" } });
+			}
+			finally
+			{
+				Core.Instance.DatabaseConnection = previous;
+			}
+			// The static agent policy is the temporary-actions one (its links panel and tree image say so).
+			Assert.Equal(new[] { GpoType.SecurityPolicy, GpoType.AgentConfiguration, GpoType.TemporaryActions },
+				database.Calls.Where(c => c.Item1 == "sk_gpo_create").Select(c => (GpoType)(int)c.Item2.Single(p => p.ParameterName == "@gpoType").Value).ToArray());
 		}
 
 		[Fact]

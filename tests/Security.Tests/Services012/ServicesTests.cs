@@ -10,6 +10,8 @@ using DalsaVio.VelraBex;
 using DalsaVio.VelraBex._Types;
 using DalsaVio.VelraBex.Services;
 using DalsaVio.VelraBex.Types;
+using DalsaVio.VelraBex.Types.CipherConfiguration;
+using DalsaVio.VelraBex.Types.Environment;
 using DalsaVio.VelraBex.Types.SecurityPolicy;
 using DalsaVio.VelraBex.Types.ServersObjects;
 using Xunit;
@@ -75,6 +77,42 @@ namespace Security.Tests.Services012
 			GpoType unknownType;
 			string unknownName;
 			Assert.False(Gpo.GetGpoTypeAndName(new FileInfo(scep), out unknownType, out unknownName));
+		}
+
+		[Fact]
+		public void PolicyFileOfAnotherTypeIsRefused()
+		{
+			string scep = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".scep");
+			XmlUtils.SaveConfiguration(new SKCipher { Name = "Disks" }, scep);
+			string version = string.Empty;
+			bool cancelled = true;
+			Assert.Null(Gpo.ImportGpo(XmlUtils.GetDalsaVioNode(scep), Guid.NewGuid(), GpoType.AgentConfiguration, null, false, true, ref version, ref cancelled));
+			Assert.False(string.IsNullOrEmpty(Gpo.LastErrorMessage));
+			Assert.True(cancelled);
+		}
+
+		[Fact]
+		public void OldEnvironmentMembersSendTheEnvironmentProceduresParameters()
+		{
+			var old = new RecordingDatabase();
+			var environment = new skEnvironment { Guid = Guid.NewGuid(), Name = "env" };
+			DalsaVio.VelraBex._Utils.StoredProcedures.GetskEnvironment(old.Client, null);
+			DalsaVio.VelraBex._Utils.StoredProcedures.CreateskEnvironment(old.Client, environment.Guid, Guid.Empty);
+			DalsaVio.VelraBex._Utils.StoredProcedures.UpdateskEnvironment(old.Client, environment);
+			DalsaVio.VelraBex._Utils.StoredProcedures.RemoveskEnvironment(old.Client, environment);
+			DalsaVio.VelraBex._Utils.StoredProcedures.CheckInskEntity(old.Client, environment);
+			DalsaVio.VelraBex._Utils.StoredProcedures.CheckOutskEntity(old.Client, environment);
+
+			var first = new RecordingDatabase();
+			List<SKEnvironment> environments;
+			string name;
+			DalsaVio.VelraBex._Utils.StoredProcedures.GetEnvironments(first.Client, out environments);
+			DalsaVio.VelraBex._Utils.StoredProcedures.CreateEnvironment(first.Client, environment.Guid, out name);
+			DalsaVio.VelraBex._Utils.StoredProcedures.UpdateEnvironment(first.Client, new SKEnvironment { Guid = environment.Guid, Name = "env" });
+			DalsaVio.VelraBex._Utils.StoredProcedures.RemoveEnvironment(first.Client, environment.Guid);
+			DalsaVio.VelraBex._Utils.StoredProcedures.CheckinEnvironment(first.Client, environment.Guid);
+			DalsaVio.VelraBex._Utils.StoredProcedures.CheckoutEnvironment(first.Client, environment.Guid);
+			Assert.Equal(first.Signatures, old.Signatures);
 		}
 
 		[Fact]

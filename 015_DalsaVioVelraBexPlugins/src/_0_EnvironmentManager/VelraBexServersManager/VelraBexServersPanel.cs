@@ -171,7 +171,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
 
             row.Tag = server;
             int imageIndex = -1;
-            // Rows stay read-only unless the server is in DB_MODIFIED, so only
+            // Rows stay read-only unless the server is CheckedOut, so only
             // checked-out-and-edited servers accept agent IP or policy edits.
             bool readOnly = true;
 
@@ -545,7 +545,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
                 SKServerObject server = serversDataGridView.Rows[e.RowIndex].Tag as SKServerObject;
                 if (server != null)
                 {
-                    // Double-click checks out only servers in DB_VALID; servers that are checked
+                    // Double-click checks out only servers in None; servers that are checked
                     // out or modified ignore it.
                     if (server.DBState == EDBState.None)
                     {

@@ -105,7 +105,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.GPOLi
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.panStaticAgent.CurrentPermissions = null;
-            this.panStaticAgent.GpoType = DalsaVio.VelraBex.Types.GpoType.AgentConfiguration;
+            this.panStaticAgent.GpoType = DalsaVio.VelraBex.Types.GpoType.TemporaryActions;
             this.panStaticAgent.LinkTarget = null;
             this.panStaticAgent.Location = new System.Drawing.Point(0, 28);
             this.panStaticAgent.Name = "panStaticAgent";
