@@ -112,14 +112,15 @@ namespace DalsaVio.VelraBex.Console
 
         /// <summary>
         /// What the console sets up once logged in: its configuration (sk_console_load); the
-        /// monitoring connection on the log database that its Db names, rebuilt on each change of
-        /// Db; the directory of the console's environment, opened from its saved settings as the
+        /// monitoring connections on the log database that its Db names and the key database that
+        /// its DbKey names, rebuilt on each change of either; the directory of the console's environment, opened from its saved settings as the
         /// setup wizard opens it.
         /// </summary>
         public static void SetUpAfterLogin()
         {
             XmlUtils.LoadConfiguration(Core.Instance, StoredProcedures.loadConfiguration(Core.Instance.DatabaseConnection));
-            _Types.TypeCore.Instance.connecEvent = () => Core.Instance.MonitoringDbManager = new MonitoringDatabase(Core.Instance.DatabaseConnection, Core.Instance.Configuration.Db);
+            _Types.TypeCore.Instance.connecEvent = () => Core.Instance.MonitoringDbManager = new MonitoringDatabase(Core.Instance.DatabaseConnection, Core.Instance.Configuration.Db, Core.Instance.Configuration.DbKey);
+            _Types.TypeCore.Instance.connecKeyEvent = _Types.TypeCore.Instance.connecEvent;
             _Types.TypeCore.Instance.connecEvent();
 
             ReadOnlyCollection<SKEnvironment> environments;

@@ -20,21 +20,28 @@ namespace DalsaVio.VelraBex._Utils
 		public IDatabaseClient DashboardConnection { get; set; }
 
 		/// <summary>
-		/// Logs in to the log database on the instance (Configuration.Db) with the credentials of
-		/// the console's connection, once for the log viewers and once for the dashboards; a login
-		/// that fails leaves its connection null.
+		/// The key database (srkey) on the instance of Configuration.DbKey (ThreadMonitorKeyDB).
 		/// </summary>
-		public MonitoringDatabase(IDatabaseClient console, string instance)
+		public IDatabaseClient KeyConnection { get; set; }
+
+		/// <summary>
+		/// Logs in to the log database on the instance (Configuration.Db) with the credentials of
+		/// the console's connection, once for the log viewers and once for the dashboards, and to
+		/// the key database on its instance (Configuration.DbKey); a login that fails leaves its
+		/// connection null.
+		/// </summary>
+		public MonitoringDatabase(IDatabaseClient console, string instance, string keyInstance)
 		{
 			SqlConnectionStringBuilder login = new SqlConnectionStringBuilder(console.ConnectionString);
-			Connection = Login(login, instance, EDbId.LogMonitoringCnx);
-			DashboardConnection = Login(login, instance, EDbId.DashboardCnx);
+			Connection = Login(login, instance, DatabaseName, EDbId.LogMonitoringCnx);
+			DashboardConnection = Login(login, instance, DatabaseName, EDbId.DashboardCnx);
+			KeyConnection = Login(login, keyInstance, "srkey", EDbId.KeyCnx);
 		}
 
-		private static IDatabaseClient Login(SqlConnectionStringBuilder login, string instance, EDbId id)
+		private static IDatabaseClient Login(SqlConnectionStringBuilder login, string instance, string database, EDbId id)
 		{
 			DatabaseManager manager = new DatabaseManager();
-			return manager.Login(DatabaseClientType.srLogDatabase, login.IntegratedSecurity, instance, login.UserID, login.Password, DatabaseName, id) ? manager[login.UserID, id] : null;
+			return manager.Login(DatabaseClientType.srLogDatabase, login.IntegratedSecurity, instance, login.UserID, login.Password, database, id) ? manager[login.UserID, id] : null;
 		}
 
 		/// <summary>

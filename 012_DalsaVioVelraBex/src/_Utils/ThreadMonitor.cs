@@ -54,11 +54,19 @@ namespace DalsaVio.VelraBex
 	}
 
 	/// <summary>
-	/// A request on the key database (srkey), reached through the console's connection.
+	/// A request on the key database (srkey), reached through the monitoring manager's key
+	/// connection, else through the console's connection.
 	/// </summary>
 	public class ThreadMonitorKeyDB : ThreadMonitor
 	{
 		private const string KeyDatabaseName = "srkey";
+
+		public ThreadMonitorKeyDB()
+		{
+			MonitoringDatabase monitoring = Core.Instance.MonitoringDbManager;
+			if (monitoring != null && monitoring.KeyConnection != null)
+				_connection = monitoring.KeyConnection;
+		}
 
 		public bool HaveConnectivity()
 		{

@@ -112,23 +112,23 @@ namespace Security.Tests.ConsoleStart
 			try
 			{
 				Core.Instance.DatabaseConnection = new MSSQLDatabaseClient();	// no stored configuration, no environment
-				Core.Instance.Configuration.Db = "localhost," + ((IPEndPoint)server.LocalEndpoint).Port;
+				Core.Instance.Configuration.Db = Core.Instance.Configuration.DbKey = "localhost," + ((IPEndPoint)server.LocalEndpoint).Port;
 
 				Program.SetUpAfterLogin();
 				MonitoringDatabase first = Core.Instance.MonitoringDbManager;
 				Assert.Null(first.Connection);
-				Assert.Equal(2, attempts);	// the log viewers' and the dashboards' logins
+				Assert.Equal(3, attempts);	// the log viewers', the dashboards' and the key database's logins
 
 				Core.Instance.Configuration.Db = Core.Instance.Configuration.Db;
 				Assert.NotSame(first, Core.Instance.MonitoringDbManager);
-				Assert.Equal(4, attempts);
+				Assert.Equal(6, attempts);
 			}
 			finally
 			{
-				TypeCore.Instance.connecEvent = null;
+				TypeCore.Instance.connecEvent = TypeCore.Instance.connecKeyEvent = null;
 				Core.Instance.DatabaseConnection = null;
 				Core.Instance.MonitoringDbManager = null;
-				Core.Instance.Configuration.Db = string.Empty;
+				Core.Instance.Configuration.Db = Core.Instance.Configuration.DbKey = string.Empty;
 				server.Stop();
 			}
 		}
