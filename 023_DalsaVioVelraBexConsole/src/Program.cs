@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using dalsavio.Control.LoadingAnimation;
@@ -150,12 +151,16 @@ namespace DalsaVio.VelraBex.Console
             VelrabexPluginManager manager = new VelrabexPluginManager();
             Core.Instance.PluginManager = manager;
 
-            // the loading animation (Core.GetLoadingAnimationHandler) covers the plug-in manager while shown
+            // the plug-in manager on the left; the selected plug-in's main panel in the plug-ins' parent
+            // container; the loading animation (Core.GetLoadingAnimationHandler) covers it while shown
             SkyForm form = new SkyForm { WindowState = FormWindowState.Maximized };
             UserControlMetroLoadingAnimation animation = new UserControlMetroLoadingAnimation();
             ElementHost loading = new ElementHost { Dock = DockStyle.Fill, Child = animation, Visible = false };
+            DalsaVio._Controls.GroupBox details = new DalsaVio._Controls.GroupBox { Dock = DockStyle.Fill };
             form.Controls.Add(loading);
-            form.Controls.Add(new ElementHost { Dock = DockStyle.Fill, Child = manager });
+            form.Controls.Add(details);
+            form.Controls.Add(new Splitter { Dock = DockStyle.Left });
+            form.Controls.Add(new ElementHost { Dock = DockStyle.Left, Width = 320, Child = manager });
             Core.Instance.MainWindowHandle = form.Handle;
             Core.Instance.SetLoadingAnimationMethods(
                 message => form.Invoke((Action)(() => { animation.Message = message; loading.Visible = true; })),
@@ -166,21 +171,41 @@ namespace DalsaVio.VelraBex.Console
             if (diff.Count > 0)
                 Core.Instance.DiffFactory = (IDiffPlugin)Activator.CreateInstance((Type)diff[0]);
 
-            manager.InitPlugins(LoadPlugins(Core.Instance.CurrentDirectory, Core.Instance.Permissions, EUserMode.USER_MODE_ADMIN));
+            manager.InitPlugins(LoadPlugins(Core.Instance.CurrentDirectory, Core.Instance.Permissions, EUserMode.USER_MODE_ADMIN, details));
+            IPlugin shown = null;
+            manager.SelectedPluginChanged += (sender, e) =>
+            {
+                if (shown != null)
+                    shown.Visible = false;
+                shown = manager.CurrentPlugin;
+                if (shown == null)
+                    return;
+                shown.Visible = true;
+                if (shown.MainPanel != null)
+                {
+                    details.Control = shown.MainPanel;
+                    details.Label = shown.PluginDescription;
+                    details.Image = shown.Image;
+                }
+            };
+            // each plug-in may refuse the closing (checked-out items); all are destroyed after it
+            form.FormClosing += (sender, e) => e.Cancel = manager.Plugins.Any(plugin => !plugin.CanClose());
             Application.Run(form);
+            foreach (IPlugin plugin in manager.Plugins)
+                plugin.Destroy();
             StoredProcedures.SaveConfiguration(Core.Instance.DatabaseConnection, XmlUtils.SaveConfigurationToByteArray(Core.Instance));
         }
 
         /// <summary>
         /// The plug-ins of the *.srp assemblies in the directory that the user's permissions and
-        /// mode allow, created and ordered by loading rank.
+        /// mode allow, created in the parent container and ordered by loading rank.
         /// </summary>
-        public static PluginCollection LoadPlugins(string directory, PermissionCollection permissions, EUserMode mode)
+        public static PluginCollection LoadPlugins(string directory, PermissionCollection permissions, EUserMode mode, DalsaVio._Controls.GroupBox parentContainer)
         {
             ArrayList types = new ArrayList();
             PluginLoader.LoadPluginsFromDirectory(directory, types, typeof(IPlugin));
             PluginCollection plugins = new PluginCollection();
-            PluginLoader.InstantiatePlugins(types, plugins, null, permissions, mode);
+            PluginLoader.InstantiatePlugins(types, plugins, parentContainer, permissions, mode);
             return plugins;
         }
     }

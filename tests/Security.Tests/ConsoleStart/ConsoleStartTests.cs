@@ -64,10 +64,13 @@ namespace Security.Tests.ConsoleStart
 			var permissions = new PermissionCollection();
 			permissions.Add(new Permission { DBName = "GPO_WRITE", DBPermit = EPermit.True });
 
-			PluginCollection plugins = Program.LoadPlugins(folder, permissions, EUserMode.USER_MODE_ADMIN);
+			var details = new DalsaVio._Controls.GroupBox();
+
+			PluginCollection plugins = Program.LoadPlugins(folder, permissions, EUserMode.USER_MODE_ADMIN, details);
 
 			Assert.Equal(new[] { typeof(GpoPlugin), typeof(ReportPlugin) },
 				plugins.Select(p => p.GetType()).Where(t => t.DeclaringType == typeof(ConsoleStartTests)));
+			Assert.All(plugins, p => Assert.Same(details, p.ParentContainer));	// where each shows its main panel
 		}
 
 		[Fact]
@@ -78,6 +81,8 @@ namespace Security.Tests.ConsoleStart
 			var types = new ArrayList();
 			PluginLoader.LoadPluginsFromDirectory(bin, types, typeof(IPlugin));
 			Assert.Contains(types.Cast<Type>(), t => t.FullName == "DalsaVio.VelraBex.Reporting.ReportingCommandPanel");
+			// and the database wizard where the first-run wizard starts the policy migration
+			Assert.True(File.Exists(Path.Combine(bin, "DBInstall", "DbInstaller.exe")));
 		}
 
 		[Fact]
