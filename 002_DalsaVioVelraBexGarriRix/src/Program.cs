@@ -75,10 +75,10 @@ namespace DalsaVio.VelraBex.GarriRix
                     case "-parameter":
                         var data = args[i + 1];
                         // The split is at the first '=', so the value may contain more: "Host=a=b"
-                        // gives name "Host" and value "a=b". "Top=" yields an empty value, which
-                        // later fails int.Parse.
+                        // gives name "Host" and value "a=b". A name with no value ("Top=") shows
+                        // the usage.
                         var index = data.IndexOf('=');
-                        if(index < 0 || index == data.Length)
+                        if(index < 0 || index == data.Length - 1)
                         {
                             ShowUsage();
                             return;

@@ -123,6 +123,7 @@ namespace DalsaVio.VelraBex.Reporting
 			if (OnBeginGenerate != null)
 				OnBeginGenerate(this);
 			_body.SetTimeStamps();
+			_body.DashboardDate = DateTime.Now.ToString(_Types.ConsoleConfiguration.sTimeFormat);
 			SetHeaderLabels();
 			_body.FillCharts();
 		}

@@ -244,8 +244,9 @@ namespace DalsaVio._Utils
 		}
 
 		/// <summary>
-		/// Fills collection (emptied first) with an item for each child element of node, of the
-		/// type the element names when it derives from type, else of type.
+		/// Fills collection (emptied first) from node: its own members from the attributes, and an
+		/// item for each child element that names type or a type derived from it; other elements
+		/// (written beside the items, such as a rule collection's agent blocks) are skipped.
 		/// </summary>
 		public static void FillCollectionFromXml(object collection, Type type, XmlNode node)
 		{
@@ -255,11 +256,13 @@ namespace DalsaVio._Utils
 				((IXmlGenerableCollection)collection).Clear();
 			else
 				((IList)collection).Clear();
+			FillObjectFromXml(collection, node);
 			foreach (XmlNode child in node.ChildNodes)
 			{
-				if (child.NodeType != XmlNodeType.Element)
+				Type itemType = child.NodeType == XmlNodeType.Element ? ResolveType(child.Name, type) : null;
+				if (itemType == null)
 					continue;
-				object item = Activator.CreateInstance(ResolveType(child.Name, type) ?? type, true);
+				object item = Activator.CreateInstance(itemType, true);
 				FromXml(item, child);
 				Add(collection, item);
 			}

@@ -55,12 +55,15 @@ namespace Security.Tests.Programs
             }
         }
 
-        [Fact]
-        public void OddArgumentCountPrintsUsage()
+        // an odd argument count, a parameter with no value
+        [Theory]
+        [InlineData("-report")]
+        [InlineData("-report AgentStatus -parameter Top=")]
+        public void BadArgumentsPrintUsage(string arguments)
         {
             var mono = Type.GetType("Mono.Runtime") != null;
             var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DalsaVio.VelraBex.GarriRix.exe");
-            var start = new ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + "-report")
+            var start = new ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + arguments)
                 { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
             using (var process = Process.Start(start))
             {

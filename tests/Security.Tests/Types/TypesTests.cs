@@ -8,6 +8,8 @@ using DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.Keywords;
 using DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.ResultTypes;
 using DalsaVio.VelraBex.Types.AgentConfiguration;
 using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
+using DalsaVio.VelraBex.Types.SecurityPolicy;
+using DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecurityComponents;
 using Xunit;
 
 namespace Security.Tests.Types
@@ -50,6 +52,22 @@ namespace Security.Tests.Types
 			var test = new NetworkFilterTest { Info = ENetworkInfo.UserName, Comparison = EComparison.LIKE, Name = "O'Neil*" };
 
 			Assert.Equal("[UserName] LIKE 'O''Neil%'", test.ToFilterString(false));
+		}
+
+		[Fact]
+		public void FirewallGroupOfASecurityPolicyIsReadBackAsSaved()
+		{
+			var policy = new SKSecurityPolicy();
+			var group = policy.NetworkSecurity.AddNetworkFirewallGroup("Office");
+			group.Add(new NetworkFirewallRule());
+
+			var read = new SKSecurityPolicy();
+			Assert.True(XmlUtils.LoadConfiguration(read, XmlUtils.SaveConfigurationToByteArray(policy)));
+
+			// the agent's rule blocks written beside the groups are no groups
+			var groups = read.NetworkSecurity.NetworkFirewallRuleGroupCollection;
+			var office = (NetworkFirewallRuleCollection)Assert.Single(groups);
+			Assert.Equal(new object[] { "Office", group.Guid, 1 }, new object[] { office.Name, office.Guid, groups.Rules.Count() });
 		}
 
 		[Fact]
