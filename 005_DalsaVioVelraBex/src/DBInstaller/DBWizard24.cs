@@ -179,6 +179,10 @@ namespace DalsaVio.VelraBex.DBInstaller
 
             }
 
+            // After a run that succeeded the wizard moves on (finishes on the last page).
+            if (threadCallback.status == eWizardState.OK && !backclick)
+                return eWizardAction.Next;
+
             return eWizardAction.None;
         }
 

@@ -179,7 +179,8 @@ namespace DalsaVio.VelraBex.DBInstaller
 				{
 					return eWizardAction.SamePage;	
 				}
-				return eWizardAction.Finish;
+				// Finish, or Next where the key database's pages follow (Update the databases).
+				return eWizardAction.Finish | eWizardAction.Next;
 			}
 			return eWizardAction.SamePage;	
 		}

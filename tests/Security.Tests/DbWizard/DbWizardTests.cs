@@ -96,6 +96,24 @@ namespace Security.Tests.DbWizard
 			SelectForm.DatabaseOperation = CommandLineOperation.None;
 		}
 
+		[Fact]
+		public void UpdateGoesOnFromTheMainAndAlertDatabaseRunsThatSucceeded()
+		{
+			using (DbInstallerWizard wizard = new DbInstallerWizard())
+			{
+				List<DalsaVio._Controls.WizardControl> pages = wizard.CreatePages(CommandLineOperation.DatabaseUpdate);
+				foreach (var page in new DalsaVio._Controls.WizardControl[] { pages.OfType<DBWizard24>().Single(), pages.OfType<DBWizard34>().Single() })
+				{
+					FieldInfo field = page.GetType().GetField("threadCallback", BindingFlags.Instance | BindingFlags.NonPublic);
+					object run = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(field.FieldType);
+					run.GetType().GetField("status").SetValue(run, DalsaVio._Controls.eWizardState.Success);
+					field.SetValue(page, run);
+					var action = (DalsaVio._Controls.eWizardAction)page.GetType().GetMethod("ComputeAction", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, new object[] { null, null });
+					Assert.True((action & DalsaVio._Controls.eWizardAction.Next) != 0, page.GetType().Name);
+				}
+			}
+		}
+
 		// Answers every call of the interface it stands for and records the stored procedures called.
 		class Recorder : RealProxy
 		{

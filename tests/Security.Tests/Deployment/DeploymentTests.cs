@@ -126,14 +126,14 @@ namespace Security.Tests.Deployment
             }
         }
 
-        // Twelve listed addresses on five workers: the last block takes the remainder.
+        // Listed addresses, two per worker and one more: the last block takes the remainder.
         [Fact]
         public void ListedAddressesAreDeployedThroughRpcUpExec()
         {
             new FormStart().Dispose();
-            ThreadPool.SetMaxThreads(5, _ports);
+            ThreadPool.SetMaxThreads(Environment.ProcessorCount, _ports);
             Configuration.IpStart = Configuration.IpEnd = 0;
-            Configuration.IpAddresses = Enumerable.Range(1, 12).Select(i => "127.0.0." + i).ToList();
+            Configuration.IpAddresses = Enumerable.Range(1, 2 * Environment.ProcessorCount + 1).Select(i => "127.0.0." + i).ToList();
             var log = Path.Combine(Miscelaneous.ApplicationPath, "pelvoTro.log");
             var before = File.Exists(log) ? new FileInfo(log).Length : 0;
 
