@@ -11,6 +11,6 @@ namespace DalsaVio.VelraBex.Types
         CheckedOut,
         Locked,
         NotFound,
-        Checkin = None, Checkout = CheckedOut, ReadOnly = Locked, New = NotFound
+        Checkin = None, Checkout = CheckedOut, ReadOnly = Locked, New = CheckedOut
     }
 }

@@ -23,10 +23,10 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring
         }
 
         /// <summary>
-        /// Computed once per instance. An enum value named EN_US becomes "en-us", which is the key
-        /// used for translation lookups.
+        /// Computed once per instance. The enum value pt_br becomes "pt-BR", the culture name under
+        /// which the translations are stored.
         /// </summary>
-        private readonly string ConsoleLanguage = Core.Instance.Configuration.Language.ToString().ToLower().Replace("_", "-");
+        private readonly string ConsoleLanguage = new System.Globalization.CultureInfo(Core.Instance.Configuration.Language.ToString().Replace("_", "-")).Name;
 
         private List<FilterParams> _SoftwareFilters = new List<FilterParams>();
         private List<FilterParams> _SystemFilters = new List<FilterParams>();

@@ -119,7 +119,7 @@ namespace DalsaVio.VelraBex.Services
 		{
 			if (traceIsUploaded && role.Permissions != null)
 			{
-				foreach (Permission permission in role.Permissions)
+				foreach (Permission permission in role.Permissions.GetAllPermissions())
 				{
 					if (Failed(StoredProcedures.SetPermission(Database, role.Name, permission)))
 						return false;

@@ -9,7 +9,9 @@ using DalsaVio.VelraBex.Plugins;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel;
 using DalsaVio.VelraBex.Services;
 using DalsaVio.VelraBex.Types;
+using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
 using DalsaVio.VelraBex.Types.Environment;
+using DalsaVio.VelraBex.Types.UserManagement.Permissions;
 using Security.Tests.Services012;
 using Xunit;
 
@@ -34,6 +36,32 @@ namespace Security.Tests.Plugins015
 				Assert.True(e.CancelEdit);
 				Assert.Equal("workstations", gpo.Name);
 			}
+		}
+
+		[Fact]
+		public void PolicyCheckedOutByThisUserIsCheckedIn()
+		{
+			var database = new RecordingDatabase("sk_gpo_update", "sk_gpo_checkin");
+			IDatabaseClient previous = Core.Instance.DatabaseConnection;
+			Core.Instance.DatabaseConnection = database.Client;
+			try
+			{
+				SKGpo gpo = Gpo.CreateEmptyGpo(GpoType.AgentConfiguration);
+				gpo.Name = "laptops";
+				gpo.DBState = EDBState.CheckedOut;
+				using (var controller = new GPOController { Current = gpo })
+				{
+					var permissions = new PermissionCollection();
+					permissions.Add(new Permission { DBName = EPermission.AgentConfigurationUpdate.ToString(), DBPermit = EPermit.True });
+					typeof(GPOController).GetField("_currentPermissions", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(controller, permissions);
+					Assert.True(controller.GpoCheckInOrOut(false));
+				}
+			}
+			finally
+			{
+				Core.Instance.DatabaseConnection = previous;
+			}
+			Assert.Contains("sk_gpo_checkin", database.Calls.Select(c => c.Item1));
 		}
 
 		[Fact]

@@ -19,6 +19,7 @@ using DalsaVio.VelraBex.Types.Monitoring.Logs;
 using DalsaVio.VelraBex.Types.Monitoring.Logs.Resources;
 using DalsaVio.VelraBex.Types.CommonConfiguration.Enums;
 using DalsaVio.VelraBex.Types.SecurityPolicy.SystemBehaviorConfiguration;
+using DalsaVio.VelraBex.Types.UserManagement;
 using DalsaVio.VelraBex.Types.UserManagement.Permissions;
 using Xunit;
 
@@ -90,6 +91,29 @@ namespace Security.Tests.Plugins016
 		private static IEnumerable<ISkyDiffItem> Flatten(ISkyDiffItem item)
 		{
 			return new[] { item }.Concat(item.GetChildren().SelectMany(Flatten));
+		}
+
+		[Fact]
+		public void RoleCheckinSavesThePermissionsNestedUnderAnother()
+		{
+			var role = new SKUserRole("auditors");
+			var permissions = new PermissionCollection();
+			permissions.Add(new Permission { DBName = "EnvironmentAccess", DBPermit = EPermit.True });
+			permissions.Add(new Permission { DBName = "PolicyUpdate", DBPermit = EPermit.True });	// goes under EnvironmentAccess
+			role.FillPermissions(permissions);
+			var database = new Security.Tests.Services012.RecordingDatabase("sk_permission_set", "sk_admin_checkin_role");
+			var previous = DalsaVio.VelraBex.Core.Instance.DatabaseConnection;
+			DalsaVio.VelraBex.Core.Instance.DatabaseConnection = database.Client;
+			try
+			{
+				Assert.True(DalsaVio.VelraBex.Services.UserRole.Checkin(role, null, true));
+			}
+			finally
+			{
+				DalsaVio.VelraBex.Core.Instance.DatabaseConnection = previous;
+			}
+			Assert.Equal(new[] { "EnvironmentAccess", "PolicyUpdate" },
+				database.Calls.Where(c => c.Item1 == "sk_permission_set").Select(c => (string)c.Item2.Single(p => p.ParameterName == "@roleName").Value).OrderBy(n => n));
 		}
 
 		[Fact]

@@ -478,7 +478,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 			{
 				return;
 			}
-			// A new group that has never been saved is checked in; any other group is checked out.
+			// A group checked out by this user (New) is checked in; any other group is checked out.
 			if (_currentAgentGroup.DBState == EDBState.New)
 			{
 				AgentGroupCheckIn(false);

@@ -228,8 +228,8 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 				return;
 			}
 
-			// An unchanged identifier is checked in; any other state is checked out.
-			if (identifier.DBState == EDBState.None)
+			// An identifier checked out by this user is checked in; any other state is checked out.
+			if (identifier.DBState == EDBState.CheckedOut)
 			{
 				CheckIn(identifier);
 			}
@@ -247,7 +247,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 				return;
 			}
 
-			if (state == EDBState.None)
+			if (state == EDBState.CheckedOut)
 			{
 				CheckIn(identifiers);
 			}

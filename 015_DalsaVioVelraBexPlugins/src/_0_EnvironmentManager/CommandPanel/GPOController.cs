@@ -336,7 +336,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
         {
             // The state is fetched again before showing the menu unless this user already holds
             // the lock, so another user's lock is detected.
-            if (_currentGpo.DBState != EDBState.Locked)
+            if (_currentGpo.DBState != EDBState.CheckedOut)
                 UpdateState();
 
             // Locked by another user, unknown state, or no permission for this type disables every
@@ -482,7 +482,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 
             // Check-in only acts on a policy locked by this user. Any other state returns true as
             // a no-op.
-            if (_currentGpo.DBState == EDBState.Locked)
+            if (_currentGpo.DBState == EDBState.CheckedOut)
             {
                 // No checkin if orphan leftover
                 if (_currentGpo is SKBatch && _currentGpo.HasSomeAntivirusReferences())
@@ -523,9 +523,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
             if (_currentGpo == null)
                 return false;
             
-            // Locked means a check-in. Checked means a check-out. Any other state, such as locked
-            // by someone else, returns true without doing anything.
-            return _currentGpo.DBState == EDBState.Locked
+            // Checked out by this user means a check-in, free means a check-out. Any other state,
+            // such as locked by someone else, returns true without doing anything.
+            return _currentGpo.DBState == EDBState.CheckedOut
                 ? GpoCheckIn(refresh)
                 : (_currentGpo.DBState != EDBState.None || GpoCheckOut(refresh));
         }
@@ -999,7 +999,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
                 LogGpoError();
                 // On failure the node is refreshed to undo the label. The second argument is true
                 // unless this user holds the lock.
-                NodeAccessor.UpdateNode(e.Node as TreeNodeBase, _currentGpo.DBState != EDBState.Locked, true);
+                NodeAccessor.UpdateNode(e.Node as TreeNodeBase, _currentGpo.DBState != EDBState.CheckedOut, true);
             }
             else
             {

@@ -439,9 +439,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 
         private void Menu_Popup(object sender, EventArgs e)
         {
-            // A locked directory is not refreshed here, so the local lock state is kept while it
-            // is checked out.
-            if (State != EDBState.Locked)
+            // A directory checked out by this user is not refreshed here, so the local state is
+            // kept while it is checked out.
+            if (State != EDBState.CheckedOut)
             {
                 UpdateState();
             }
@@ -589,9 +589,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
                 return; 
             }
 
-            // A locked directory is checked in and any other state is checked out. The refresh
-            // runs whether or not the call succeeded.
-            if (m_CurrentInternalDirectory.DBState == EDBState.Locked)
+            // A directory checked out by this user is checked in and any other state is checked
+            // out. The refresh runs whether or not the call succeeded.
+            if (m_CurrentInternalDirectory.DBState == EDBState.CheckedOut)
             {
                 CheckIn();
             }
@@ -682,7 +682,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
         {
             // A directory locked by this session keeps its in-memory state, so pending edits are
             // not replaced by the database copy.
-            if (m_CurrentInternalDirectory.DBState != EDBState.Locked)
+            if (m_CurrentInternalDirectory.DBState != EDBState.CheckedOut)
             {
                 InternalDirectory.RefreshStateFromDatabase(m_CurrentInternalDirectory);
             }
