@@ -39,8 +39,7 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration
         /// <param name="ev"></param>
 		public override void FromXml(System.Xml.XmlNode node, DalsaVio._Utils.XmlGenerableEvent ev)
 		{
-			// Items are appended to whatever the collection already holds; it is not cleared
-			// first.
+			// The collection is emptied first, so a load replaces what it held.
 			if (null != node && node.ChildNodes != null)
 				XmlUtils.FillCollectionFromXmlChildList(this, node.ChildNodes);
 		}

@@ -155,8 +155,8 @@ namespace DalsaVio.VelraBex.Types.CipherConfiguration
         Interfaces.ICipherRuleContainer
     {
         /// <summary>
-        /// Items are appended to whatever the collection already holds. A null node or a node
-        /// without children leaves it unchanged.
+        /// The collection is emptied first, so a load replaces what it held. A null node or a
+        /// node without children leaves it unchanged.
         /// </summary>
         public override void FromXml(XmlNode node, XmlGenerableEvent ev)
         {

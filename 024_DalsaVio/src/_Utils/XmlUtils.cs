@@ -269,10 +269,12 @@ namespace DalsaVio._Utils
 		}
 
 		/// <summary>
-		/// Adds to collection an item for each element of nodes, of the type the element names.
+		/// Fills collection (emptied first) with an item for each element of nodes, of the type the
+		/// element names.
 		/// </summary>
 		public static void FillCollectionFromXmlChildList(IXmlGenerableCollection collection, XmlNodeList nodes)
 		{
+			collection.Clear();
 			Type baseType = collection.Type ?? typeof(IXmlGenerable);
 			foreach (XmlNode child in nodes)
 			{

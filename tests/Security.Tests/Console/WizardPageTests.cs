@@ -28,5 +28,22 @@ namespace Security.Tests.Console
 			Assert.Contains("ExtensionRule", xml);
 			Assert.Contains(rule.ExtensionName, xml);
 		}
+
+		[Fact]
+		public void BatchReadAgainIntoTheSameObjectKeepsItsStatements()
+		{
+			StaticImageList._init = true;
+			var batch = new wizards::DalsaVio.VelraBex.Plugins.Batch { Name = "B1" };
+			((wizards::DalsaVio.VelraBex.Plugins.KeyWord)batch.Children[0]).Children.Add(new wizards::DalsaVio.VelraBex.Plugins.TestHostname());
+			batch.True.Children.Add(new wizards::DalsaVio.VelraBex.Plugins.TestHostname());
+			byte[] data = XmlUtils.SaveConfigurationToByteArray(batch);
+
+			// as the batch editor reloads its selection, and a batch itself before writing its configuration
+			var read = new wizards::DalsaVio.VelraBex.Plugins.Batch();
+			Assert.True(XmlUtils.LoadConfiguration(read, data));
+			Assert.True(XmlUtils.LoadConfiguration(read, data));
+
+			Assert.Equal(new[] { 1, 1, 1 }, new[] { read.Children.Count, ((wizards::DalsaVio.VelraBex.Plugins.KeyWord)read.Children[0]).Children.Count, read.True.Children.Count });
+		}
 	}
 }
