@@ -2,8 +2,8 @@
 // NetworkConnection (the real server is not on this machine). It speaks the same frames:
 // TLS with the console's client certificate, a network-order int32 length, then a ModPeers
 // buffer. It keeps the files of a synchronisation in a folder: SyncReceiveFiles stores them,
-// SyncSendFile returns one, SyncFileStatus gives its MD5, size and date; any other request
-// gets error 8.
+// SyncSendFile returns one, SyncFileStatus gives its MD5, size and date; multi_get_current_master
+// names this server; any other request gets error 8.
 // Usage: ManagementServer <port> <server.pfx> <password> <ca.pem> <folder>
 using System;
 using System.IO;
@@ -138,6 +138,11 @@ namespace ManagementServer
 				{
 					result = function == "SyncSendFile" ? File.ReadAllBytes(path) : FileStatus(path);
 				}
+			}
+			else if (module == "modmulti" && function == "multi_get_current_master")
+			{
+				// the keep-alive poll: this server is the current master
+				result = Encoding.ASCII.GetBytes(((IPEndPoint)_listener.LocalEndpoint).Address + "\0");
 			}
 			else
 			{

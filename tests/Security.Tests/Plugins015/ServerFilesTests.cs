@@ -43,6 +43,7 @@ namespace Security.Tests.Plugins015
 				object file = Activator.CreateInstance(uploaded, true);
 				Assert.True((bool)uploaded.GetMethod("SetLocalFile").Invoke(file, new object[] { local }));
 				uploaded.GetMethod("UpdateStat").Invoke(file, new object[] { connection });
+				Assert.Equal("127.0.0.1", connection.GetCurrentMaster(""));	// the file manager's keep-alive
 				connection.Close();
 
 				object serverFile = uploaded.GetProperty("Server").GetValue(file);

@@ -10,7 +10,7 @@ AS
 GO
 CREATE PROCEDURE dbo.sk_user_get_list @revoke int
 AS
-	SELECT domain_name, name, guid, ku, backuppwd, createdate, revoked, authentication FROM dbo.fde_user WHERE revoked = @revoke
+	SELECT domain_name, name, guid, ku, backuppwd, createdate, revoked, authentication FROM dbo.fde_user WHERE @revoke = 2 OR revoked = @revoke
 GO
 CREATE PROCEDURE dbo.sk_user_change_rkey @guid binary(16), @ku varbinary(max), @backuppwd varbinary(max), @existing bit OUTPUT
 AS
