@@ -56,6 +56,31 @@ namespace Security.Tests.Controls
 		}
 
 		[Fact]
+		public void ListViewEx_DrawsTheBitmapACellIsGiven()
+		{
+			using (var red = new System.Drawing.Bitmap(12, 12))
+			using (var list = new ListViewEx { Size = new System.Drawing.Size(200, 80) })
+			{
+				using (var g = System.Drawing.Graphics.FromImage(red))
+					g.Clear(System.Drawing.Color.Red);
+				list.Columns.Add(new ListViewColumnEx { Text = "Name", Width = 150 });
+				list.BeginRefresh();
+				var line = new ListViewLineEx(1, list.Lines, new Host { Name = "alpha" });
+				line.Items.Add(new ListViewItemEx("Name", eItemInfo.Text) { Image = red });	// as a cell given an image by name holds it
+				list.EndRefresh();
+				using (var shot = new System.Drawing.Bitmap(200, 80))
+				{
+					list.DrawToBitmap(shot, new System.Drawing.Rectangle(0, 0, 200, 80));
+					int reds = 0;
+					for (int x = 0; x < 200; x++)
+						for (int y = 0; y < 80; y++)
+							reds += shot.GetPixel(x, y).ToArgb() == System.Drawing.Color.Red.ToArgb() ? 1 : 0;
+					Assert.True(reds > 50, "red pixels: " + reds);
+				}
+			}
+		}
+
+		[Fact]
 		public void ListViewEx_SortsWithTheColumnComparer()
 		{
 			using (var list = FilledList("x", "y", "z"))

@@ -696,16 +696,16 @@ namespace DalsaVio._Controls
                 int offset = item.TextAndImageOffset;
                 Rectangle r = column.HeaderBounds;
 
-                // Image
-                if ((item.ImageId != StaticImageList.eImages.None) && (_ImageList != null))
+                // Image: the cell's own bitmap (given by name), else the one of the image list
+                if (item.Image != null || ((item.ImageId != StaticImageList.eImages.None) && (_ImageList != null)))
                 {
                     // Images are limited to a square that fits the row, 2 px smaller than the
                     // shorter side.
                     int maxSize = Math.Max(Math.Min(line.Bounds.Height, line.Bounds.Width) - 2, 0);
-                    BitmapEx image = _ImageList.Images[(int)item.ImageId];
-                    if (image != null && image.Bitmap != null)
+                    BitmapEx image = item.Image != null ? null : _ImageList.Images[(int)item.ImageId];
+                    if (item.Image != null || (image != null && image.Bitmap != null))
                     {
-                        Bitmap bitmap = image.Bitmap;
+                        Bitmap bitmap = item.Image ?? image.Bitmap;
                         var ir = new Rectangle(offset + _ImageOffset + r.X, line.Bounds.Y + (line.Bounds.Height - bitmap.Height) / 2,
                             Math.Min(bitmap.Width, maxSize), Math.Min(bitmap.Height, maxSize));
 
@@ -938,7 +938,7 @@ namespace DalsaVio._Controls
             {
                 width += item.TextAndImageOffset;
 
-                if ((item.ImageId != StaticImageList.eImages.None) && (_ImageList != null))
+                if (item.Image != null || ((item.ImageId != StaticImageList.eImages.None) && (_ImageList != null)))
                     width += _ImageOffset + Math.Max(Math.Min(line.Bounds.Height, line.Bounds.Width) - 2, 0);
 
                 width += _TextOffset;
@@ -1078,10 +1078,11 @@ namespace DalsaVio._Controls
                         {
                             int offset = 0;
 
-                            // Image
-                            if ((c.ImageId != StaticImageList.eImages.None) && (_ImageList != null))
+                            // Image: the column's image list image, else the one it names
+                            Bitmap image = (c.ImageId != StaticImageList.eImages.None) && (_ImageList != null) ? _ImageList.Images[(int)c.ImageId].Bitmap
+                                : string.IsNullOrEmpty(c.ImageName) ? null : DalsaVio._Resources.Resources.GetBitmap(c.ImageName);
+                            if (image != null)
                             {
-                                Bitmap image = _ImageList.Images[(int)c.ImageId].Bitmap;
 
                                 var ir = new Rectangle(_ImageOffset + r.X + ministep, r.Y + 2 + microstep, image.Width, image.Height);
                                 g.DrawImageUnscaled(image, ir);
