@@ -49,6 +49,8 @@ namespace DalsaVio.VelraBex.Reporting
 			{
 				_reportOptions = new ReportOptionsControl { Dock = DockStyle.Top };
 				_headerPanel.Controls.Add(_reportOptions);
+				// tall enough for the title, the description and the whole options control (filters, period, top)
+				_headerPanel.Height = _titleLabel.Height + _descLabel.Height + _reportOptions.Height + _headerPanel.Padding.Vertical;
 			}
 			_headerPanel.Controls.Add(_descLabel);
 			_headerPanel.Controls.Add(_titleLabel);
@@ -145,7 +147,7 @@ namespace DalsaVio.VelraBex.Reporting
 		}
 
 		public string HostLabelAndValue { get { return Messages.GetString("host", true) + ": " + FilterValue(_body.HostName); } }
-		public string UserLabelAndValue { get { return Messages.GetString("user", true) + ": " + FilterValue(_body.UserName); } }
+		public string UserLabelAndValue { get { return Messages.GetString("user", true) + ": " + FilterValue(_body.UserId == -1 ? null : _body.UserName); } }
 		public string DeviceLabelAndValue { get { return Messages.GetString("device", true) + ": " + FilterValue(_body.DeviceName); } }
 		public string TypeLabelAndValue { get { return Messages.GetString("type", true) + ": " + _body.ReportTypeString; } }
 		public string PeriodLabelAndValue { get { return _body.IsRealtime ? string.Empty : Messages.GetString("__rep_period__", true) + ": " + _body.ReportPeriodString; } }

@@ -421,6 +421,8 @@ namespace DalsaVio.VelraBex.Reporting
 					else if (ReportPeriod == eReportPeriod.Histo1M)
 						(this as IChartManager).UpdateToHisto1M();
 				}
+				else
+					(this as IChartManager).UpdateToRealTimeReport();
 				(this as IChartManager).BeforeExecuteQueries();
 
 				(this as IChartManager).SetTitles();

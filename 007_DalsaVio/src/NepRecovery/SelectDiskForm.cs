@@ -172,8 +172,8 @@ namespace NepRecovery
             // validation code reads the record back from that Tag.
             var line = new ListViewLineEx(5, diskListView.Lines, info);
             line.Items.Add(new ListViewItemEx("Hostname", eItemInfo.Text, false));
-            line.Items.Add(new ListViewItemEx("VendorId", eItemInfo.Text, false));
             line.Items.Add(new ListViewItemEx("ProductId", eItemInfo.Text, false));
+            line.Items.Add(new ListViewItemEx("VendorId", eItemInfo.Text, false));
             line.Items.Add(new ListViewItemEx("SerialNumber", eItemInfo.Text, false));
             line.Items.Add(new ListViewItemEx("CreationDatetime", eItemInfo.Text, false));
         }
