@@ -102,7 +102,7 @@ namespace DalsaVio.VelraBex.Types.AgentConfiguration
 
 		[Rank(4),
 		LocalizableName("Reporting Interface Agent Language"),
-		LocalizableEnumTypeConverter(new[] { "Deutsch", "English", "Español", "Français", "Português (do Brasil)" }),
+		LocalizableEnumTypeConverter(new[] { "Deutsch", "English", "Español", "Français", "Português (do Brasil)" }, typeof(ELocale), typeof(ELocaleTypeConverter)),
 		EnumDisplayControl]
 		public ELocale LocalSSMon
 		{

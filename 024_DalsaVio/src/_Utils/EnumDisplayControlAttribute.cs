@@ -36,7 +36,7 @@ namespace DalsaVio._Utils
 
         #region Constructors
 
-        public EnumDisplayControlAttribute() { }
+        public EnumDisplayControlAttribute() { ControlType = typeof(DalsaVio._Controls.EnumDisplayControl); }
 
         public EnumDisplayControlAttribute(object[] images, Type enumtype, Type controltype, bool displaystring,  bool center, bool noeditor, bool singleclick)
         {

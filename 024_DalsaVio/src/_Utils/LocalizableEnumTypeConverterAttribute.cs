@@ -49,7 +49,8 @@ namespace DalsaVio._Utils
             _ConverterType = converterType ?? typeof(GenericEnumTypeConverter);
         }
 
-        // The shorter forms: the converter defaults to GenericEnumTypeConverter.
+        // The shorter forms: the converter defaults to GenericEnumTypeConverter, the enum type to the
+        // property's (PropertyHandlerInfo).
         public LocalizableEnumTypeConverterAttribute(String[] LocalizableNames, System.Type enumType)
             : this(LocalizableNames, enumType, null)
         {
@@ -66,12 +67,12 @@ namespace DalsaVio._Utils
         }
 
         public LocalizableEnumTypeConverterAttribute(System.Type enumType, params String[] LocalizableNames)
-            : this(LocalizableNames.Length == 0 ? null : LocalizableNames, enumType, null)
+            : this(LocalizableNames, enumType, null)
         {
         }
 
-        public LocalizableEnumTypeConverterAttribute(System.Type enumType, System.Type converterType, params String[] LocalizableNames)
-            : this(LocalizableNames.Length == 0 ? null : LocalizableNames, enumType, converterType)
+        public LocalizableEnumTypeConverterAttribute(System.Type converterType, System.Type enumType, params String[] LocalizableNames)
+            : this(LocalizableNames, enumType, converterType)
         {
         }
 

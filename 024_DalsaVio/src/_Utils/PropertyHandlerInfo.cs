@@ -189,7 +189,7 @@ namespace DalsaVio._Utils
 					else if (a is LocalizableEnumTypeConverterAttribute)
 					{
 						LocalizableEnumTypeConverterAttribute att = a as LocalizableEnumTypeConverterAttribute;
-						htype._converter = GetGenericTypeConverter(att.ConverterType, new object[]{att.LocalizableNames, att.EnumType});
+						htype._converter = GetGenericTypeConverter(att.ConverterType, new object[]{att.LocalizableNames, att.EnumType ?? htype._info.PropertyType});
 					}
 					else if (a is EnumDisplayControlAttribute)
 					{

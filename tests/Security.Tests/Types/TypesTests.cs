@@ -21,6 +21,7 @@ namespace Security.Tests.Types
 		{
 			var agent = new SKAgent { Name = "Laptops", Version = 7 };
 			agent.HotspotConfiguration.WebAccess = EOnOff.On;
+			agent.AgentConfigurationModule.LocalSSMon = ELocale.FR;	// written as its ISO code
 
 			var read = new SKAgent();
 			Assert.True(XmlUtils.LoadConfiguration(read, XmlUtils.SaveConfigurationToByteArray(agent)));
@@ -29,6 +30,7 @@ namespace Security.Tests.Types
 			Assert.Equal(agent.Guid, read.Guid);
 			Assert.Equal(7, read.Version);
 			Assert.Equal(EOnOff.On, read.HotspotConfiguration.WebAccess);
+			Assert.Equal(ELocale.FR, read.AgentConfigurationModule.LocalSSMon);
 		}
 
 		[Fact]
@@ -68,6 +70,19 @@ namespace Security.Tests.Types
 			var groups = read.NetworkSecurity.NetworkFirewallRuleGroupCollection;
 			var office = (NetworkFirewallRuleCollection)Assert.Single(groups);
 			Assert.Equal(new object[] { "Office", group.Guid, 1 }, new object[] { office.Name, office.Guid, groups.Rules.Count() });
+		}
+
+		[Fact]
+		public void PropertyListShowsEnumValuesByTheirLocalizedNames()
+		{
+			// a converter named before its enum; an enum display control with no control type given
+			var network = new DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeRuleMembers.ApplicationNetworkConf();
+			var device = new DalsaVio.VelraBex.Types.SecurityPolicy.DeviceConfiguration.DeviceGroupConfigurationMembers.DeviceGroupSettings();
+			PropertyHandlerInfo networkMode = PropertyHandlerInfo.GetPropertyHandlerInfo(network, "NetworkMode");
+			PropertyHandlerInfo family = PropertyHandlerInfo.GetPropertyHandlerInfo(device, "Family");
+
+			Assert.Equal(new[] { "GenericEnumTypeConverter", "GenericEnumTypeConverter" }, new[] { networkMode.converter?.GetType().Name, family.converter?.GetType().Name });
+			Assert.NotNull(family.control);
 		}
 
 		[Fact]
