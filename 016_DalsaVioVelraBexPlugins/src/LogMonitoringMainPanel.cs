@@ -728,7 +728,7 @@ namespace DalsaVio.VelraBex.Plugins
 																											 this.listViewColumnExDeviceLogMode});
 			this.propertyListViewDeviceAlerts.ContextMenuLine = this.contextMenu1;
 			this.propertyListViewDeviceAlerts.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.propertyListViewDeviceAlerts.LineColoration = DalsaVio._Controls.ListViewColoration.None;
+			this.propertyListViewDeviceAlerts.LineColoration = DalsaVio._Controls.ListViewColoration.One;
 			this.propertyListViewDeviceAlerts.Location = new System.Drawing.Point(0, 3);
 			this.propertyListViewDeviceAlerts.Name = "propertyListViewDeviceAlerts";
 			this.propertyListViewDeviceAlerts.Size = new System.Drawing.Size(829, 117);
@@ -845,7 +845,7 @@ namespace DalsaVio.VelraBex.Plugins
 																											  this.listViewColumnExSoftwareLogMode});
 			this.propertyListViewSoftwareAlerts.ContextMenuLine = this.contextMenu1;
 			this.propertyListViewSoftwareAlerts.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.propertyListViewSoftwareAlerts.LineColoration = DalsaVio._Controls.ListViewColoration.None;
+			this.propertyListViewSoftwareAlerts.LineColoration = DalsaVio._Controls.ListViewColoration.One;
 			this.propertyListViewSoftwareAlerts.Location = new System.Drawing.Point(0, 3);
 			this.propertyListViewSoftwareAlerts.Name = "propertyListViewSoftwareAlerts";
 			this.propertyListViewSoftwareAlerts.Size = new System.Drawing.Size(829, 117);
@@ -914,7 +914,7 @@ namespace DalsaVio.VelraBex.Plugins
 																											  this.listViewColumnExNetworkProtocol});
 			this.propertyListViewNetworkAlerts.ContextMenuLine = this.contextMenu1;
 			this.propertyListViewNetworkAlerts.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.propertyListViewNetworkAlerts.LineColoration = DalsaVio._Controls.ListViewColoration.None;
+			this.propertyListViewNetworkAlerts.LineColoration = DalsaVio._Controls.ListViewColoration.One;
 			this.propertyListViewNetworkAlerts.Location = new System.Drawing.Point(0, 3);
 			this.propertyListViewNetworkAlerts.Name = "propertyListViewNetworkAlerts";
 			this.propertyListViewNetworkAlerts.Size = new System.Drawing.Size(829, 117);
@@ -1004,7 +1004,7 @@ namespace DalsaVio.VelraBex.Plugins
 																											 this.listViewColumnExSystemLogMode});
 			this.propertyListViewSystemAlerts.ContextMenuLine = this.contextMenu1;
 			this.propertyListViewSystemAlerts.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.propertyListViewSystemAlerts.LineColoration = DalsaVio._Controls.ListViewColoration.None;
+			this.propertyListViewSystemAlerts.LineColoration = DalsaVio._Controls.ListViewColoration.One;
 			this.propertyListViewSystemAlerts.Location = new System.Drawing.Point(0, 3);
 			this.propertyListViewSystemAlerts.Name = "propertyListViewSystemAlerts";
 			this.propertyListViewSystemAlerts.Size = new System.Drawing.Size(829, 117);
@@ -3099,9 +3099,8 @@ namespace DalsaVio.VelraBex.Plugins
 						//Database Options
 						if (!this.CheckDatabaseConnectivity())
 						{
-							// The options (MonitoringParameters) hold no Db: the console's own is set
-							// again, and its setter rebuilds the connection (TypeCore.connecEvent).
-							DalsaVio.VelraBex.Core.Instance.Configuration.Db = DalsaVio.VelraBex.Core.Instance.Configuration.Db;
+							// The setter of Db rebuilds the connection (TypeCore.connecEvent).
+							DalsaVio.VelraBex.Core.Instance.Configuration.Db = optionWindow.Options.Db;
 						}
 					
 						//AlertPerPage Options
@@ -3110,9 +3109,9 @@ namespace DalsaVio.VelraBex.Plugins
 							DalsaVio.VelraBex.Core.Instance.Configuration.AlertsPerPage = optionWindow.Options.AlertsPerPage;
 						}
 
-						if (optionWindow.Options.AlertMonitoringInterval * 1000 != DalsaVio.VelraBex.Core.Instance.Configuration._AlertMonitotingInterval)
+						if (optionWindow.Options._AlertMonitotingInterval != DalsaVio.VelraBex.Core.Instance.Configuration._AlertMonitotingInterval)
 						{
-							DalsaVio.VelraBex.Core.Instance.Configuration._AlertMonitotingInterval = optionWindow.Options.AlertMonitoringInterval * 1000;
+							DalsaVio.VelraBex.Core.Instance.Configuration._AlertMonitotingInterval = optionWindow.Options.AlertMonitotingInterval;
 							_Timer.Interval = DalsaVio.VelraBex.Core.Instance.Configuration._AlertMonitotingInterval;
 						}
 

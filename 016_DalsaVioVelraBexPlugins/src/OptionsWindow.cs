@@ -58,7 +58,7 @@ namespace DalsaVio.VelraBex.Plugins
 		/// This is the same object bound to the grid. Read it after the dialog closes with OK; a
 		/// Cancel does not undo edits already made.
 		/// </summary>
-		public DalsaVio.VelraBex.Types.Monitoring.MonitoringParameters Options
+		public MonitoringOptions Options
 		{
 			get
 			{
@@ -72,7 +72,7 @@ namespace DalsaVio.VelraBex.Plugins
         /// The instance is created before the constructor runs. The grid edits this same object, so
         /// Options returns the user's edits without any copy step.
         /// </summary>
-        DalsaVio.VelraBex.Types.Monitoring.MonitoringParameters _options = new DalsaVio.VelraBex.Types.Monitoring.MonitoringParameters();
+        MonitoringOptions _options = new MonitoringOptions();
 		public OptionsWindow()
 		{
 			//
