@@ -19,6 +19,9 @@ namespace DalsaVio.VelraBex.Plugins
             if (viewModel != null)
             {
                 this.configurationPropertyGrid.Object = viewModel.Configuration;
+                // a PasswordBox has no binding: its text reaches the view model as it changes
+                this.TextboxPassword.PasswordChanged += (s, a) => viewModel.Password = this.TextboxPassword.Password;
+                this.TextboxPasswordConfirm.PasswordChanged += (s, a) => viewModel.PasswordConfirm = this.TextboxPasswordConfirm.Password;
             }
         }
     }

@@ -11,6 +11,7 @@ using DalsaVio.VelraBex._Controls;
 using DalsaVio.VelraBex._Controls.Plugin;
 using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex.Directory.Data;
+using DalsaVio.VelraBex.Directory.Forms;
 using DalsaVio.VelraBex.Interfaces;
 using DalsaVio.VelraBex.PluginsInterface;
 using DalsaVio.VelraBex.Services;
@@ -114,8 +115,8 @@ namespace DalsaVio.VelraBex.Console
         /// <summary>
         /// What the console sets up once logged in: its configuration (sk_console_load); the
         /// monitoring connections on the log database that its Db names and the key database that
-        /// its DbKey names, rebuilt on each change of either; the directory of the console's environment, opened from its saved settings as the
-        /// setup wizard opens it.
+        /// its DbKey names, rebuilt on each change of either; the directory of the console's environment,
+        /// logged on to from its saved settings.
         /// </summary>
         public static void SetUpAfterLogin()
         {
@@ -131,8 +132,11 @@ namespace DalsaVio.VelraBex.Console
             ActiveDirectorySettings directory = new ActiveDirectorySettings();
             try
             {
+                // the directory's logon form: automatic with the credentials saved on this machine, else asked
                 if (directory.LoadConfiguration() && directory.DirectoryType != EActiveDirectoryType.None)
-                    Core.Instance.DirectoryConnection = new DirectoryDao(directory);
+                    using (AdLogOnForm logOn = new AdLogOnForm(directory) { CanRememberCredentials = true })
+                        if (logOn.ShowDialog() == DialogResult.OK)
+                            Core.Instance.DirectoryConnection = logOn.DirectoryConnection;
             }
             catch (Exception e)
             {

@@ -98,7 +98,28 @@ namespace DalsaVio.VelraBex.Services
             agentGroup.Name = info.Name;
             agentGroup.Rank = info.Rank;
             agentGroup.SpecialAttributes = info.SpecialAttributes;
+            agentGroup.Version = info.Version;
             EntityLock.SetLockOwner(agentGroup, info.LockOwner);
+            return true;
+        }
+
+        /// <summary>
+        /// Reads the group's stored content (its IP and NetBIOS configuration) into it.
+        /// </summary>
+        public static bool LoadData(SKAgentGroup agentGroup)
+        {
+            byte[] data, md5;
+            if (!StoredProcedures.GetAgentGroupData(Core.Instance.DatabaseConnection, agentGroup.Guid, out data, out md5))
+            {
+                return false;
+            }
+            agentGroup.IPConfiguration.Clear();
+            agentGroup.NetBiosConfiguration.Clear();
+            if (data != null)
+            {
+                XmlUtils.LoadConfiguration(agentGroup, data);
+            }
+            agentGroup.UpdateMD5();
             return true;
         }
 
@@ -174,22 +195,7 @@ namespace DalsaVio.VelraBex.Services
             }
 
             EntityLock.SetLockOwner(agentGroup, null);
-            if (!commitChanges)
-            {
-                byte[] data, md5;
-                if (!StoredProcedures.GetAgentGroupData(db, agentGroup.Guid, out data, out md5) || !RefreshFromDatabase(agentGroup))
-                {
-                    return false;
-                }
-                agentGroup.IPConfiguration.Clear();
-                agentGroup.NetBiosConfiguration.Clear();
-                if (data != null)
-                {
-                    XmlUtils.LoadConfiguration(agentGroup, data);
-                }
-                agentGroup.UpdateMD5();
-            }
-            return true;
+            return commitChanges || (LoadData(agentGroup) && RefreshFromDatabase(agentGroup));
         }
 
         public static bool Checkin(IEnumerable<SKAgentGroup> agentGroups, bool commitChanges)

@@ -92,9 +92,26 @@ namespace DalsaVio.VelraBex.Services
             return GpoClasses.TryGetValue(gpoType, out gpoClass) ? (SKGpo)Activator.CreateInstance(gpoClass) : null;
         }
 
-        private static SKGpo FromDatabaseInfo(SKGpoDatabaseInfo info)
+        // The policies listed so far, by Guid: a listing hands back the objects that the panels edit,
+        // so checking in the checked-out ones (on closing or sending) writes their edits.
+        private static readonly Dictionary<Guid, SKGpo> _gpos = new Dictionary<Guid, SKGpo>();
+
+        private static SKGpo Listed(SKGpoDatabaseInfo info)
         {
-            SKGpo gpo = CreateEmptyGpo(info.GpoType);
+            lock (_gpos)
+            {
+                SKGpo gpo;
+                _gpos.TryGetValue(info.GpoGuid, out gpo);
+                gpo = FromDatabaseInfo(info, gpo);
+                if (gpo != null)
+                    _gpos[gpo.Guid] = gpo;
+                return gpo;
+            }
+        }
+
+        private static SKGpo FromDatabaseInfo(SKGpoDatabaseInfo info, SKGpo listed = null)
+        {
+            SKGpo gpo = listed ?? CreateEmptyGpo(info.GpoType);
             if (gpo == null)
             {
                 return null;
@@ -125,7 +142,7 @@ namespace DalsaVio.VelraBex.Services
             {
                 Fail("__err_gpo_list__", environment == null ? string.Empty : environment.Name);
             }
-            return infos.Select(FromDatabaseInfo).Where(gpo => gpo != null).ToList();
+            return infos.Select(Listed).Where(gpo => gpo != null).ToList();
         }
 
         public static IEnumerable<SKGpo> GetGpoList(SKEnvironment environment, EDBState state)
@@ -169,6 +186,8 @@ namespace DalsaVio.VelraBex.Services
                 return Fail("__err_gpo_load__", gpo.Name);
             }
             gpo.UpdateMD5();
+            gpo.SetDatabaseData(data);
+            gpo.SetDatabaseMD5(gpo.GetMD5());
             gpo.IsGpoAlreadyLoadedFromDatabase = true;
             return true;
         }
@@ -269,7 +288,8 @@ namespace DalsaVio.VelraBex.Services
         /// </summary>
         public static bool Checkin(SKGpo gpo, bool commitChanges = true, bool incVersion = true)
         {
-            if (gpo == null || gpo.DBState != EDBState.CheckedOut)
+            // another user's lock is only released (break lock), its content read back
+            if (gpo == null || (gpo.DBState != EDBState.CheckedOut && (commitChanges || gpo.DBState != EDBState.Locked)))
             {
                 return Fail("__err_gpo_checkin__", gpo == null ? string.Empty : gpo.Name);
             }
@@ -278,6 +298,8 @@ namespace DalsaVio.VelraBex.Services
             {
                 return Fail("__err_gpo_update__", gpo.Name);
             }
+            if (commitChanges)
+                gpo.SetDatabaseMD5(gpo.GetMD5());
 
             if (!StoredProcedures.CheckInGpo(Core.Instance.DatabaseConnection, gpo))
             {

@@ -104,10 +104,9 @@ namespace DalsaVio.VelraBex.Services
             directory.AgentGroups.Clear();
             foreach (SKAgentGroupDatabaseInfo info in infos)
             {
-                var agentGroup = new SKAgentGroup { Guid = info.Guid, Name = info.Name, Rank = info.Rank, SpecialAttributes = info.SpecialAttributes, DirectoryName = directory.Name };
-                agentGroup.LockOwner = info.LockOwner;
-                agentGroup.DBState = string.IsNullOrEmpty(info.LockOwner) ? EDBState.None
-                    : (string.Equals(info.LockOwner, Core.Instance.CurrentSqlLogin, StringComparison.OrdinalIgnoreCase) ? EDBState.CheckedOut : EDBState.Locked);
+                var agentGroup = new SKAgentGroup { Guid = info.Guid, Name = info.Name, Rank = info.Rank, SpecialAttributes = info.SpecialAttributes, DirectoryName = directory.Name, Version = info.Version };
+                EntityLock.SetLockOwner(agentGroup, info.LockOwner);
+                AgentGroup.LoadData(agentGroup);
                 directory.AgentGroups.Add(agentGroup);
             }
             return true;

@@ -542,8 +542,7 @@ namespace DalsaVio.VelraBex.Directory.Data
         {
             var kind = ELinkTargetKind.Group;
             // The kind is chosen from the objectCategory DN by substring, with the first match
-            // winning. Unmatched categories default to Group, which is not AdGroup, so a plain
-            // DirectoryObject is built.
+            // winning. Unmatched categories default to Group, which is the AdGroup kind.
             var category = (entry.Attributes["objectCategory"][0].ToString());
             if (category.Contains(@"CN=Computer")) {
                 kind = ELinkTargetKind.Computer;
@@ -556,6 +555,9 @@ namespace DalsaVio.VelraBex.Directory.Data
             }
             else if (category.Contains(@"CN=Container")) {
                 kind = ELinkTargetKind.Container;
+            }
+            else if (category.Contains(@"CN=Organizational-Unit")) {
+                kind = ELinkTargetKind.OrganizationalUnit;
             }
             else if (category.Contains(@"CN=Domain")) {
                 kind = ELinkTargetKind.Domain;

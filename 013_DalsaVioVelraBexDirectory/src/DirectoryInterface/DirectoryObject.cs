@@ -48,6 +48,20 @@ namespace DalsaVio.VelraBex.DirectoryInterface.Entities
     public class AdGroup : DirectoryObject
     {
         public Collection<AdGroup> GroupMembers { get; set; }
+
+        /// <summary>
+        /// The same directory group (by Guid): a search returns fresh instances of the groups tracked.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            AdGroup other = obj as AdGroup;
+            return other != null && other.Guid == this.Guid;
+        }
+
+        public override int GetHashCode()
+        {
+            return this.Guid.GetHashCode();
+        }
     }
 
     public sealed class User

@@ -8,11 +8,13 @@ using DalsaVio._Utils;
 
 namespace Security.Tests.Services012
 {
-	// A database client that records each stored procedure call; only the named procedures succeed.
+	// A database client that records each stored procedure call; only the named procedures succeed,
+	// returning the rows set for them in Tables.
 	internal sealed class RecordingDatabase : RealProxy
 	{
 		private readonly string[] _succeeding;
 		public readonly List<Tuple<string, SqlParameter[]>> Calls = new List<Tuple<string, SqlParameter[]>>();
+		public readonly Dictionary<string, System.Data.DataTable> Tables = new Dictionary<string, System.Data.DataTable>();	// rows a procedure returns
 
 		public RecordingDatabase(params string[] succeeding) : base(typeof(IDatabaseClient))
 		{
@@ -30,6 +32,9 @@ namespace Security.Tests.Services012
 			string procedure = call.Args.OfType<string>().FirstOrDefault();
 			if (call.MethodName.StartsWith("ExecuteStoredProcedure"))
 				Calls.Add(Tuple.Create(procedure, call.Args.OfType<SqlParameter[]>().FirstOrDefault() ?? new SqlParameter[0]));
+			System.Data.DataSet rows = call.Args.OfType<System.Data.DataSet>().FirstOrDefault();
+			if (rows != null && procedure != null && Tables.ContainsKey(procedure))
+				rows.Tables.Add(Tables[procedure].Copy());
 			object result = ((System.Reflection.MethodInfo)call.MethodBase).ReturnType == typeof(bool) ? (object)_succeeding.Contains(procedure) : null;
 			return new ReturnMessage(result, call.Args, call.ArgCount, call.LogicalCallContext, call);
 		}

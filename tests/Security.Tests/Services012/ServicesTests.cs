@@ -116,6 +116,34 @@ namespace Security.Tests.Services012
 		}
 
 		[Fact]
+		public void PoliciesCheckedOutAreTheListedObjectsThatHoldTheEdits()
+		{
+			var database = new RecordingDatabase("sk_gpo_list_by_type");
+			var rows = new System.Data.DataTable();
+			foreach (string column in new[] { "Guid", "gpoType", "name", "LockOwner", "Version", "accessState", "Owner", "CreateDate", "UpdateDate", "sendVersion", "gpoAttributes" })
+				rows.Columns.Add(column, column == "Guid" ? typeof(Guid) : column.EndsWith("Date") ? typeof(DateTime) : typeof(object));
+			rows.Rows.Add(Guid.NewGuid(), (byte)GpoType.SecurityPolicy, "Base", "editor", 3, (byte)0, "editor", DateTime.UtcNow, DateTime.UtcNow, 0, 0);
+			database.Tables["sk_gpo_list_by_type"] = rows;
+			IDatabaseClient previous = Core.Instance.DatabaseConnection;
+			object login = typeof(Core).GetProperty("CurrentSqlLogin").GetValue(Core.Instance);
+			Core.Instance.DatabaseConnection = database.Client;
+			typeof(Core).GetProperty("CurrentSqlLogin").SetValue(Core.Instance, "editor");
+			try
+			{
+				var environment = new SKEnvironment { Guid = Guid.NewGuid(), Name = "env" };
+				SKGpo edited = Assert.Single(Gpo.ListGpoFromGpoTypeByEnvironment(null, environment));	// the tree's node
+
+				// what closing or sending checks in
+				Assert.Same(edited, Assert.Single(Gpo.GetGpoList(environment, EDBState.CheckedOut)));
+			}
+			finally
+			{
+				Core.Instance.DatabaseConnection = previous;
+				typeof(Core).GetProperty("CurrentSqlLogin").SetValue(Core.Instance, login);
+			}
+		}
+
+		[Fact]
 		public void PolicyNameWithFileSystemCharactersIsRefused()
 		{
 			Assert.True((bool)Gpo.IsGpoNameValid("Base policy"));

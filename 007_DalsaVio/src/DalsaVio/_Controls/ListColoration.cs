@@ -13,7 +13,7 @@ namespace DalsaVio._Controls
         CustomAndTwoLine,
         // names the callers use
         Alternate = TwoLineColoration, ALTERNATE = TwoLineColoration, Alternation = TwoLineColoration, Row = TwoLineColoration,
-        Checked = Custom, Unchecked = Custom, LineBased = Custom, AlternateLine = TwoLineColoration, One = Custom,
+        Checked = Custom, Unchecked = Custom, LineBased = Custom, AlternateLine = Custom, One = Custom, OddEven = Custom,
     };
 
     /// <summary>

@@ -206,7 +206,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.InternalDirectoryPanel
             this.entryDescriptionColumn});
             this.matchingResultList.ColumnHeaderHeight = 0;
             this.matchingResultList.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.matchingResultList.LineColoration = DalsaVio._Controls.ListViewColoration.TwoLineColoration;
+            this.matchingResultList.LineColoration = DalsaVio._Controls.ListViewColoration.OddEven;
             this.matchingResultList.Location = new System.Drawing.Point(0, 84);
             this.matchingResultList.Module = 0;
             this.matchingResultList.Name = "matchingResultList";
