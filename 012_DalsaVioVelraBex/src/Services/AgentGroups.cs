@@ -426,7 +426,7 @@ namespace DalsaVio.VelraBex.Services
                 }
 
                 _LastErrorSeverity = eMessageSeverity.Critical;
-                _LastErrorMessage = Messages.GetString("__err_network_failed_generate_conf__");
+                _LastErrorMessage = Messages.FormatString("__err_network_failed_generate_conf__", network.DisplayName);
                 return false;
             }
             else

@@ -86,6 +86,18 @@ namespace Security.Tests.Types
 		}
 
 		[Fact]
+		public void FileSummaryOfAnApplicationRuleNamesEachRight()
+		{
+			var files = new DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeRuleMembers.ApplicationFileConfCollection();
+			files.Add(new DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeRuleMembers.ApplicationFileConf { FileName = "denied.exe" });	// Denied, the default
+
+			string summary = new DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeRuleMembers.ApplicationFileConfCollectionTypeConverter().ConvertToString(files);
+
+			Assert.StartsWith("denied.exe (", summary);
+			Assert.DoesNotContain("__", summary);
+		}
+
+		[Fact]
 		public void ContainsFilterWithoutWildcardMatchesTheWordAnywhere()
 		{
 			var test = new NetworkFilterTest { Info = ENetworkInfo.UserName, Comparison = EComparison.LIKE, Name = "ali" };

@@ -798,7 +798,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 
 				if (certinfo == null)
 				{
-					throw new DalsaVioException(Messages.GetString("__g_certificate_add_failed__"));
+					throw new DalsaVioException(Messages.FormatString("__g_certificate_add_failed__", pathCert.CertificateName));
 				}
 			}
 

@@ -226,8 +226,12 @@ namespace pelvoTro.Forms
 				prc.Close();
 				// Runs on every path, including exceptions, so each attempted address records
 				// exactly one result and raises the event once. Dictionary.Add throws if the same
-				// address is deployed twice in a run.
-				FormDeployement._ipDeployResult.Add(ip, result);
+				// address is deployed twice in a run. The pool threads add under a lock, which the
+				// readers on the UI thread take too.
+				lock (FormDeployement._ipDeployResult)
+				{
+					FormDeployement._ipDeployResult.Add(ip, result);
+				}
 				if (FormDeployement.AgentDeployedEventHandler != null)
 				{
 					// The address string is passed as sender. UpdateFormData uses it as the key
@@ -257,9 +261,15 @@ namespace pelvoTro.Forms
 				{
 					string data = sender as string;
 					this.AgentDeployed++;
-					if (data != null && FormDeployement._ipDeployResult.ContainsKey(data))
+					int result = 0;
+					bool found;
+					lock (FormDeployement._ipDeployResult)
 					{
-						this.AddIpToList(data, FormDeployement._ipDeployResult[data]);
+						found = data != null && FormDeployement._ipDeployResult.TryGetValue(data, out result);
+					}
+					if (found)
+					{
+						this.AddIpToList(data, result);
 					}
 					this.UpdateDeployemementInfoLabel();
 				}
@@ -533,11 +543,14 @@ namespace pelvoTro.Forms
 			{
 				uint cptr = 0U;
 				// Recomputed from all results on every read. It counts exit codes equal to 0.
-				foreach (int res in FormDeployement._ipDeployResult.Values)
+				lock (FormDeployement._ipDeployResult)
 				{
-					if (res == 0)
+					foreach (int res in FormDeployement._ipDeployResult.Values)
 					{
-						cptr += 1U;
+						if (res == 0)
+						{
+							cptr += 1U;
+						}
 					}
 				}
 				return cptr;

@@ -37,7 +37,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeR
 						
 						// Takes the localized right text from the property's converter when one is
 						// present, and otherwise looks it up in the message table by enum name.
-						PropertyHandlerInfo info = PropertyHandlerInfo.GetPropertyHandlerInfo(rc,"FileRights");
+						PropertyHandlerInfo info = PropertyHandlerInfo.GetPropertyHandlerInfo(rc,"FileRight");
 						
 						string fr = string.Empty;
 						
