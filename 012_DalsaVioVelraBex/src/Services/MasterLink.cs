@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DalsaVio.VelraBex._Utils;
 using DalsaVio.VelraBex.Types;
+using DalsaVio.VelraBex.Types.ActiveDirectory;
 using DalsaVio.VelraBex.Types.CommonConfiguration;
 using DalsaVio.VelraBex.Types.Environment;
 using DalsaVio.VelraBex.Types.GpoIndexConfiguration;
@@ -42,7 +43,8 @@ namespace DalsaVio.VelraBex.Services
         }
 
         /// <summary>
-        /// The environment or the agent group of that Guid (null for another entry).
+        /// The environment, the agent group or the Active Directory entry of that Guid (null for
+        /// another entry).
         /// </summary>
         public static IServerLinksTarget FindLinkTarget(Guid guid)
         {
@@ -51,9 +53,22 @@ namespace DalsaVio.VelraBex.Services
             {
                 return environment;
             }
-            return InternalDirectory.GetInternalDirectoryList(environment)
+            IServerLinksTarget agentGroup = InternalDirectory.GetInternalDirectoryList(environment)
                 .SelectMany(directory => directory.AgentGroups)
-                .FirstOrDefault(agentGroup => agentGroup.Guid == guid) as IServerLinksTarget;
+                .FirstOrDefault(group => group.Guid == guid) as IServerLinksTarget;
+            if (agentGroup != null || Core.Instance.DirectoryConnection == null)
+            {
+                return agentGroup;
+            }
+            try
+            {
+                var entry = Core.Instance.DirectoryConnection.SearchSingleElementByGuid(guid);
+                return entry == null ? null : SKActiveDirectoryEntry.Create(environment, entry.DN, entry.Name, entry.Kind, entry.Guid);
+            }
+            catch (System.DirectoryServices.Protocols.DirectoryException)
+            {
+                return null;
+            }
         }
 
         public static bool CreateMasterLink(IServerLinksTarget target, Guid serverGuid, int linkOrder)

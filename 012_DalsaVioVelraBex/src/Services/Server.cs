@@ -179,12 +179,14 @@ namespace DalsaVio.VelraBex.Services
 
         /// <summary>
         /// A server serves one directory of each kind: it can be linked to the given directory
-        /// unless it is bound to another one.
+        /// unless it is bound to another one of the same kind (the Active Directory is the
+        /// console's directory connection).
         /// </summary>
         public static bool CanLinkToDirectory(SKServerObject server, Guid directoryGuid)
         {
-            return (server.ActiveDirectoryGuid == Guid.Empty || server.ActiveDirectoryGuid == directoryGuid)
-                && (server.InternalDirectoryGuid == Guid.Empty || server.InternalDirectoryGuid == directoryGuid);
+            bool activeDirectory = Core.Instance.DirectoryConnection != null && Core.Instance.DirectoryConnection.UniqueIdentifier == directoryGuid;
+            Guid bound = activeDirectory ? server.ActiveDirectoryGuid : server.InternalDirectoryGuid;
+            return bound == Guid.Empty || bound == directoryGuid;
         }
 
         /// <summary>
