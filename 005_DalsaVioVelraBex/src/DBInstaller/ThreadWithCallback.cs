@@ -734,6 +734,8 @@ namespace DalsaVio.VelraBex.DBInstaller
 
             // These step counts are estimates for the progress bar. The steps themselves add to
             // the maximum later as they learn about drops and upgrades.
+            // The backup job needs a path, which no install page asks for: without one it isn't made.
+            bool backup = DbWizardData.Instance.DoBackup && !string.IsNullOrEmpty(DbWizardData.Instance.backupMainPath);
             maxProgress_ = 1;
 			if(DbWizardData.Instance.DoConfiguration)
 				maxProgress_ += 12;
@@ -741,7 +743,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 				maxProgress_ += 4;
 			if (DbWizardData.Instance.DoDbKey)
                 maxProgress_ += 13;
-            if (DbWizardData.Instance.DoBackup)
+            if (backup)
                 maxProgress_ += 5;
 			CallMaxCallback();
 
@@ -766,7 +768,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 				DoAlert(DbManager);
 			if (!error_ && DbWizardData.Instance.DoDbKey && !_userStop)
 				DoDatabaseKey(DbManager);
-            if (!error_ && DbWizardData.Instance.DoBackup && !_userStop)
+            if (!error_ && backup && !_userStop)
                 DoBackup(DbManager);
 
 			DbManager.Logout(DbWizardData.Instance.DbLogin);
