@@ -152,7 +152,8 @@ namespace DalsaVio.VelraBex.Plugins
 			// 
 			// imageList2
 			// 
-			this.imageList2.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList2.ImageStream")));
+			// the lists' art (designer resources) isn't in the tree: blank images keep their indices
+			for (int i = 0; i < 36; i++) this.imageList2.Images.Add(new System.Drawing.Bitmap(16, 16));
 			this.imageList2.TransparentColor = System.Drawing.Color.Transparent;
 			this.imageList2.Images.SetKeyName(0, "");
 			this.imageList2.Images.SetKeyName(1, "");
@@ -193,7 +194,7 @@ namespace DalsaVio.VelraBex.Plugins
 			// 
 			// imageList1
 			// 
-			this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
+			for (int i = 0; i < 10; i++) this.imageList1.Images.Add(new System.Drawing.Bitmap(16, 16));
 			this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
 			this.imageList1.Images.SetKeyName(0, "");
 			this.imageList1.Images.SetKeyName(1, "");

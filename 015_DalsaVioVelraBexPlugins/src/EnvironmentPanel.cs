@@ -158,10 +158,10 @@ namespace DalsaVio.VelraBex.Plugins
             this.propertyGridViewEnvironment.AutoResizeLastColumn = false;
             this.propertyGridViewEnvironment.BackColor = Colors.Window;
             this.propertyGridViewEnvironment.CanBrowseItem = null;
-            this.propertyGridViewEnvironment.Categories = ((System.Collections.ArrayList)(resources.GetObject("propertyGridViewEnvironment.Categories")));
+            this.propertyGridViewEnvironment.Categories = new System.Collections.ArrayList();
             this.propertyGridViewEnvironment.Dock = System.Windows.Forms.DockStyle.Fill;
             this.propertyGridViewEnvironment.DrawHorizontalGridLines = false;
-            this.propertyGridViewEnvironment.Items = ((System.Collections.ArrayList)(resources.GetObject("propertyGridViewEnvironment.Items")));
+            this.propertyGridViewEnvironment.Items = new System.Collections.ArrayList();
             this.propertyGridViewEnvironment.Location = new System.Drawing.Point(0, 28);
             this.propertyGridViewEnvironment.Module = -1L;
             this.propertyGridViewEnvironment.Name = "propertyGridViewEnvironment";

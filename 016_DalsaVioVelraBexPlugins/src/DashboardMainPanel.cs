@@ -947,12 +947,12 @@ namespace DalsaVio.VelraBex.Plugins
             this._PropertyGridView.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
             this._PropertyGridView.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
             this._PropertyGridView.CanBrowseItem = null;
-            this._PropertyGridView.Categories = ((System.Collections.ArrayList)(resources.GetObject("_PropertyGridView.Categories")));
+            this._PropertyGridView.Categories = new System.Collections.ArrayList();
             this._PropertyGridView.Dock = System.Windows.Forms.DockStyle.Fill;
             this._PropertyGridView.DrawHorizontalGridLines = false;
             this._PropertyGridView.ForeColor = System.Drawing.Color.Transparent;
             this._PropertyGridView.ImeMode = System.Windows.Forms.ImeMode.NoControl;
-            this._PropertyGridView.Items = ((System.Collections.ArrayList)(resources.GetObject("_PropertyGridView.Items")));
+            this._PropertyGridView.Items = new System.Collections.ArrayList();
             this._PropertyGridView.Location = new System.Drawing.Point(0, 267);
             this._PropertyGridView.Margin = new System.Windows.Forms.Padding(0);
             this._PropertyGridView.MinimumSize = new System.Drawing.Size(50, 50);

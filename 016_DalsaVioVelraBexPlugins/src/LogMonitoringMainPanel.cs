@@ -1300,11 +1300,11 @@ namespace DalsaVio.VelraBex.Plugins
 			// 
 			this.propertyGridViewMedia.AutoScroll = true;
 			this.propertyGridViewMedia.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
-			this.propertyGridViewMedia.Categories = (System.Collections.ArrayList)(resources.GetObject("propertyGridViewMedia.Categories"));
+			this.propertyGridViewMedia.Categories = new System.Collections.ArrayList();
 			this.propertyGridViewMedia.ColumnHeaderHeight = 0;
 			this.propertyGridViewMedia.Dock = System.Windows.Forms.DockStyle.Right;
 			this.propertyGridViewMedia.ImageList = this.staticImageList1;
-			this.propertyGridViewMedia.Items = (System.Collections.ArrayList)(resources.GetObject("propertyGridViewMedia.Items"));
+			this.propertyGridViewMedia.Items = new System.Collections.ArrayList();
 			this.propertyGridViewMedia.Location = new System.Drawing.Point(358, 3);
 			this.propertyGridViewMedia.Module = ((System.Int64)(-1));
 			this.propertyGridViewMedia.Name = "propertyGridViewMedia";
@@ -1315,11 +1315,11 @@ namespace DalsaVio.VelraBex.Plugins
 			// 
 			this.propertyGridViewDetails.AutoScroll = true;
 			this.propertyGridViewDetails.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
-			this.propertyGridViewDetails.Categories = (System.Collections.ArrayList)(resources.GetObject("propertyGridViewDetails.Categories"));
+			this.propertyGridViewDetails.Categories = new System.Collections.ArrayList();
 			this.propertyGridViewDetails.ColumnHeaderHeight = 0;
 			this.propertyGridViewDetails.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.propertyGridViewDetails.ImageList = this.staticImageList1;
-			this.propertyGridViewDetails.Items = (System.Collections.ArrayList)(resources.GetObject("propertyGridViewDetails.Items"));
+			this.propertyGridViewDetails.Items = new System.Collections.ArrayList();
 			this.propertyGridViewDetails.Location = new System.Drawing.Point(3, 3);
 			this.propertyGridViewDetails.Module = ((System.Int64)(-1));
 			this.propertyGridViewDetails.Name = "propertyGridViewDetails";

@@ -24,8 +24,10 @@ namespace DalsaVio.VelraBex.Console
             // Designer texts are placeholders; these localized strings replace them.
             buttonExConnect.Text = Messages.GetString("__g_button_connect__", true);
             buttonExCancel.Text = Messages.GetString("__g_button_cancel__", true);
-            label1.Text = Messages.GetString("__g_old_console_need_update__", true);
-            groupBoxMain.Label = Messages.GetString("update console information", true);
+            // The form is also the console's login form: the update texts only when the console must be updated.
+            bool update = Core.Instance.InstallUpdate != eUpdateResult.noUpdate;
+            label1.Text = update ? Messages.GetString("__g_old_console_need_update__", true) : string.Empty;
+            groupBoxMain.Label = Messages.GetString(update ? "update console information" : "__g_groupbox_login2__", true);
         }
 
         public OptionsLoginForm()

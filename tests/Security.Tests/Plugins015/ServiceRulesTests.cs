@@ -28,13 +28,15 @@ namespace Security.Tests.Plugins015
 		[Fact]
 		public void ServerBoundToAnotherDirectoryCannotBeLinked()
 		{
-			Guid directory = Guid.NewGuid();
+			Guid directory = Guid.NewGuid();	// an internal one: there is no directory connection here
 			var server = new SKServerObject();
 
 			Assert.True(Server.CanLinkToDirectory(server, directory));
+			server.ActiveDirectoryGuid = Guid.NewGuid();	// a directory of the other kind
+			Assert.True(Server.CanLinkToDirectory(server, directory));
 			server.InternalDirectoryGuid = directory;
 			Assert.True(Server.CanLinkToDirectory(server, directory));
-			server.ActiveDirectoryGuid = Guid.NewGuid();
+			server.InternalDirectoryGuid = Guid.NewGuid();
 			Assert.False(Server.CanLinkToDirectory(server, directory));
 		}
 

@@ -144,17 +144,6 @@ namespace Security.Tests.Services012
 		}
 
 		[Fact]
-		public void ServerBoundToADirectoryOfEachKindLinksToBoth()
-		{
-			var server = new SKServerObject { ActiveDirectoryGuid = Guid.NewGuid() };	// no directory connection: the others are internal ones
-			Guid internalDirectory = Guid.NewGuid();
-
-			Assert.True(Server.CanLinkToDirectory(server, internalDirectory));
-			server.InternalDirectoryGuid = Guid.NewGuid();
-			Assert.False(Server.CanLinkToDirectory(server, internalDirectory));
-		}
-
-		[Fact]
 		public void PolicyNameWithFileSystemCharactersIsRefused()
 		{
 			Assert.True((bool)Gpo.IsGpoNameValid("Base policy"));
