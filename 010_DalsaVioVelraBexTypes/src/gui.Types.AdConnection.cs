@@ -144,8 +144,8 @@ namespace DalsaVio.VelraBex._Types {
                         | System.Windows.Forms.AnchorStyles.Right)));
             this.propertyGridView1.AutoScroll = true;
             this.propertyGridView1.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            this.propertyGridView1.Categories = ((System.Collections.ArrayList)(resources.GetObject("propertyGridView1.Categories")));
-            this.propertyGridView1.Items = ((System.Collections.ArrayList)(resources.GetObject("propertyGridView1.Items")));
+            this.propertyGridView1.Categories = new System.Collections.ArrayList();
+            this.propertyGridView1.Items = new System.Collections.ArrayList();
             this.propertyGridView1.Location = new System.Drawing.Point(3, 25);
             this.propertyGridView1.Module = -1L;
             this.propertyGridView1.Name = "propertyGridView1";

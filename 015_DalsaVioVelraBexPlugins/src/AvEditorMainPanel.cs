@@ -329,10 +329,10 @@ namespace DalsaVio.VelraBex.Plugins
             // 
             this.propertyGridViewAV.AutoScroll = true;
             this.propertyGridViewAV.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
-            this.propertyGridViewAV.Categories = ((System.Collections.ArrayList)(resources.GetObject("propertyGridViewAV.Categories")));
+            this.propertyGridViewAV.Categories = new System.Collections.ArrayList();
             this.propertyGridViewAV.Dock = System.Windows.Forms.DockStyle.Fill;
             this.propertyGridViewAV.ImageList = this.staticImageList1;
-            this.propertyGridViewAV.Items = ((System.Collections.ArrayList)(resources.GetObject("propertyGridViewAV.Items")));
+            this.propertyGridViewAV.Items = new System.Collections.ArrayList();
             this.propertyGridViewAV.Location = new System.Drawing.Point(0, 0);
             this.propertyGridViewAV.Module = -1;
             this.propertyGridViewAV.Name = "propertyGridViewAV";

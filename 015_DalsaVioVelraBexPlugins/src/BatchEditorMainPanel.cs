@@ -279,7 +279,7 @@ namespace DalsaVio.VelraBex.Plugins
 			// 
 			// imageList1
 			// 
-			this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
+			for (int i = 0; i < 8; i++) this.imageList1.Images.Add(new System.Drawing.Bitmap(16, 16));
 			this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
 			this.imageList1.Images.SetKeyName(0, "");
 			this.imageList1.Images.SetKeyName(1, "");
@@ -489,11 +489,11 @@ namespace DalsaVio.VelraBex.Plugins
 			// 
 			this.propertyGridView1.AutoScroll = true;
 			this.propertyGridView1.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
-			this.propertyGridView1.Categories = ((System.Collections.ArrayList)(resources.GetObject("propertyGridView1.Categories")));
+			this.propertyGridView1.Categories = new System.Collections.ArrayList();
 			this.propertyGridView1.ColumnHeaderHeight = 0;
 			this.propertyGridView1.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.propertyGridView1.ImageList = this.staticImageList1;
-			this.propertyGridView1.Items = ((System.Collections.ArrayList)(resources.GetObject("propertyGridView1.Items")));
+			this.propertyGridView1.Items = new System.Collections.ArrayList();
 			this.propertyGridView1.Location = new System.Drawing.Point(3, 3);
 			this.propertyGridView1.Module = ((long)(-1));
 			this.propertyGridView1.Name = "propertyGridView1";

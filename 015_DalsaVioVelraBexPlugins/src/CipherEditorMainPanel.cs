@@ -147,7 +147,7 @@ namespace DalsaVio.VelraBex.Plugins
             propertyGridView1.ColumnHeaderHeight = 0;
             propertyGridView1.Dock = System.Windows.Forms.DockStyle.Fill;
             propertyGridView1.ImageList = staticImageList1;
-            propertyGridView1.Items = ((System.Collections.ArrayList)(resources.GetObject("propertyGridView1.Items")));
+            propertyGridView1.Items = new System.Collections.ArrayList();
             propertyGridView1.Location = new System.Drawing.Point(282, 0);
             propertyGridView1.Module = ((long)(-1));
             propertyGridView1.Name = "propertyGridView1";

@@ -289,7 +289,7 @@ namespace DalsaVio.VelraBex.Plugins
             this.propertyGridView1.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
             this.propertyGridView1.ColumnHeaderHeight = 0;
             this.propertyGridView1.ImageList = this.staticImageList1;
-            this.propertyGridView1.Items = ((System.Collections.ArrayList)(resources.GetObject("propertyGridView1.Items")));
+            this.propertyGridView1.Items = new System.Collections.ArrayList();
             this.propertyGridView1.Location = new System.Drawing.Point(3, 25);
             this.propertyGridView1.Module = ((long)(-1));
             this.propertyGridView1.Name = "propertyGridView1";

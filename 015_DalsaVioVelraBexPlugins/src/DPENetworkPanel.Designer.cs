@@ -190,9 +190,9 @@ namespace DalsaVio.VelraBex.Plugins
             | System.Windows.Forms.AnchorStyles.Right)));
             this.propertyGridViewMisc.AutoScroll = true;
             this.propertyGridViewMisc.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
-            this.propertyGridViewMisc.Categories = ((System.Collections.ArrayList)(resources.GetObject("propertyGridViewMisc.Categories")));
+            this.propertyGridViewMisc.Categories = new System.Collections.ArrayList();
             this.propertyGridViewMisc.ImageList = ((DalsaVio._Controls.ImageListEx)(this.staticImageList1));
-            this.propertyGridViewMisc.Items = ((System.Collections.ArrayList)(resources.GetObject("propertyGridViewMisc.Items")));
+            this.propertyGridViewMisc.Items = new System.Collections.ArrayList();
             this.propertyGridViewMisc.Location = new System.Drawing.Point(0, 27);
             this.propertyGridViewMisc.Module = ((long)(-1));
             this.propertyGridViewMisc.Name = "propertyGridViewMisc";

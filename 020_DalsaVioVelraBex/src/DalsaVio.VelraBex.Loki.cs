@@ -81,9 +81,9 @@ namespace DalsaVio.VelraBex
                 // 
                 this.propertyGridView1.AutoScroll = true;
                 this.propertyGridView1.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
-                this.propertyGridView1.Categories = ((System.Collections.ArrayList)(resources.GetObject("propertyGridView1.Categories")));
+                this.propertyGridView1.Categories = new System.Collections.ArrayList();
                 this.propertyGridView1.Dock = System.Windows.Forms.DockStyle.Fill;
-                this.propertyGridView1.Items = ((System.Collections.ArrayList)(resources.GetObject("propertyGridView1.Items")));
+                this.propertyGridView1.Items = new System.Collections.ArrayList();
                 this.propertyGridView1.Location = new System.Drawing.Point(0, 0);
                 this.propertyGridView1.Module = ((long)(-1));
                 this.propertyGridView1.Name = "propertyGridView1";

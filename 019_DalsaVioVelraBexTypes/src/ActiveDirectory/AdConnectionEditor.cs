@@ -148,9 +148,9 @@ namespace DalsaVio.VelraBex.Types.ActiveDirectory
           this.propertyGridView1.AutoResizeLastColumn = false;
           this.propertyGridView1.BackColor = System.Drawing.SystemColors.Window;
           this.propertyGridView1.CanBrowseItem = null;
-          this.propertyGridView1.Categories = ((System.Collections.ArrayList)(resources.GetObject("propertyGridView1.Categories")));
+          this.propertyGridView1.Categories = new System.Collections.ArrayList();
           this.propertyGridView1.DrawHorizontalGridLines = false;
-          this.propertyGridView1.Items = ((System.Collections.ArrayList)(resources.GetObject("propertyGridView1.Items")));
+          this.propertyGridView1.Items = new System.Collections.ArrayList();
           this.propertyGridView1.Location = new System.Drawing.Point(0, 28);
           this.propertyGridView1.Module = ((long)(-1));
           this.propertyGridView1.Name = "propertyGridView1";

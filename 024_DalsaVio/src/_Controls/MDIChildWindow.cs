@@ -124,7 +124,6 @@ namespace DalsaVio._Controls
             this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
             this.ClientSize = new System.Drawing.Size(292, 273);
             this.Controls.Add(this.groupBoxContainer1);
-            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "MDIChildWindow";
             this.Text = "MDIChildWindow";
             this.groupBoxContainer1.ResumeLayout(false);

@@ -43,7 +43,7 @@ namespace Security.Tests.Programs
             Assert.Contains("Launching : Updater.exe \"a b\" \"C:\\dir\\\\\" ", log);
             Assert.EndsWith("Exiting ..." + Environment.NewLine, log);
             var launched = Path.Combine(dir, "updater.log");
-            for (int i = 0; i < 50 && !File.ReadAllText(launched).Contains("srConsole.exe"); i++)
+            for (int i = 0; i < 50 && !(File.Exists(launched) && File.ReadAllText(launched).Contains("srConsole.exe")); i++)
                 Thread.Sleep(200);
             Assert.Equal(new[] { "updater.exe", "a b", "C:\\dir\\", "srConsole.exe" }, File.ReadAllLines(launched));
         }

@@ -233,10 +233,10 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationControlMain
             this.generalSettingsPropertyGridView.AutoResizeLastColumn = false;
             this.generalSettingsPropertyGridView.BackColor = Colors.Window;
             this.generalSettingsPropertyGridView.CanBrowseItem = null;
-            this.generalSettingsPropertyGridView.Categories = ((System.Collections.ArrayList)(resources.GetObject("generalSettingsPropertyGridView.Categories")));
+            this.generalSettingsPropertyGridView.Categories = new System.Collections.ArrayList();
             this.generalSettingsPropertyGridView.Dock = DockStyle.Fill;
             this.generalSettingsPropertyGridView.DrawHorizontalGridLines = false;
-            this.generalSettingsPropertyGridView.Items = ((System.Collections.ArrayList)(resources.GetObject("generalSettingsPropertyGridView.Items")));
+            this.generalSettingsPropertyGridView.Items = new System.Collections.ArrayList();
             this.generalSettingsPropertyGridView.Location = new System.Drawing.Point(0, 28);
             this.generalSettingsPropertyGridView.Module = -1;
             this.generalSettingsPropertyGridView.Name = "generalSettingsPropertyGridView";

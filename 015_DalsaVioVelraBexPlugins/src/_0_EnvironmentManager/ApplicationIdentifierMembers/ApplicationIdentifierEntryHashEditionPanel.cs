@@ -924,7 +924,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationIdentifierM
 			lbHelp.Name = "lbHelp";
 			lbHelp.Size = new System.Drawing.Size( 638, 63 );
 			lbHelp.TabIndex = 0;
-			lbHelp.Text = resources.GetString( "lbHelp.Text" );
+			lbHelp.Text = string.Empty;
 			// 
 			// ApplicationIdentifierEntryHashEditionPanel
 			// 

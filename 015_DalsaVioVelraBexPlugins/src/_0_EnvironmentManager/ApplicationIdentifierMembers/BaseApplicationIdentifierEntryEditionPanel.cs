@@ -278,7 +278,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationIdentifierM
             this.lbHelp.Name = "lbHelp";
             this.lbHelp.Size = new System.Drawing.Size(423, 111);
             this.lbHelp.TabIndex = 0;
-            this.lbHelp.Text = resources.GetString("lbHelp.Text");
+            this.lbHelp.Text = string.Empty;
             // 
             // tabDescription
             // 

@@ -187,7 +187,6 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels
             // 
             this.btAddTemplate.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.btAddTemplateFromCurrent});
-            this.btAddTemplate.Image = ((System.Drawing.Image)(resources.GetObject("btAddTemplate.Image")));
             this.btAddTemplate.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.btAddTemplate.Name = "btAddTemplate";
             this.btAddTemplate.Size = new System.Drawing.Size(145, 22);
@@ -206,7 +205,6 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels
             // 
             this.btRemoveTemplate.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.btRemoveMultipleTemplates});
-            this.btRemoveTemplate.Image = ((System.Drawing.Image)(resources.GetObject("btRemoveTemplate.Image")));
             this.btRemoveTemplate.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.btRemoveTemplate.Name = "btRemoveTemplate";
             this.btRemoveTemplate.Size = new System.Drawing.Size(94, 22);
@@ -345,7 +343,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels
             // 
             // buttonsImageList
             // 
-            this.buttonsImageList.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("buttonsImageList.ImageStream")));
+            for (int i = 0; i < 2; i++) this.buttonsImageList.Images.Add(new System.Drawing.Bitmap(16, 16));
             this.buttonsImageList.TransparentColor = System.Drawing.Color.Transparent;
             this.buttonsImageList.Images.SetKeyName(0, "toolbar_add.png");
             this.buttonsImageList.Images.SetKeyName(1, "toolbar_remove.png");
@@ -357,8 +355,8 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels
             this.parametersGridView.AutoScroll = true;
             this.parametersGridView.AutoSize = true;
             this.parametersGridView.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
-            this.parametersGridView.Categories = ((System.Collections.ArrayList)(resources.GetObject("parametersGridView.Categories")));
-            this.parametersGridView.Items = ((System.Collections.ArrayList)(resources.GetObject("parametersGridView.Items")));
+            this.parametersGridView.Categories = new System.Collections.ArrayList();
+            this.parametersGridView.Items = new System.Collections.ArrayList();
             this.parametersGridView.Location = new System.Drawing.Point(0, 26);
             this.parametersGridView.Module = ((long)(-1));
             this.parametersGridView.Name = "parametersGridView";

@@ -273,10 +273,10 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel
             this.generalSettingsPropertyGridView.AutoResizeLastColumn = false;
             this.generalSettingsPropertyGridView.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.generalSettingsPropertyGridView.CanBrowseItem = null;
-            this.generalSettingsPropertyGridView.Categories = ((System.Collections.ArrayList)(resources.GetObject("generalSettingsPropertyGridView.Categories")));
+            this.generalSettingsPropertyGridView.Categories = new System.Collections.ArrayList();
             this.generalSettingsPropertyGridView.Dock = System.Windows.Forms.DockStyle.Fill;
             this.generalSettingsPropertyGridView.DrawHorizontalGridLines = false;
-            this.generalSettingsPropertyGridView.Items = ((System.Collections.ArrayList)(resources.GetObject("generalSettingsPropertyGridView.Items")));
+            this.generalSettingsPropertyGridView.Items = new System.Collections.ArrayList();
             this.generalSettingsPropertyGridView.Location = new System.Drawing.Point(0, 28);
             this.generalSettingsPropertyGridView.Module = ((long)(-1));
             this.generalSettingsPropertyGridView.Name = "generalSettingsPropertyGridView";

@@ -688,10 +688,10 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.Filters
 			this.filterGridView.AutoResizeLastColumn = false;
 			this.filterGridView.BackColor = DalsaVio._Controls.Drawing.Colors.Window;
 			this.filterGridView.CanBrowseItem = null;
-			this.filterGridView.Categories = ((System.Collections.ArrayList)(resources.GetObject("filterGridView.Categories")));
+			this.filterGridView.Categories = new System.Collections.ArrayList();
 			this.filterGridView.Dock = System.Windows.Forms.DockStyle.Left;
 			this.filterGridView.DrawHorizontalGridLines = false;
-			this.filterGridView.Items = ((System.Collections.ArrayList)(resources.GetObject("filterGridView.Items")));
+			this.filterGridView.Items = new System.Collections.ArrayList();
 			this.filterGridView.Location = new System.Drawing.Point(0, 25);
 			this.filterGridView.Module = -1;
 			this.filterGridView.Name = "filterGridView";

@@ -91,10 +91,10 @@ namespace DalsaVio.VelraBex.Types.CommonConfiguration.Rules
 			this.propertyGridView1.AutoResizeLastColumn = false;
 			this.propertyGridView1.BackColor = DalsaVio._Controls.Drawing.Colors.Window;
 			this.propertyGridView1.CanBrowseItem = null;
-			this.propertyGridView1.Categories = ((System.Collections.ArrayList)(resources.GetObject("propertyGridView1.Categories")));
+			this.propertyGridView1.Categories = new System.Collections.ArrayList();
 			this.propertyGridView1.ColumnHeaderHeight = 0;
             this.propertyGridView1.DrawHorizontalGridLines = false;
-            this.propertyGridView1.Items = ((System.Collections.ArrayList)(resources.GetObject("propertyGridView1.Items")));
+            this.propertyGridView1.Items = new System.Collections.ArrayList();
 			this.propertyGridView1.Location = new System.Drawing.Point(8, 7);
 			this.propertyGridView1.Module = -1;
 			this.propertyGridView1.Name = "propertyGridView1";

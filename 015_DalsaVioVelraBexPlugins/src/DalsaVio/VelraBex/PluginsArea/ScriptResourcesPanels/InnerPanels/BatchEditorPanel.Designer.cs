@@ -247,11 +247,11 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
             this.propertyGridView1.AutoResizeLastColumn = false;
             this.propertyGridView1.BackColor = DalsaVio._Controls.Drawing.Colors.Window;
             this.propertyGridView1.CanBrowseItem = null;
-            this.propertyGridView1.Categories = ((System.Collections.ArrayList)(resources.GetObject("propertyGridView1.Categories")));
+            this.propertyGridView1.Categories = new System.Collections.ArrayList();
             this.propertyGridView1.ColumnHeaderHeight = 0;
             this.propertyGridView1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.propertyGridView1.DrawHorizontalGridLines = false;
-            this.propertyGridView1.Items = ((System.Collections.ArrayList)(resources.GetObject("propertyGridView1.Items")));
+            this.propertyGridView1.Items = new System.Collections.ArrayList();
             this.propertyGridView1.Location = new System.Drawing.Point(0, 0);
             this.propertyGridView1.Module = ((long)(-1));
             this.propertyGridView1.Name = "propertyGridView1";
