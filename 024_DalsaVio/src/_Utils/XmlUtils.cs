@@ -257,15 +257,7 @@ namespace DalsaVio._Utils
 			else
 				((IList)collection).Clear();
 			FillObjectFromXml(collection, node);
-			foreach (XmlNode child in node.ChildNodes)
-			{
-				Type itemType = child.NodeType == XmlNodeType.Element ? ResolveType(child.Name, type) : null;
-				if (itemType == null)
-					continue;
-				object item = Activator.CreateInstance(itemType, true);
-				FromXml(item, child);
-				Add(collection, item);
-			}
+			AddItems(collection, type, node.ChildNodes);
 		}
 
 		/// <summary>
@@ -275,7 +267,15 @@ namespace DalsaVio._Utils
 		public static void FillCollectionFromXmlChildList(IXmlGenerableCollection collection, XmlNodeList nodes)
 		{
 			collection.Clear();
-			Type baseType = collection.Type ?? typeof(IXmlGenerable);
+			AddItems(collection, collection.Type ?? typeof(IXmlGenerable), nodes);
+		}
+
+		/// <summary>
+		/// Adds to collection an item for each element of nodes that names baseType or a type derived
+		/// from it; other elements are skipped.
+		/// </summary>
+		private static void AddItems(object collection, Type baseType, XmlNodeList nodes)
+		{
 			foreach (XmlNode child in nodes)
 			{
 				if (child.NodeType != XmlNodeType.Element)
@@ -288,7 +288,7 @@ namespace DalsaVio._Utils
 				}
 				object item = Activator.CreateInstance(type, true);
 				FromXml(item, child);
-				collection.Add(item);
+				Add(collection, item);
 			}
 		}
 
