@@ -294,12 +294,14 @@ namespace DalsaVio.VelraBex.Services
                 return Fail("__err_gpo_checkin__", gpo == null ? string.Empty : gpo.Name);
             }
 
-            if (commitChanges && !StoredProcedures.UpdateSKGpo(Core.Instance.DatabaseConnection, gpo, incVersion))
-            {
-                return Fail("__err_gpo_update__", gpo.Name);
-            }
             if (commitChanges)
+            {
+                if (!StoredProcedures.UpdateSKGpo(Core.Instance.DatabaseConnection, gpo, incVersion))
+                {
+                    return Fail("__err_gpo_update__", gpo.Name);
+                }
                 gpo.SetDatabaseMD5(gpo.GetMD5());
+            }
 
             if (!StoredProcedures.CheckInGpo(Core.Instance.DatabaseConnection, gpo))
             {
