@@ -114,6 +114,18 @@ namespace Security.Tests.Types
 		}
 
 		[Fact]
+		public void SoftwareAndSystemFiltersPairEqualsWithNotEqualsAndContainsWithNotContains()
+		{
+			Func<EComparison, string> software = c => new SoftwareFilterTest { Info = ESoftwareInfo.UserName, Comparison = c, Name = "bob" }.ToFilterString(false);
+			Func<ESystemInfo, EComparison, string> system = (i, c) => new SystemFilterTest { Info = i, Comparison = c, Name = "bob" }.ToFilterString(false);
+
+			Assert.Equal(new[] { "= 'bob'", "LIKE '%bob%'" }, new[] { software(EComparison.EQUALS), software(EComparison.LIKE) }.Select(f => f.Substring(f.IndexOf(' ') + 1)));
+			Assert.Equal(new[] { "= 'bob'", "LIKE '%bob%'" }, new[] { system(ESystemInfo.UserName, EComparison.EQUALS), system(ESystemInfo.UserName, EComparison.LIKE) }.Select(f => f.Substring(f.IndexOf(' ') + 1)));
+			Assert.Equal(system(ESystemInfo.SourceMd5, EComparison.NOT_EQUALS).Replace("NOT LIKE", "LIKE"), system(ESystemInfo.SourceMd5, EComparison.EQUALS));
+			Assert.Equal(system(ESystemInfo.SourceMd5, EComparison.NOT_LIKE).Replace("NOT LIKE", "LIKE"), system(ESystemInfo.SourceMd5, EComparison.LIKE));
+		}
+
+		[Fact]
 		public void ScriptBatchWrittenToXmlIsReadBack()
 		{
 			var batch = new SKBatch { Name = "Nightly", ReloadTrue = 2, ReloadFalse = 5 };

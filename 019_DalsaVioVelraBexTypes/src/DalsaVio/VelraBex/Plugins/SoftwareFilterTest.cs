@@ -202,9 +202,9 @@ namespace DalsaVio.VelraBex.Plugins
 				{
 					return string.Empty;
 				}
-				// EQUALS and NOT_LIKE are passed as true to the wildcard parser; every other
+				// LIKE and NOT_LIKE are passed as true to the wildcard parser; every other
 				// comparison is passed as false.
-				string newValue = SQLWildcard.ParseForTSQL(Name, Comparison == EComparison.EQUALS || Comparison == EComparison.NOT_LIKE);
+				string newValue = SQLWildcard.ParseForTSQL(Name, Comparison == EComparison.LIKE || Comparison == EComparison.NOT_LIKE);
                 return string.Format(CultureInfo.InvariantCulture, "{0} {1} {2}", Columns[_Info], Comparisons[Comparison], newValue);
 			}
 			catch (FormatException fe)

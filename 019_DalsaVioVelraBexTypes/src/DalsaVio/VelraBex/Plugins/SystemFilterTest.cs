@@ -137,7 +137,7 @@ namespace DalsaVio.VelraBex.Plugins
 					return string.Empty;
 				}
 				string newValue = Name;
-				bool comparison = Comparison == EComparison.EQUALS || Comparison == EComparison.NOT_LIKE;
+				bool comparison = Comparison == EComparison.LIKE || Comparison == EComparison.NOT_LIKE;
 				EComparison compar = Comparison;
 
 				// Source path, hash and issuer values are matched with LIKE patterns, so EQUALS
@@ -154,7 +154,7 @@ namespace DalsaVio.VelraBex.Plugins
 					{
 						if (comparison)
 						{
-							// For a path, EQUALS or NOT_LIKE matches anywhere in the value; any
+							// For a path, LIKE or NOT_LIKE matches anywhere in the value; any
 							// other comparison matches values that start with it.
 							format = "%{0}%";
 						}
@@ -167,7 +167,7 @@ namespace DalsaVio.VelraBex.Plugins
 					{
 						string val =comparison?"%{0}%":"{0}";
 						// The source value is stored as "<issuer><md5><sha1>". For an MD5 test
-						// with value ab under EQUALS, the pattern is "%<%><%ab%><%>".
+						// with value ab under EQUALS, the pattern is "%<%><ab><%>".
 						format = string.Format(CultureInfo.InvariantCulture, "%<{0}><{1}><{2}>", Info==ESystemInfo.SourceIssuer?val:"%", Info == ESystemInfo.SourceMd5 ? val : "%", Info == ESystemInfo.SourceSHA1 ? val : "%");
 					}
 					// Name is substituted into the pattern before the wildcard parser runs, so the
