@@ -74,7 +74,11 @@ namespace DalsaVio._Resources
                 }
                 encoder.Frames.Add(BitmapFrame.Create(itemBmp));
                 encoder.Save(ms);
-                bmp = new Bitmap(ms);
+                using (var decoded = new Bitmap(ms))
+                {
+                    // Copy the pixels so the cached bitmap does not depend on the stream.
+                    bmp = new Bitmap(decoded);
+                }
                 bitmaps.Add(key, bmp);
                 return bmp;
             }
