@@ -170,6 +170,7 @@ namespace DalsaVio.VelraBex.Migration
 				catch (SqlException sqlex)
 				{
 					Logger.Instance.ShowException(sqlex, Logger.eLogMode.file, false);
+					succeed = false;
 					if (_localTransaction != null)
 					{
 						_localTransaction.Rollback();
