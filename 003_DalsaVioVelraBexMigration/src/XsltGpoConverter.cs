@@ -31,14 +31,19 @@ namespace DalsaVio.VelraBex.Migration
             // A null connection is accepted only when database steps are skipped, so the database
             // handler is never registered without one.
             if( connection == null && performDatabaseOperations ) throw new ArgumentNullException( "connection" );
-            // These are static, so the last converter built sets the connection and environment
-            // used by every converter.
+            // These are static; the database step sets them again before it runs, so each
+            // converter uses its own connection and environment.
             PostDatabase72.Connection = connection;
             PostDatabase72.EnvironmentGuid = environmentId;
             // The XSLT post-step is registered before the database step; if handlers run in
             // registration order, data is transformed before it is written.
             this.PostTransformOperations.Add( EXsltConversionOperation.GpoImport, new EventHandler<OperationEventArgs>( PostXsltTransform72.Perform ) );
-            if( performDatabaseOperations ) this.PostTransformOperations.Add( EXsltConversionOperation.GpoImport, new EventHandler<OperationEventArgs>( PostDatabase72.Perform ) );
+            if( performDatabaseOperations ) this.PostTransformOperations.Add( EXsltConversionOperation.GpoImport, new EventHandler<OperationEventArgs>( delegate( object sender, OperationEventArgs e )
+                {
+                    PostDatabase72.Connection = connection;
+                    PostDatabase72.EnvironmentGuid = environmentId;
+                    PostDatabase72.Perform( sender, e );
+                } ) );
         }
 
         /// <summary>
