@@ -248,6 +248,7 @@ namespace DalsaVio.VelraBex.DBInstaller
             // A background thread does not keep the process alive once the wizard closes.
             Thread thrd = new Thread(threadCallback.ThreadProc) { Priority = ThreadPriority.Lowest, Name = "DB Installer", IsBackground = true };
             thrd.Start();
+            _thrd = thrd;
 
             OverallProgress.Focus();
         }
