@@ -176,6 +176,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 			thrd.Priority = ThreadPriority.Lowest;
 			thrd.IsBackground = true;
 			thrd.Name = "DB Installer";
+			_thrd = thrd;
 			thrd.Start();
 		}
 		
