@@ -649,7 +649,8 @@ namespace DalsaVio.VelraBex.DbInstaller
                 {
                     // Show error message
                     MessageBoxes.ShowErrorOK(panel_, DbManager[DbWizardData.Instance.DbLogin, DbWizardData.Instance.DbId].Error);
-                    // status is not changed here, so it stays Error and no Finish is sent.
+                    status = eWizardState.Error;
+                    CallCallback(Messages.GetString("Some errors occured during the installation."), true, true);
                     error_ = true;
                 }
             }
@@ -797,9 +798,17 @@ ALTER DATABASE VELRABEX SET MULTI_USER", false);
 
 
                 // Call stored procedure to set the alert reporting user password
-                DbManager[DbWizardData.Instance.DbLogin, DbWizardData.Instance.DbId].ExecuteStoredProcedure("velrabex..sk_install", new SqlParameter("@password", DbWizardData.Instance.AlertPassword));
-                // Permissions run only after sk_install. SetAlertPermission shows its own error.
-                SetAlertPermission(DbManager);
+                if (!DbManager[DbWizardData.Instance.DbLogin, DbWizardData.Instance.DbId].ExecuteStoredProcedure("velrabex..sk_install", new SqlParameter("@password", DbWizardData.Instance.AlertPassword)))
+                {
+                    // Show error message
+                    MessageBoxes.ShowErrorOK(panel_, DbManager[DbWizardData.Instance.DbLogin, DbWizardData.Instance.DbId].Error);
+                    status = eWizardState.Error;
+                    CallCallback(Messages.GetString("Some errors occured during the installation."), true, true);
+                    error_ = true;
+                }
+                else
+                    // Permissions run only after sk_install. SetAlertPermission shows its own error.
+                    SetAlertPermission(DbManager);
             }
         }
 
@@ -863,6 +872,12 @@ EXEC sp_add_jobschedule @job_name = 'VelraBex Backup Job', @name = 'Velrabex bac
 
             // Add schedule
             error_ |= !client.ExecuteQuery(DB5, true);
+
+            if (error_)
+            {
+                status = eWizardState.Error;
+                CallCallback(Messages.GetString("Some errors occured during the installation."), true, true);
+            }
 
         }
 
