@@ -380,6 +380,8 @@ namespace DalsaVio.VelraBex.DBInstaller
                 if (!DbManager[DbWizardData.Instance.DbLogin].ExecuteStoredProcedure("velrabex3..sk_install", new SqlParameter[] { new SqlParameter("@username", DbWizardData.Instance.AdminLogin), new SqlParameter("@password", DbWizardData.Instance.AdminPassword) }))
                 {
                     MessageBoxes.ShowErrorOK(panel_, DbManager[DbWizardData.Instance.DbLogin].Error);
+                    status = eWizardState.None;
+                    CallCallback(Messages.GetString("Some errors occured during the installation.", true), true, true);
                     error_ = true;
                     return;
                 }
@@ -432,9 +434,14 @@ namespace DalsaVio.VelraBex.DBInstaller
             if (!error_)
             {
                 CallCallback(Messages.GetString("Creating alert reporting user...", true), false, false);
-                // The result of this call is not checked. SetAlertPermission still runs afterwards
-                // and reports only its own failure.
-                DbManager[DbWizardData.Instance.DbLogin].ExecuteStoredProcedure("velrabex..sk_install", new SqlParameter[] { new SqlParameter("@password", DbWizardData.Instance.AlertPassword) });
+                if (!DbManager[DbWizardData.Instance.DbLogin].ExecuteStoredProcedure("velrabex..sk_install", new SqlParameter[] { new SqlParameter("@password", DbWizardData.Instance.AlertPassword) }))
+                {
+                    MessageBoxes.ShowErrorOK(panel_, DbManager[DbWizardData.Instance.DbLogin].Error);
+                    status = eWizardState.None;
+                    CallCallback(Messages.GetString("Some errors occured during the installation.", true), true, true);
+                    error_ = true;
+                    return;
+                }
                 SetAlertPermission(DbManager);
             }
         }
@@ -486,6 +493,12 @@ namespace DalsaVio.VelraBex.DBInstaller
 
             CallCallback(Messages.GetString("Adding schedule...", true), false, false);
             error_ |= !client.ExecuteQuery(query_add_schedule, true);
+
+            if (error_)
+            {
+                status = eWizardState.None;
+                CallCallback(Messages.GetString("Some errors occured during the installation.", true), true, true);
+            }
         }
 
         private void CallKeyInstallProc(DatabaseManager db, string password)
