@@ -144,6 +144,8 @@ namespace DalsaVio.VelraBex.DbInstaller
 				this.ExecuteFile(DbManager, Messages.GetString("Removing connected users..."), "0dropUsers2.sql", false);
 				this.CallCallback(Messages.GetString("Proceeding to restore..."), false, false);
 			}
+			if (this.error_)
+				return;
 			if( !DbManager[DbWizardData.Instance.DbLogin, DbWizardData.Instance.DbId].ExecuteQuery(backupQuery, false) )
 			{
 				if (InfoMessageBox.ShowMessage(this.panel_, MessageFormType.Error, Messages.GetString("__dbinstall__database_not_present__"), DbManager[DbWizardData.Instance.DbLogin, DbWizardData.Instance.DbId].Error) == DialogResult.OK)
