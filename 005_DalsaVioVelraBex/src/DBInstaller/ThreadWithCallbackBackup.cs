@@ -256,6 +256,8 @@ namespace DalsaVio.VelraBex.DBInstaller
 			{
 				ExecuteFile(DbManager, Messages.GetString("Creating temporary user database...", true), "Maintenance.begin.sql", false);
 				ExecuteFileOptional(DbManager, Messages.GetString("Backup users...", true), "Maintenance.backup.sql", false);
+				if (error_)
+					return;
 				str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, "BACKUP DATABASE velrabex3 TO DISK = '{0}' WITH INIT", (object)EscapeSqlLiteral(DbWizardData.Instance.backupMainPath));
 				CallCallback(Messages.GetString("Backup proceeding...", true), false, false);
 			}
@@ -297,7 +299,19 @@ namespace DalsaVio.VelraBex.DBInstaller
 						if ((string)queryResult.Tables[0].Rows[0]["LogicalName"] != "velrabex3")
 						{
 							isV2 = true;
-							if (!IsDatabaseFound(DbManager, "velrabex2"))
+							bool hasV2 = false;
+							try
+							{
+								hasV2 = IsDatabaseFound(DbManager, "velrabex2");
+							}
+							catch (DalsaVioException ex)
+							{
+								status = eWizardState.Error;
+								CallCallback(ex.Message, true, true);
+								error_ = true;
+								return;
+							}
+							if (!hasV2)
 							{
 								ExecuteFile(DbManager, Messages.GetString("__VelraBex_7_1_Creating_database__", true), "9_VelraBex2_Database_Creation.sql", false);
 							}
