@@ -563,7 +563,10 @@ USE VELRABEX", false);
                     try
                     {
                         DoUpdate(dbManager);
-                        TryToAddBulk(dbManager);
+                        if (ContinueAction)
+                        {
+                            TryToAddBulk(dbManager);
+                        }
                         // Reporting procedures load only after the schema upgrade and the bulk
                         // step. ExecuteXml returns at once if an earlier step set error_.
                         ExecuteXml(dbManager, srLogDatabase.instance, "reporting.reporting.xml", true, eXmlNodeType.procedure);
@@ -571,6 +574,9 @@ USE VELRABEX", false);
                     catch (Exception ex)
                     {
                         Logger.Instance.ShowException(ex, Logger.eLogMode.LogMsgBox);
+                        status = eWizardState.eWizardEnd;
+                        CallCallback(Messages.GetString("Some errors occured during the installation."), true, true);
+                        error_ = true;
                     }
                 }
                 finally
@@ -597,6 +603,9 @@ USE VELRABEX", false);
                     catch (Exception ex)
                     {
                         Logger.Instance.ShowException(ex, Logger.eLogMode.LogMsgBox);
+                        status = eWizardState.eWizardEnd;
+                        CallCallback(Messages.GetString("An error occured during the procedure."), true, true);
+                        error_ = true;
                     }
                 }
                 finally
