@@ -485,13 +485,17 @@ USE VELRABEX", false);
 				{
 					this.DoUpdate(dbManager);
 
-					this.TryToAddBulk(dbManager);
+					if (this.ContinueAction)
+						this.TryToAddBulk(dbManager);
 
 					this.ExecuteXml(dbManager, srLogDatabase.instance, "reporting.reporting.xml", true, EXmlNodeType.Procedure);
 				}
 				catch(Exception exp)
 				{
 					Logger.Instance.ShowException(exp, Logger.eLogMode.SQL, false);
+					this.status = eWizardState.ifcsError;
+					this.CallCallback(Messages.GetString("Some errors occured during the installation."), true, true);
+					this.error_ = true;
 				}
 				finally
 				{
@@ -517,6 +521,9 @@ USE VELRABEX", false);
 				catch(Exception exp)
 				{
 					Logger.Instance.ShowException(exp, Logger.eLogMode.SQL, false);
+					this.status = eWizardState.ifcsError;
+					this.CallCallback(Messages.GetString("An error occured during the procedure."), true, true);
+					this.error_ = true;
 				}
 				finally
 				{
