@@ -106,9 +106,9 @@ namespace DalsaVio.VelraBex.DbInstaller
 			{
 				using (System.Data.DataSet dataset = new System.Data.DataSet())
 				{
-					// The query returns only the first character of the product version, so a
-					// two-digit major version such as 10 would parse as 1.
-					DbManager[DbWizardData.Instance.DbLogin, DbWizardData.Instance.DbId].ExecuteSelect(dataset, "SELECT substring (convert (nvarchar(100), SERVERPROPERTY('productversion')), 1, 1)");
+					// The query returns the product version up to its first dot, so a
+					// two-digit major version such as 10 parses as 10.
+					DbManager[DbWizardData.Instance.DbLogin, DbWizardData.Instance.DbId].ExecuteSelect(dataset, "SELECT substring (convert (nvarchar(100), SERVERPROPERTY('productversion')), 1, charindex('.', convert (nvarchar(100), SERVERPROPERTY('productversion'))) - 1)");
 					if (dataset.Tables.Count > 0 && dataset.Tables[0].Rows.Count > 0)
 						return int.Parse(dataset.Tables[0].Rows[0].ItemArray[0].ToString());
 				}
