@@ -224,7 +224,12 @@ namespace DalsaVio.VelraBex.DBInstaller
                 request = string.Format("EXEC sp_change_users_login 'Update_One', '{0}', '{0}', NULL", EscapeSqlLiteral(_database.UserName));
                 if (dbManager[DbWizardData.Instance.DbLogin, DbWizardData.Instance.DbId].ExecuteQuery(request, false) == false)
                 {
-                    request = string.Format("EXEC sp_change_users_login 'Auto_Fix', '{0}', NULL, '{1}'", EscapeSqlLiteral(_database.UserName), "aaaa");
+                    byte[] loginPwdBytes = new byte[24];
+                    using (RNGCryptoServiceProvider rnd = new RNGCryptoServiceProvider())
+                    {
+                        rnd.GetBytes(loginPwdBytes);
+                    }
+                    request = string.Format("EXEC sp_change_users_login 'Auto_Fix', '{0}', NULL, '{1}'", EscapeSqlLiteral(_database.UserName), EscapeSqlLiteral(Convert.ToBase64String(loginPwdBytes)));
                     if (dbManager[DbWizardData.Instance.DbLogin, DbWizardData.Instance.DbId].ExecuteQuery(request, false) == false)
                     {
                         status = eWizardState.Fail;
