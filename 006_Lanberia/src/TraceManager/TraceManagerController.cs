@@ -660,7 +660,7 @@ namespace Lanberia.TraceManager
 
                 if (!string.IsNullOrEmpty(_argConfigFileName))
                 {
-                    processInfo.Arguments = _argConfigFileName;
+                    processInfo.Arguments = "\"" + _argConfigFileName + "\"";
                 }
 
                 // Try to launch the elevated instance.
