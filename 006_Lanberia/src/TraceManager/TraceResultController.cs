@@ -264,9 +264,16 @@ namespace Lanberia.TraceManager
                     $"Couldn't copy the SrService log file, the file doesn't exist ! Path : {sourceSrServiceLog}",
                     Log.Level.Error);
 
-            // Throws when the log folder next to the executable is missing, which makes
-            // finalization fail.
-            foreach (var file in Directory.GetFiles(Path.Combine(sourceDir, LogSesDirName)))
+            // A missing log folder next to the executable is logged and skipped.
+            var sourceLogDir = Path.Combine(sourceDir, LogSesDirName);
+            if (!Directory.Exists(sourceLogDir))
+            {
+                _log.Add(
+                    $"Couldn't copy the log folder, the folder doesn't exist ! Path : {sourceLogDir}",
+                    Log.Level.Error);
+                return;
+            }
+            foreach (var file in Directory.GetFiles(sourceLogDir))
             {
                 var fi = new FileInfo(file);
                 var destFile = Path.Combine(destinationDir, fi.Name);
