@@ -85,6 +85,7 @@ namespace DalsaVio._Controls
 			set
 			{
 				_ButtonImage = value;
+				UpdateImageRects();
 				Invalidate();
 			}
 		}
@@ -101,6 +102,7 @@ namespace DalsaVio._Controls
 			set
 			{
 				_buttonImageId = value;
+				UpdateImageRects();
 				Invalidate();
 			}
 		}
@@ -136,6 +138,9 @@ namespace DalsaVio._Controls
 
 		void BuildBuffers()
 		{
+			if (Width <= 0 || Height <= 0)
+				return;
+
 			// The old bitmaps and Graphics are released before new ones replace them, so GDI+
 			// handles do not build up on each resize.
 			if (memoryBitmapPressed != null) memoryBitmapPressed.Dispose();
@@ -144,8 +149,8 @@ namespace DalsaVio._Controls
 			if (memoryBitmapReleased != null) memoryBitmapReleased.Dispose();
 			if (memoryGraphicsReleased != null) memoryGraphicsReleased.Dispose();
 
-			// Bitmap throws when Width or Height is zero. OnPaint catches only its own exceptions,
-			// not this one.
+			// Bitmap throws when Width or Height is zero, so a zero size keeps the old buffers
+			// (checked above).
 			memoryBitmapPressed = new Bitmap(Width, Height);
 			memoryGraphicsPressed = Graphics.FromImage(memoryBitmapPressed);
 
@@ -247,8 +252,19 @@ namespace DalsaVio._Controls
 
 		protected override void OnResize(EventArgs e)
 		{
-			// Image rectangles are only recomputed here. After setting ButtonImage, ButtonImageId
-			// or ImageAlign, they keep their old layout until the next resize.
+			UpdateImageRects();
+
+			// The buffers must match the new Width and Height, because every paint copies Width by
+			// Height pixels out of them.
+			BuildBuffers();
+
+			base.OnResize(e);
+		}
+
+		private void UpdateImageRects()
+		{
+			// Image rectangles are recomputed on resize and when the image changes. After setting
+			// ImageAlign, they keep their old layout until the next resize.
 			Size sz = new Size();
 			// The catalogue id wins over ButtonImage, which matches the choice made in OnPaint.
 			if (_buttonImageId != StaticImageList.eImages.None)
@@ -272,12 +288,6 @@ namespace DalsaVio._Controls
 				_ImageRectPrd = new Rectangle(_ImageRectStd.X + 1, _ImageRectStd.Y + 1, _ImageRectStd.Width, _ImageRectStd.Height);
 				break;
 			}
-
-			// The buffers must match the new Width and Height, because every paint copies Width by
-			// Height pixels out of them.
-			BuildBuffers();
-
-			base.OnResize(e);
 		}
 
 		protected override void OnKeyDown(KeyEventArgs e)
