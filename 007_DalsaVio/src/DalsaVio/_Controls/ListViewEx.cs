@@ -1993,7 +1993,7 @@ namespace DalsaVio._Controls
                     if (hoverLineIndex != lastHoverLineIndex)
                     {
                         OnHoverLineChanged(hoverLineIndex != -1 ? _Lines[hoverLineIndex] : null, hoverLineIndex,
-                            lastHoverLineIndex != -1 ? _Lines[lastHoverLineIndex] : null, lastHoverLineIndex);
+                            IsValidIndex(lastHoverLineIndex) ? _Lines[lastHoverLineIndex] : null, lastHoverLineIndex);
                         lastHoverLineIndex = hoverLineIndex;
                         Invalidate();
                     }
@@ -2358,7 +2358,7 @@ namespace DalsaVio._Controls
             // see the change.
             if (lastHoverLineIndex != -1)
             {
-                OnHoverLineChanged(null, -1, lastHoverLineIndex != -1 ? _Lines[lastHoverLineIndex] : null, lastHoverLineIndex);
+                OnHoverLineChanged(null, -1, IsValidIndex(lastHoverLineIndex) ? _Lines[lastHoverLineIndex] : null, lastHoverLineIndex);
                 lastHoverLineIndex = -1;
             }
             Invalidate();
