@@ -191,8 +191,9 @@ namespace DalsaVio._Localization
 				if (backentregestresource != null)
 				{
 					// Bitmap requires its source stream to stay open for the life of the image,
-					// but the using block closes it here. Only the Bitmap object is kept.
-					_emptypanelbg = new Bitmap(backentregestresource);
+					// but the using block closes it here. A copy that does not use the stream is kept.
+					using (Bitmap loaded = new Bitmap(backentregestresource))
+						_emptypanelbg = new Bitmap(loaded);
 				}
 				else
 				{
@@ -200,7 +201,8 @@ namespace DalsaVio._Localization
 					{
 						if (backentregestresource2 != null)
 						{
-							_emptypanelbg = new Bitmap(backentregestresource2);
+							using (Bitmap loaded = new Bitmap(backentregestresource2))
+								_emptypanelbg = new Bitmap(loaded);
 						}
 					}
 				}
@@ -213,7 +215,8 @@ namespace DalsaVio._Localization
 			{
 				if (backentreprisestresource != null)
 				{
-					_banner = new Bitmap(backentreprisestresource);
+					using (Bitmap loaded = new Bitmap(backentreprisestresource))
+						_banner = new Bitmap(loaded);
 				}
 			}
 			
