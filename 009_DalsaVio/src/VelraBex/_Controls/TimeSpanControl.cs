@@ -141,6 +141,8 @@ namespace DalsaVio.VelraBex._Controls
                     if (relativeButtonChecked == null)
                         _relativeTimeRadioButtons[0].Checked = true;
                 }
+
+                UpdateRadioButtons();
             }
         }
 
@@ -234,10 +236,10 @@ namespace DalsaVio.VelraBex._Controls
                     button.Checked = true;
             }
 
-            // The height shrinks to the bottom of the last visible button. With the designer
+            // The height shrinks to the bottom of the last visible control. With the designer
             // layout, Specify ends at 157 + 19 = 176, so the pickers below it fall outside the
             // control when the absolute choices are hidden.
-            var lastVisibleControl = _absoluteTimeRadioButtons[_absoluteTimeRadioButtons.Count - 1];
+            Control lastVisibleControl = _EndDateTimePicker;
             if (HideAbsolutes)
                 lastVisibleControl = _relativeTimeRadioButtons[_relativeTimeRadioButtons.Count - 1];
 
