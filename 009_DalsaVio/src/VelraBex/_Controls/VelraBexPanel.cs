@@ -25,6 +25,7 @@ namespace DalsaVio.VelraBex._Controls
         protected Boolean _Lock = false;
         protected Control _MainPanel = null;
         protected GroupBox _ParentContainer = null;
+        private bool _RequestedVisible = true;
         /// <summary>
         /// Default rank is int.MaxValue, so panels that never set a rank are ordered after all
         /// ranked ones.
@@ -208,9 +209,10 @@ namespace DalsaVio.VelraBex._Controls
             set
             {
                 base.Visible = value;
+                this._RequestedVisible = value;
                 if (_MainPanel != null)
                 {
-                    _MainPanel.Visible = base.Visible;
+                    _MainPanel.Visible = value;
                 }
             }
         }
@@ -256,7 +258,7 @@ namespace DalsaVio.VelraBex._Controls
                 // ensure the panel is visible
                 if (this._MainPanel != null)
                 {
-                    this._MainPanel.Visible = Visible;
+                    this._MainPanel.Visible = this._RequestedVisible;
                 }
             }
         }
