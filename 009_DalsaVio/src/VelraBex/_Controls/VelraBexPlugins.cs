@@ -24,6 +24,7 @@ namespace DalsaVio.VelraBex._Controls
     {
         #region Internal fields.
         protected Control _MainPanel = null;
+        private bool _RequestedVisible = true;
         #endregion Internal fields.
 
         #region Public interface.
@@ -137,9 +138,10 @@ namespace DalsaVio.VelraBex._Controls
             set
             {
                 base.Visible = value;
+                _RequestedVisible = value;
                 if (_MainPanel != null)
                 {
-                    _MainPanel.Visible = base.Visible;
+                    _MainPanel.Visible = value;
                 }
             }
         }
@@ -173,7 +175,7 @@ namespace DalsaVio.VelraBex._Controls
                 // ensure the panel is visible
                 if (_MainPanel != null)
                 {
-                    _MainPanel.Visible = Visible;
+                    _MainPanel.Visible = _RequestedVisible;
                 }
             }
         }
