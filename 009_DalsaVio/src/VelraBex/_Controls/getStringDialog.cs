@@ -112,6 +112,7 @@ namespace DalsaVio.VelraBex._Controls
 			this.buttonExOk.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
 			this.buttonExOk.Location = new System.Drawing.Point(120, 84);
 			this.buttonExOk.Name = "buttonExOk";
+			this.buttonExOk.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.buttonExOk.TabIndex = 1;
 			this.buttonExOk.Text = "OK";
 			// 
