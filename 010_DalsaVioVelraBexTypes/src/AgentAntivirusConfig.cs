@@ -107,10 +107,11 @@ namespace DalsaVio.VelraBex._Types
         /// <param name="from"></param>
         public AgentAntivirusConfig(AgentAntivirusConfig from)
         {
-            // Copies only the server list, and the list holds the same items as the source.
-            // AutoUpdate, Internet and Proxy keep their defaults and _proxy stays null, so ToXml
-            // and FillIniConfig on a copy will throw.
+            // Copies the server list, which holds the same items as the source, and the settings.
             _antivirusServers = new List<IpPortItem>(from._antivirusServers);
+            _autoUpdate = from._autoUpdate;
+            _internet = from._internet;
+            _proxy = new ProxyConfiguration(from._proxy);
         }
 
         public override void FromXml(XmlNode n, XmlGenerableEvent ev)
