@@ -95,8 +95,28 @@ namespace DalsaVio.VelraBex._Types
             _passwordSettings = new AvrPassword();
         }
         public AntiVirusConfiguration(AntiVirusConfiguration from)
+            : this()
         {
-            _generalSettings=new AvrGeneralSettings();
+            System.IO.MemoryStream m = new System.IO.MemoryStream();
+            XmlTextWriter w = new XmlTextWriter(m, Encoding.UTF8);
+            w.WriteStartElement("copy");
+            from.GeneralSettings.ToXml(w);
+            from.RealTimeProtectionSettings.ToXml(w);
+            from.WebProtectionSettings.ToXml(w);
+            from.MailProtectionSettings.ToXml(w);
+            from.ScanSettings.ToXml(w);
+            from.PasswordSettings.ToXml(w);
+            w.WriteEndElement();
+            w.Flush();
+            m.Position = 0;
+            XmlDocument doc = new XmlDocument();
+            doc.Load(m);
+            XmlUtils.CallFromXmlFor(GeneralSettings, doc.DocumentElement);
+            XmlUtils.CallFromXmlFor(RealTimeProtectionSettings, doc.DocumentElement);
+            XmlUtils.CallFromXmlFor(WebProtectionSettings, doc.DocumentElement);
+            XmlUtils.CallFromXmlFor(MailProtectionSettings, doc.DocumentElement);
+            XmlUtils.CallFromXmlFor(ScanSettings, doc.DocumentElement);
+            XmlUtils.CallFromXmlFor(PasswordSettings, doc.DocumentElement);
         }
 
         #endregion
