@@ -261,8 +261,9 @@ namespace DalsaVio.VelraBex._Types
 		/// <param name="from">The existing instance.</param>
 		public ServerAntivirusConfiguration(ServerAntivirusConfiguration from)
 		{
-			// The copy constructor does not copy DownloadUpdates or IsAvServer; both keep their
-			// defaults.
+			// The copy constructor copies DownloadUpdates and IsAvServer without notifying listeners.
+			_downloadUpdates = from._downloadUpdates;
+			_isAvServer = from._isAvServer;
 			_proxy = new ProxyConfiguration(from._proxy);
 			_downloadInterval = new TimeValue(from._downloadInterval);
 		}
