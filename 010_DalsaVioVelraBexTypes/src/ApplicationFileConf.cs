@@ -155,9 +155,7 @@ namespace DalsaVio.VelraBex._Types
 		}
 
 		/// <summary>
-		/// Allowed entries sort after the others. When only the argument is Allowed this returns 0
-		/// rather than -1, so the order is not symmetric. Otherwise entries fall back to path
-		/// order.
+		/// Allowed entries sort after the others. Otherwise entries fall back to path order.
 		/// </summary>
 		public override int CompareTo(ApplicationConfBase Conf)
 		{
@@ -166,7 +164,7 @@ namespace DalsaVio.VelraBex._Types
 				return 0;
 
 			if (conf._FileRights.Equals(eFileRights.Allowed) && (!_FileRights.Equals(eFileRights.Allowed)))
-				return 0;
+				return -1;
 
 			if (_FileRights.Equals(eFileRights.Allowed) && (!conf._FileRights.Equals(eFileRights.Allowed)))
 				return 1;
