@@ -65,9 +65,10 @@ namespace DalsaVio.VelraBex._Types
 					throw new DalsaVioException (Messages.FormatString("Invalid Filename : {0}\\r\\n",buffer));
 				}
 				ApplicationFilename af = new ApplicationFilename();
+				ApplicationFilename current = TypeDescriptor.GetProperties(context.Instance)["ApplicationName"].GetValue(context.Instance) as ApplicationFilename;
 
-				if (af.ApplicationName.Length != 0) {
-					if (MessageBox.Show (Messages.FormatString (Messages.GetString ("The entry {0} comes from a profile\\r\\nEditing it without using the editor (Side button) will modify it to *\\{0}.exe\\r\\nAre you sure that you want to do this ?"), af.ApplicationName), Messages.Instance.Company, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) == DialogResult.No) {
+				if (current != null && current.ApplicationName.Length != 0) {
+					if (MessageBox.Show (Messages.FormatString (Messages.GetString ("The entry {0} comes from a profile\\r\\nEditing it without using the editor (Side button) will modify it to *\\{0}.exe\\r\\nAre you sure that you want to do this ?"), current.ApplicationName), Messages.Instance.Company, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) == DialogResult.No) {
 						return value;
 					}
 				}
