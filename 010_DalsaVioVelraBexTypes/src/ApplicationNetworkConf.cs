@@ -144,9 +144,9 @@ namespace DalsaVio.VelraBex._Types
 			base.CopyObject(conf);
 			
 			_NetworkMode = ((ApplicationNetworkConf) conf)._NetworkMode;
-			// Unlike the copy constructor, this shares the source's port collection and does not
-			// copy NetworkRight.
-			_Port = ((ApplicationNetworkConf) conf)._Port;
+			_networkRight = ((ApplicationNetworkConf) conf)._networkRight;
+			_Port = new PortsCollection(((ApplicationNetworkConf) conf)._Port);
+			Init();
 		}
 
 		#region "Internal"
