@@ -181,9 +181,9 @@ namespace DalsaVio.VelraBex._Types
 
 
 		/// <summary>
-		/// Only the lengths of the key names decide the order: a shorter other key returns 1, and
-		/// every other case returns 0. The wildcard branch gives the same result as the plain
-		/// branch.
+		/// Only the lengths of the key names decide the order: a shorter other key returns 1, a
+		/// longer other key returns -1, and equal lengths return 0. The wildcard branch gives the
+		/// same result as the plain branch.
 		/// </summary>
 		public override int CompareTo( ApplicationConfBase Conf )
 		{
@@ -196,14 +196,14 @@ namespace DalsaVio.VelraBex._Types
 				if ( entry.Keyname.Length < Keyname.Length )
 					return 1 ;
 				else
-					return 0 ;
+					return ( entry.Keyname.Length > Keyname.Length ) ? -1 : 0 ;
 			}
 			else
 			{
 				if ( entry.Keyname.Length < Keyname.Length )
 					return 1 ;
 				else
-					return 0 ;
+					return ( entry.Keyname.Length > Keyname.Length ) ? -1 : 0 ;
 			}
 		}
 		#endregion
