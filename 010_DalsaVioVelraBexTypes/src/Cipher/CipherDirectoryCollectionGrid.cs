@@ -43,8 +43,7 @@ namespace DalsaVio.VelraBex._Types.Cipher
 		{
 			this._ImplicitRules = new ImplicitDirectoryCollection();
 			this._DirectoryCollection = new CipherDirectoryCollection();
-			// The implicit list is never empty after construction, so this replaces it with a
-			// fresh one and links it to the directory list.
+			// Links the implicit list to the directory list.
 			this.UpdateImplicitRules_OnLoad();
 		}
         protected CipherDirectoryCollectionGrid(CipherDirectoryCollectionGrid from)
@@ -69,6 +68,10 @@ namespace DalsaVio.VelraBex._Types.Cipher
 			else if (this.ImplicitRules.Count != ImplicitDirectoryCollection.CountItems)
 			{
 				this._ImplicitRules = new ImplicitDirectoryCollection(this._ImplicitRules);
+				this._DirectoryCollection.implicitCollection = this._ImplicitRules;
+			}
+			else
+			{
 				this._DirectoryCollection.implicitCollection = this._ImplicitRules;
 			}
 		}
