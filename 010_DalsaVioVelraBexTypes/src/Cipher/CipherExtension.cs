@@ -129,10 +129,11 @@ namespace DalsaVio.VelraBex._Types.Cipher
             CipherExtension ConfBase = Conf as CipherExtension;
             if (ConfBase == null)
                 return 0;
-            // Returns only 1 or 0, never -1, so sorting places longer names after shorter ones and
-            // is not a full ordering.
+            // Sorting places longer names after shorter ones.
             if (ConfBase.ExtensionName.Length < ExtensionName.Length)
 				return 1;
+			else if (ConfBase.ExtensionName.Length > ExtensionName.Length)
+				return -1;
 			else
 				return 0;
 		}
