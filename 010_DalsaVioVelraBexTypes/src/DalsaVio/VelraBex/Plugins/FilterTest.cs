@@ -101,9 +101,9 @@ namespace DalsaVio.VelraBex.Plugins
 		public const string _cLog = "[log]";
 		public const string _cDest1 = "[Dest1]";
 		/// <summary>
-		/// This holds the same text as _cDest1.
+		/// The second destination column.
 		/// </summary>
-		public const string _cDest2 = "[Dest1]";
+		public const string _cDest2 = "[Dest2]";
 		public const string _cSize = "[Size]";
 		public const string _cCLassID = "[ClassID]";
 		public const string _cEnrollmentState = "[EnrollmentState]";
@@ -194,7 +194,7 @@ namespace DalsaVio.VelraBex.Plugins
 			_Columns[eDeviceInfo.Status] = _cStatus;
 			_Columns[eDeviceInfo.Source] = _cSource;
 			_Columns[eDeviceInfo.Dest1] = _cDest1;
-			// Dest2 uses _cDest2, which holds the same column text as Dest1.
+			// Dest2 uses _cDest2, the second destination column.
 			_Columns[eDeviceInfo.Dest2] = _cDest2;
 			_Columns[eDeviceInfo.Size] = _cSize;
 			_Columns[eDeviceInfo.Type] = _cType;
