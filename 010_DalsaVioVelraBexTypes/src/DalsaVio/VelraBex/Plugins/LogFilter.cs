@@ -100,9 +100,8 @@ namespace DalsaVio.VelraBex.Plugins
         {
             try
             {
-                // With an empty joiner the child conditions are only separated by spaces, with no
-                // AND or OR between them.
-                return this.Items.ToFilterString(String.Empty, colorize);
+                // The child conditions are joined with AND, so all of them must hold.
+                return this.Items.ToFilterString("AND", colorize);
             }
             catch (Exception exc)
             {
