@@ -73,7 +73,7 @@ namespace DalsaVio.VelraBex.Plugins {
          LocalizableEnumTypeConverter(new String[] {"Action", "Status", "Type", "Cnx State", "Log", "User Name"},
                                       typeof(eSoftwareInfo),
                                       typeof(GenericEnumTypeConverter)),
-         EnumDisplayControl(null, typeof(eNetworkInfo), typeof(DalsaVio._Controls.EnumDisplayControl))]
+         EnumDisplayControl(null, typeof(eSoftwareInfo), typeof(DalsaVio._Controls.EnumDisplayControl))]
         public eSoftwareInfo Info {
             get {
                 return _Info;
