@@ -71,6 +71,7 @@ namespace _Types
 			// AllowAdhoc have no storage of their own. They are read and written through this
 			// object, so the copied WiFi section shows the copied values only once this exists.
 			_WorkstationCtrl	= new WorkstationControl(from.WorkstationCtrl);
+			_Version			= from.Version;
 			_SystemCtrl			= new SystemControl(this, from.SystemCtrl);
 			_ProcessCtrl		= new ProcessControl(from.ProcessCtrl);
 			_NetworkCtrl		= new NetworkControl(from.NetworkCtrl);
