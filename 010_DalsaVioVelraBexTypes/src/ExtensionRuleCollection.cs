@@ -43,7 +43,7 @@ namespace DalsaVio.VelraBex._Types
 
             if (rule is ExtensionRule)
             {
-                base.getRule(rule.Name);
+                obj = base.getRule(rule.Name);
             }
 
             return obj;
