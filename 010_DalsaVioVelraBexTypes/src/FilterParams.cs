@@ -272,7 +272,6 @@ namespace DalsaVio.VelraBex._Types
                     {
                         this.ConcatOption(ms, this._option15, nbroption, ++position);
                     }
-                    this.ConcatOption(ms, this._option15, nbroption, ++position);
                     buf = Encoding.UTF8.GetBytes("\"");
                     ms.Write(buf, 0, buf.Length);
                     ms.WriteByte(_specialBlock);
