@@ -107,8 +107,11 @@ namespace DalsaVio.VelraBex._Types
             this.Create(host, eAddressType.All, eAddressType.All, false);
 
 
-            radioButtonAll.Checked = true;
-            buttonExOK.Enabled = true;
+            if (this._Hosts.Count == 0)
+            {
+                radioButtonAll.Checked = true;
+                buttonExOK.Enabled = true;
+            }
         }
 
         public HostCollectionEditor(HostCollection host, eAddressType type, eAddressType checkedtype)
@@ -819,8 +822,7 @@ namespace DalsaVio.VelraBex._Types
             }
             ArrayList strs = HostCollection.GetAddresses(this.textBoxHostName.Text);
             // Any non-empty entry counts as a valid host name. When IsNoList rejects a list,
-            // status becomes 3, which neither branch below handles. In that case the earlier
-            // message and the OK state stay as they were.
+            // status becomes 2, so the list is reported as invalid and OK is turned off.
             int status = 2;
             int count = 0;
             foreach (string value in strs)
@@ -834,7 +836,7 @@ namespace DalsaVio.VelraBex._Types
                 }
                 if (count > 0 && this.IsNoList)
                 {
-                    status = 3;
+                    status = 2;
                     break;
                 }
                 count++;
