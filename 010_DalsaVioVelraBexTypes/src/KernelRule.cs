@@ -249,8 +249,8 @@ namespace DalsaVio.VelraBex._Types
             if (kernelRule == null)
                 return;
 
-            if (!forceInsert && rule is TrustedApplication)
-                this.RuleExist(rule.rulename);
+            if (!forceInsert && this.ItemExist(rule))
+                return;
            
             base.Add(rule);
         }
