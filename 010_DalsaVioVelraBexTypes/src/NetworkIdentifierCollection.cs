@@ -75,7 +75,7 @@ namespace DalsaVio.VelraBex._Types
                 NetworkIdentifier item = this[i] as NetworkIdentifier;
                 if ((item == null) || dic.ContainsKey(item.IPAddress.ToStringWithoutType()))
                 {
-	                Remove(item);
+	                List.RemoveAt(i);
                     continue;
                 }
                 dic.Add(item.IPAddress.ToStringWithoutType(), item);
