@@ -153,7 +153,7 @@ namespace DalsaVio.VelraBex._Types
 		/// <summary>
 		/// list of host hsrces for IP addresses
 		/// </summary>  
-		[LocalizableNameAttribute("__g_column_localip__"),Rank(7),TypeConverter(typeof(IPDSTHostCollectionTypeConverter)), Editor(typeof(HostCollectionTypeEditorIP), typeof(UITypeEditor))]
+		[LocalizableNameAttribute("__g_column_localip__"),Rank(7),TypeConverter(typeof(IPSRCHostCollectionTypeConverter)), Editor(typeof(HostCollectionTypeEditorIP), typeof(UITypeEditor))]
 		public IPSRCHostCollection IPSRC
 		{
 			get { return _IPSRC ; }
