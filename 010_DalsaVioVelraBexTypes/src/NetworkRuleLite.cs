@@ -55,6 +55,8 @@ namespace DalsaVio.VelraBex._Types
         {
             try
             {
+                _ethernettag = false;
+                _iptag = false;
                 w.WriteStartElement("rule");
                 try
                 {
