@@ -226,7 +226,6 @@ namespace DalsaVio.VelraBex._Types
 			this.CancelButton = this.buttonExCancel;
 			this.ClientSize = new System.Drawing.Size(504, 335);
 			this.Name = "OverXXProtocolEditor";
-			this.Click += new System.EventHandler(this.buttonExReplace_Click);
 			this.Load += new System.EventHandler(this.listViewEx1_Load);
 			this.Activated += new System.EventHandler(this.OverXXProtocolEditor_Activated);
 			this.panelButtons.ResumeLayout(false);
