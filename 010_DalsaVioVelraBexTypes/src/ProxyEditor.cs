@@ -284,9 +284,10 @@ public class ProxyEditor : BasePanelOkCancel
       {
         // Utilisation d'une selection
         text=text.Remove(selectStart, selLen);
-        this.Text=text.Insert(selectStart, e.KeyChar.ToString());
+        this.Text=e.KeyChar ==8 ? text : text.Insert(selectStart, e.KeyChar.ToString());
         e.Handled=true;
-        selectStart ++;
+        if (e.KeyChar !=8)
+          selectStart ++;
         return this.Text;
       }
       else if (selLen ==0 && this.SelectionStart==0)
@@ -390,13 +391,17 @@ public class ProxyEditor : BasePanelOkCancel
           // textbox contient des digits
           text=UpdateText(e, len, ref curPos);
         }
-        // Text is at most 5 digits after clamping, so one more key gives at most 6 and int.Parse
+        // Text is at most 5 digits after clamping, so one more key gives at most 6 and the parse
         // cannot overflow. Reparsing also drops leading zeros: "007" becomes "7".
         if (e.KeyChar !=8)
         {
           e.Handled=true;
-          int tmp=int.Parse(text);
-          if (tmp > ushort.MaxValue)
+          int tmp;
+          if (!int.TryParse(text, out tmp))
+          {
+            Text=text;
+          }
+          else if (tmp > ushort.MaxValue)
           {
             Text=ushort.MaxValue.ToString();
             SelectionStart=this.Text.Length;
