@@ -362,8 +362,8 @@ namespace DalsaVio.VelraBex._Types
     {
       foreach (Rule rule in this)
       {
-        // Rules with no parent group throw a null reference here.
-        if (rule.State != eState.Disabled && rule.ParentRuleGroup.State != eState.Disabled)
+        // Rules with no parent group are skipped, as in the other rule collections.
+        if (rule.State != eState.Disabled && rule.ParentRuleGroup != null && rule.ParentRuleGroup.State != eState.Disabled)
           rule.ToConfXml(writer, args);
       }
     }
