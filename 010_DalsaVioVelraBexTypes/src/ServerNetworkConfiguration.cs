@@ -97,6 +97,7 @@ namespace DalsaVio.VelraBex._Types
 		/// <param name="w">direct writer</param>
 		public override void ToXmlCallBack(object sender, XmlTextWriter w)
 		{
+			XmlUtils.WriteAttribute(this, "AgentsCollection", AgentsCollection.ToString(), w);
 			XmlUtils.WriteAttribute(this, "IPAddress", IPAddress.ToString(), w);
 			XmlUtils.WriteAttribute(this, "NumberOfClients", NumberOfClients, w);
 		}
