@@ -140,6 +140,8 @@ namespace DalsaVio.VelraBex._Types
 			_Reconnect = conf.Reconnect;
 			_TokenRefresh = conf.TokenRefresh;
 			_logsPeriod = conf.LogsPeriod;
+			_clientCount = conf._clientCount;
+			_MaxAgents = conf._MaxAgents;
 		}
 		/// <summary>
 		/// Make those attributes part of a new xml
