@@ -176,6 +176,7 @@ namespace DalsaVio.VelraBex._Types
             this._Settings = new DeviceGroupSettings(from._Settings);
             this._AclRules = new DeviceAclRuleCollection(from._AclRules);
             this._Settings.MemberChanging += new MemberChangingEventHandler(this.Settings_MemberChanging);	
+            this._Settings.MemberChanged += new MemberChangedEventHandler(this._Settings_MemberChanged);
         }
 
         public SettingDeviceRule(string name, RuleGroup parent, string description)
