@@ -154,7 +154,11 @@ namespace DalsaVio.VelraBex._Types
 			}
 			catch (Exception)
 			{
-				return null;
+				if (String.IsNullOrEmpty(value as string))
+				{
+					return null;
+				}
+				throw;
 			}
 		}
 	}
