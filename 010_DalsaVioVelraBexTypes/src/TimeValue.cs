@@ -469,33 +469,33 @@ namespace DalsaVio.VelraBex._Types
             // text is parsed below.
             if (r1.IsMatch(time.ToLower()))
             {
-                string sdays = (time.Substring(0, time.IndexOf("day(s)")).Trim());
+                string sdays = (time.Substring(0, time.IndexOf("day(s)", StringComparison.OrdinalIgnoreCase)).Trim());
                 _days = int.Parse(sdays);
-                time = time.Substring(time.IndexOf("day(s)") + "day(s)".Length).Trim();
+                time = time.Substring(time.IndexOf("day(s)", StringComparison.OrdinalIgnoreCase) + "day(s)".Length).Trim();
             }
             else if (r2.IsMatch(time.ToLower()))
             {
-                string sdays = (time.Substring(0, time.IndexOf("jour(s)")).Trim());
+                string sdays = (time.Substring(0, time.IndexOf("jour(s)", StringComparison.OrdinalIgnoreCase)).Trim());
                 _days = int.Parse(sdays);
-                time = time.Substring(time.IndexOf("jour(s)") + "jour(s)".Length).Trim();
+                time = time.Substring(time.IndexOf("jour(s)", StringComparison.OrdinalIgnoreCase) + "jour(s)".Length).Trim();
             }
             else if (r3.IsMatch(time.ToLower()))
             {
-                string sdays = (time.Substring(0, time.IndexOf("Tag(e)")).Trim());
+                string sdays = (time.Substring(0, time.IndexOf("Tag(e)", StringComparison.OrdinalIgnoreCase)).Trim());
                 _days = int.Parse(sdays);
-                time = time.Substring(time.IndexOf("Tag(e)") + "Tag(e)".Length).Trim();
+                time = time.Substring(time.IndexOf("Tag(e)", StringComparison.OrdinalIgnoreCase) + "Tag(e)".Length).Trim();
             }
             else if (r4.IsMatch(time.ToLower()))
             {
-                string sdays = (time.Substring(0, time.IndexOf("día(s)")).Trim());
+                string sdays = (time.Substring(0, time.IndexOf("día(s)", StringComparison.OrdinalIgnoreCase)).Trim());
                 _days = int.Parse(sdays);
-                time = time.Substring(time.IndexOf("día(s)") + "día(s)".Length).Trim();
+                time = time.Substring(time.IndexOf("día(s)", StringComparison.OrdinalIgnoreCase) + "día(s)".Length).Trim();
             }
             else if (r5.IsMatch(time.ToLower()))
             {
-                string sdays = (time.Substring(0, time.IndexOf("Dia(s)")).Trim());
+                string sdays = (time.Substring(0, time.IndexOf("Dia(s)", StringComparison.OrdinalIgnoreCase)).Trim());
                 _days = int.Parse(sdays);
-                time = time.Substring(time.IndexOf("Dia(s)") + "Dia(s)".Length).Trim();
+                time = time.Substring(time.IndexOf("Dia(s)", StringComparison.OrdinalIgnoreCase) + "Dia(s)".Length).Trim();
             }
 
             // Text holding only a day count ends here, and the other parts keep their previous
