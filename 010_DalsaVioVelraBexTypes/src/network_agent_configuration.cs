@@ -334,7 +334,7 @@ namespace DalsaVio.VelraBex._Types{
 					w.WriteEndElement();
 				}
 			}
-			else
+			else if (_master != null)
 			{
 				w.WriteStartElement("server");
 				w.WriteAttributeString("ip", _master.WanServerNetworkConfiguration.IPAddress.ToStringWithoutType());
