@@ -754,7 +754,7 @@ namespace DalsaVio.VelraBex._Types
                         // the max_license choice in WriteModMultiConfiguration.
                         case "MaxAgents":
                             e.Browsable = false;
-                            if (currentEnv.Masters.Count > 1)
+                            if (currentEnv != null && currentEnv.Masters.Count > 1)
                             {
                                 e.Browsable = true;
                             }
