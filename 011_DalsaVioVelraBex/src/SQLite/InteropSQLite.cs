@@ -96,6 +96,11 @@ namespace DalsaVio.VelraBex.SQLite
     {
       eSQLite3Errors status = eSQLite3Errors.SQLITE_OK;
       status = (eSQLite3Errors)InteropSQLite3.sqlite3_open_v2_sk( ConvertToUTF8( filename ), (int)flags, out _db );
+      if ( status != eSQLite3Errors.SQLITE_OK )
+      {
+        Close();
+        throw new IOException( String.Format( "{0}: unable to open '{1}' ({2})", NAME, filename, status ) );
+      }
     }
 
     public void Close()
