@@ -1473,9 +1473,9 @@ namespace DalsaVio.VelraBex._Types
                             result = true;
                             // The file number comes from index, not begin_index, so deleted links
                             // leave no gaps. For example, links [A, deleted, B] give files _0 and
-                            // _1. The next link passed along is the element right after this one
-                            // in the collection.
-                            this.WriteChildBatch(skEntityGuidTypeConverter.GetEntity(networkLink.contextGuid, (skEntityCollection)TypeCore.Instance.UserDefinedTests) as skStatement, networkLink, begin_index + 1 < collection.Count ? collection[begin_index + 1] as NetworkLink : (NetworkLink)null, index++, connection);
+                            // _1. The next link passed along is the first non-deleted link after
+                            // this one in the collection.
+                            this.WriteChildBatch(skEntityGuidTypeConverter.GetEntity(networkLink.contextGuid, (skEntityCollection)TypeCore.Instance.UserDefinedTests) as skStatement, networkLink, skNetwork.NextLiveLink(collection, begin_index + 1), index++, connection);
                         }
                     }
                     catch (Exception e)
@@ -1492,6 +1492,17 @@ namespace DalsaVio.VelraBex._Types
             if (result)
                 return begin_index;
             return 0;
+        }
+
+        private static NetworkLink NextLiveLink(DalsaVio._Utils.DalsaVioCollectionBase collection, int from)
+        {
+            for (int i = from; i < collection.Count; i++)
+            {
+                NetworkLink link = collection[i] as NetworkLink;
+                if (link != null && link.State != eState.STATE_DELETE)
+                    return link;
+            }
+            return (NetworkLink)null;
         }
 
         #endregion
