@@ -45,6 +45,7 @@ namespace DalsaVio.VelraBex._Utils
 		/// </summary>
 		public byte[] DownloadFile(string filename)
 		{
+			lock (m_objLock)
 			try
 			{
 				using (NetMessage commandMessage = new NetMessage())
@@ -81,6 +82,7 @@ namespace DalsaVio.VelraBex._Utils
 		/// </summary>
 		public byte[] GetFileStats(string filename)
 		{
+			lock (m_objLock)
 			try
 			{
 				using (NetMessage commandMessage = new NetMessage())
