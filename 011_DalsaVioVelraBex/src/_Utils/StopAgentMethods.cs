@@ -90,9 +90,9 @@ namespace DalsaVio.VelraBex._Utils
 			}
 			else
 			{
-				// A key that fails to decrypt still returns true; only info marks it as invalid.
+				// A key that fails to decrypt returns false; info also marks it as invalid.
 				info = Messages.GetString(DalsaVio._Localization.Strings.__Invalid_key_, true);
-				return true;
+				return false;
 			}
 		}
 
