@@ -245,11 +245,11 @@ namespace DalsaVio.VelraBex._Utils
                 gpoDatabaseInfo.LockOwner = dr["lockOwner"].ToString();
                 gpoDatabaseInfo.AccessState = (EAccessState) Convert.ToByte(dr["accessState"]);
                 gpoDatabaseInfo.Owner = dr["owner"].ToString();
-                // The two dates below are marked Local here, whereas GetSingleGpoFromDatabase and
-                // the list method mark the same columns as Utc. Any code that compares these
-                // values across those paths must allow for the different Kind.
-                gpoDatabaseInfo.CreateDate = DateTime.SpecifyKind((DateTime) dr["CreateDate"], DateTimeKind.Local);
-                gpoDatabaseInfo.UpdateDate = DateTime.SpecifyKind((DateTime) dr["UpdateDate"], DateTimeKind.Local);
+                // The two dates below are marked Utc here, as GetSingleGpoFromDatabase and
+                // the list method mark the same columns, so values from these paths share
+                // the same Kind.
+                gpoDatabaseInfo.CreateDate = DateTime.SpecifyKind((DateTime) dr["CreateDate"], DateTimeKind.Utc);
+                gpoDatabaseInfo.UpdateDate = DateTime.SpecifyKind((DateTime) dr["UpdateDate"], DateTimeKind.Utc);
 
                 gpoDatabaseInfo.SendVersion = Convert.ToInt16(dr["sendVersion"]);
                 gpoDatabaseInfo.SpecialAttributes = (EGpoSpecialAttributes) Convert.ToInt16(dr["gpoAttributes"]);
