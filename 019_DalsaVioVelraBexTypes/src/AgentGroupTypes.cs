@@ -31,7 +31,7 @@ namespace DalsaVio.VelraBex.Types
 		/// <summary>
 		/// Version of the Agent Group
 		/// </summary>
-		public Int16 Version { get; set; }
+		public Int64 Version { get; set; }
 
 		public EAgentGroupSpecialAttributes SpecialAttributes { get; set; }
 

@@ -369,7 +369,7 @@ namespace DalsaVio.VelraBex._Utils
 				Guid = (Guid)row["guid"],
 				Name = row["name"].ToString().Trim(),
 				Rank = Convert.ToInt32(row["rank"]),
-				Version = Convert.ToInt16(row["version"]),
+				Version = Convert.ToInt64(row["version"]),
 				CreateDate = DateTime.SpecifyKind((DateTime)row["createDate"], DateTimeKind.Local),
 				UpdateDate = DateTime.SpecifyKind((DateTime)row["updateDate"], DateTimeKind.Local),
 				LockOwner = row["lockOwner"].ToString(),
