@@ -268,9 +268,11 @@ namespace DalsaVio.VelraBex._Utils
 		/// </summary>
 		public static User GetUserByName(IDatabaseClient db, string userName)
 		{
-			// GetUsers returns null on any failure, so Cast throws here; the exception is not
-			// caught in this method.
-			return GetUsers(db).Cast<User>().FirstOrDefault(u => string.Compare(u.Name, userName, true) == 0);
+			// GetUsers returns null on any failure; no user is then returned.
+			UserCollection users = GetUsers(db);
+			if (null == users)
+				return null;
+			return users.Cast<User>().FirstOrDefault(u => string.Compare(u.Name, userName, true) == 0);
 		}
 
 		/// <summary>
