@@ -236,13 +236,16 @@ namespace DalsaVio.VelraBex.Services
             policy.Name = newName;
 
             // Status 2 is set before the check-in; if the check-in then fails, the row created
-            // above stays in the database.
+            // above is removed again.
             StoredProcedures.SetPolicyStatus( connection, policy, 2 );
 
             // Commits the contents, so validation errors block creation after the row already
             // exists.
             if( !CheckIn( policy, true ) )
+            {
+                StoredProcedures.RemoveskPolicy( connection, policy );
                 return false;
+            }
 
             return true;
         }
