@@ -107,14 +107,13 @@ namespace DalsaVio.VelraBex.Services
                 result = false;
             }
 
-            // Each template's result overwrites the previous one, so only the last template
-            // decides the return value. An earlier failure, including a failed GetTemplates, can
-            // be masked by later successes.
+            // Every template's rules are fetched; any failure, including a failed GetTemplates,
+            // makes the method return false.
             foreach( KeyValuePair<string, List<skExtXPTemplate>> item in templateContainer.Templates )
             {
                 foreach( skExtXPTemplate template in item.Value )
                 {
-                    result = FillTemplateRules( template );
+                    result = FillTemplateRules( template ) && result;
                 }
             }
 
