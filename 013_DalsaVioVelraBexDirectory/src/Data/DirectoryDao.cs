@@ -338,6 +338,7 @@ namespace DalsaVio.VelraBex.Directory.Data
             // The event is created before the work is queued, so IsReady and WaitForReady already
             // see it and wait for the load to finish.
             this.forestSubdomainsLoaded = new ManualResetEvent(false);
+            var loadedEvent = this.forestSubdomainsLoaded;
             ThreadPool.QueueUserWorkItem(
                 (o) =>
                 {
@@ -349,7 +350,12 @@ namespace DalsaVio.VelraBex.Directory.Data
                     this.ldapConnection = connection.LdapConnection;
                     this.ldapConnection.Timeout = new TimeSpan(0, 1, 0);
 
-                    this.forestSubdomainsLoaded.Set();
+                    try {
+                        loadedEvent.Set();
+                    }
+                    catch (ObjectDisposedException) {
+                        // The instance was disposed before loading finished.
+                    }
                 }
                 );
         }
@@ -423,15 +429,15 @@ namespace DalsaVio.VelraBex.Directory.Data
 
             // http://msdn.microsoft.com/en-us/library/system.directoryservices.protocols.ldapsessionoptions(v=vs.80).aspx
             try {
-                // The bind happens before the session options are set, so a credential failure is
+                // The session options are set before the bind, so a credential failure is
                 // raised here and the connection is disposed in the catch.
-                connection.LdapConnection.Bind(credential);
-                connection.LdapConnection.AutoBind = true;
                 connection.LdapConnection.SessionOptions.ProtocolVersion = 3;
                 // LDAP_OPT_ENCRYPT
                 connection.LdapConnection.SessionOptions.Sealing = true;
                 // LDAP_OPT_SIGN
                 connection.LdapConnection.SessionOptions.Signing = true;
+                connection.LdapConnection.Bind(credential);
+                connection.LdapConnection.AutoBind = true;
 
                 if (storageOption != EStoreDomainOption.dont_store) {
                     // An empty base with Base scope reads the RootDSE, which holds the naming
@@ -482,11 +488,13 @@ namespace DalsaVio.VelraBex.Directory.Data
 
                                 // The NetBIOS table is static and shared by all instances. The
                                 // first mapping seen for a naming context is kept, and later ones
-                                // are ignored. It is not locked, while sub-domain connections are
+                                // are ignored. It is locked, since sub-domain connections are
                                 // created in parallel.
-                                if (!nCNameToNetBIOSTable.ContainsKey(nc)) {
+                                lock (nCNameToNetBIOSTable) {
+                                    if (!nCNameToNetBIOSTable.ContainsKey(nc)) {
 
-                                    nCNameToNetBIOSTable.Add(nc, nb);
+                                        nCNameToNetBIOSTable.Add(nc, nb);
+                                    }
                                 }
                             }
                         } else {
@@ -509,8 +517,10 @@ namespace DalsaVio.VelraBex.Directory.Data
                                 if (resEntry.Attributes["nCName"] != null && resEntry.Attributes["DistinguishedName"] != null) {
                                     var nc = resEntry.Attributes["nCName"][0].ToString();
                                     var nb = resEntry.Attributes["NetBIOSName"][0].ToString();
-                                    if (!nCNameToNetBIOSTable.ContainsKey(nc)) {
-                                        nCNameToNetBIOSTable.Add(nc, nb);
+                                    lock (nCNameToNetBIOSTable) {
+                                        if (!nCNameToNetBIOSTable.ContainsKey(nc)) {
+                                            nCNameToNetBIOSTable.Add(nc, nb);
+                                        }
                                     }
                                 }
                             }
@@ -1008,7 +1018,7 @@ namespace DalsaVio.VelraBex.Directory.Data
 
                 var responseControl = (PageResultResponseControl)response.Controls[0];
                 pageResponseControl.Cookie = responseControl.Cookie;
-            } while (pageResponseControl.Cookie != null && pageResponseControl.Cookie.Length != 0 && resultsFound < sizeLimit);
+            } while (pageResponseControl.Cookie != null && pageResponseControl.Cookie.Length != 0 && (sizeLimit <= 0 || resultsFound < sizeLimit));
         }
 
         public DirectoryObject SearchComputer(String hostNameOrAddress)
@@ -1230,7 +1240,7 @@ namespace DalsaVio.VelraBex.Directory.Data
             var nextValuesToAdd = new List<String>();
             // Breadth-first walk. Each round expands the groups found in the previous round, and
             // the starting group is never yielded.
-            while (groupToEnumerate.Count > 0) {
+            while (groupToEnumerate.Count > 0 || nextValuesToAdd.Count > 0) {
 
                 for (int i = 0; i < groupToEnumerate.Count; i++) {
                     var groupToUse = groupToEnumerate[i];
@@ -1238,7 +1248,7 @@ namespace DalsaVio.VelraBex.Directory.Data
                     // GroupMembers, so members come from the server, not from the passed object.
                     this.GetGroupHierarchy(ref groupToUse);
 
-                    foreach(var grMember in groupToUse.GroupMembers) {
+                    foreach(var grMember in groupToUse.GroupMembers ?? new Collection<AdGroup>()) {
                         if (!dnAlreadyDones.ContainsKey(grMember.DN)) {
                             nextValuesToAdd.Add(grMember.DN);
                         }
