@@ -136,7 +136,8 @@ namespace DalsaVio.VelraBex.Directory.Forms
             try
             {
                 DirectoryObject tmp = Core.Instance.DirectoryConnection.SearchSingleElementByDN(group.DN);
-                // A group counts as present only when its DN still resolves and the GUID matches.
+                // When the lookup succeeds, a group counts as present only when its DN still
+                // resolves and the GUID matches.
                 // A group deleted and recreated under the same DN is therefore treated as missing.
                 if (tmp != null && tmp.Guid == group.Guid)
                 {
@@ -146,6 +147,7 @@ namespace DalsaVio.VelraBex.Directory.Forms
             catch (DirectoryException ex)
             {
                 Logger.Instance.LogUserMessage(Messages.FormatString("__g_ldap_errLog__", ex.Message), eMessageSeverity.SevErrorUser);
+                return;
             }
 
             if (!exist)
