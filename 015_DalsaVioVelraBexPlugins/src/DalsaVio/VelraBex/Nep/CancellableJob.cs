@@ -130,15 +130,18 @@ namespace DalsaVio.VelraBex.Nep
         /// </summary>
         public void Join()
         {
+            Thread workingThread;
             lock (this)
             {
-                if (m_workingThread == null)
-                    return;
-
-                // Holds the lock while waiting, so Start and Stop from other threads block until
-                // the job ends.
-                m_workingThread.Join();
+                workingThread = m_workingThread;
             }
+
+            if (workingThread == null)
+                return;
+
+            // Waits without holding the lock, so Start and Stop from other threads are not blocked
+            // while the job runs.
+            workingThread.Join();
         }
 
         void Worker()
