@@ -135,6 +135,7 @@ namespace DalsaVio.VelraBex.Nep
 
             private NepInfo _ni = null;
             private List<NepInfo> _niList = null;
+            private int _hostsRequest = _hostsRequestCount;
 
             /// <summary>
             /// Which field is set depends on the runtime type of ni.Control. A null or other
@@ -512,6 +513,9 @@ namespace DalsaVio.VelraBex.Nep
                     return;
                 }
 
+                if (_hostsRequest != _hostsRequestCount)
+                    return;
+
                 // Appends without clearing. Callers clear the tree before a new host search.
                 foreach (NepInfo ni in _niList)
                 {
@@ -607,6 +611,7 @@ namespace DalsaVio.VelraBex.Nep
         private static byte[] _db_key = null;
         internal static event EventHandler DatabaseKeySettedEventHandler;
         private static bool _abortFillingOperation = false;
+        private static int _hostsRequestCount = 0;
         private static ICollection<string> _serverList = null;
 
         private System.ComponentModel.IContainer components = null;
@@ -788,6 +793,7 @@ namespace DalsaVio.VelraBex.Nep
             try
             {
                 _abortFillingOperation = _threadRequestHosts != null && _threadRequestHosts.IsAlive;
+                _hostsRequestCount++;
                 ThreadRequestNepData thread = new ThreadRequestNepData(new NepInfo() { Name = textBoxSearch.Text, Control = treeView1 });
                 _threadRequestHosts = new Thread(new ThreadStart(thread.GetHosts));
                 _abortFillingOperation = false;
