@@ -187,27 +187,35 @@ namespace DalsaVio.VelraBex.Nep
       }
     }
 
+    private static void CheckResult(ERecoveryFileResult result)
+    {
+      if (result != ERecoveryFileResult.ESuccess)
+      {
+        throw new InvalidOperationException(result.ToString());
+      }
+    }
+
     public void AddHost(Int64 index, string hostid, string hostname)
     {
-      NativeMethods.AddHost(m_handle, index, hostid, hostname);
+      CheckResult(NativeMethods.AddHost(m_handle, index, hostid, hostname));
     }
 
     const string DATE_FMT = "yyyy-MM-dd HH:mm:ss.FFFFFFF";
 
     public void AddDisk(Int64 index, string vendor, string model, string serial)
     {
-      NativeMethods.AddDisk(m_handle, index, vendor, model, serial);
+      CheckResult(NativeMethods.AddDisk(m_handle, index, vendor, model, serial));
     }
 
     public void AddRestorePoint(Int64 index, byte[] restore_point, DateTime time)
     {
-      NativeMethods.AddRestorePoint(m_handle, index, restore_point, restore_point.Length, time.ToString(DATE_FMT, CultureInfo.InvariantCulture));
+      CheckResult(NativeMethods.AddRestorePoint(m_handle, index, restore_point, restore_point.Length, time.ToString(DATE_FMT, CultureInfo.InvariantCulture)));
     }
 
     public void AddSession(Int64 restore_id, Int64 host_id, Int64 disk_id, byte[] backupppwd, byte[] key, string guid)
     {
-      NativeMethods.AddSession(m_handle, restore_id, host_id, disk_id, backupppwd, backupppwd.Length, key, key.Length,
-                               guid);
+      CheckResult(NativeMethods.AddSession(m_handle, restore_id, host_id, disk_id, backupppwd, backupppwd.Length, key, key.Length,
+                               guid));
     }
   }
 }
