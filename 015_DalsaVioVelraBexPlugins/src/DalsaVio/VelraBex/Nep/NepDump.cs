@@ -80,8 +80,7 @@ INNER JOIN #SessionIds s
 ON d.id = s.diskId
 SELECT id as id, restore_point as restoreInfo, createdate as createDate
 FROM srkey.dbo.db_restore_point p
-INNER JOIN #SessionIds s
-ON p.id = s.restoreId
+WHERE p.id IN (SELECT restoreId FROM #SessionIds)
 ORDER BY createdate
 SELECT restoreId, hostId, diskId, backupPwd, diskKey, guid
 FROM #SessionIds
@@ -354,6 +353,10 @@ DROP TABLE #SessionIds
               {
                 return DialogResult.Cancel;
               }
+            }
+            else
+            {
+              return DialogResult.Abort;
             }
           }
           UpdateProgressBar(performStep, ProgressState.RecoveryFileFinalized);
