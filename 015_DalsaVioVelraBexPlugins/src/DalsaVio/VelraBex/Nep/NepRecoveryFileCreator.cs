@@ -1037,13 +1037,16 @@ namespace DalsaVio.VelraBex.Nep
 							this.m_tempListSelectedHosts.Add(this.m_fullListSelectedHosts[i]);							
 						}
 
-                        // nepDialogResult is overwritten by each batch, so the final message
-                        // reflects only the last batch that ran.
+                        // nepDialogResult is overwritten by each batch; a batch that is not OK
+                        // stops the rest, so the final message reflects the last batch that ran.
                         nepDialogResult = dmp.GenerateDump(m_tempListSelectedHosts, this.ProgressBarSetValue, cur);
 
                         // The temporary list must be emptied after each batch; otherwise the next
                         // GenerateDump call would receive the earlier hosts again.
                         this.m_tempListSelectedHosts.Clear();
+
+						if (nepDialogResult != DialogResult.OK)
+							break;
 
 						bkmId = forId;
 						cur++;
