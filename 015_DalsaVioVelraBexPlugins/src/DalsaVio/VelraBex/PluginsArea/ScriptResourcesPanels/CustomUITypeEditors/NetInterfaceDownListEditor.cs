@@ -192,6 +192,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.CustomUITypeEditor
 
                 foreach (string filename in filenames)
                 {
+                    thread_collection.Clear();
                     // Load Configuration in Threaded Config.
                     XmlUtils.LoadConfiguration(thread_collection, filename, (XmlGenerableEvent)null);
 
