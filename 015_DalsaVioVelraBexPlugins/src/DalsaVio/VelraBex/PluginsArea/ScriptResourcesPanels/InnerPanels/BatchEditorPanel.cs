@@ -523,7 +523,16 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
                         }
                         ToolStripMenuItem submi = new ToolStripMenuItem(names[1]);
                         submi.Tag = statement;
-                        submi.Click += AddTestHandler;
+                        Guid groupedGuid = statement.Guid;
+                        StringBuilder groupedCircularRef = null;
+                        if (Gpo.DoesStatementMakeCircularDependency(CurrentGpo, ref groupedGuid, ref groupedCircularRef))
+                        {
+                            submi.Enabled = false;
+                        }
+                        else
+                        {
+                            submi.Click += AddTestHandler;
+                        }
                         groupItem.DropDownItems.Add(submi);
                     }
                     else
