@@ -417,6 +417,9 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
 
 					if (currentGpo == null)
 						continue;
+					if (currentGpo.DBState == EDBState.Locked
+						&& !Core.Instance.Permissions.IsPermitted(EPermission.CheckinAnyone))
+						continue;
 					// An item checked out by another user needs a confirmation before its lock is
 					// broken. Answering anything but Yes stops the whole loop, and items already
 					// handled stay undone.
