@@ -367,6 +367,7 @@ namespace DalsaVio._Controls
             CleanDragAndDrop();
 
             _imageSelectedNode.Dispose();
+            _imageSelectedNode = null;
         }
 
         protected override void OnItemDrag(ItemDragEventArgs e)
@@ -412,7 +413,8 @@ namespace DalsaVio._Controls
             TreeNode nodeTarget = this.GetNodeAt(location);
             // Assumes the dragged node is the second data format; data from another source may not
             // be a TreeNode.
-            TreeNode nodeSource = ((TreeNode)e.Data.GetData(e.Data.GetFormats()[1]));
+            string[] formats = e.Data.GetFormats();
+            TreeNode nodeSource = formats.Length > 1 ? e.Data.GetData(formats[1]) as TreeNode : null;
 
             // When DragOver on a node
             if (nodeTarget != null)
@@ -448,7 +450,7 @@ namespace DalsaVio._Controls
 
             Point position = new Point(location.X - _pSelectedNode.X, location.Y - _pSelectedNode.Y);
 
-            Rectangle r = new Rectangle(position, _imageSelectedNode.Size);
+            Rectangle r = _imageSelectedNode != null ? new Rectangle(position, _imageSelectedNode.Size) : Rectangle.Empty;
             // Throttles preview redraws to about one per 15 ms while moving, but always redraws
             // when a marker is shown, since cleanup may have erased the preview.
             Boolean updateRSI = ((DateTime.UtcNow - lastDragOverTime) > TimeSpan.FromMilliseconds(15) && r != _rSelectedImage) ||
@@ -477,7 +479,7 @@ namespace DalsaVio._Controls
                             break;
                         }
                 }
-                if (updateRSI)
+                if (updateRSI && _imageSelectedNode != null)
                 {
                     // Records SelectedNode's position so later cleanup can correct for scrolling.
                     _selectedNodePointSave = SelectedNode.Bounds.Location;
