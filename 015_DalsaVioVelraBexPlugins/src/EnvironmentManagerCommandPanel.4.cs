@@ -578,7 +578,7 @@ namespace DalsaVio.VelraBex.Plugins
             try
             {
                 if (update && !CanCheckIn(node)
-                    && !update && !CanCheckOut(node)
+                    || !update && !CanUndoCheckOut(node)
                     )
                     return;
                 skEntity entity = null;
