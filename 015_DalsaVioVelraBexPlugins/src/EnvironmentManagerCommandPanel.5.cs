@@ -528,10 +528,15 @@ namespace DalsaVio.VelraBex.Plugins
                         skEnvironment currentenv = treeView1.SelectedNode.Tag as skEnvironment;
                         foreach (skMaster mymaster in currentenv.Masters)
                         {
-                            // The slave collection node is looked up under the selected
-                            // environment node, not under each master's node, so every master's
-                            // slaves are rebuilt from the same tree node.
-                            AddEntities(mymaster.Slaves, GetChildNodeFromType(treeView1.SelectedNode, typeof(SlaveCollection)));
+                            // The slave collection node is looked up under each master's own
+                            // node, found among the selected environment node's children.
+                            TreeNode masterNode = null;
+                            foreach (TreeNode childNode in treeView1.SelectedNode.Nodes)
+                            {
+                                if (childNode.Tag == mymaster)
+                                    masterNode = childNode;
+                            }
+                            AddEntities(mymaster.Slaves, GetChildNodeFromType(masterNode, typeof(SlaveCollection)));
                             // Unlike the single-master branch, orighe is not checked for null
                             // here.
                             skAgents orighe = (skAgents)TypeCore.Instance.AgentCollections[mymaster.WanServerNetworkConfiguration.AgentsCollection];
@@ -583,8 +588,8 @@ namespace DalsaVio.VelraBex.Plugins
         }
 
         /// <summary>
-        /// The pre-send checks run inside a wait dialog. A cancel in the dialog only shows a
-        /// message; the send stops only if the checks set ev.Cancel.
+        /// The pre-send checks run inside a wait dialog. A cancel in the dialog shows a message
+        /// and stops the send; the send also stops if the checks set ev.Cancel.
         /// </summary>
         private void menuItemSendConf_Click(object sender, System.EventArgs e)
         {
@@ -599,7 +604,10 @@ namespace DalsaVio.VelraBex.Plugins
                 }
 
                 if (result == DialogResult.Cancel)
+                {
                     MessageBoxes.ShowInformationOK(this, Messages.GetString("User Cancelled"));
+                    return;
+                }
 
                 if (ev.Cancel)
                     return;
