@@ -577,6 +577,7 @@ namespace DalsaVio.VelraBex.Plugins
 		            // A failure on the master is logged as a warning and the slaves are still
 		            // tried, with confsendToMaster still false. The exception is a rejected
 		            // certificate, which aborts the whole send.
+		            confsendToMaster = false;
 		            connection.Close();
 		            Logger.Instance.LogUserMessage(String.Format("{0} : {1}.", Messages.GetString(exc.Message), wmasterip), eMessageSeverity.Warning);
 		            if (connection.InvalidCertificate)
