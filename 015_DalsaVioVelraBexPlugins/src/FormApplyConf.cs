@@ -164,8 +164,8 @@ namespace DalsaVio.VelraBex.Plugins
         /// </summary>
         private void RemovePreviousConfiguration()
         {
-            textBoxMaster.Text = textBoxPolicy.Text =
-                textBoxEnv.Text = textBoxTests.Text = string.Empty;
+            textBoxMaster.Invoke(new ThreadStart(() => textBoxMaster.Text = textBoxPolicy.Text =
+                textBoxEnv.Text = textBoxTests.Text = string.Empty));
 
             try
             {
@@ -470,6 +470,7 @@ namespace DalsaVio.VelraBex.Plugins
                             _directoryConfigured &= InternalDirectory.Count == 1;
                         }
                     }
+                    noError &= result || _directoryConfigured;
 
                     bitmapExDirectorySettings.Invoke(new ThreadStart(() => bitmapExDirectorySettings.Image = _directoryConfigured ? ImgOperationOk : ImgOperationFailure));
                     buttonExDirectorySettingsLog.Invoke(new ThreadStart(() => buttonExDirectorySettingsLog.Enabled = !_directoryConfigured));
@@ -533,6 +534,7 @@ namespace DalsaVio.VelraBex.Plugins
 
                 labelConfAppliedMess.Invoke(new ThreadStart(() => labelConfAppliedMess.Visible = false));
                 Configuration.IsSaving = false;
+                Logger.Instance._UserMessageEventHandler -= Instance__UserMessageEventHandler;
             }
 
             return noError;
@@ -543,7 +545,7 @@ namespace DalsaVio.VelraBex.Plugins
         /// </summary>
         private void Instance__UserMessageEventHandler(UserMessageEventArgs args)
         {
-            _currentTxtBox.Text += args.Message + "\r\n";
+            Invoke(new ThreadStart(() => _currentTxtBox.Text += args.Message + "\r\n"));
         }
 
         #endregion
