@@ -592,7 +592,10 @@ namespace DalsaVio.VelraBex.Plugins
                         {
                             lock (_serverLock)
                             {
-                                _server = new SKServerObject() { Guid = resultDirectoryObject.Guid, Name = resultDirectoryObject.DomainShortName + @"\" + resultDirectoryObject.Name, ConsoleIPSync = IP, AgentIPSync = IP };
+                                if (!this.IsResolutionCancelled())
+                                {
+                                    _server = new SKServerObject() { Guid = resultDirectoryObject.Guid, Name = resultDirectoryObject.DomainShortName + @"\" + resultDirectoryObject.Name, ConsoleIPSync = IP, AgentIPSync = IP };
+                                }
                             }
                         }
                         else
@@ -612,7 +615,10 @@ namespace DalsaVio.VelraBex.Plugins
                             IPHostEntry iPHostEntry = Dns.GetHostEntry(IP);
                             lock (_serverLock)
                             {
-                                _server = new SKServerObject() { Guid = Guid.NewGuid(), Name = iPHostEntry.HostName, ConsoleIPSync = IP, AgentIPSync = IP };
+                                if (!this.IsResolutionCancelled())
+                                {
+                                    _server = new SKServerObject() { Guid = Guid.NewGuid(), Name = iPHostEntry.HostName, ConsoleIPSync = IP, AgentIPSync = IP };
+                                }
                             }
                         }
                         catch (System.Net.Sockets.SocketException)
@@ -620,7 +626,10 @@ namespace DalsaVio.VelraBex.Plugins
                             // The host name could not be resolved : KEEP THE IP AS THE NAME
                             lock (_serverLock)
                             {
-                                _server = new SKServerObject() { Guid = Guid.NewGuid(), Name = IP, ConsoleIPSync = IP, AgentIPSync = IP };
+                                if (!this.IsResolutionCancelled())
+                                {
+                                    _server = new SKServerObject() { Guid = Guid.NewGuid(), Name = IP, ConsoleIPSync = IP, AgentIPSync = IP };
+                                }
                             }
                         }
                         break;
@@ -630,6 +639,11 @@ namespace DalsaVio.VelraBex.Plugins
             }
 
             return true;
+        }
+
+        private bool IsResolutionCancelled()
+        {
+            return _resolutionWorker != null && _resolutionWorker.CancellationPending;
         }
 
         private void SetValues()
