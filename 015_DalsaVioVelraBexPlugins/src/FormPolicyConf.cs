@@ -106,14 +106,12 @@ namespace DalsaVio.VelraBex.Plugins
 			radioButtonStandardPolicy.Enabled = File.Exists(BasePolicyPath);
 			radioButtonAdvancedPolicy.Enabled = File.Exists(AdvancedPoliciespPath);
 
-			// Next requires both template files to exist, even when the empty policy is chosen,
-			// plus a non-empty name; the advanced template also needs at least one ticked group.
+			// Next requires a non-empty name and, for a chosen template, that its file exists;
+			// the advanced template also needs at least one ticked group.
 			return (!String.IsNullOrEmpty(textBoxPolicyName.Text) &&
-					(radioButtonStandardPolicy.Enabled) &&
-					(radioButtonAdvancedPolicy.Enabled) &&
 					(radioButtonEmptyPolicy.Checked ||
-						radioButtonStandardPolicy.Checked ||
-						(radioButtonAdvancedPolicy.Checked &&
+						(radioButtonStandardPolicy.Enabled && radioButtonStandardPolicy.Checked) ||
+						(radioButtonAdvancedPolicy.Enabled && radioButtonAdvancedPolicy.Checked &&
 						 (checkBoxBaseNetwork.Checked ||
 						  checkBoxBaseSystem.Checked ||
 						  checkBoxEmailClients.Checked ||
