@@ -260,8 +260,8 @@ namespace DalsaVio.VelraBex.Plugins
         }
 
         /// <summary>
-        /// Any exception from the recovery is logged rather than rethrown, so the thread ends
-        /// quietly and the dialog's result stays unset.
+        /// Any exception from the recovery is logged rather than rethrown, and the dialog is then
+        /// closed with the failure result.
         /// </summary>
         private void ThreadProc()
         {
@@ -280,6 +280,16 @@ namespace DalsaVio.VelraBex.Plugins
             {
                 Logger.Instance.ShowException(e,
                     Logger.eLogMode.eLogModeNetwork, false);
+                if (!(e is ThreadAbortException))
+                {
+                    try
+                    {
+                        DoneProgressBar(0);
+                    }
+                    catch (InvalidOperationException)
+                    {
+                    }
+                }
             }
         }
 
