@@ -119,9 +119,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationControlMain
 				// Lines whose tag is not an ApplicationControlRule are dropped, so the panel may
 				// receive fewer rules than selected lines.
 				this.identifierApplicationPanel.Object = this.EnumerateApplicationControlRules(this.gpoPropertyListView.SelectedLines).ToList();
-				// With several rules selected, editing stays locked unless a derived panel allows
-				// multiselection, whatever the panel's own lock state.
-				this.identifierApplicationPanel.Locked = !this.RuleMultiselectionAllowed;
+				// With several rules selected, editing stays locked if the panel itself is locked
+				// or unless a derived panel allows multiselection.
+				this.identifierApplicationPanel.Locked = this.Locked || !this.RuleMultiselectionAllowed;
 			}
 			else
 			{
