@@ -463,8 +463,8 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationIdentifierM
 				}
 			}
 
-			if( ( e.KeyCode == System.Windows.Forms.Keys.C && e.Control ) ||
-				( e.KeyCode == System.Windows.Forms.Keys.Delete && e.Shift ) &&
+			if( ( ( e.KeyCode == System.Windows.Forms.Keys.C && e.Control ) ||
+				( e.KeyCode == System.Windows.Forms.Keys.Delete && e.Shift ) ) &&
 				lvHashs.HasSelection( ) )
 			{
 				CopySelectedLinesToClipboard( );
