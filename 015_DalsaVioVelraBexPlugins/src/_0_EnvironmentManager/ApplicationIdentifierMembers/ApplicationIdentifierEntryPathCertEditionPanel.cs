@@ -243,11 +243,11 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationIdentifierM
 
         private void tbPath_Leave(object sender, EventArgs e)
         {
-            // When the path is valid, the text is replaced by the normalized path stored in the
-            // copy. This raises TextChanged and runs validation again.
+            // When the path is valid, the text is replaced by its normalized form.
+            // This raises TextChanged and runs validation again.
             if (string.IsNullOrEmpty(errorProvider.GetError(tbPath)))
             {
-                tbPath.Text = _entry.Path;
+                tbPath.Text = SystemUtils.FixDalsavioPath(tbPath.Text, SystemUtils.DalsavioWildcardPathType.WildcardAllowed);
             }
         }
 
