@@ -257,6 +257,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationIdentifierM
 			}
 
 			lvEntries.EndRefresh();
+			UpdateButtonState();
 		}
 
 		private void DeleteSelectedEntries(bool askConfirmation)
