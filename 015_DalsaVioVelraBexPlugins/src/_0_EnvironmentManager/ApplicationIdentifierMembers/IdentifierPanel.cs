@@ -589,7 +589,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ApplicationIdentifierM
         }
 
         private void lvIdentifiers_KeyDown(object sender, KeyEventArgs e) {
-            if (e.KeyCode == Keys.Delete)
+            if (e.KeyCode == Keys.Delete && tbtRemove.Enabled)
                 RemoveSelectedIdentifiers();
 
             if (e.KeyCode == Keys.F5)
