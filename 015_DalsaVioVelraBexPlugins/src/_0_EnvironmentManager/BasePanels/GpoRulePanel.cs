@@ -1605,9 +1605,6 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.BasePanels
 
         internal virtual void DoImportThreaded(IWin32Window sender, string[] filenames)
         {
-            // The type of TempRules is recorded before loading, because only collections of this
-            // kind go through the identifier resolution below.
-            var initialConcreteRuleCollectionType = TempRules.GetType();
             TempRules.Clear();
             int numberOfIncorrectRules = 0;
             foreach (string item in filenames)
@@ -1645,7 +1642,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.BasePanels
                             item2.Rid = -1L;
                         }
                     }
-                    if (initialConcreteRuleCollectionType.IsSubclassOf(typeof(ApplicationControlRule)))
+                    if (TempRules.Rules.OfType<ApplicationControlRule>().Any())
                     {
                         GPOController.CheckAndResolvePolicyIdentifiersInRuleCollection(TempRules);
                     }
@@ -1709,7 +1706,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.BasePanels
                 foreach (ListViewLineEx line in gpoPropertyListView.SelectedLines)
                 {
                     var myRule = line.Tag as Rule;
-                    TempRules.Add(myRule);
+                    TempRules.Add(myRule.Clone());
                 }
 
                 Clipboard.SetDataObject(Encoding.UTF8.GetString(XmlUtils.SaveConfigurationToByteArray(TempRules)));
