@@ -557,8 +557,16 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 						{
 							// One directory lookup is made per ancestor level, so deep matches
 							// cost several lookups each.
+							DirectoryInterface.Entities.DirectoryObject parentObject = null;
+							try {
+								parentObject = DirectoryDao.SearchSingleElementByDN(parentPath);
+							} catch (DirectoryException ex) {
+								Logger.Instance.LogUserMessage(Messages.FormatString("__g_ldap_errLog__", ex.Message), eMessageSeverity.warning | eMessageSeverity.log);
+							}
+							if (parentObject == null)
+								break;
 							SKActiveDirectoryEntry parentEntry =
-									BuildDirectoryEntry(DirectoryDao.SearchSingleElementByDN(parentPath));
+									BuildDirectoryEntry(parentObject);
 							TreeNodeBase newParent = null;
 							if (currentNodeObject.FullPath == parentEntry.FullPath)
 							{
@@ -692,6 +700,11 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 			if (xId > yId)
 			{
 				return 1;
+			}
+
+			if (xId == 1)
+			{
+				return 0;
 			}
 
 			CompareInfo cp = Application.CurrentCulture.CompareInfo;
