@@ -271,7 +271,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
         }
         /// <summary>
         /// Null on either side compares as equal. The default group sorts first; if both are
-        /// default groups, first still returns -1, so the order is not symmetric. Other names use
+        /// default groups, they compare as equal. Other names use
         /// culture-sensitive CompareTo.
         /// </summary>
         public int Compare(skNetwork first, skNetwork second)
@@ -280,7 +280,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
                 return 0;
 
             if (Services.AgentGroups.IsDefaultGroup(first.Name))
-                return -1;
+                return Services.AgentGroups.IsDefaultGroup(second.Name) ? 0 : -1;
             if (Services.AgentGroups.IsDefaultGroup(second.Name))
                 return 1;
 
