@@ -498,7 +498,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 				}
 			}
 
-			if (!ResolveIdentifierCertificates(identifiers))
+			if (!ResolveIdentifierCertificates(list))
 			{
 				return;
 			}
@@ -710,7 +710,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 				if (dlg.ShowDialog(this) != DialogResult.Cancel)
 				{
 					SKCertificateStore certStore = Services.Certificate.GetCertificateStore(Core.Instance.CurrentEnvironment);
-					if (certStore.Certificates.Count == 0)
+					if (certStore != null && certStore.Certificates.Count == 0)
 					{
 						Services.Certificate.GetCertificateListFromDatabase(certStore);
 					}
