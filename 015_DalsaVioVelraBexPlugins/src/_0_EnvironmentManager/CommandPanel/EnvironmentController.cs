@@ -542,15 +542,22 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 					// pre-generate up to maxPreGeneratedConfigurations configuration bodies
 					using (var configurationsToSendQueue = new BlockingCollection<ConfigurationComputedData>(maxPreGeneratedConfigurations))
 					{
-						// The generator runs on its own task and is not awaited; the consumer loop
-						// ends when GenerateConfigurations calls CompleteAdding or when
+						// The generator runs on its own task and is waited for after sending; the
+						// consumer loop ends when the generator task completes adding or when
 						// cancelToken fires.
-						Task.Run(() =>
+						var generationTask = Task.Run(() =>
 						         {
-						         	GenerateConfigurations(indexes, fileContainerInfo,
+						         	try
+						         	{
+						         		GenerateConfigurations(indexes, fileContainerInfo,
 						                        	 	  enrollmentData, revokedData,
 						                        	 	  configurationsToSendQueue, subProgress,
 						                        	 	  trace, cancelToken);
+						         	}
+						         	finally
+						         	{
+						         		configurationsToSendQueue.CompleteAdding();
+						         	}
 						         });
 
 						try
@@ -578,6 +585,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 								                }
 							                }
 							                );
+							generationTask.Wait();
 						}
 						catch (AggregateException ae)
 						{
@@ -775,6 +783,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 		private static void ResolveDependencies(IGpoIndexContainer index)
 		{
 			ICollection<SKGpoGuidVersionDatabaseInfo> guidList = null;
+			ICollection<SKGpoGuidVersionDatabaseInfo> linkGuidList = null;
 
 			if (Core.Instance.CurrentEnvironment.ActionOnDetectionPolicy.Actions.Count != 0)
 			{
@@ -793,8 +802,8 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 					guidList.Add(skGuid);
 				}
 			}
-			Gpo.FillAllChildDependencies(index.LinkGuidCollection, out guidList);
-			foreach (SKGpoGuidVersionDatabaseInfo skGuid in guidList)
+			Gpo.FillAllChildDependencies(index.LinkGuidCollection, out linkGuidList);
+			foreach (SKGpoGuidVersionDatabaseInfo skGuid in guidList.Concat(linkGuidList).ToList())
 			{
 				if (!index.GpoGuidCollection.Contains(skGuid))
 				{
