@@ -120,9 +120,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 
 			JumpOnNode(gpoGuidByRid.ToString());
 
-			// This assumes JumpOnNode found and selected a node with a NodeTag. If the key is
-			// missing, the read fails before the null check below.
-			SKGpo skGpo = (this.NodeAccessor.SelectedNode.Tag as NodeTag).Object as SKGpo;
+			// JumpOnNode may select nothing if the key is missing. That case, like a node without a
+			// NodeTag, ends in the null check below.
+			SKGpo skGpo = (this.NodeAccessor.SelectedNode?.Tag as NodeTag)?.Object as SKGpo;
 
 			if (skGpo == null)
 			{
