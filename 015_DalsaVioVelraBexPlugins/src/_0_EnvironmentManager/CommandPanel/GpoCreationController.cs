@@ -72,10 +72,11 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
                                     Name = GpoName.GetLocalized(t),
                                     IconName = DalsaVio._Resources.Resources.GetPath(icon_paths[t])
                                 }));
-            // Falls back to SecurityPolicy when the requested type is filtered out. First throws
-            // if SecurityPolicy is not permitted either.
+            // Falls back to SecurityPolicy when the requested type is filtered out, and then to
+            // the first permitted type if SecurityPolicy is not permitted either.
             vm.SelectedPolicyType = vm.PolicyTypes.FirstOrDefault(tvm => tvm.Type == gpoType) ??
-                                    vm.PolicyTypes.First(tvm => tvm.Type == GpoType.SecurityPolicy);
+                                    vm.PolicyTypes.FirstOrDefault(tvm => tvm.Type == GpoType.SecurityPolicy) ??
+                                    vm.PolicyTypes.FirstOrDefault();
 
             vm.PolicyTemplates = new ObservableCollection<GpoTemplateVm>(EnumerateSecurityPolicyTemplates());
             // Prefers the empty default template and otherwise takes the first one. The selection
@@ -147,7 +148,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 
         private void CreatePolicy(GpoCreateVm viewModel, Window window)
         {
-            if (!viewModel.IsValid)
+            if (!viewModel.IsValid || viewModel.SelectedPolicyType == null)
             {
                 return;
             }
