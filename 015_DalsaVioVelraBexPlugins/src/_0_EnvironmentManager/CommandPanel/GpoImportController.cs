@@ -351,11 +351,18 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 					continue;
 				}
 
-				using (var zip = ZipFile.OpenRead(path))
+				if (string.Compare(Path.GetExtension(path), ".sczp", StringComparison.OrdinalIgnoreCase) == 0)
 				{
-					UpdateAppIdentifiersFromZip(zip, newAppIdGuidToConsoleAssociation, certificateStore, ref defaultImportChoice, source.ApplicationControl.ApplicativeRuleGroupCollection);
-					UpdateAppIdentifiersFromZip(zip, newAppIdGuidToConsoleAssociation, certificateStore, ref defaultImportChoice, source.ApplicationControl.ExtensionRuleGroupCollection);
-					UpdateAppIdentifiersFromZip(zip, newAppIdGuidToConsoleAssociation, certificateStore, ref defaultImportChoice, source.ApplicationControl.TrustedRuleGroupCollection);
+					using (var zip = ZipFile.OpenRead(path))
+					{
+						UpdateAppIdentifiersFromZip(zip, newAppIdGuidToConsoleAssociation, certificateStore, ref defaultImportChoice, source.ApplicationControl.ApplicativeRuleGroupCollection);
+						UpdateAppIdentifiersFromZip(zip, newAppIdGuidToConsoleAssociation, certificateStore, ref defaultImportChoice, source.ApplicationControl.ExtensionRuleGroupCollection);
+						UpdateAppIdentifiersFromZip(zip, newAppIdGuidToConsoleAssociation, certificateStore, ref defaultImportChoice, source.ApplicationControl.TrustedRuleGroupCollection);
+					}
+				}
+				else
+				{
+					GPOController.CheckAndResolvePolicyIdentifiers(source);
 				}
 
 				DoImportGroupCollection(source.RemovableDevice.GroupConfigurationCollection, target.RemovableDevice.GroupConfigurationCollection);
@@ -406,6 +413,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 			{
 				if (!LoadSecurityPolicyFromZip((SKSecurityPolicy)gpo, file))
 				{
+					gpo.EndImport();
 					return false;
 				}
 			}
@@ -413,6 +421,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 			{
 				if (!LoadPolicyFromFile(gpo, file))
 				{
+					gpo.EndImport();
 					return false;
 				}
 			}
@@ -705,6 +714,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 
 					appIdentifier = ApplicationIdentifier.Create(availableName, appIdentifier.Description);
 					appIdentifier.EntriesLoaded = true;
+					curentDefaultImportChoice = EImportIdentifierChoice.Duplicate;
 
 					appIdentifier.BeginImport();
 					XmlUtils.LoadConfiguration(appIdentifier, bytes);
