@@ -739,9 +739,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
         {
             // Check in and Undo check out are offered only for a cached, checked-out policy. Check
             // out is offered in every other state.
-            _miCheckIn.Visible = (_currentPolicy.DBState == skEntity.eDBState.Cached);
-            _miCheckOut.Visible = (_currentPolicy.DBState != skEntity.eDBState.Cached);
-            _miUndoCheckOut.Visible = (_currentPolicy.DBState == skEntity.eDBState.Cached);
+            _miCheckIn.Visible = (_currentPolicy != null && _currentPolicy.DBState == skEntity.eDBState.Cached);
+            _miCheckOut.Visible = (_currentPolicy != null && _currentPolicy.DBState != skEntity.eDBState.Cached);
+            _miUndoCheckOut.Visible = (_currentPolicy != null && _currentPolicy.DBState == skEntity.eDBState.Cached);
             _miRename.Visible = true;
             _miRefresh.Visible = true;
             // Delete is hidden for policies that exist only in memory.
