@@ -205,10 +205,12 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.GPOLi
                 return;
             }
 
-            // Ends when a level has no managed parent group. A cycle of group memberships would
-            // keep this loop running.
+            // Ends when a level has no managed parent group, or when the next group was already
+            // visited in a cycle of group memberships.
+            var visitedDns = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             while (targetDirectoryObject != null)
             {
+                visitedDns.Add(targetDirectoryObject.DN);
                 int numberOfVelraBexParentGroups = 0;
                 var allParentGroupsNames = new System.Text.StringBuilder();
                 DirectoryObject parentGroupObject = null;
@@ -254,6 +256,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.GPOLi
 
                     Logger.Instance.LogUserMessage(errMsg, eMessageSeverity.Critical);
                 }
+
+                if (parentGroupObject != null && visitedDns.Contains(parentGroupObject.DN))
+                    parentGroupObject = null;
 
                 targetDirectoryObject = parentGroupObject;
                 if (parentGroupObject != null)
