@@ -552,7 +552,8 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.GPOLi
             }
             else if (e.ColumnIndex == dgvLinks.Columns.IndexOf(lvcPolicy))
             {
-                var lNewPolicyName = dgvLinks.Rows[e.RowIndex].Cells[dgvLinks.Columns.IndexOf(lvcPolicy)].Value as string;
+                var lPolicyValue = dgvLinks.Rows[e.RowIndex].Cells[dgvLinks.Columns.IndexOf(lvcPolicy)].Value;
+                var lNewPolicyName = lPolicyValue is SKGpo ? ((SKGpo)lPolicyValue).Name : lPolicyValue as string;
                 // The policy cell is matched by exact ordinal name, so two policies with the same
                 // name would both resolve to the first one.
                 var lGpo = _AvailableGpo.Find(gpo => string.CompareOrdinal(gpo.Name, lNewPolicyName) == 0);
