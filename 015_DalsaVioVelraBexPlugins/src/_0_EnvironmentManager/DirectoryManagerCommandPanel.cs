@@ -147,7 +147,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager {
             // The hidden height is saved only the first time the box is hidden, so hiding it twice
             // does not overwrite the saved height with zero.
             if (value) {
-                PanelSearchBox.Height = _panelSearchBoxHeight;
+                if (_panelSearchBoxHeight > 0) {
+                    PanelSearchBox.Height = _panelSearchBoxHeight;
+                }
                 return;
             }
 
