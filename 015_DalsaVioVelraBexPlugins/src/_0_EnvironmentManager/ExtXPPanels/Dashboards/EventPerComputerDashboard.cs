@@ -83,7 +83,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Dashboards
             DataSet ds = new DataSet();
             // The text boxes hold, in order, the minimum event count, the number of days and the
             // number of computers.
-            dashboardController.GetComputerEvent(ds, int.Parse(tbNbEvents.Text), int.Parse(tbNbDays.Text), int.Parse(tbNbComputers.Text));
+            int nbEvents, nbDays, nbComputers;
+            if (int.TryParse(tbNbEvents.Text, out nbEvents) && int.TryParse(tbNbDays.Text, out nbDays) && int.TryParse(tbNbComputers.Text, out nbComputers))
+                dashboardController.GetComputerEvent(ds, nbEvents, nbDays, nbComputers);
             _chartManager_AfterQueryProcessed(ds, isGlobalRefresh);
         }
 
@@ -287,11 +289,13 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Dashboards
             {
                 DalsaVio._Utils.Logger.Instance.ShowException(ex);
             }
-
-            // This sits outside the try, so the legends are notified even when there is no data or
-            // an exception was logged.
-            _commonLegend.NotifyEndFillDashboard(isGlobalRefresh);
-            _ownLegend.NotifyEndFillDashboard(true);
+            finally
+            {
+                // This sits in the finally, so the legends are notified even when there is no data
+                // or an exception was logged.
+                _commonLegend.NotifyEndFillDashboard(isGlobalRefresh);
+                _ownLegend.NotifyEndFillDashboard(true);
+            }
         }
 
         public void UpdateToRealTimeReport() { }
@@ -304,8 +308,8 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Dashboards
         public void SetTitles() { }
 
         /// <summary>
-        /// Orders rows by descending event total per computer. Ties are broken by ascending
-        /// event-type index, so rows for the same computer stay together.
+        /// Orders rows by descending event total per computer. Ties are broken by host name, then
+        /// by ascending event-type index, so rows for the same computer stay together.
         /// </summary>
         private class EventPerComputerComparer : IComparer<DataRow>, IComparer
         {
@@ -332,6 +336,10 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Dashboards
                 if (totalEventsX > totalEventsY)
                     return -1;
 
+                int hostCompare = string.CompareOrdinal(x["hostName"].ToString(), y["hostName"].ToString());
+                if (hostCompare != 0)
+                    return hostCompare;
+
                 // Only the part of the event name before the first '@' decides the type index. A
                 // name without '@' is used whole.
                 int indexX = ExtXPEvents.GetSystemIndex(x["eventName"].ToString().Split(new char[] { '@' })[0]);
@@ -343,7 +351,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Dashboards
                 if (indexX < indexY)
                     return -1;
 
-                // Rows with equal totals and equal type index compare equal, and List.Sort does
+                // Rows with the same host and equal type index compare equal, and List.Sort does
                 // not keep their original order.
                 return 0;
             }
