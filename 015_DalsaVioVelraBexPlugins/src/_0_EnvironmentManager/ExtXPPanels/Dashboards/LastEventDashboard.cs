@@ -140,9 +140,17 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Dashboards
 		public override void GetData(bool isGlobalRefresh)
 		{
 			DataSet ds = new DataSet();
-			// Runs on a worker thread yet reads the TextBox text. int.Parse throws on empty or
-			// non-numeric input, and nothing in this method catches it.
-			dashboardController.GetLastEvent(ds, int.Parse(tbNbLastEvents.Text));
+			// Runs on a worker thread, so the TextBox text is read on the UI thread. A bad count
+			// or a failed call is logged and the empty result still ends the fill.
+			try
+			{
+				string text = InvokeRequired ? (string)Invoke(new Func<string>(() => tbNbLastEvents.Text)) : tbNbLastEvents.Text;
+				dashboardController.GetLastEvent(ds, int.Parse(text));
+			}
+			catch (Exception ex)
+			{
+				DalsaVio._Utils.Logger.Instance.ShowException(ex, DalsaVio._Utils.Logger.eLogMode.Display);
+			}
 			_chartManager_AfterQueryProcessed(ds, isGlobalRefresh);
 		}
 
@@ -161,9 +169,8 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Dashboards
 
 			try
 			{
-				if (!_extXPCharterManager.DataExist(ds))
-					return;
-
+				if (_extXPCharterManager.DataExist(ds))
+				{
 				// On a global refresh the shared legend is not emptied here, since the refresh
 				// covers every chart registered with it.
 				if (!isGlobalRefresh)
@@ -178,6 +185,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Dashboards
 				// without the reset every refresh would add to the previous sum and shrink the
 				// shares shown in the legend.
 				CreateSeries(ds);
+				}
 			}
 			catch (Exception ex)
 			{
