@@ -72,8 +72,11 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Dashboards
         public override void GetData(bool isGlobalRefresh)
         {
             DataSet ds = new DataSet();
-            // Both text boxes must hold integer text here; int.Parse throws otherwise.
-            dashboardController.GetSignificantEvent(ds, int.Parse(tbPeriod.Text), int.Parse(cMaxEvent.Text));
+            // The period box must hold integer text here; int.Parse throws otherwise. A minimum-event
+            // text that is not an integer counts as 0.
+            int minEvent;
+            if (!int.TryParse(cMaxEvent.Text, out minEvent)) minEvent = 0;
+            dashboardController.GetSignificantEvent(ds, int.Parse(tbPeriod.Text), minEvent);
             _chartManager_AfterQueryProcessed(ds, isGlobalRefresh);
         }
 
@@ -149,6 +152,8 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Dashboards
         }
 
         private double maxDisplayedValue;
+        // stacked total of events per day, used for the axis maximum
+        private Dictionary<string, double> _eventsPerDay = new Dictionary<string, double>();
 
         private void _chartManager_AfterQueryProcessed(DataSet ds, bool isGlobalRefresh)
         {
@@ -202,12 +207,14 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Dashboards
                 {
                     Logger.Instance.ShowException(ex, Logger.eLogMode.LOG_ONLY);
                 }
+                finally
+                {
+                    // Reached after the data was processed, an exception was logged or the early
+                    // return on missing data, so both legends are always notified.
+                    _commonLegend.NotifyEndFillDashboard(isGlobalRefresh);
+                    _ownLegend.NotifyEndFillDashboard(true);
+                }
             }
-
-            // This is reached only after the data was processed or an exception was logged. The
-            // early return on missing data leaves the method and skips both notifications.
-            _commonLegend.NotifyEndFillDashboard(isGlobalRefresh);
-            _ownLegend.NotifyEndFillDashboard(true);
         }
 
         delegate bool LabelsMayBeOverlappedDelegate(Chart ChartObject, int minPercentage);
@@ -309,6 +316,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Dashboards
             string toolTip = string.Empty;
             string scheduledLabel = string.Empty;
             maxDisplayedValue = 0;
+            _eventsPerDay.Clear();
             foreach (DataRow row in extended6hour.Rows)
             {
                 if (string.IsNullOrEmpty(scheduledLabel))
@@ -334,7 +342,11 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Dashboards
             {
                 string serieToDisplay = ExtXPEvents.GetSystemActionStatusLabel(nameSerie);
                 var dataPoint = new DataPoint();
-                if (pointNbEvent > maxDisplayedValue) maxDisplayedValue = pointNbEvent;
+                double dayTotal;
+                _eventsPerDay.TryGetValue(valueName, out dayTotal);
+                dayTotal += pointNbEvent;
+                _eventsPerDay[valueName] = dayTotal;
+                if (dayTotal > maxDisplayedValue) maxDisplayedValue = dayTotal;
                 dataPoint.YValues = new double[] { pointNbEvent };
                 // valueName must parse as a DateTime; otherwise DateTime.Parse throws. The label
                 // is reformatted as the current culture's short date.
