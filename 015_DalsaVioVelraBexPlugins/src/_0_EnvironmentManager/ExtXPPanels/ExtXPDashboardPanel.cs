@@ -41,6 +41,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels
 		
 		bool _isCollapsed = false;
 		int  _legendWidth = 0;
+		bool _isRefreshing = false;
 
 		#endregion
 		#region dalsavio initialization
@@ -107,14 +108,25 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels
 
 		void RefreshSubDashboards()
 		{
-			// Stopped while the four bodies fetch so a tick cannot start another refresh mid-way.
-			// It restarts only after all four return.
-			timerRefreshReport.Stop();
+			// The timer is stopped on the UI thread while the four bodies fetch so a tick cannot
+			// start another refresh mid-way. It restarts only after all four return.
+			try
+			{
+				(dboardAgentStatistics.Body as AgentStatisticsDashboard).GetData(true);
+				(dboardLastEvent.Body      as LastEventDashboard      ).GetData(true);
+				(dbEventsPerComputer.Body  as EventPerComputerDashboard).GetData(true);	
+				(dboardSignificantEvent.Body as SignificantEventDashboard).GetData(true);
+			}
+			finally
+			{
+				if ( !this.IsDisposed && this.IsHandleCreated )
+					this.BeginInvoke(new MethodInvoker(EndRefresh));
+			}
+		}
 
-			(dboardAgentStatistics.Body as AgentStatisticsDashboard).GetData(true);
-			(dboardLastEvent.Body      as LastEventDashboard      ).GetData(true);
-			(dbEventsPerComputer.Body  as EventPerComputerDashboard).GetData(true);	
-			(dboardSignificantEvent.Body as SignificantEventDashboard).GetData(true);
+		private void EndRefresh()
+		{
+			_isRefreshing = false;
 			timerRefreshReport.Start();
 		}
 
@@ -128,6 +140,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels
 				return;
 			}
 
+			if ( _isRefreshing )
+				return;
+
 		    if ( ReportingConfiguration.ReportingConnection != _clientConnexion )
 			{
 			    ReportingConfiguration.ReportingConnection = _clientConnexion;
@@ -137,6 +152,8 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels
 
 			// Runs the data fetch on a separate thread so the UI thread does not wait on the
 			// database.
+			_isRefreshing = true;
+			timerRefreshReport.Stop();
 			System.Threading.Thread rightDashboardsThread = new System.Threading.Thread(new System.Threading.ThreadStart(RefreshSubDashboards));
 			rightDashboardsThread.Start();
 		}
