@@ -121,7 +121,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels
 			//* Fill Agent Modes Filter
 			_enumFieldGetMethods.Add(typeof(eAgentMode), GetAgentModeValue);
 
-			FillComboBox(_cbComparison, typeof(eComparison), null);
+			FillComboBox(_cbComparison, typeof(eComparison));
 
             // The condition is set to Or and then toggled, so the panel starts in And mode with
             // the And caption and tooltip.
@@ -358,7 +358,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels
 			{
 				++nbPages;
 			}
-			_nbPages = Math.Max(0, Math.Min(_nbPages, nbPages - 1));
+			_nbPages = Math.Max(0, Math.Min(_cbPages.SelectedIndex, nbPages - 1));
 			// The page list is rebuilt only when the page count changes, so an unchanged count
 			// keeps the user's current selection.
 			if (nbPages != _cbPages.Items.Count)
@@ -558,6 +558,10 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels
 						_alertTimer.Interval = Core.Instance.Configuration._AlertMonitotingInterval;
 					}
 					UpdatePanel();
+				}
+				else if (!_btnRealTime.Enabled)
+				{
+					_alertTimer.Start();
 				}
 			}
 		}
@@ -768,6 +772,8 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels
 		{
 			if (disposing)
 			{
+				_alertTimer.Stop();
+				_alertTimer.Dispose();
 				if (components != null)
 					components.Dispose();
 			}
