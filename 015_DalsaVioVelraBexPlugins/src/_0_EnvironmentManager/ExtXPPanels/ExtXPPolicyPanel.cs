@@ -96,6 +96,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels
 		public void FillTemplatePanel()
 		{
 			_templateContainer			= _PolicyController.GetAvailableTemplates();
+			if (_templateContainer == null) return ;
 
 			// Each pack in CUSTOM_TEMPLATE_PACKS gets an empty list, so its panel is shown and can
 			// take new templates even when no template of that pack exists yet.
@@ -104,8 +105,6 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels
 				if (!_templateContainer.Templates.ContainsKey(type.Key))
 					_templateContainer.Templates.Add(type.Key, new List<skExtXPTemplate>());
 			}
-
-			if (_templateContainer == null) return ;
 
 			// clear templates content
 			this.tableLayoutTemplates.Controls.Clear();
