@@ -462,18 +462,17 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.TemplateDi
         }
 
         /// <summary>
-        /// Loads rules from each chosen file into one shared collection and merges them into Rules.
+        /// Loads rules from each chosen file into a fresh collection and merges them into Rules.
         /// When a name already exists, the user picks: Yes replaces the old rule, No renames the
         /// imported one, and Cancel skips only that rule. The list is not refreshed here; the
         /// caller redisplays after the wait dialog closes.
         /// </summary>
         private void ImportRules(IWin32Window sender, string[] filenames)
         {
-            TrustedRuleCollection newRules = new TrustedRuleCollection();
-            // newRules is never cleared between files, so the rules from earlier files are looped
-            // over again for every later file.
+            // newRules is recreated for each file, so only that file's rules are looped over.
             foreach (string filename in filenames)
             {
+                TrustedRuleCollection newRules = new TrustedRuleCollection();
                 XmlUtils.LoadConfiguration(newRules, filename);
                 foreach (Rule rule in newRules)
                 {
