@@ -274,7 +274,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels
 
             // Only selections the user makes are passed on. Programmatic ones made while
             // isUpdating is set are not.
-            if (!isUpdating && cbTemplateVersion.SelectedItem != null)
+            if (!isUpdating && cbTemplateVersion.SelectedItem != null && _delegateSelectedTemplateChanged != null)
             {
                 _delegateSelectedTemplateChanged((cbTemplateVersion.SelectedItem as skExtXPTemplate));
             }
@@ -352,6 +352,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels
 
             if (ruleCollection == null)
             {
+                parameterListView.EndInit();
                 return;
             }
             foreach (Rule rule in ruleCollection)
@@ -363,6 +364,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels
                 }
                 rule.DisplayRule(parameterListView, args);
             }
+            parameterListView.EndInit();
             parameterListView.RefreshList();         
         }
         private void btCollapseExpand_Click(object sender, EventArgs e)
