@@ -159,7 +159,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager
 			propertyPanel.Module = (long)LicenseManager.Instance.GetCurrentEnvironmentVersion();
 			// Properties are editable only while the policy is CheckedIn; every other state locks
 			// the panel.
-			propertyPanel.Locked = !(CurrentGpo.DBState == EDBState.CheckedOut);
+			propertyPanel.Locked = !(CurrentGpo != null && CurrentGpo.DBState == EDBState.CheckedOut);
 		}
 
 		private void UpdateToolBarState()
@@ -173,9 +173,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager
 			_checkOutToolbarButton.Visible = false;
 			_checkOutToolbarButton.Enabled = false;
 			PermissionCollection permissions = Core.Instance.Permissions;
-			// CurrentGpo is dereferenced here without a null check, so the setter's call with null
-			// reaches this with no policy to read.
-			if (permissions != null && permissions.IsPermitted(Gpo.GpoTypeToPermission(CurrentGpo.GpoType)))
+			// With no current policy the permitted branch is skipped, so the setter's call with null
+			// reads no policy.
+			if (CurrentGpo != null && permissions != null && permissions.IsPermitted(Gpo.GpoTypeToPermission(CurrentGpo.GpoType)))
 			{
 				_exportToolbarButton.Enabled = true;
 				if (CurrentGpo.DBState != EDBState.CheckedOut)
