@@ -115,12 +115,11 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager
             sortedGpoTypes.Sort(delegate(KeyValuePair<string, GpoType> x, KeyValuePair<string, GpoType> y)
             {
                 // Types missing from GpoTypeRanks sort after ranked ones. When both are missing
-                // the comparison returns 1 either way, so their relative order is not consistent
-                // and List.Sort may place them arbitrarily or throw on an inconsistent comparer.
+                // they keep the order of their enum values.
                 int xRank;
                 if (!GPOContainerController.GpoTypeRanks.TryGetValue(x.Value, out xRank))
                 {
-                    return 1;
+                    return GPOContainerController.GpoTypeRanks.ContainsKey(y.Value) ? 1 : x.Value.CompareTo(y.Value);
                 }
 
                 int yRank;
