@@ -136,7 +136,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager
 				_gpoApplicationRulesPanel.Object = gpo.ApplicationControl;
 				_gpoApplicationRulesPanel.Locked = locked;
 			}
-			if (!AreApplicativeRulesValidWithThorState(gpo))
+			if (gpo != null && !AreApplicativeRulesValidWithThorState(gpo))
 			{
 				string message = Messages.FormatString("__g_applicative_network_no_thor__", gpo.Name);
 				// The warning is logged only when its text differs from the last one logged, so
@@ -184,8 +184,15 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.GPOManager
 
 		protected override void ExportToolbarButton_Click(object sender, EventArgs e)
 		{
-			// This toolbar path calls the same zip export without the catch used by the menu item.
-			_gpoController.GpoExportZip();
+			// This toolbar path calls the same zip export with the same catch used by the menu item.
+			try
+			{
+				_gpoController.GpoExportZip();
+			}
+			catch (Exception ex)
+			{
+				Logger.Instance.LogUserMessage($"{Messages.GetString("an error occurred :", true)} {ex.Message}", eMessageSeverity.critical);
+			}
 		}
 		#endregion
 		private void cmiExport_Click(object sender, EventArgs e)
