@@ -222,6 +222,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.InternalDirectoryPanel
             // Buttons
             toolBarExButtonCheckOut.Visible = visible;
             toolBarExButtonUndo.Visible = toolBarExButtonCheckIn.Visible = !visible;
+            EnableRankEdition(!visible);
         }
 
         private void toolBarExButtonUndo_Click(object sender, EventArgs e)
@@ -231,6 +232,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.InternalDirectoryPanel
             // Buttons
             toolBarExButtonCheckOut.Visible = visible;
             toolBarExButtonUndo.Visible = toolBarExButtonCheckIn.Visible = !visible;
+
+            _directory = _controller.Current as InternalDirectoryForDalsaVio;
+            RefreshInterface();
         }
 
         private void toolBarExButtonCheckOut_Click(object sender, EventArgs e)
@@ -240,6 +244,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.InternalDirectoryPanel
             // Buttons
             toolBarExButtonUndo.Visible = toolBarExButtonCheckIn.Visible = visible;
             toolBarExButtonCheckOut.Visible = !visible;
+            EnableRankEdition(visible);
         }
 
 
