@@ -76,11 +76,12 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
             // and panels as they were.
             set
             {
-                _currentNetworkSecurity = value as SKNetworkSecurity;
+                SKNetworkSecurity networkSecurity = value as SKNetworkSecurity;
                 generalSettingsPanel.IsBrowsableAttrib = IsBrowsableattrib;                
 
-                if (_currentNetworkSecurity != null)
+                if (networkSecurity != null)
                 {
+                    _currentNetworkSecurity = networkSecurity;
                     // The policy calls back here when ThorState or AllowWifi changes, so group
                     // labels and styles stay current.
                     _currentNetworkSecurity.NotifyCurrentPanel = FirewallSettings_changed;
