@@ -214,14 +214,14 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
                         }
 
                         // The exported collection takes the name of the group that owns the
-                        // current collection.
+                        // current collection, or none when no group owns it.
                         if (TempRules is NetworkFirewallRuleCollection)
-                            (TempRules as NetworkFirewallRuleCollection).Name = CurrentRuleCollection.ParentRuleGroup.Name;
+                            (TempRules as NetworkFirewallRuleCollection).Name = CurrentRuleCollection.ParentRuleGroup?.Name ?? string.Empty;
                         else
                         {
                             var wifiAccessPointRuleCollection = TempRules as WifiAccessPointRuleCollection;
                             if (wifiAccessPointRuleCollection != null)
-                                wifiAccessPointRuleCollection.Name = CurrentRuleCollection.ParentRuleGroup.Name;
+                                wifiAccessPointRuleCollection.Name = CurrentRuleCollection.ParentRuleGroup?.Name ?? string.Empty;
                         }
                         XmlUtils.SaveConfiguration(TempRules, saveFile.FileName);
 
@@ -266,12 +266,12 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.NetworkSecurityMainPan
                         }
 
                         if (TempRules is NetworkFirewallRuleCollection)
-                            (TempRules as NetworkFirewallRuleCollection).Name = CurrentRuleCollection.ParentRuleGroup.Name;
+                            (TempRules as NetworkFirewallRuleCollection).Name = CurrentRuleCollection.ParentRuleGroup?.Name ?? string.Empty;
                         else
                         {
                             var wifiAccessPointRuleCollection = TempRules as WifiAccessPointRuleCollection;
                             if (wifiAccessPointRuleCollection != null)
-                                wifiAccessPointRuleCollection.Name = CurrentRuleCollection.ParentRuleGroup.Name;
+                                wifiAccessPointRuleCollection.Name = CurrentRuleCollection.ParentRuleGroup?.Name ?? string.Empty;
                         }
                         XmlUtils.SaveConfiguration(TempRules, saveFile.FileName);
 
