@@ -181,8 +181,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
                 msgQuestion = ("Remove selected item(s) ?");
             }
 
-            // Cancelling still returns true, so callers cannot tell a cancel from a completed
-            // delete.
+            // Cancelling returns false, so callers can tell a cancel from a completed delete.
             if (MessageBoxes.ShowQuestionOKCancel(null, msgQuestion) == DialogResult.OK)
             {
                 // Dependent master links go first; if that fails the server itself is left in
@@ -197,6 +196,10 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.VelraBexServersManager
                     Logger.Instance.LogUserMessage(Messages.GetString("__g_external_servers_delete_failed__"), eMessageSeverity.error);
                     return false;
                 }
+            }
+            else
+            {
+                return false;
             }
 
             return true;
