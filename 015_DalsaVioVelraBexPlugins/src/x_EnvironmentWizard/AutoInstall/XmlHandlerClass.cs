@@ -46,9 +46,8 @@ namespace DalsaVio.VelraBex.Plugins.x_EnvironmentWizard.AutoInstall
       }
       catch (InvalidOperationException)
       {
-        // For malformed XML or a type mismatch this returns the boxed value false instead of null,
-        // so callers should check the type, not just null.
-        return false;
+        // For malformed XML or a type mismatch this returns null as well.
+        retour = null;
       }
       return retour;
     }
