@@ -512,7 +512,10 @@ namespace DalsaVio.VelraBex.Plugins
                     ms.Position = 0;
                     using (GZipStream zip = new GZipStream(ms, CompressionMode.Decompress))
                     {
-                        zip.Read(buffer, 0, buffer.Length);
+                        int offset = 0;
+                        int read;
+                        while (offset < buffer.Length && (read = zip.Read(buffer, offset, buffer.Length - offset)) > 0)
+                            offset += read;
                         return buffer;
                     }
 
@@ -547,8 +550,7 @@ namespace DalsaVio.VelraBex.Plugins
                     return;
                 }
 
-                using (MemoryStream ms = new MemoryStream(tmp))
-                    this.BuildTreeFromXml(ms);
+                this.BuildTreeFromXml(new MemoryStream(tmp));
             }
             catch (System.Exception ex)
             {
@@ -1191,6 +1193,8 @@ namespace DalsaVio.VelraBex.Plugins
                 using (SaveFileDialog dialog = DalsaVio.Utils.FileDialog.FileDialogFactory.CreateSaveFileDialog())
                 {
                     ISkyDiffItem tag = (this.treeView1.Tag as ISkyDiffItem);
+                    if (this.listViewEx1.SelectedIndex < 0)
+                        return;
                     AdminLog curentAdminLog = (this.listViewEx1.Lines[this.listViewEx1.SelectedIndex].Tag as AdminLog);
 
                     dialog.AddExtension = true;
