@@ -208,6 +208,7 @@ namespace DalsaVio.VelraBex.Plugins
                 this.serverThread_.Abort();
                 this.serverThread_ = null;
             }
+            this.timer_.Stop();
         }
 
         /// <summary>
@@ -257,6 +258,10 @@ namespace DalsaVio.VelraBex.Plugins
 				if(components != null)
 				{
 					components.Dispose();
+				}
+				if(this.timer_ != null)
+				{
+					this.timer_.Dispose();
 				}
 			}
 			base.Dispose( disposing );
@@ -690,7 +695,7 @@ namespace DalsaVio.VelraBex.Plugins
             }
             // When "hide unknown" is checked, UNDEFINED agents are left out of the list. They are
             // still counted by the callers, which only count non-UNDEFINED agents anyway.
-            if (this.checkBox1.Checked && host.status == eMonitoringAgentMode.UNDEFINED)
+            if (this.checkBox1.Enabled && this.checkBox1.Checked && host.status == eMonitoringAgentMode.UNDEFINED)
             {
                 return;
             }
