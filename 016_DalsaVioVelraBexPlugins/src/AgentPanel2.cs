@@ -253,8 +253,8 @@ namespace DalsaVio.VelraBex.Plugins
 		#region threads
 
 		/// <summary>
-		/// Stops a running monitoring pass, if any, and clears the handle so a later Elapsed can
-		/// start a fresh one.
+		/// Stops the timer and a running monitoring pass, if any, and clears the handle so a later
+		/// start can run a fresh one.
 		/// </summary>
 		public void Destroy()
 		{
@@ -263,6 +263,10 @@ namespace DalsaVio.VelraBex.Plugins
 			{
 				_agentThread.Abort();
 				_agentThread = null;
+			}
+			if (_timer != null)
+			{
+				_timer.Stop();
 			}
 		}
 
@@ -1074,6 +1078,13 @@ namespace DalsaVio.VelraBex.Plugins
 			{
 				Logger.Instance.LogUserMessage(Messages.GetString("An error occurred during the procedure.", true), eMessageSeverity.error);
 				Logger.Instance.ShowException(ex, Logger.eLogMode.TraceAndMessageBox);
+			}
+			finally
+			{
+				if (!this.toolBarExButtonRealTime.Enabled && this._timer != null)
+				{
+					this._timer.Start();
+				}
 			}
 		}
 
