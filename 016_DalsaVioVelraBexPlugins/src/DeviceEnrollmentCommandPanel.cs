@@ -152,10 +152,10 @@ namespace DalsaVio.VelraBex.Plugins
 
 		public override void Destroy()
 		{
-			if(_directoryUserDao != null)
+			if(_directoryUserDao != null && !ReferenceEquals(_directoryUserDao, Core.Instance.DirectoryConnection))
 			{
-				// The DAO can be the console's shared directory connection, which is then disposed
-				// here as well.
+				// The DAO can be the console's shared directory connection, which is left open
+				// here.
 				_directoryUserDao.Dispose();
 			}
 			base.Destroy();
