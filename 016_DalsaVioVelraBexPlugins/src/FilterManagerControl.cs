@@ -210,7 +210,8 @@ namespace DalsaVio.VelraBex.Plugins
 						{
 							FilterChanged(_Identifications,null);
 						}
-						else if (String.Compare(_ParentDeviceIDs.ToFilterString("OR",false),_DeviceIDs.ToFilterString("OR",false)) != 0)
+						else if (_ParentDeviceIDs != null && _DeviceIDs != null &&
+									String.Compare(_ParentDeviceIDs.ToFilterString("OR",false),_DeviceIDs.ToFilterString("OR",false)) != 0)
 						{
 							FilterChanged(_DeviceIDs,null);
 						}
