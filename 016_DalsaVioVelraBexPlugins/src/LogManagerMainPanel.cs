@@ -2038,7 +2038,7 @@ using DalsaVio.VelraBex.Services;
 			}
 			
 			int insertionIndex = collection.Count;
-			if (paramToInsertBefore != null)
+			if (paramToInsertBefore != null && collection.IndexOf(paramToInsertBefore) >= 0)
 			{
 				insertionIndex = collection.IndexOf(paramToInsertBefore);
 			}
