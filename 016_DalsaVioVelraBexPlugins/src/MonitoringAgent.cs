@@ -274,7 +274,7 @@ namespace DalsaVio.VelraBex.Plugins
 				// OS_database. A version of 0, meaning not yet set, uses the current table. A code
 				// missing from the chosen table makes the indexer throw KeyNotFoundException, and
 				// OS and OS_database then keep their old values.
-				if (soft_version == 0 || soft_version >= 7.2)
+				if (soft_version == 0 || soft_version >= 7.2f)
 				{
 					// The high nibble selects the system and the low nibble the service pack. For
 					// example, 0x23 gives system code 0x20 and service pack 3. Windows 2000 exists
