@@ -2789,7 +2789,7 @@ namespace DalsaVio.VelraBex.Plugins
 
                 object newObj = GetValueFromPropertyInfo(newFilterParams, pi);
 
-                if (!Compare(oldObj, newObj, item, pi))
+                if ((null != oldObj) && (null != newObj) && !Compare(oldObj, newObj, item, pi))
                 {
                     SkyDiffItem parent = diffItem.Parent.Children.Find(delegate(SkyDiffItem s)
                     {
@@ -2938,14 +2938,17 @@ namespace DalsaVio.VelraBex.Plugins
             {
                 FilterParams op1a = GetFilterParams(op1.Identifier, oldSublist);
 
-                removedOrAdded.Add(oldSublist.IndexOf(op1a));
+                if (null != op1a)
+                {
+                    removedOrAdded.Add(oldSublist.IndexOf(op1a));
+                }
             }
 
             foreach (FilterParams op1 in newSublit)
             {
                 if (null == GetFilterParams(op1.Identifier, oldSublist))
                 {
-                    removedOrAdded.Add(oldSublist.IndexOf(op1));
+                    removedOrAdded.Add(newSublit.IndexOf(op1));
                 }
             }
 
