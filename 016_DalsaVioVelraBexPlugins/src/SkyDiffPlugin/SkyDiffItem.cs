@@ -54,6 +54,8 @@ namespace DalsaVio.VelraBex.Plugins.SkyDiffPlugin
             NewValue = itemToCopy.NewValue;
             ItemType = itemToCopy.ItemType;
             ItemTypeConverter = itemToCopy.ItemTypeConverter;
+            Action = itemToCopy.Action;
+            _displayText = itemToCopy.DisplayText;
             // Icons and Rank are copied through their backing fields, so the copy keeps whatever
             // the source held, including null.
             _iconId = itemToCopy.IconId;
