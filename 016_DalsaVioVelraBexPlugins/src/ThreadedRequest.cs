@@ -503,7 +503,7 @@ namespace DalsaVio.VelraBex.Plugins
 				{
 				if (db_client.ExecuteSelect(data_set, query) == false)
 					return false;
-				ExportQueryBuilder.ExportAlerts(data_set, filename);
+				return ExportQueryBuilder.ExportAlerts(data_set, filename);
 				}
 			}
 			catch (System.Exception exc) { DalsaVio._Utils.Logger.Instance.ShowException(exc); }
@@ -518,8 +518,7 @@ namespace DalsaVio.VelraBex.Plugins
 					return false;
 
 				string query = BuildExportAlerts();
-				_AlertsToFilename(mon_db.Connection, query, filename);
-				return true;
+				return _AlertsToFilename(mon_db.Connection, query, filename);
 			}
 			catch (System.Exception exc) { DalsaVio._Utils.Logger.Instance.ShowException(exc); }
 			return false;
