@@ -590,7 +590,7 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.Dashboard
 
                 // Rows whose count is null are skipped. They add nothing to the total and get no
                 // point.
-                if (cpt != null)
+                if (cpt != null && cpt != DBNull.Value)
                 {
                     double value = Convert.ToDouble(cpt.ToString());
 
