@@ -51,8 +51,8 @@ namespace DalsaVio.VelraBex._Types
 			ApplicationRuleCollection rules = new ApplicationRuleCollection();
 			foreach (Rule r in this)
 			{
-				// Reads ParentRuleGroup.State, so every rule must belong to a group.
-				if (r.ParentRuleGroup.State != eState.Disabled && r.State != eState.Disabled && r is ApplicationRule)
+				// A rule with no parent group is skipped.
+				if (r.ParentRuleGroup != null && r.ParentRuleGroup.State != eState.Disabled && r.State != eState.Disabled && r is ApplicationRule)
 				{
 					if ((r as ApplicationRule).LaunchAllowed == eLaunchAllowedDenied.Denied) {
 						BlockedRules.Add (new BlockRule ((r as ApplicationRule).ApplicationName.ApplicationRealFilename , r.Rid, (r as ApplicationRule).Lid.Lid));

@@ -70,8 +70,8 @@ namespace DalsaVio.VelraBex._Types
       foreach (Rule rule in this)
       {
         // A rule counts as active only when both it and its parent group are enabled; a rule with
-        // no parent group would throw here.
-        if (rule.ParentRuleGroup.State != eState.Disabled
+        // no parent group is skipped.
+        if (rule.ParentRuleGroup != null && rule.ParentRuleGroup.State != eState.Disabled
             && rule.State != eState.Disabled
             && rule is TrustedApplication)
         {
