@@ -482,7 +482,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Monitoring
                     if (!db_client.ExecuteSelect(data_set, query))
                         return false;
 
-                    ExportQueryBuilder.ExportAlerts(data_set, filename);
+                    return ExportQueryBuilder.ExportAlerts(data_set, filename);
                 }
             }
             catch (Exception e)
@@ -503,8 +503,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.ExtXPPanels.Monitoring
                     return false;
 
                 string query = this.BuildExportAlerts();
-                _AlertsToFilename(dbMgr.Connection, query, filename);
-                return true;
+                return _AlertsToFilename(dbMgr.Connection, query, filename);
             }
             catch (Exception e)
             {
