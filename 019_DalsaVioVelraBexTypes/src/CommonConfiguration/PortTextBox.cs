@@ -34,9 +34,10 @@ namespace DalsaVio.VelraBex.Types.CommonConfiguration
             {
                 string st;
                 st = this.Text.Remove(selectStart, selectlen);
-                this.Text = st.Insert(selectStart, e.KeyChar.ToString());
+                this.Text = e.KeyChar == 8 ? st : st.Insert(selectStart, e.KeyChar.ToString());
                 e.Handled = true;
-                ++selectStart;
+                if (e.KeyChar != 8)
+                    ++selectStart;
             }
             else
             {
@@ -90,9 +91,12 @@ namespace DalsaVio.VelraBex.Types.CommonConfiguration
                 return;
             }
 
-            // MaxLength is 5, so this parse cannot overflow int. For example, "70000" becomes
-            // "65535".
-            if (int.Parse(this.Text, CultureInfo.CurrentCulture) > 65535)
+            // Text that is not a number (pasted) restores the default. For example, "70000"
+            // becomes "65535".
+            int port;
+            if (!int.TryParse(this.Text, NumberStyles.Integer, CultureInfo.CurrentCulture, out port))
+                this.Text = _default;
+            else if (port > 65535)
             {
                 this.Text = ((ushort)65535).ToString(CultureInfo.CurrentCulture);
                 this.SelectionStart = this.Text.Length;
@@ -143,8 +147,10 @@ namespace DalsaVio.VelraBex.Types.CommonConfiguration
                     e.Handled = true;
                     // Reformatting through int drops leading zeros and clamps. "6553" followed by
                     // "9" gives 65539, which is shown as "65535".
-                    int val = int.Parse(fullstr, CultureInfo.CurrentCulture);
-                    if (val > 65535)
+                    int val;
+                    if (!int.TryParse(fullstr, NumberStyles.Integer, CultureInfo.CurrentCulture, out val))
+                        this.Text = fullstr;
+                    else if (val > 65535)
                     {
                         this.Text = ((ushort)65535).ToString(CultureInfo.CurrentCulture);
                         this.SelectionStart = this.Text.Length;
