@@ -450,32 +450,31 @@ namespace DalsaVio.VelraBex.Types.CommonConfiguration
             Regex reDiKeywords = new Regex("^\\s*(\\d+)\\s*" + "dia(s)".ToLower().Replace("(", "\\(").Replace(")", "\\)") + ".*$");
 
             if (reDKeywords.IsMatch(time.ToLower())){
-                // The regex tests the lower-cased string but IndexOf searches the original, so the
-                // keyword must appear in the exact case used here.
-                string d = time.Substring(0, time.IndexOf("day(s)")).Trim();
+                // The regex tests the lower-cased string, so IndexOf ignores case as well.
+                string d = time.Substring(0, time.IndexOf("day(s)", StringComparison.OrdinalIgnoreCase)).Trim();
                 // Writes the field directly, skipping the 365 clamp of the Days setter.
                 _days = int.Parse(d);
-                time = time.Substring(time.IndexOf("day(s)") + "day(s)".Length).Trim();
+                time = time.Substring(time.IndexOf("day(s)", StringComparison.OrdinalIgnoreCase) + "day(s)".Length).Trim();
             }
             else if (reJKeywords.IsMatch(time.ToLower())){
-                string j = time.Substring(0, time.IndexOf("jour(s)")).Trim();
+                string j = time.Substring(0, time.IndexOf("jour(s)", StringComparison.OrdinalIgnoreCase)).Trim();
                 _days = int.Parse(j);
-                time = time.Substring(time.IndexOf("jour(s)") + "jour(s)".Length).Trim();
+                time = time.Substring(time.IndexOf("jour(s)", StringComparison.OrdinalIgnoreCase) + "jour(s)".Length).Trim();
             }
             else if (reDEKeywords.IsMatch(time.ToLower())){
-                string de = time.Substring(0, time.IndexOf("Tag(e)")).Trim();
+                string de = time.Substring(0, time.IndexOf("Tag(e)", StringComparison.OrdinalIgnoreCase)).Trim();
                 _days = int.Parse(de);
-                time = time.Substring(time.IndexOf("Tag(e)") + "Tag(e)".Length).Trim();
+                time = time.Substring(time.IndexOf("Tag(e)", StringComparison.OrdinalIgnoreCase) + "Tag(e)".Length).Trim();
             }
             else if (reDaKeywords.IsMatch(time.ToLower())){
-                string da = time.Substring(0, time.IndexOf("día(s)")).Trim();
+                string da = time.Substring(0, time.IndexOf("día(s)", StringComparison.OrdinalIgnoreCase)).Trim();
                 _days = int.Parse(da);
-                time = time.Substring(time.IndexOf("día(s)") + "día(s)".Length).Trim();
+                time = time.Substring(time.IndexOf("día(s)", StringComparison.OrdinalIgnoreCase) + "día(s)".Length).Trim();
             }
             else if (reDiKeywords.IsMatch(time.ToLower())){
-                string di = time.Substring(0, time.IndexOf("Dia(s)")).Trim();
+                string di = time.Substring(0, time.IndexOf("Dia(s)", StringComparison.OrdinalIgnoreCase)).Trim();
                 _days = int.Parse(di);
-                time = time.Substring(time.IndexOf("Dia(s)") + "Dia(s)".Length).Trim();
+                time = time.Substring(time.IndexOf("Dia(s)", StringComparison.OrdinalIgnoreCase) + "Dia(s)".Length).Trim();
             }
             // Nothing left after the day keyword means only days were given.
             if (String.IsNullOrEmpty(time))
