@@ -61,9 +61,9 @@ namespace DalsaVio.VelraBex.Plugins
 		
 		public const string Dest1 = "[Dest1]";
 		/// <summary>
-		/// Dest2 maps to the same column text as Dest1.
+		/// The second destination column.
 		/// </summary>
-		public const string Dest2 = "[Dest1]";
+		public const string Dest2 = "[Dest2]";
 		public const string Size = "[Size]";
 		public const string ClassId = "[ClassID]";
 		public const string EnrollmentState = "[EnrollmentState]";

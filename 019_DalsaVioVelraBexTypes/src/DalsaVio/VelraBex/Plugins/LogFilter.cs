@@ -175,8 +175,8 @@ namespace DalsaVio.VelraBex.Plugins
         public virtual string ToFilterString(bool colorize)
         {
             // A plain filter has no condition of its own. Its string is only its children's
-            // conditions, joined with an empty test word.
-            return Items.ToFilterString(string.Empty, colorize);
+            // conditions, joined with AND.
+            return Items.ToFilterString(FilterTest.And, colorize);
         }
 
         /// <summary>

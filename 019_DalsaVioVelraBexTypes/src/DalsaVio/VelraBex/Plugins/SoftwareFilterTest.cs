@@ -27,7 +27,7 @@ namespace DalsaVio.VelraBex.Plugins
 		#region properties 
 		[LocalizableCategory("Filter criteria", 0, "generic_action_settings")]
 		[LocalizableEnumTypeConverter(new string[] { "__g_column_action__", "__g_column_status__", "__g_column_type__", "__g_column_modname__", "__g_column_log__", "__g_column_username__", "__g_column_logmode__", "__g_column_ip__", "__g_column_hostname__",  "__g_column_ad__", "__g_column_hostid__"}, typeof(ESoftwareInfo), typeof(GenericEnumTypeConverter))]
-		[EnumDisplayControl(typeof(ENetworkInfo), typeof(EnumDisplayControl))]
+		[EnumDisplayControl(typeof(ESoftwareInfo), typeof(EnumDisplayControl))]
 		[LocalizableName("Type")]
 		[Rank(1)]
 		public ESoftwareInfo Info
