@@ -101,8 +101,11 @@ namespace DalsaVio.VelraBex.Types.HostConfiguration.Editors
 		{
 			Create( host, EHostAddressTypes.All, EHostAddressTypes.All, false );
 
-			this.radioButtonAll.Checked = true;
-			this.buttonExOK.Enabled = true;
+			if ( this._Hosts.Count == 0 )
+			{
+				this.radioButtonAll.Checked = true;
+				this.buttonExOK.Enabled = true;
+			}
 		}
 
 		public HostCollectionEditor( HostCollection host, EHostAddressTypes type, EHostAddressTypes checkedType )
