@@ -731,7 +731,6 @@ namespace DalsaVio.VelraBex.Types.Monitoring.Logs.Resources
             position++;
           } while (result && position < 15);
 
-          ConcatOption(ms, _options[15].ToString(), optionCount, position);
           bytes = System.Text.Encoding.UTF8.GetBytes("\"");
           ms.Write(bytes, 0, bytes.Length);
           ms.WriteByte(_specialBlock);
