@@ -204,8 +204,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeR
 
         /// <summary>
         /// Allowed rules sort after all other rights. Comparing to a rule of another type returns
-        /// 0. When the argument is Allowed and this rule is not, the result is 0 rather than -1, so
-        /// this ordering is not symmetric.
+        /// 0.
         /// </summary>
         public override int CompareTo(ApplicationConfBase conf)
         {
@@ -217,7 +216,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeR
             //management of allow execute (exception to the sorted list) ...
             if ((afc.FileRight == FileEnums.EFileRight.Allowed) && (FileRight != FileEnums.EFileRight.Allowed))
             {
-              return 0;
+              return -1;
             }
             if ((FileRight == FileEnums.EFileRight.Allowed) && (afc.FileRight != FileEnums.EFileRight.Allowed))
             {

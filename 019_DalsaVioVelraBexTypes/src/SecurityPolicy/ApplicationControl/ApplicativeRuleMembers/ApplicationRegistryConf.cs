@@ -340,8 +340,8 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeR
 		
 		
 		/// <summary>
-		/// Orders by key-name length only. A longer own name gives 1, and every other case gives 0,
-		/// including a non-registry argument.
+		/// Orders by key-name length only. A longer own name gives 1, a shorter one -1, and every
+		/// other case gives 0, including a non-registry argument.
 		/// </summary>
 		public override int CompareTo(ApplicationConfBase conf)
 		{
@@ -360,7 +360,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeR
 				{
 					return 1;
 				}
-				return 0;
+				return from.KeyName.Length > KeyName.Length ? -1 : 0;
 			}
 			
 			if( from.KeyName.Length < KeyName.Length)
@@ -368,7 +368,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeR
 				return 1;
 			}
 			
-			return 0;
+			return from.KeyName.Length > KeyName.Length ? -1 : 0;
 		}
 	}
 }
