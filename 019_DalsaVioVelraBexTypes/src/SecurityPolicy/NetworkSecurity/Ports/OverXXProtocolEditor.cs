@@ -437,7 +437,6 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.Ports {
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Activated += new System.EventHandler(this.OverXXProtocolEditor_Activated);
 			this.Load += new System.EventHandler(this.ListViewEx1_Load);
-			this.Click += new System.EventHandler(this.ButtonExReplace_Click);
 			this.panelButtons.ResumeLayout(false);
 			this.panelMain.ResumeLayout(false);
 			this.groupBoxContainer1.ResumeLayout(false);
