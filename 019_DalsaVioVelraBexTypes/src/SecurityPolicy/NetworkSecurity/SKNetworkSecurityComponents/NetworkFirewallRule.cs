@@ -194,7 +194,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecuri
 
         [SuppressMessage("Microsoft.Usage", "CA2227:CollectionPropertiesShouldBeReadOnly")]
         [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "IPSRC")]
-        [TypeConverter(typeof(IPDSTHostCollectionTypeConverter))]
+        [TypeConverter(typeof(IPSRCHostCollectionTypeConverter))]
         [Editor(typeof(HostCollectionTypeEditorIP), typeof(UITypeEditor))]
         [LocalizableName("__g_column_localip__")]
         [Rank(7)]
