@@ -26,14 +26,14 @@ namespace DalsaVio.VelraBex.Types.ServerConfiguration
 		}
 
 		/// <summary>
-		/// Copies the proxy and the interval into new instances. IsAVServer is not copied and keeps
-		/// its initial Off.
+		/// Copies the proxy and the interval into new instances, and IsAVServer without notifying.
 		/// </summary>
 		public ServerAntivirusConfiguration(ServerAntivirusConfiguration from)
 		{
 			if (from == null)
 				throw new ArgumentNullException("from");
 			this._proxy = new ProxyConfiguration(from._proxy);
+			this._isAVServer = from._isAVServer;
 			this.EnableUpdatesDownload = from.EnableUpdatesDownload;
 			this.DownloadInterval = new TimeValue(from.DownloadInterval);
 		}

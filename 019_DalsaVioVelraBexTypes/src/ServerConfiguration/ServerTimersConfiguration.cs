@@ -215,6 +215,7 @@ namespace DalsaVio.VelraBex.Types.ServerConfiguration
 				throw new ArgumentNullException("conf");
 			_Reconnect = conf.Reconnect;
 			_tokenRefresh = conf.TokenRefresh;
+			_clientCount = conf._clientCount;
 		}
 		
 		/// <summary>
