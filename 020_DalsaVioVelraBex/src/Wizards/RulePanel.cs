@@ -439,7 +439,7 @@ namespace DalsaVio.VelraBex.Wizards
 				foreach(PropertyListViewElement element in this.propertyListView1.SelectedLines)
 				{
 					Rule copiedrule = element.Tag as Rule;
-					this.TempRules.Add(copiedrule);
+					this.TempRules.Add(Activator.CreateInstance(copiedrule.GetType(), new object[]{ copiedrule }));
 				}
 				byte[] bytes = XmlUtils.SaveConfigurationToByteArray(this.TempRules);
 				// Alt+C puts the rules on the system clipboard as UTF-8 XML text, readable by
