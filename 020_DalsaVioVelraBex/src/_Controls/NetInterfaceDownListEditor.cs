@@ -189,6 +189,7 @@ namespace DalsaVio.VelraBex._Controls
 				// Loading
 				foreach (string file in filenames)
 				{
+					temp.Clear();
 					XmlUtils.LoadConfiguration(temp, file);
 
 					// Ajout en fin
