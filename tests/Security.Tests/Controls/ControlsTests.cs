@@ -131,6 +131,31 @@ namespace Security.Tests.Controls
 		}
 
 		[Fact]
+		public void ButtonEx_TakesAZeroSizeInACollapsedPanel()
+		{
+			using (var button = new ButtonEx())
+			{
+				button.Width = 0;
+				button.Size = new System.Drawing.Size(75, 0);
+				button.Size = new System.Drawing.Size(75, 23);
+			}
+		}
+
+		[Fact]
+		public void TimeSpanControl_HoldsTheCustomRangeAndHidesAbsolutesOnRequest()
+		{
+			using (var span = new DalsaVio.VelraBex._Controls.TimeSpanControl())
+			{
+				span.DalsaVioTimeSpan = DalsaVio.VelraBex.Types.CommonConfiguration.Enums.ETimeSpan.Custom;
+				Assert.True(span.Controls["_EndDateTimePicker"].Bottom <= span.Height, "height: " + span.Height);
+
+				span.HideAbsolutes = true;	// as the log monitor's automatic refresh sets it
+				Assert.False(span.Controls["Today_radioButton"].Enabled);
+				Assert.False(span.Controls["Specify_radioButton"].Enabled);
+			}
+		}
+
+		[Fact]
 		public void PropertyGridView_ShowsTheNamedPropertiesInRankOrder()
 		{
 			using (var grid = new PropertyGridView { ShowClassHeader = false })

@@ -144,6 +144,31 @@ namespace Security.Tests.Services012
 		}
 
 		[Fact]
+		public void AgentGroupUpdatedManyTimesIsStillRead()
+		{
+			Logger.Instance.Create("ServicesTests.log", Logger.eLogMode.LogFile);
+			var database = new RecordingDatabase("sk_agent_groups_get_without_data");
+			var rows = new System.Data.DataTable();
+			foreach (string column in new[] { "guid", "name", "rank", "version", "createDate", "updateDate", "lockOwner", "groupAttributes", "accessState" })
+				rows.Columns.Add(column, column == "guid" ? typeof(Guid) : column.EndsWith("Date") ? typeof(DateTime) : typeof(object));
+			var group = new SKAgentGroup { Guid = Guid.NewGuid(), Name = "old" };
+			rows.Rows.Add(group.Guid, "Office", 1, 40000L, DateTime.UtcNow, DateTime.UtcNow, string.Empty, (byte)0, (byte)0);
+			database.Tables["sk_agent_groups_get_without_data"] = rows;
+			IDatabaseClient previous = Core.Instance.DatabaseConnection;
+			Core.Instance.DatabaseConnection = database.Client;
+			try
+			{
+				Assert.True(AgentGroup.RefreshFromDatabase(group));
+				Assert.Equal("Office", group.Name);
+				Assert.Equal(40000L, group.Version);
+			}
+			finally
+			{
+				Core.Instance.DatabaseConnection = previous;
+			}
+		}
+
+		[Fact]
 		public void PolicyNameWithFileSystemCharactersIsRefused()
 		{
 			Assert.True((bool)Gpo.IsGpoNameValid("Base policy"));
