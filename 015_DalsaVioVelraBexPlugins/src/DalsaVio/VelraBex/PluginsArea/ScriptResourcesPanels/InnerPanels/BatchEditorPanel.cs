@@ -507,6 +507,7 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
                 foreach (SKGpo statement in statements)
                 {
                     var names = statement.Name.Split(separators, 2, StringSplitOptions.None);
+                    ToolStripItemCollection parentItems = item.DropDownItems;
                     if (names.Length == 2)
                     {
                         ToolStripMenuItem groupItem = null;
@@ -521,38 +522,23 @@ namespace DalsaVio.VelraBex.PluginsArea.ScriptResourcesPanels.InnerPanels
                             item.DropDownItems.Add(groupItem);
                             groups[names[0]] = groupItem;
                         }
-                        ToolStripMenuItem submi = new ToolStripMenuItem(names[1]);
-                        submi.Tag = statement;
-                        Guid groupedGuid = statement.Guid;
-                        StringBuilder groupedCircularRef = null;
-                        if (Gpo.DoesStatementMakeCircularDependency(CurrentGpo, ref groupedGuid, ref groupedCircularRef))
-                        {
-                            submi.Enabled = false;
-                        }
-                        else
-                        {
-                            submi.Click += AddTestHandler;
-                        }
-                        groupItem.DropDownItems.Add(submi);
+                        parentItems = groupItem.DropDownItems;
+                    }
+                    ToolStripMenuItem submi = new ToolStripMenuItem(names.Length == 2 ? names[1] : statement.Name);
+                    submi.Tag = statement;
+                    Guid GUID = statement.Guid;
+                    StringBuilder CircularRef = null;
+                    // An entry whose reference would form a cycle with the current gpo stays
+                    // visible but greyed out and gets no click handler.
+                    if (Gpo.DoesStatementMakeCircularDependency(CurrentGpo, ref GUID, ref CircularRef))
+                    {
+                        submi.Enabled = false;
                     }
                     else
                     {
-                        ToolStripMenuItem submi = new ToolStripMenuItem(statement.Name);
-                        submi.Tag = statement;
-                        Guid GUID = statement.Guid;
-                        StringBuilder CircularRef = null;
-                        // An entry whose reference would form a cycle with the current gpo stays
-                        // visible but greyed out and gets no click handler.
-                        if (Gpo.DoesStatementMakeCircularDependency(CurrentGpo, ref GUID, ref CircularRef))
-                        {
-                            submi.Enabled = false;
-                        }
-                        else
-                        {
-                            submi.Click += AddTestHandler;
-                        }
-                        item.DropDownItems.Add(submi);
+                        submi.Click += AddTestHandler;
                     }
+                    parentItems.Add(submi);
                 }
                 groups.Clear();
             }
