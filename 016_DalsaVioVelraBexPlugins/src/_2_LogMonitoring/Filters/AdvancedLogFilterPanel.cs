@@ -398,9 +398,12 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.Filters
 			{
 				// Retrieve current filter type
 				AdvancedFilterPanelRequestFilterTestEventArgs args = new AdvancedFilterPanelRequestFilterTestEventArgs();
-				_RequestNewFilterTest(this, args);
+				if (_RequestNewFilterTest != null)
+					_RequestNewFilterTest(this, args);
 				// The handler is asked for a new test only to learn which test type this panel
 				// works with; the test it returns is never added to the tree.
+				if (args.CurrentFilterTest == null)
+					return;
 				Type currentFilterTestType = args.CurrentFilterTest.GetType();
 
 				// The imported file is judged by the first test found depth-first, so later tests
@@ -552,6 +555,8 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.Filters
 
 			// Dropping onto empty space or onto the dragged node itself does nothing.
 			if(hit == null || hit.Node == null || hit.Node == dragNode) { return; }
+			for (TreeNode ancestor = hit.Node.Parent; ancestor != null; ancestor = ancestor.Parent)
+				if (ancestor == dragNode) { return; }
 
 			LogFilter dropFilter = hit.Node.Tag as LogFilter;
 			if (dropFilter == null) return;
