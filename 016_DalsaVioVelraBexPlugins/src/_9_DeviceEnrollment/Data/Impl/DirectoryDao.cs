@@ -284,20 +284,40 @@ namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment.Data.Impl
                 int k = dn.IndexOf('=', i);
                 // A DN with no '=' is returned unchanged.
                 if (k < 0) return dn; // invalid DN
-                int j = dn.IndexOf(',', k + 1);
+                int j = IndexOfUnescapedComma(dn, k + 1);
                 if (j < 0)
                 {
-                    builder.Append(dn, k + 1, dn.Length - k - 1);
+                    AppendUnescaped(builder, dn, k + 1, dn.Length - k - 1);
                     break;
                 }
                 else
                 {
-                    builder.Append(dn, k + 1, j - k - 1);
+                    AppendUnescaped(builder, dn, k + 1, j - k - 1);
                     builder.Append(dn[i] == 'D' && dn[i + 1] == 'C' ? '.' : '/');
                     i = j + 1;
                 }
             }
             return builder.ToString();
+        }
+
+        private static int IndexOfUnescapedComma(string dn, int start)
+        {
+            for (int p = start; p < dn.Length; p++)
+            {
+                if (dn[p] == '\\') p++;
+                else if (dn[p] == ',') return p;
+            }
+            return -1;
+        }
+
+        private static void AppendUnescaped(StringBuilder builder, string dn, int start, int count)
+        {
+            int end = start + count;
+            for (int p = start; p < end; p++)
+            {
+                if (dn[p] == '\\' && p + 1 < end) p++;
+                builder.Append(dn[p]);
+            }
         }
     }
 }
