@@ -157,6 +157,11 @@ namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment
                 var enrollments = await Task.Run(() => _deviceEnrollmentSrv.SearchEnrollments(filter));
                 FillResults(enrollments);
             }
+            catch (Exception ex)
+            {
+                Logger.Instance.LogUserMessage(ex.Message, eMessageSeverity.eDanger);
+                Logger.Instance.ShowException(ex, Logger.eLogMode.eUserAndLog);
+            }
             finally
             {
                 buttonSearch.Enabled = true;
