@@ -97,6 +97,8 @@ namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment
             if (e.Error != null)
             {
                 MessageBox.Show(e.Error.Message);
+                searchInfoLabel.Visible = false;
+                enableAllButtons();
                 return;
             }
             
