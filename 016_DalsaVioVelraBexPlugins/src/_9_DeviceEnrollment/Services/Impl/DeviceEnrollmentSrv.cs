@@ -145,20 +145,29 @@ namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment.Services.Impl
             }
             else
             {
+                bool databaseEnrollFailed = false;
                 try
                 {
                     // If the database enroll reports false, the file-system enrollment is undone
-                    // but State is still set to Enrolled and no exception is raised.
+                    // and an exception is raised.
                     if (!_deviceEnrollmentDao.Enroll(enrollment))
                     {
                         _enrollmentFileDao.Revoke(enrollment);
+                        databaseEnrollFailed = true;
                     }
-                    enrollment.State = DeviceEnrollmentStates.Enrolled;
+                    else
+                    {
+                        enrollment.State = DeviceEnrollmentStates.Enrolled;
+                    }
                 }
                 catch
                 {
                     _enrollmentFileDao.Revoke(enrollment);
                     throw;
+                }
+                if (databaseEnrollFailed)
+                {
+                    throw new InvalidOperationException(Messages.GetString("__g_enrollment_enrollment_failed__"));
                 }
             }
             Server.NotifyServerRessourcesChange();
@@ -232,7 +241,9 @@ namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment.Services.Impl
             // the same DeviceIdentifier would make this throw.
             var currentPreEnrolledDevices = _deviceEnrollmentDao.GetCurrentPreEnrolledDevices();
             // Map enrollment by device identifier
-            var mapDeviceById = currentPreEnrolledDevices.ToDictionary(
+            var mapDeviceById = currentPreEnrolledDevices
+                .Where(x => DeviceIdentifier.FromFullIdentifier(x.KeyId) != null)
+                .ToDictionary(
                 x => DeviceIdentifier.FromFullIdentifier(x.KeyId),
                 x => x);
 
