@@ -69,8 +69,8 @@ namespace DalsaVio.VelraBex.Reporting
 
         #region Event Management
         /// <summary>
-        /// The dashboard raises this when generation completes, and it is the only place the busy
-        /// flag is reset.
+        /// The dashboard raises this when generation completes, and it resets the busy flag; a
+        /// failed generation resets it in GenerateReport instead.
         /// </summary>
         void dashBoard1_OnEndGenerate(DashBoard dashBoard)
         {
@@ -127,7 +127,7 @@ namespace DalsaVio.VelraBex.Reporting
             }
 
             // Set before any chart work so that a VisibleChanged arriving mid-generation is
-            // ignored. It is cleared only by the dashboard's end-of-generate event, not here.
+            // ignored. It is cleared by the dashboard's end-of-generate event, or here when generation throws.
             this._isGenerating = true;
 
             // Layout is suspended while charts are rebuilt so the panel lays out once at the end.
@@ -152,6 +152,7 @@ namespace DalsaVio.VelraBex.Reporting
             catch (Exception ex)
             {
                 // exception reporting with code location info
+                this._isGenerating = false;
                 Logger.Instance.ShowException(ex, Logger.eLogMode.ExceptionAndCodeLocation, false);
             }
             finally
