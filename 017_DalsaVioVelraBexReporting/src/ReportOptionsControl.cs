@@ -548,7 +548,7 @@ namespace DalsaVio.VelraBex.Reporting
                 {
                     // Only the first id stored for the selected name is used.
                     Report.UserId = GetSelectedId(comboBoxUserName);
-                    Report.UserName = comboBoxUserName.SelectedItem.ToString();
+                    Report.UserName = comboBoxUserName.SelectedItem != null ? comboBoxUserName.SelectedItem.ToString() : Report.UserName;
                 }
                 else
                 {
