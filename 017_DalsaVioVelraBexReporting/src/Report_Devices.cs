@@ -128,10 +128,12 @@ namespace DalsaVio.VelraBex.Reporting
             {
                 if (label.Text == "0")
                     continue; //keep it
-                // Each Y-axis custom label is read back as a whole number of bytes, so
-                // Convert.ToInt64 throws if a label holds anything else. "0" is skipped above so
-                // the origin stays a bare zero instead of becoming a zero-bytes string.
-                long lvalue = Convert.ToInt64(label.Text);
+                // Each Y-axis custom label is read back as a whole number of bytes; a label that
+                // holds anything else, such as one already formatted, is left as it is. "0" is
+                // skipped above so the origin stays a bare zero instead of becoming a zero-bytes string.
+                long lvalue;
+                if (!long.TryParse(label.Text, out lvalue))
+                    continue;
                 label.Text = manager.FormatLabelCallBack(lvalue);
             }
         }
