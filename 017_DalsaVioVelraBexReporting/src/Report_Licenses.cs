@@ -365,6 +365,13 @@ namespace DalsaVio.VelraBex.Reporting
         {
             try
             {
+                if (chart1.InvokeRequired)
+                {
+                    var d = new ChartQueryProcessed(chart1Manager_AfterQueryProcessed);
+                    chart1.Invoke(d, new object[] {ds});
+                    return;
+                }
+
                 chart1.Series[0].Points.Clear();
                 if (!ChartManager.DataSetHasData(ds)) return;
 
