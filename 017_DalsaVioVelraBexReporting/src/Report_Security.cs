@@ -368,9 +368,13 @@ namespace DalsaVio.VelraBex.Reporting
 							chart.Legends[0].CustomItems[pointLegendIndex].BorderWidth = 2;
 							if (chart.Legends.Count == 2 && chart.Legends[1].Enabled)
 							{
-								chart.Legends[1].CustomItems[pointLegendIndex].BackGradientEndColor = Color.White;
-								chart.Legends[1].CustomItems[pointLegendIndex].BackHatchStyle = ChartHatchStyle.BackwardDiagonal;
-								chart.Legends[1].CustomItems[pointLegendIndex].BorderWidth = 2;
+								LegendItem valueItem = Report_Security.FindLegendItemByPoint(chart.Legends[1], hoveredPoint);
+								if (valueItem != null)
+								{
+									valueItem.BackGradientEndColor = Color.White;
+									valueItem.BackHatchStyle = ChartHatchStyle.BackwardDiagonal;
+									valueItem.BorderWidth = 2;
+								}
 							}
 						}
 					}
@@ -407,9 +411,13 @@ namespace DalsaVio.VelraBex.Reporting
 								// its match in legend 0, and hovering a category entry highlights
 								// its match in legend 1.
 								int legendNumber = (hoveredItem.Legend.Title == Messages.GetString("values", true)) ? 0 : 1;
-								chart.Legends[legendNumber].CustomItems[itemLegendIndex].BackGradientEndColor = Color.White;
-								chart.Legends[legendNumber].CustomItems[itemLegendIndex].BackHatchStyle = ChartHatchStyle.BackwardDiagonal;
-								chart.Legends[legendNumber].CustomItems[itemLegendIndex].BorderWidth = 2;
+								LegendItem matchItem = Report_Security.FindLegendItemByPoint(chart.Legends[legendNumber], itemPoint);
+								if (matchItem != null)
+								{
+									matchItem.BackGradientEndColor = Color.White;
+									matchItem.BackHatchStyle = ChartHatchStyle.BackwardDiagonal;
+									matchItem.BorderWidth = 2;
+								}
 							}
 						}
 					}
@@ -423,6 +431,18 @@ namespace DalsaVio.VelraBex.Reporting
 			{
 				Logger.Instance.ShowException(ex, Logger.eLogMode.MessageBox, false);
 			}
+		}
+
+		private static LegendItem FindLegendItemByPoint(Legend legend, DataPoint point)
+		{
+			foreach (LegendItem item in legend.CustomItems)
+			{
+				if (item.Tag == point)
+				{
+					return item;
+				}
+			}
+			return null;
 		}
 
 		public void AddItemsLoLegendData(Chart chart, Series serie, Legend legend, DataSet ds)
