@@ -243,9 +243,9 @@ namespace DalsaVio.VelraBex.Reporting
 
                 this._panelDashBoard.Body.StartDate = startDate;
                 this._panelDashBoard.Body.EndDate = endDate;
-                // Only the day of the month is compared, so a start date exactly one month earlier
-                // also counts as realtime.
-                this._panelDashBoard.Body.IsRealtime = startDate.Day == DateTime.Today.Day;
+                // The full calendar date is compared, so only a start date of today counts as
+                // realtime.
+                this._panelDashBoard.Body.IsRealtime = startDate.Date == DateTime.Today;
                 this._panelDashBoard.Body.ReportPeriod = this.GetReportingPeriod(startDate, endDate);
                 // Negative user ids, and null host or device names, leave the body's previous
                 // values in place, so a filter from an earlier run can carry over.
@@ -669,6 +669,8 @@ namespace DalsaVio.VelraBex.Reporting
 
 					this._panelDashBoard.Body.SuspendLayout();
 
+					try
+					{
 					if(r_csv != null)
 					{
 						r_csv.SaveDashboardAsCSV(dlg.FileName);
@@ -677,9 +679,16 @@ namespace DalsaVio.VelraBex.Reporting
 					{
 						this._panelDashBoard.SaveDashBoardAsImage(dlg.FileName);
 					}
-
+					}
+					catch(Exception ex)
+					{
+						Logger.Instance.ShowException(ex, Logger.eLogMode.MessageBox, false);
+					}
+					finally
+					{
 					this._panelDashBoard.ResumeLayout();
 					this._panelDashBoard.Body.ResumeLayout();
+					}
 				}
 			}
         }
