@@ -72,6 +72,8 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.ActionTypes
 
         public ActionDownInterfaces(ActionDownInterfaces action) : base(action)
         {
+            _ListType = action._ListType;
+            _interfaceCollection = new NetInterfaceCollection(action._interfaceCollection);
         }
 
         [Browsable(false)]
