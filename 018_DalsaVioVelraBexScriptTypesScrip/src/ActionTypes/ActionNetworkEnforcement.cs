@@ -22,6 +22,7 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.ActionTypes
         public ActionNetworkEnforcement(ActionNetworkEnforcement action)
             : base(action)
         {
+            _NetworkState = action._NetworkState;
         }
 
         [EnumDisplayControl(typeof(ENetworkEnforcement), true)]
