@@ -50,7 +50,7 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.ActionTypes
         public override string Path
         {
             // Fixed XML path used when turning ReferenceGuid into a name and back.
-            get { return "gpo/Agent"; }
+            get { return BatchPath; }
         }
 
         [Browsable(false)]
