@@ -22,8 +22,8 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.ActionTypes
 			if (action == null)
 				throw new ArgumentNullException("action");
 
-			// Copies the source's Name, not its File.
-			File = action.Name;
+			// Copies the source's File.
+			File = action.File;
 		}
 		#endregion
 
