@@ -76,9 +76,9 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes.Antivirus
             if (test == null)
                 throw new System.ArgumentNullException("test");
 
-            // Assigns the field directly, skipping the clamp and the null check, so both copies
-            // share one TimeValue instance.
-            _Duration = test.Duration;
+            // Assigns the field directly, skipping the clamp and the null check; each copy gets
+            // its own TimeValue instance.
+            _Duration = new TimeValue(test.Duration);
         }
 
         public override void ToXmlCallBack(object sender, XmlTextWriter w)
