@@ -25,7 +25,8 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes.Registry
 			if (test == null) throw new ArgumentNullException("test");
 
 			ContentType = test.ContentType;
-			// The copy takes ContentType and Content, but not Name.
+			// The copy takes Name, ContentType and Content.
+			Name = test.Name;
 			Content = test.Content;
 		}
 		#endregion
