@@ -24,7 +24,7 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes.Registry
 			if (test == null) throw new ArgumentNullException("test");
 
 			RegRoot = test.RegRoot;
-			// RegistryRedirection is not copied, so a copy gets the default value.
+			RegistryRedirection = test.RegistryRedirection;
 			Path = test.Path;
 		}
 		#endregion
