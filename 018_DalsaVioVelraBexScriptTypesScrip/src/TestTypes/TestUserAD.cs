@@ -24,8 +24,8 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes
 		{
 			if (test == null) throw new ArgumentNullException("test");
 
-			// The copy leaves Name empty instead of taking test.Name.
-			Name = String.Empty;
+			// The copy takes the user name held by test.
+			Name = test.Name;
 		}
 		#endregion
 
