@@ -592,6 +592,9 @@ namespace DalsaVio.VelraBex.Types.AgentGroupConfiguration.Editors
         /// </summary>
         private void buttonOk_Click(object sender, EventArgs e)
         {
+            string previousValue = Entry.Value;
+            string previousDescription = Entry.Description;
+
             // Set Entry Value
             if (this.radioButtonIP.Checked)
                 Entry.Value = GetIPValue();
@@ -622,6 +625,8 @@ namespace DalsaVio.VelraBex.Types.AgentGroupConfiguration.Editors
                     // checks for the current mode, which also disables OK until that input is
                     // edited.
                     DialogResult = DialogResult.None;
+                    Entry.Value = previousValue;
+                    Entry.Description = previousDescription;
                     if (radioButtonIP.Checked)
                         SetErrorAndValidate(textBoxIP, DalsaVio._Localization.Messages.GetString("__g_duplicate_group_ip__", true));
                     else if (radioButtonRange.Checked)
