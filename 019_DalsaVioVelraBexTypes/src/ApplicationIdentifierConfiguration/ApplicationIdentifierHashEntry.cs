@@ -68,10 +68,11 @@ namespace DalsaVio.VelraBex.Types.ApplicationIdentifierConfiguration
             if (othersource == null)
                 throw new ArgumentException("You should copy from a ApplicationIdentifierHashEntry", "from");
             base.Copy(from);
-            // The hashes are deep-copied. The database counts are not copied, so a copy of an
-            // unloaded entry reports no hashes.
+            // The hashes are deep-copied, along with the database counts.
             HashList.Copy(othersource.HashList);
             HashLoaded = othersource.HashLoaded;
+            MD5DBCount = othersource.MD5DBCount;
+            SHA1DBCount = othersource.SHA1DBCount;
         }
 
         public override string ToString()
