@@ -828,12 +828,12 @@ namespace DalsaVio.VelraBex.Types.CipherConfiguration
             _enabledState = source._enabledState;
             _authenticationOnUnlock = source._authenticationOnUnlock;
 
-            // The collections are assigned by reference, so the new instance and source share the
-            // same encrypted and unencrypted path lists. The parent configuration and the implicit
-            // rules are not taken from source.
-            _encryptedPaths = source._encryptedPaths;
+            // The collections are copied, so the new instance gets its own encrypted and
+            // unencrypted path lists holding the same rule objects. The parent configuration and
+            // the implicit rules are not taken from source.
+            _encryptedPaths = new CipherEncryptedPathCollection(source._encryptedPaths);
             _secondaryAuth = source._secondaryAuth;
-            _unencryptedPaths = source._unencryptedPaths;
+            _unencryptedPaths = new CipherUnencryptedPathCollection(source._unencryptedPaths);
             _allowStopSync = source._allowStopSync;
             _filterSystemDisk = source._filterSystemDisk;
             _forceLogin = source._forceLogin;
