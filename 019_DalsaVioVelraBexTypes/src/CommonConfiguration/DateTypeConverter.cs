@@ -49,7 +49,7 @@ namespace DalsaVio.VelraBex.Types.CommonConfiguration
 		/// <returns>DateValue</returns>
 		public override object ConvertFromXmlString(ITypeDescriptorContext context, CultureInfo culture, object value)
 		{
-			return new DateValue(DateTime.Parse(value as string, DateTimeFormatInfo.InvariantInfo, DateTimeStyles.AssumeUniversal));
+			return new DateValue(DateTime.Parse(value as string, DateTimeFormatInfo.InvariantInfo, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal));
 		}
 		/// <summary>
 		/// Converts a time to its localized text representation.
