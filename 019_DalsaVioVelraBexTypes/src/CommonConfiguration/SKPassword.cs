@@ -18,7 +18,7 @@ namespace DalsaVio.VelraBex.Types.CommonConfiguration
 		/// <returns> A string representation of the password</returns>
 		public override string ToString()
 		{
-			return PasswordString.Length != 0 ? "******" : string.Empty;
+			return !string.IsNullOrEmpty(PasswordString) ? "******" : string.Empty;
 		}
 
 		/// <summary>
