@@ -76,9 +76,8 @@ namespace DalsaVio.VelraBex.Types
 		{
 			if (Value == null)
 				return base.GetHashCode();
-			// The base hash is mixed in, so entries with equal values can still have different
-			// hash codes.
-			return Value.GetHashCode() ^ base.GetHashCode();
+			// Entries with equal values have equal hash codes.
+			return Value.GetHashCode();
 		}
 
 		public override bool Equals(object obj)
