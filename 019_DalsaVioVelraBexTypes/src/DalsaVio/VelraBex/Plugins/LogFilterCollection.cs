@@ -84,9 +84,9 @@ namespace DalsaVio.VelraBex.Plugins
                         if (!string.IsNullOrEmpty(criteriumFilter))
                             sb.AppendFormat(CultureInfo.InvariantCulture, "{0} {1} ", criteriumFilter, test);
                     }
-                // TrimEnd strips trailing characters found in the set of a space plus the letters
-                // of test, so "A AND B AND " becomes "A AND B".
-                string filterString = sb.ToString().TrimEnd((" " + test + " ").ToCharArray());                
+                // The trailing space, test and space appended after the last condition are removed,
+                // so "A AND B AND " becomes "A AND B".
+                string filterString = sb.Length > 0 ? sb.ToString(0, sb.Length - (" " + test + " ").Length) : string.Empty;                
                 // The result is wrapped in parentheses, for example "(A AND B)". When no filter
                 // gives a condition, the result is an empty string.
                 return string.IsNullOrEmpty(filterString)? string.Empty: string.Format(CultureInfo.InvariantCulture, "({0})", filterString);
