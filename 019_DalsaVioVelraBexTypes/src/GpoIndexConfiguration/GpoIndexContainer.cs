@@ -214,7 +214,7 @@ namespace DalsaVio.VelraBex.Types.GpoIndexConfiguration
         {}
 
         /// <summary>
-        /// A null source yields an all-default object. ConditionVersion is not copied and stays 0.
+        /// A null source yields an all-default object.
         /// </summary>
         public GpoIndexDatabaseInfo(GpoIndexDatabaseInfo other)
         {
@@ -228,6 +228,7 @@ namespace DalsaVio.VelraBex.Types.GpoIndexConfiguration
             GpoType = other.GpoType;
             GpoGuid = other.GpoGuid;
             ConditionGuid = other.ConditionGuid;
+            ConditionVersion = other.ConditionVersion;
             Version = other.Version;
             GpoLinkId = other.GpoLinkId;
             LinkOrder = other.LinkOrder;
