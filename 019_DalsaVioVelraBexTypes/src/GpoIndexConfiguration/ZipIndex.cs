@@ -25,11 +25,11 @@ namespace DalsaVio.VelraBex.Types.GpoIndexConfiguration
 
         #region Constructors
         /// <summary>
-        /// The parameterless constructor leaves Files null, so code using it must check for null
-        /// before iterating.
+        /// The parameterless constructor starts Files as an empty collection.
         /// </summary>
         public ZipIndex()
         {
+            _files = new Collection<NameMD5Pono>();
         }
         public ZipIndex(Collection<NameMD5Pono> newFiles)
         {
