@@ -962,8 +962,8 @@ namespace DalsaVio.VelraBex.Types.HostConfiguration.Editors
 			{
 				DialogResult response       = DialogResult.Yes;
                 // Asks before adding the loopback address when the caller requested the localhost
-                // warning. Declining returns false, which keeps the dialog open. Hosts already
-                // added for earlier items stay in _Hosts.
+                // warning. Declining returns false, which keeps the dialog open; the OK handler
+                // then puts back the hosts _Hosts held before.
                 if (_LocalhostWarning && item == "127.0.0.1")
 				{
 					response = MessageBoxes.ShowQuestionYesNo(this, Messages.GetString("Warning! Agents installed on different hosts will not be able to communicate with the server. Do you want to continue?", true));
@@ -994,10 +994,13 @@ namespace DalsaVio.VelraBex.Types.HostConfiguration.Editors
 			{
 				// The prefix comes from _sla, so it reflects the last mask validation rather than
 				// re-parsing the mask text here.
-				Host host = new Host( HostCollection.GetAddress(this.textBoxSubnet.Text ) + "/" + this._sla );
-				host.Type = EHostType.Subnet;
-				this._Hosts.Clear();
-				this._Hosts.Add( host );
+				if ( this.textBoxSubnet.Text.Trim().Length > 0 )
+				{
+					Host host = new Host( HostCollection.GetAddress(this.textBoxSubnet.Text ) + "/" + this._sla );
+					host.Type = EHostType.Subnet;
+					this._Hosts.Clear();
+					this._Hosts.Add( host );
+				}
 			}
 			else if ( this.radioButtonIP.Checked )
 			{
@@ -1022,10 +1025,23 @@ namespace DalsaVio.VelraBex.Types.HostConfiguration.Editors
 
 		private void buttonExOK_Click( object sender, System.EventArgs e )
 		{
+			ArrayList saved = new ArrayList();
+			foreach ( Host h in this._Hosts )
+			{
+				saved.Add( h );
+			}
 			if ( GetHost() )
 			{
 				DialogResult = DialogResult.OK;
 				Close();
+			}
+			else
+			{
+				this._Hosts.Clear();
+				foreach ( Host h in saved )
+				{
+					this._Hosts.Add( h );
+				}
 			}
 		}
 
