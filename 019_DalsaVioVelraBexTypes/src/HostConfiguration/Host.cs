@@ -161,6 +161,7 @@ namespace DalsaVio.VelraBex.Types.HostConfiguration
             }
             if (!v)
             {
+                _type = EHostType.All;
                 ConvertFromInternal(strhost, type);
             }
         }
@@ -290,9 +291,9 @@ namespace DalsaVio.VelraBex.Types.HostConfiguration
 
             var htype = EHostType.All;
             string real = from;
-            // The check is for a lowercase "x" only. A MAC address with the letter x would be
-            // split at it and be rejected if the part before it is not a number.
-            if (from.Contains("x"))
+            // The check is for a lowercase "x" only. If the part before it is not a number, the
+            // text is taken as a bare address.
+            if (from.IndexOf('x') > 0 && int.TryParse(from.Substring(0, from.IndexOf('x')), out _))
             {
                 int separator = from.IndexOf("x", StringComparison.OrdinalIgnoreCase);
                 int typeStr;
