@@ -55,10 +55,10 @@ namespace DalsaVio.VelraBex.Types.Monitoring.ActionOnDetection
             if (collection == null)
                 throw new ArgumentNullException("collection");
 
-            // Each item is inserted at the same index, so the inserted block comes out in reverse
-            // order; for A then B at index 0 the list starts B, A.
+            // Each item is inserted after the previous one, so the inserted block keeps the given
+            // order; for A then B at index 0 the list starts A, B.
             foreach (Guid item in collection)
-                List.Insert(index, new ScriptGuid(item));
+                List.Insert(index++, new ScriptGuid(item));
         }
 
         public void InsertRange(int index, ICollection<ScriptGuid> collection)
