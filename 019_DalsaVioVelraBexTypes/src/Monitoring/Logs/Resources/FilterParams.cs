@@ -592,8 +592,9 @@ namespace DalsaVio.VelraBex.Types.Monitoring.Logs.Resources
       Lid = from.Lid;
 
       AssignColumText(new ArrayList());
-      foreach (Object o in from.ColumnText)
-        ColumnText.Add(o);
+      if (null != from.ColumnText)
+        foreach (Object o in from.ColumnText)
+          ColumnText.Add(o);
 
       foreach (var langKey in from.TranslationCollection.Keys)
       {
