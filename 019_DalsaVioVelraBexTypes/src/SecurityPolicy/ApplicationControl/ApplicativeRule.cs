@@ -79,9 +79,9 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl
 			Name = rule.Name;
 			LogId = rule.LogId;
 			_applicationIdentifiersApplied = new ApplicationIdentifierLinkCollection(rule.ApplicationIdentifiersApplied);
-			_registryConfig = new ApplicationRegistryConfCollection(rule._registryConfig);
-			_NetworkConfs = new ApplicationNetworkConfCollection(rule._NetworkConfs);
-			_FileConfig = new ApplicationFileConfCollection(rule._FileConfig);
+			RegistryConfig = new ApplicationRegistryConfCollection(rule._registryConfig);
+			NetworkConfs = new ApplicationNetworkConfCollection(rule._NetworkConfs);
+			FileConfig = new ApplicationFileConfCollection(rule._FileConfig);
 			_LaunchAllowed = rule._LaunchAllowed;
 			_State = rule.State;
 		}
