@@ -180,6 +180,8 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeR
             ApplicationNetworkConf network = (ApplicationNetworkConf)conf;
 
             _networkMode = network._networkMode;
+            _networkRight = network._networkRight;
+            _State = network._State;
             // The address and port collections are shared with the source instance, so an edit
             // through either object shows through both; the copy constructor makes new collections
             // instead.
