@@ -274,8 +274,8 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeR
 
 		public override bool Equals(string fileName)
 		{
-			// Returns true only when both strings are empty.
-			return KeyName == fileName && string.IsNullOrEmpty(fileName);
+			// Case is ignored, as key names are kept lower-case.
+			return string.Equals(KeyName, fileName, StringComparison.OrdinalIgnoreCase);
 		}
 		
 		public bool Equals(ApplicationRegistryConf other)
@@ -335,6 +335,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeR
 			_registryRootKey = from._registryRootKey;
 			_keyName = from._keyName.ToLowerInvariant();
 			_fileRight = from._fileRight;
+			_State = from._State;
 		}
 		
 		
