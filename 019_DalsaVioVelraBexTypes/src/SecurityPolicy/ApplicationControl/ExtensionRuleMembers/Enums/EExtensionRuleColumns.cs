@@ -26,6 +26,6 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ExtensionRul
 		/// <summary>
 		/// The <c>Description</c> column stores rules of type <see cref="ExtensionRule.Description"/>
 		/// </summary>
-		Description = 3,
+		Description = (1 << 2),
 	}
 }
