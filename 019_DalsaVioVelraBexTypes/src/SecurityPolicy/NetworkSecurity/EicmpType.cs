@@ -6,15 +6,15 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity
 	public enum EicmpType
 	{
 		/// <summary>
-		/// Positional values from 0 give the ICMP type number, so members must stay in order
-		/// without gaps.
+		/// Values give the ICMP type number; members without an explicit value follow the
+		/// previous one, so members must stay in order.
 		/// </summary>
 		EchoReply=0,
-		DestinationUnreachable,
+		DestinationUnreachable=3,
 		SourceQuench,
 		Redirect,
 		AlternateHostAddress,
-		Echo,
+		Echo=8,
 		RouterAdvertisement,
 		RouterSelection,
 		TimeExceeded,
@@ -25,7 +25,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity
 		InformationReply,
 		AddressMaskRequest,
 		AddressMaskReply,
-		TraceRoute,
+		TraceRoute=30,
 		DatagramConversionError,
 		MobileHostRedirect,
 		IPv6WhereAreYou,
