@@ -273,7 +273,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.Ports {
         #region IList Members
 
         public void CopyTo(PortsCollection[] array, int index) {
-            CopyTo(array, index);
+            List.CopyTo(array, index);
         }
 
         #endregion
@@ -570,6 +570,8 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.Ports {
             if (null != from) {
                 _Lvalue = from._Lvalue;
                 _Hvalue = from._Hvalue;
+                _name = from._name;
+                _description = from._description;
             }
         }
 
@@ -633,6 +635,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.Ports {
                     if (tmp.Length != 0) {
                         var pro = tmp[0].Split('-');
                         _Lvalue = ushort.Parse(pro[0], NumberStyles.HexNumber, CultureInfo.InvariantCulture);
+                        _Hvalue = _Lvalue;
                         if (pro.Length > 1) {
                             _Hvalue = ushort.Parse(pro[1], NumberStyles.HexNumber, CultureInfo.InvariantCulture);
                         }
