@@ -416,6 +416,9 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity
                 _fragmentedHeader = from.FragmentedHeader;
                 _silentScan = from.SilentScan;
                 _idsLevel = from.IdsLevel;
+                _synMax = from.SynMax;
+                _protectionLevel = from.ProtectionLevel;
+                _thorState = from.ThorState;
             }
         }
 
