@@ -82,6 +82,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecuri
         [SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors")]
         public NetworkFirewallRule(string name, RuleCollection parentRuleGroup, string description)
         {
+            this.Guid = System.Guid.NewGuid();
             this.Name = name;
             this.ParentCollection = parentRuleGroup;
             this.Description = description;
