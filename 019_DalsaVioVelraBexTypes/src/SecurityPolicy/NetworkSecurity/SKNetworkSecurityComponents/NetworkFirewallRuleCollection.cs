@@ -73,6 +73,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecuri
                 throw new ArgumentNullException("networkFirewallRuleCollection");
             }
             Name = networkFirewallRuleCollection.Name;
+            State = networkFirewallRuleCollection.State;
             foreach (NetworkFirewallRule rule in networkFirewallRuleCollection)
             {
                 // Each rule is copied before it is added, so the two groups never share rule
