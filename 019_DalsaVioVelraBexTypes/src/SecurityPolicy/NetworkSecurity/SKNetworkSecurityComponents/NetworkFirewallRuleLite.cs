@@ -270,6 +270,8 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecuri
             {
                 throw new ArgumentNullException("writer");
             }
+            _ethernettag = false;
+            _iptag = false;
             // Each stage catches and logs its own exceptions and does not rethrow. A failure
             // leaves a partly written rule, and writing goes on.
             try
