@@ -106,7 +106,7 @@ namespace DalsaVio.VelraBex.Types.ServerConfiguration
 			XmlUtils.WriteAttribute(this, "StartUninstallDate",
 				DateUtils.DateTimeLocalToUtc(this.StartUninstallDate.Time).ToString(System.Globalization.DateTimeFormatInfo.InvariantInfo), w);
 			XmlUtils.WriteAttribute(this, "StartUninstallDateUnixTS",
-				DateUtils.DateTimeUtcToUnixTime(this.StartUninstallDate.Time).ToString(System.Globalization.DateTimeFormatInfo.InvariantInfo), w);
+				DateUtils.DateTimeUtcToUnixTime(DateUtils.DateTimeLocalToUtc(this.StartUninstallDate.Time)).ToString(System.Globalization.DateTimeFormatInfo.InvariantInfo), w);
 			// "Time" is the length of the window in seconds, taken from the local times before any
 			// UTC conversion. Example: a ten-year window starting on a non-leap year gives 3652 or
 			// 3653 days, times 86400. The value is negative if the end date comes before the start
