@@ -103,28 +103,32 @@ namespace DalsaVio.VelraBex.Types.ServerConfiguration.SMTP
       // open.
       this.DialogResult = DialogResult.OK;
 
-      this._configuration.Address = this.textBoxServer.Text;
-      this._configuration.Login = this.textBoxUser.Text;
-      // Login and password are stored even when the credentials box is unchecked.
-      this._configuration.Password = new SKPassword(this.textBoxPassword.Text);
+      ushort port;
 
       try
       {
         // A ushort only holds 0 to 65535. For example, "70000" raises OverflowException, while
         // empty or non-numeric text raises FormatException. The box allows at most 5 characters.
-        this._configuration.Port = UInt16.Parse(this.textBoxPort.Text, CultureInfo.CurrentCulture);
+        port = UInt16.Parse(this.textBoxPort.Text, CultureInfo.CurrentCulture);
       }
       catch(FormatException ex)
       {
         this.DialogResult = DialogResult.None;
         Logger.Instance.ShowException(ex, Logger.eLogMode.eLogWithMessageBox);
+        return;
       }
       catch(OverflowException ex)
       {
         this.DialogResult = DialogResult.None;
         Logger.Instance.ShowException(ex, Logger.eLogMode.eLogWithMessageBox);
+        return;
       }
 
+      this._configuration.Address = this.textBoxServer.Text;
+      this._configuration.Login = this.textBoxUser.Text;
+      // Login and password are stored even when the credentials box is unchecked.
+      this._configuration.Password = new SKPassword(this.textBoxPassword.Text);
+      this._configuration.Port = port;
       this._configuration.Auth = this.checkBoxAuth.Checked;
     }
 
