@@ -204,7 +204,7 @@ namespace DalsaVio.VelraBex.Types.ServerConfiguration
 			// as 0 instead of the real dates. The plain date attributes above are still written.
 			if (!this.ForceClose)
 			{
-				XmlUtils.WriteAttribute(conf, "StartSoftIdUnixTS", DateUtils.DateTimeUtcToUnixTime(conf.StartSoftId.Time).ToString(System.Globalization.DateTimeFormatInfo.InvariantInfo), w);
+				XmlUtils.WriteAttribute(conf, "StartSoftIdUnixTS", DateUtils.DateTimeUtcToUnixTime(DateUtils.DateTimeLocalToUtc(conf.StartSoftId.Time)).ToString(System.Globalization.DateTimeFormatInfo.InvariantInfo), w);
 				// The window length in seconds, end minus start, from local times. Example: a
 				// one-day window gives 86400.
 				XmlUtils.WriteAttribute(conf, "Time", (conf.EndSoftId.Time - conf.StartSoftId.Time).TotalSeconds.ToString(System.Globalization.DateTimeFormatInfo.InvariantInfo), w);
