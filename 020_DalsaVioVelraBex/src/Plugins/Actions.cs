@@ -882,7 +882,7 @@ namespace DalsaVio.VelraBex.Plugins
 		[LocalizableCategory("Properties", 0, 37)]
 		[LocalizableName("__param_action_networkenforcemnt1__")]
 		[LocalizableEnumTypeConverter(new string[] { "__enum_networkenforcement_allow__", "__enum_networkenforcement_isolate__", "__enum_networkenforcement_noaccess__", "__enum_networkenforcement_norecommendation__" }, typeof(eNetworkEnforcement), typeof(GenericEnumTypeConverter))]
-		[EnumDisplayControlAttribute(null, typeof(eConfigurationType), typeof(EnumDisplayControl), true, false, false, false)]
+		[EnumDisplayControlAttribute(null, typeof(eNetworkEnforcement), typeof(EnumDisplayControl), true, false, false, false)]
 		[Rank(1)]
 		public eNetworkEnforcement NetworkState
 		{
