@@ -342,7 +342,10 @@ namespace DalsaVio.VelraBex.Plugins
                     MemoryStream memory_stream = BatchToStream(statement as Batch);
                     skStatement.BatchStack.WarningMode = bWarningMode;
                     if (null == memory_stream)
+                    {
+                        statement.UncheckedVersion = cache;
                         return;
+                    }
                     using (MD5 md5 = new MD5CryptoServiceProvider())
                     {
                         byte[] hash = md5.ComputeHash(memory_stream);
