@@ -628,11 +628,12 @@ namespace DalsaVio.VelraBex.Plugins
 		}
 
 		/// <summary>
-		/// Only the base state is copied here. ListType and the interface collection keep their
-		/// defaults in the copy, a whitelist type with an empty collection.
+		/// The copy takes the base state, the ListType and a copy of the interface collection of the source.
 		/// </summary>
 		public ActionDownInterfaces (ActionDownInterfaces action) : base (action)
 		{
+			ListType = action.ListType;
+			InterfaceCollection = new NetInterfaceCollection (action.InterfaceCollection);
 		}
 
 		[Browsable (false)]
