@@ -1645,8 +1645,9 @@ namespace DalsaVio.VelraBex.Wizards
 				DialogResult result;
 				foreach (string filename in filenames)
 				{
-					// TempRules is not cleared between files, so rules from earlier files are
-					// processed again for each later file.
+					// TempRules is cleared for each file, so only the rules of the current file
+					// are processed.
+					this.TempRules.Clear();
 					XmlUtils.LoadConfiguration(this.TempRules, filename);
 					foreach(Rule rule in this.TempRules)
 					{
