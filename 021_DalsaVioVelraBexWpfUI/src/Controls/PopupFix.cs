@@ -101,7 +101,7 @@ namespace DalsaVio.VelraBex.WpfUI.Controls
         {
             if (popup.IsOpen)
             {
-                if (!ElementIsVisible(popup.PlacementTarget))
+                if (popup.PlacementTarget != null && !ElementIsVisible(popup.PlacementTarget))
                 {
                     // Setting opacity keeps the popup open but invisible, so it reappears in place
                     // when the target becomes visible again.
