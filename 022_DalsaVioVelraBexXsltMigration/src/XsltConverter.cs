@@ -590,9 +590,9 @@ namespace DalsaVio.VelraBex.Xslt.Migration
                 throw new ArgumentNullException("nodeIn");
             }
 
-            // Anything that is not an XmlElement, a document included, becomes null here, and
-            // GetInputVersion then throws ArgumentNullException.
-            string rawVersion = GetInputVersion(nodeIn as XmlElement);
+            // GetInputVersion reads the version from the document's root element, so a document
+            // node or any node of the document may be given.
+            string rawVersion = GetInputVersion(nodeIn);
 
             if(string.IsNullOrEmpty(rawVersion))
             {
