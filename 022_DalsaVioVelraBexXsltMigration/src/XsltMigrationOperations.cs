@@ -83,10 +83,10 @@ namespace DalsaVio.VelraBex.Xslt.Migration
                 // A null entry is needed before += so the combined delegate starts out empty.
                 _operationDelegates[operation] = null;
             }
-            // Storing the Invoke method group makes a new delegate for each call; delegate
-            // equality still compares target and method, so Remove can find it. A null handler
-            // throws here.
-            _operationDelegates[operation] += operationHandler.Invoke;
+            // Storing the handler itself keeps its target and method; delegate
+            // equality compares target and method, so Remove can find it. A null handler
+            // is ignored here.
+            _operationDelegates[operation] += operationHandler;
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace DalsaVio.VelraBex.Xslt.Migration
             if (_operationDelegates.ContainsKey(operation))
             {
                 // Removing the last handler leaves a null entry, which Perform skips.
-                _operationDelegates[operation] -= operationHandler.Invoke;
+                _operationDelegates[operation] -= operationHandler;
             }
         }
 
