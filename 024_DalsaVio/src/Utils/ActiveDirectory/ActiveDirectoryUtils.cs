@@ -83,6 +83,19 @@ namespace DalsaVio.Utils.ActiveDirectory
         }
 
         /// <summary>
+        /// Turns each token back into its backslash escape, so the result stays a valid DN.
+        /// </summary>
+        private static string RestoreEscapedCharacters(string value)
+        {
+            string result = value;
+            foreach (KeyValuePair<char, string> kvp in SpecialCharacters)
+            {
+                result = result.Replace(kvp.Value, "\\" + kvp.Key);
+            }
+            return result;
+        }
+
+        /// <summary>
         /// Parses a ADS dn in an array of dn hierarchy from the most deep to the top level
         /// </summary>
         /// <param name="value">A distinguished name in the form "OU=Financing,DC=DomU1,DC=Dalsavio,DC=COM"</param>
@@ -214,7 +227,7 @@ namespace DalsaVio.Utils.ActiveDirectory
                 }
             }
 
-            return SwitchSpecialCharacters(true, parentDN.ToString());
+            return RestoreEscapedCharacters(parentDN.ToString());
         }
 
         /// <summary>
@@ -246,7 +259,7 @@ namespace DalsaVio.Utils.ActiveDirectory
                     builder.Append(dn);
                 }
             }
-            return SwitchSpecialCharacters(true, builder.ToString());
+            return RestoreEscapedCharacters(builder.ToString());
         }
 
         /// <summary>
