@@ -99,6 +99,11 @@ namespace DalsaVio._Controls
                 {
                     components.Dispose();
                 }
+                if (RedrawTimer1 != null)
+                {
+                    RedrawTimer1.Stop();
+                    RedrawTimer1.Dispose();
+                }
             }
             base.Dispose(disposing);
         }
