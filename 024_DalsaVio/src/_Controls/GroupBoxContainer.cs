@@ -109,7 +109,7 @@ namespace DalsaVio._Controls
 				_HeaderGradientBrush.Dispose();
 			_HeaderGradientBrush = null;
 
-			// is_empty is never cleared in the visible code, so as shown this always returns after
+			// is_empty stays set until a group box is added, so until then this returns after
 			// disposing the old brush.
 			if (is_empty) return;
 			if (_GroupBoxes.Count <= 0) return;
@@ -1153,10 +1153,10 @@ namespace DalsaVio._Controls
 				} while (resume);
 			} catch (Exception e) {
 				Logger.Instance.ShowException(e, Logger.eLogMode.Debug, false);
+			} finally {
+				// Cleared on every exit, including the early returns inside try.
+				_full_screening = false;
 			}
-			// This line is not reached on the early returns inside try, which leave
-			// _full_screening true.
-			_full_screening = false;
 		}
 
 
@@ -1166,6 +1166,7 @@ namespace DalsaVio._Controls
 		{
 			GroupBox groupbox = (GroupBox) value;
 			Controls.Add(groupbox);
+			is_empty = false;
 			groupbox._ParentContainer	= this;
 
 			if (_AutoResize) {
@@ -1192,6 +1193,8 @@ namespace DalsaVio._Controls
 		private void _GroupBoxes_Removed(object value)
 		{
 			GroupBox groupbox = (GroupBox) value;
+			Controls.Remove(groupbox);
+			is_empty = _GroupBoxes.Count == 0;
 			if (_AutoResize) {
 				groupbox._PercentBar		= (int) (100.0F*(groupbox.HeaderBounds.Height + 1)/this.Bounds.Height);
 
