@@ -40,6 +40,8 @@ namespace DalsaVio._Controls
 		public MDIChildWindow()
 		{
 			InitializeComponent();
+			this.Click += new System.EventHandler(this.GraphForm_Click);
+			this.Closed += new System.EventHandler(this.MDIChildWindow_Closed);
 		}
 
 		private void GraphForm_Click(object sender, System.EventArgs e)
