@@ -12,9 +12,10 @@ namespace DalsaVio._Controls
     /// </summary>
     public class MessageBoxYesNoAll : Form
     {
+        private IWin32Window _Owner = null;
         private MessageBoxYesNoAll(IWin32Window parent, string message, string title, Icon ico)
         {
-            this.Parent = parent as System.Windows.Forms.Control;
+            this._Owner = parent;
             this.InitializeComponent();
             if (ico != null)
             {
@@ -48,7 +49,7 @@ namespace DalsaVio._Controls
         public ExtendedDialogResult ShowDialog()
         {
             ExtendedDialogResult returnVal = ExtendedDialogResult.None;
-            DialogResult dr = base.ShowDialog();
+            DialogResult dr = base.ShowDialog(this._Owner);
             if (dr == DialogResult.Yes && this._ApplyToAll)
             {
                 returnVal = ExtendedDialogResult.YesToAll;
