@@ -58,14 +58,16 @@ namespace DalsaVio._Controls
                 r.Width = GDITextRenderer.MeasureText(e.Graphics, e.Node.Text, font, NodeTextFormat).Width + 4;
             }
 
+            Color foreColor = e.Node.ForeColor.IsEmpty ? e.Node.TreeView.ForeColor : e.Node.ForeColor;
             if ((e.State & TreeNodeStates.Focused) != 0)
             {
                 e.Graphics.FillRectangle(Drawing.Brushes.ListViewSelection, r);
+                foreColor = Drawing.Colors.ListView_SelectionFore;
             }
 
             // Indents the text 2 pixels inside the highlight rectangle.
             r.X += 2;
-            GDITextRenderer.DrawText(e.Graphics, e.Node.Text, font, Drawing.Colors.ListView_SelectionFore, r, NodeTextFormat);
+            GDITextRenderer.DrawText(e.Graphics, e.Node.Text, font, foreColor, r, NodeTextFormat);
         }
     }
 }
