@@ -166,9 +166,11 @@ namespace DalsaVio._Utils
             }
             else if ((value is string) && (destinationType == typeof(string)))
             {
-                // A string with no table entry makes the indexer return null, and ToString then
-                // throws.
-                string val =_Table[value.ToString()].ToString();
+                // A string with no table entry is localized under its own text.
+                object o = _Table[value.ToString()];
+                string val = value.ToString();
+                if (o != null)
+                    val = o.ToString();
                 return Messages.GetString(val, true);
             }
             else
