@@ -84,8 +84,8 @@ namespace DalsaVio._Utils
 
             try
             {
-                // An existing connection is reused and only opened again. The state handler is
-                // attached once, when the connection is created.
+                // An existing connection is reused with the new connection string and opened
+                // again. The state handler is attached once, when the connection is created.
                 if (_Connection == null)
                 {
                     _Connection = new SqlConnection(_ConnectionString);
@@ -93,6 +93,8 @@ namespace DalsaVio._Utils
                     // Attached before Open so the handler sees the change to Open.
                     _Connection.StateChange += _ConnectionStateHandler;
                 }
+                else
+                    _Connection.ConnectionString = _ConnectionString;
                 _Connection.Open();
                 return true;
             }
@@ -180,7 +182,7 @@ namespace DalsaVio._Utils
                     // connection.
                     lock (this)
                     {
-                        ExecuteScript(stream, tsql);
+                        return ExecuteScript(stream, tsql);
                     }
                 }
             }
@@ -381,7 +383,7 @@ namespace DalsaVio._Utils
                     using (SqlCommand cmd = _Connection.CreateCommand())
                     {
                         cmd.CommandText = query;
-                        cmd.ExecuteNonQuery();
+                        adapter.SelectCommand = cmd;
                         FillAdapter(dataset, adapter, true);
                         return;
                     }
