@@ -302,7 +302,7 @@ namespace DalsaVio._Utils
 
 				if (t.IsPrimitive)
 				{
-					return System.Convert.ChangeType(value, t);
+					return System.Convert.ChangeType(value, t, System.Globalization.CultureInfo.InvariantCulture);
 				}
 
 				if (t == typeof(string))
@@ -373,7 +373,7 @@ namespace DalsaVio._Utils
 
 					if (v != null)
 					{
-						return v.ToString();
+						return System.Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
 					}
 				}
 
@@ -566,7 +566,7 @@ namespace DalsaVio._Utils
 
 			try
 			{
-				if (editor == null && converter == null) {
+				if (editor == null) {
 					return info.GetValue(parent, null);
 				}
 
