@@ -147,7 +147,7 @@ namespace pelvoTro.Forms
             // radioButtonSecure
             // 
             this.radioButtonSecure.AutoSize = true;
-            this.radioButtonSecure.Checked = true;
+            this.radioButtonSecure.Checked = false;
             this.radioButtonSecure.Location = new System.Drawing.Point(15, 35);
             this.radioButtonSecure.Name = "radioButtonSecure";
             this.radioButtonSecure.Size = new System.Drawing.Size(66, 19);
