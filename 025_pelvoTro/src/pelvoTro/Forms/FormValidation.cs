@@ -63,8 +63,11 @@ namespace pelvoTro.Forms
                     ipList1 += Configuration.IpAddresses[i] + " - ";
                 }
                 // Drops the trailing " - " left by the loop; e.g. "a - b - " becomes "a - b ". An
-                // empty list has no '-', so LastIndexOf returns -1 and Remove throws.
-                ipList1 = ipList1.Remove(ipList1.LastIndexOf('-'));
+                // empty list leaves the string empty.
+                if (ipList1.Length > 0)
+                {
+                    ipList1 = ipList1.Remove(ipList1.LastIndexOf('-'));
+                }
                 if (Configuration.IpAddresses.Count > 4)
                 {
                     ipList1 += " ...";
