@@ -458,6 +458,7 @@ namespace DalsaVio.VelraBex._Types
         // days / hours / minutes / seconds
         public void FromString(String time)
         {
+            string original = time;
             // days
             Regex r1 = new Regex("^\\s*(\\d+)\\s*" + "day(s)".Replace("(", "\\(").Replace(")", "\\)") + ".*$");
             Regex r2 = new Regex("^\\s*(\\d+)\\s*" + "jour(s)".ToLower().Replace("(", "\\(").Replace(")", "\\)") + ".*$");
@@ -550,7 +551,9 @@ namespace DalsaVio.VelraBex._Types
                 int s = int.Parse(split[2]);
                 int m = int.Parse(split[1]);
                 int h = int.Parse(split[0]);
-                if (IsDays && IsHours && IsMinutes)
+                // After a day-word prefix the days are already set, so in a format with seconds
+                // the three groups are hours, minutes and seconds.
+                if (IsDays && IsHours && IsMinutes && !(IsSeconds && time != original))
                 {
                     Days = h;
                     Hours = m;

@@ -441,6 +441,7 @@ namespace DalsaVio.VelraBex.Types.CommonConfiguration
                 return;
             }
 
+            string original = time;
             // Builds one day-keyword pattern per language; parentheses are escaped so "(s)" and
             // "(e)" match literally.
             Regex reDKeywords = new Regex("^\\s*(\\d+)\\s*" + "day(s)".Replace("(", "\\(").Replace(")", "\\)") + ".*$");
@@ -519,7 +520,9 @@ namespace DalsaVio.VelraBex.Types.CommonConfiguration
                 int right = int.Parse(parsed[2]);
                 int center = int.Parse(parsed[1]);
                 int left = int.Parse(parsed[0]);
-                if (IsDays && IsHours && IsMinutes) {
+                // After a day keyword the days are already set, so in a format with seconds the
+                // three fields are hours, minutes and seconds.
+                if (IsDays && IsHours && IsMinutes && !(IsSeconds && time != original)) {
                     Days = left;
                     Hours = center;
                     Minutes = right;
