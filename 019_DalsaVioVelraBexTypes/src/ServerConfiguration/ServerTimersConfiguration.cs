@@ -216,6 +216,10 @@ namespace DalsaVio.VelraBex.Types.ServerConfiguration
 			_Reconnect = conf.Reconnect;
 			_tokenRefresh = conf.TokenRefresh;
 			_clientCount = conf._clientCount;
+			_tokenCount = conf.TokenCount;
+			_logsPeriod = conf.LogsPeriod;
+			_MinAgentVersion = conf.MinAgentVersion;
+			_MaxAgentVersion = conf.MaxAgentVersion;
 		}
 		
 		/// <summary>
