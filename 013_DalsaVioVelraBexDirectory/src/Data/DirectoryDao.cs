@@ -1460,13 +1460,13 @@ namespace DalsaVio.VelraBex.Directory.Data
                     return dn;
                 }
 
-                var cmPos = dn.IndexOf(',', eqPos + 1);
+                var cmPos = IndexOfUnescapedComma(dn, eqPos + 1);
                 if (cmPos < 0) {
-                    value.Append(dn, eqPos + 1, dn.Length - eqPos - 1);
+                    AppendUnescaped(value, dn, eqPos + 1, dn.Length - eqPos - 1);
                     break;
                 }
 
-                value.Append(dn, eqPos + 1, cmPos - eqPos - 1);
+                AppendUnescaped(value, dn, eqPos + 1, cmPos - eqPos - 1);
                 // A separator of '.' follows DC components and '/' follows all others. Example:
                 // CN=Bob,OU=Sales,DC=corp,DC=local gives "Bob/Sales/corp.local".
                 value.Append((dn[pos] == 'D' && dn[pos + 1] == 'C') ? '.' : '/');
@@ -1474,6 +1474,27 @@ namespace DalsaVio.VelraBex.Directory.Data
             }
 
             return value.ToString();
+        }
+
+        private static int IndexOfUnescapedComma(string dn, int start) {
+            for (var p = start; p < dn.Length; p++) {
+                if (dn[p] == '\\') {
+                    p++;
+                } else if (dn[p] == ',') {
+                    return p;
+                }
+            }
+            return -1;
+        }
+
+        private static void AppendUnescaped(StringBuilder value, string dn, int start, int count) {
+            var end = start + count;
+            for (var p = start; p < end; p++) {
+                if (dn[p] == '\\' && p + 1 < end) {
+                    p++;
+                }
+                value.Append(dn[p]);
+            }
         }
 
         private static string ConvertGuidToOctetString(string objectGuid)
