@@ -346,10 +346,10 @@ namespace DalsaVio.VelraBex._Types
                 try
                 {
                     string stringtype = strhost.Substring(0, index);
-                    stringhost = strhost.Substring(index + 1);
-                    // A non-numeric prefix is ignored; typehost then stays All while stringhost
-                    // may already hold the text after the x.
+                    // A non-numeric prefix is ignored; typehost then stays All and stringhost
+                    // keeps the whole text.
                     typehost = (eHostType)int.Parse(stringtype);
+                    stringhost = strhost.Substring(index + 1);
                 }
                 catch (Exception)
                 {
