@@ -291,9 +291,9 @@ namespace DalsaVio.VelraBex._Types
 			// Deep copies, so edits to the copy do not touch the source rule. LaunchAllowed and
 			// ProtectAppli go through their setters, so the forced values are applied again.
 			_ApplicationName = new ApplicationFilename(rule.ApplicationName);
-			_FileConfig = new ApplicationFileConfCollection(rule._FileConfig);
-			_NetworkConfs = new ApplicationNetworkConfCollection(rule._NetworkConfs);
-			_RegistryConfig = new ApplicationRegistryConfCollection(rule._RegistryConfig);
+			FileConfig = new ApplicationFileConfCollection(rule._FileConfig);
+			NetworkConfs = new ApplicationNetworkConfCollection(rule._NetworkConfs);
+			RegistryConfig = new ApplicationRegistryConfCollection(rule._RegistryConfig);
 			this.LaunchAllowed = rule._LaunchAllowed;
 			this.ProtectAppli = rule._ProtectAppli;
 			this.CopyAndPaste = rule.CopyAndPaste;
