@@ -17,13 +17,12 @@ namespace DalsaVio.VelraBex._Types
 		public OverXXProtocol()
 		{
 		}
-		/// <summary>
-		/// Only the bounds are copied; name and description stay empty.
-		/// </summary>
 		public OverXXProtocol(OverXXProtocol from)
 		{
 			this._Lvalue = from._Lvalue;
 			this._Hvalue = from._Hvalue;
+			this._name = from._name;
+			this._description = from._description;
 		}
 
 		/// <summary>
@@ -57,6 +56,7 @@ namespace DalsaVio.VelraBex._Types
 					{
 						string[] l = str[0].Split('-');
 						this._Lvalue = UInt16.Parse(l[0], System.Globalization.NumberStyles.HexNumber);
+						this._Hvalue = this._Lvalue;
 						if(l.Length > 1)
 							this._Hvalue = UInt16.Parse(l[1], System.Globalization.NumberStyles.HexNumber);
 					}
