@@ -85,9 +85,6 @@ namespace DalsaVio.VelraBex._Types.SMTP
 			// None.
 			this.DialogResult = DialogResult.OK;
 
-			this._configuration.Address	 = this.textBoxServer.Text;
-			this._configuration.Login	 = this.textBoxUser.Text;
-			this._configuration.Password = this.textBoxPassword.Text;
 			try
 			{
 				// UInt16.Parse takes only 0 to 65535. MaxLength 5 still lets "70000" through,
@@ -98,7 +95,11 @@ namespace DalsaVio.VelraBex._Types.SMTP
 			{
 				this.DialogResult = DialogResult.None;
 				Logger.Instance.ShowException( ex, Logger.eLogMode.EventLog );
+				return;
 			}
+			this._configuration.Address	 = this.textBoxServer.Text;
+			this._configuration.Login	 = this.textBoxUser.Text;
+			this._configuration.Password = this.textBoxPassword.Text;
 			this._configuration.Auth = this.checkBoxAuth.Checked;
 		}
 
