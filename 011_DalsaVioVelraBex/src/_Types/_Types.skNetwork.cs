@@ -1415,7 +1415,10 @@ namespace DalsaVio.VelraBex._Types
                 {
                     MemoryStream stream = this.ChildBatchToStream(statement, current, next, index, false);
                     if (stream == null)
+                    {
+                        this.UncheckedVersion = uncheckedVersion;
                         return;
+                    }
 
                     using (MD5 mD5 = new MD5CryptoServiceProvider())
                     {
