@@ -250,8 +250,10 @@ namespace DalsaVio.VelraBex.Types.AgentGroupConfiguration.Editors
 
         private void buttonOk_Click(object sender, EventArgs e)
         {
-            // The entry is written before the validity and duplicate checks, so the caller's
-            // object holds the typed values even when the dialog stays open.
+            // The entry is written before the validity and duplicate checks; a duplicate puts the
+            // previous values back, so a later Cancel leaves the caller's object as it was.
+            string previousValue = this.Entry.Value;
+            string previousDescription = this.Entry.Description;
             this.Entry.Value = this.textBoxNetBios.Text;
             // A description still in EmptyMode shows the hint text, which must not be stored; an
             // empty string is stored instead.
@@ -278,6 +280,8 @@ namespace DalsaVio.VelraBex.Types.AgentGroupConfiguration.Editors
                 // buttonOk carries DialogResult.OK, so the form would close after this handler;
                 // setting None keeps it open to show the duplicate error.
                 this.DialogResult = System.Windows.Forms.DialogResult.None;
+                this.Entry.Value = previousValue;
+                this.Entry.Description = previousDescription;
                 this.SetErrorAndValidate(textBoxNetBios, DalsaVio._Localization.Messages.GetString("__g_duplicated_netbios_name__", true));
             }
         }
