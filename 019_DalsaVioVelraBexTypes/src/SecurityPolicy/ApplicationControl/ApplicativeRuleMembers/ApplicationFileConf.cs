@@ -249,6 +249,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeR
 
             _fileName = afc._fileName.ToLowerInvariant();
             _fileRight = afc._fileRight;
+            _State = afc._State;
         }
 
         public void ToConfXml(System.Xml.XmlWriter writer, uint rid, RuleLid lid)
