@@ -67,6 +67,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl
 				throw new ArgumentNullException("source");
 			}
 			Name = source.Name;
+			State = source.State;
 			foreach (ApplicativeRule sourceRule in source.RuleCollection)
 			{
 				ApplicativeRule destinationRule = new ApplicativeRule(sourceRule);

@@ -30,6 +30,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl
 				throw new ArgumentNullException("source");
 			}
 			Name = source.Name;
+			State = source.State;
 			foreach (ExtensionRule sourceRule in source.RuleCollection)
 			{
 				ExtensionRule destinationRule = new ExtensionRule(sourceRule);

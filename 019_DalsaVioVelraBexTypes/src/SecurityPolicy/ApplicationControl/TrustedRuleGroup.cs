@@ -30,6 +30,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl
 				throw new ArgumentNullException("source");
 			}
 			Name = source.Name;
+			State = source.State;
 			foreach (TrustedRule trustedRule in source.RuleCollection)
 			{
 				TrustedRule destinationRule = new TrustedRule(trustedRule);

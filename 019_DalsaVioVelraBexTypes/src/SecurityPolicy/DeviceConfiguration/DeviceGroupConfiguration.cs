@@ -158,6 +158,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.DeviceConfiguration
 			// constructor, so the copy always takes it. The Guid is not copied, so the copy
 			// compares unequal to its source.
 			Name = source.Name;
+			State = source.State;
 			Settings = new DeviceGroupSettings(source.Settings);
 			RuleCollection = new DeviceGroupRuleCollection(source.RuleCollection) {ParentRuleGroup = this};
 			AclCollection = new DeviceGroupAclCollection(source.AclCollection);

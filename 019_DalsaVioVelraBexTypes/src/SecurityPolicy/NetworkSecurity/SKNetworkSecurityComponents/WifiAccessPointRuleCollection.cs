@@ -100,10 +100,11 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecuri
             if (wifiAccessPointRuleCollection == null)
                 throw new ArgumentNullException(nameof(wifiAccessPointRuleCollection));
 
-            // Only Name and the rules are copied. State and ParentCollection keep their defaults,
-            // and Guid gets a new value from its initializer, so a DeepCopy never equals its
-            // source under Equals.
+            // Name, State and the rules are copied. ParentCollection keeps its default, and Guid
+            // gets a new value from its initializer, so a DeepCopy never equals its source under
+            // Equals.
             Name = wifiAccessPointRuleCollection.Name;
+            State = wifiAccessPointRuleCollection.State;
             
             foreach (WifiAccessPointRule f in wifiAccessPointRuleCollection)
             {
