@@ -32,7 +32,7 @@ namespace DalsaVio.VelraBex.Plugins {
                                                      "__enum_networkenforcement_isolate__",
                                                      "__enum_networkenforcement_noaccess__",
                                                      "__enum_networkenforcement_norecommendation__"},
-                                                     typeof(eNetworkEnforcement), typeof(GenericEnumTypeConverter)), EnumDisplayControl(null, typeof(eConfigurationType))]
+                                                     typeof(eNetworkEnforcement), typeof(GenericEnumTypeConverter)), EnumDisplayControl(null, typeof(eNetworkEnforcement))]
         public eNetworkEnforcement NetworkState {
             get { return _NetworkState; }
             set { _NetworkState = value; }
