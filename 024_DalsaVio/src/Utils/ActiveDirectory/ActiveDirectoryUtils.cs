@@ -70,27 +70,22 @@ namespace DalsaVio.Utils.ActiveDirectory
             {
                 // The restore writes the bare character only, so an escaped comma comes back as an
                 // unescaped comma.
-                foreach (KeyValuePair<char, string> kvp in SpecialCharacters)
-                {
-                    if (result.Contains(kvp.Value))
-                    {
-                        result = result.Replace(kvp.Value, kvp.Key.ToString());
-                    }
-                }
+                result = RestoreSpecialCharacters(value, string.Empty);
             }
 
             return result;
         }
 
         /// <summary>
-        /// Turns each token back into its backslash escape, so the result stays a valid DN.
+        /// Turns each token back into its character preceded by escape: a backslash keeps the
+        /// result a valid DN, an empty escape gives the bare character.
         /// </summary>
-        private static string RestoreEscapedCharacters(string value)
+        private static string RestoreSpecialCharacters(string value, string escape)
         {
             string result = value;
             foreach (KeyValuePair<char, string> kvp in SpecialCharacters)
             {
-                result = result.Replace(kvp.Value, "\\" + kvp.Key);
+                result = result.Replace(kvp.Value, escape + kvp.Key);
             }
             return result;
         }
@@ -227,7 +222,7 @@ namespace DalsaVio.Utils.ActiveDirectory
                 }
             }
 
-            return RestoreEscapedCharacters(parentDN.ToString());
+            return RestoreSpecialCharacters(parentDN.ToString(), "\\");
         }
 
         /// <summary>
@@ -259,7 +254,7 @@ namespace DalsaVio.Utils.ActiveDirectory
                     builder.Append(dn);
                 }
             }
-            return RestoreEscapedCharacters(builder.ToString());
+            return RestoreSpecialCharacters(builder.ToString(), "\\");
         }
 
         /// <summary>
