@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Security.Tests.Reporting
 {
-	public class RealtimeReportMendTests
+	public class RealtimeReportTests
 	{
 		// A database client whose every call does nothing and returns the default.
 		private sealed class NullDatabase : RealProxy

@@ -5,7 +5,7 @@ using LegacyFilterManager = DalsaVio.VelraBex._Types.LogFilterManager;
 namespace Security.Tests.Types
 {
 	// Device-log filters of the legacy log monitoring (016 LogMonitoringMainPanel).
-	public class LogFilterMendTests
+	public class LogFilterTests
 	{
 		[Fact]
 		public void DeviceFilterOnBothDestinationsBecomesOneValidCondition()

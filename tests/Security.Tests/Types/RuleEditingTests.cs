@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Security.Tests.Types
 {
-	public class RuleEditingMendTests
+	public class RuleEditingTests
 	{
 		[Fact]
 		public void LocalIpTypedInTheRuleListIsStored()

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Security.Tests.Types
 {
-	public class FirewallMendTests
+	public class FirewallTests
 	{
 		[Fact]
 		public void IcmpEchoChosenInAFirewallRuleIsIcmpTypeEight()

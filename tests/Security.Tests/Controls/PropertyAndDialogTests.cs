@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Security.Tests.Controls
 {
-	public class PropertyAndDialogMendTests
+	public class PropertyAndDialogTests
 	{
 		public class Gauge
 		{

@@ -13,7 +13,7 @@ using Xunit;
 namespace Security.Tests.Plugins015
 {
 	// Environment manager panels and controllers, created without their constructors (their controls need WPF).
-	public class EnvironmentManagerMendTests
+	public class EnvironmentManagerTests
 	{
 		static T Uninitialized<T>()
 		{

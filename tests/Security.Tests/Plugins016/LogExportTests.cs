@@ -11,7 +11,7 @@ using Xunit;
 namespace Security.Tests.Plugins016
 {
 	// Log export of the 016 log monitoring panel, on a recorded log database.
-	public class Plugins016MendTests
+	public class LogExportTests
 	{
 		[Fact]
 		public void LogExportIsWrittenAndAFailingSelectIsReported()
@@ -28,7 +28,7 @@ namespace Security.Tests.Plugins016
 			monitoring.Connection = database.Client;
 			var previous = Core.Instance.MonitoringDbManager;
 			Core.Instance.MonitoringDbManager = monitoring;
-			string file = Path.Combine(Path.GetTempPath(), "Plugins016MendTests.csv");
+			string file = Path.Combine(Path.GetTempPath(), "LogExportTests.csv");
 			try
 			{
 				Assert.True(request.ExportAlert(file));

@@ -22,7 +22,7 @@ using DirectoryDao = DalsaVio.VelraBex.Directory.Data.DirectoryDao;
 namespace Security.Tests.Plugins016
 {
 	// Advanced log filter panel, directory paths and device enrollment of 016.
-	public class FilterAndEnrollmentMendTests
+	public class FilterAndEnrollmentTests
 	{
 		private sealed class EnrollmentDao : IDeviceEnrollmentDao
 		{

@@ -9,7 +9,7 @@ using eTimeValueFormat = DalsaVio.VelraBex._Types.eTimeValueFormat;
 
 namespace Security.Tests.Types
 {
-	public class ValueTypeMendTests
+	public class ValueTypeTests
 	{
 		[Fact]
 		public void DaysTypedBeforeHoursMinutesSecondsAreKept()

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Security.Tests.Migration
 {
-    public class XsltVersionMendTests
+    public class XsltVersionTests
     {
         [Fact]
         public void IsConversionNeededReadsTheVersionWhenGivenTheDocument()

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Security.Tests.Console
 {
-	public class RulePageMendTests
+	public class RulePageTests
 	{
 		[Fact]
 		public void RulePage_AltCCopyLeavesTheRuleInItsPolicy()

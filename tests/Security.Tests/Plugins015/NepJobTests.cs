@@ -7,7 +7,7 @@ using Xunit;
 namespace Security.Tests.Plugins015
 {
 	// The recovery file creator's cancellable job: one thread waits for it while another cancels it.
-	public class NepJobMendTests
+	public class NepJobTests
 	{
 		[Fact]
 		public void StopReachesAJobThatAnotherThreadIsJoining()

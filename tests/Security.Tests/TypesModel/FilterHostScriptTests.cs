@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Security.Tests.TypesModel
 {
-	public class FilterHostScriptMendTests
+	public class FilterHostScriptTests
 	{
 		// The log manager copies filters with the copy constructor; a new filter has no column list.
 		[Fact]

@@ -9,7 +9,7 @@ using Xunit;
 namespace Security.Tests.Types
 {
 	// A batch statement copied in the editor (drag with Ctrl) is built through its copy constructor.
-	public class ScriptCopyMendTests
+	public class ScriptCopyTests
 	{
 		[Fact]
 		public void CopiedDownInterfacesActionKeepsListTypeAndInterfaces()

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Security.Tests.Console
 {
-	public class PolicyActionMendTests
+	public class PolicyActionTests
 	{
 		[Fact]
 		public void CopiedSet_KeepsTheListTypeAndInterfacesOfItsDownInterfacesAction()

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Security.Tests.Plugins015
 {
-	public class Plugins015bRecoveryKeysTests
+	public class RecoveryKeysTests
 	{
 		static FileEncryptionKey Key(byte seed)
 		{
