@@ -321,7 +321,7 @@ namespace DalsaVio._Controls
 		{
 			// Reference comparison: an equal but distinct Font still goes through the cache lookup
 			// and is selected again.
-			if( (object)font == current_font )
+			if( font == current_font )
 				return;
 
 			IntPtr newHFont = GetCachedHFont( font );

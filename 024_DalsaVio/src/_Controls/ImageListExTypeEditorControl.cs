@@ -108,10 +108,10 @@ namespace DalsaVio._Controls
                             if (
                                 _Context != null && _Context.PropertyHandler != null &&
                                 _Context.PropertyHandler.control != null &&
-                                ((object)_Context.PropertyHandler.control is EnumDisplayControl)
+                                (_Context.PropertyHandler.control is EnumDisplayControl)
                                 )
                             {
-                                EnumDisplayControl display = (object)_Context.PropertyHandler.control as EnumDisplayControl;
+                                EnumDisplayControl display = _Context.PropertyHandler.control as EnumDisplayControl;
                                 if (display != null && display.DrawString)
                                 {
                                     nv = value;

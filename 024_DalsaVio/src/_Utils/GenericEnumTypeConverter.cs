@@ -133,7 +133,7 @@ namespace DalsaVio._Utils
         {
             // A null context and culture are passed; the string branch of ConvertTo does not use
             // them.
-            return ConvertTo(null, null, (object)valuefrom, typeof(String)) as String;           
+            return ConvertTo(null, null, valuefrom, typeof(String)) as String;           
         }
 
         public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
