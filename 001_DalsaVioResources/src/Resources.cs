@@ -97,8 +97,7 @@ namespace DalsaVio._Resources
 
         public static System.Windows.Media.Color GetMediaColor(string key)
         {
-            System.Windows.Media.Color kColor = (System.Windows.Media.Color)resourceDict[key];
-            return kColor;
+            return (System.Windows.Media.Color)resourceDict[key];
         }
         
         public static bool TryGetMediaColor(string key, out System.Windows.Media.Color color)
