@@ -1415,13 +1415,13 @@ namespace DalsaVio._Controls
             if (suspendLayout)
                 BeginRefresh();
 
-            List<ListViewLineEx> tmp = null;
+            List<ListViewLineEx> keptLines = null;
 
             int removedIndex = -1;
             if (OnLineRemoved != null)
-                tmp = Lines.Where(line => !line.Selected || !OnLineRemoved(line)).ToList();
+                keptLines = Lines.Where(line => !line.Selected || !OnLineRemoved(line)).ToList();
             else
-                tmp = Lines.Where(line => !line.Selected).ToList();
+                keptLines = Lines.Where(line => !line.Selected).ToList();
 
             // Read the first selected line's index before SelectedLines is cleared. The caller
             // gets it back as a place to reselect. It becomes 0 when it falls outside the
@@ -1433,7 +1433,7 @@ namespace DalsaVio._Controls
             // lines and Added assigns fresh indices, so every line ends up with Index equal to its
             // new position.
             Lines.Clear();
-            Lines.AddRange(tmp);
+            Lines.AddRange(keptLines);
 
             if (suspendLayout)
                 EndRefresh();
@@ -1456,9 +1456,8 @@ namespace DalsaVio._Controls
                     // dropped the line before Removed fires.
                     for (int i = line.Index; i < _Lines.Count; i++)
                     {
-                        ListViewLineEx tmp = _Lines[i];
-                        int tmp_2 = tmp.Index - 1;
-                        tmp.Index = tmp_2;
+                        ListViewLineEx following = _Lines[i];
+                        following.Index = following.Index - 1;
                     }
                 }
                 // The selection lists and the SelectedIndexChanged event are rebuilt only when the
