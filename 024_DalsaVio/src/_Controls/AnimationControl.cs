@@ -175,8 +175,8 @@ namespace DalsaVio._Controls
         public void Play()
         {
             //发送消息打开avi文件 
-            int ii = 0;
-            ii = Marshal.GetLastWin32Error();
+            int lastError = 0;
+            lastError = Marshal.GetLastWin32Error();
             Message init = new Message();
             init.HWnd = this.Handle;
             init.Msg = DalsaVio._Utils.Win32.ACM_OPEN;
@@ -191,7 +191,7 @@ namespace DalsaVio._Controls
             play.WParam = (IntPtr)1;
             WndProc(ref play);
 
-            ii = Marshal.GetLastWin32Error();
+            lastError = Marshal.GetLastWin32Error();
         }
 
         [System.Security.Permissions.PermissionSet(System.Security.Permissions.SecurityAction.Demand, Name = "FullTrust")]

@@ -137,14 +137,14 @@ namespace DalsaVio._Controls
             graph.DrawLine(_border3, 1, Height - 2, 1, 1);
             // Width/16 is an integer division, so widths under 16 give 0, which becomes 0.5. With
             // Width 32 and Height 24, dashes of ±2 are drawn around x = 8, 16 and 24 at y = 16.
-            float naNDelta = Width / 16;
-            if (naNDelta < 1.0f)
+            float dashHalfLength = Width / 16;
+            if (dashHalfLength < 1.0f)
             {
-                naNDelta = 0.5f;
+                dashHalfLength = 0.5f;
             }
-            graph.DrawLine(_linePen, Width / 4 - naNDelta, Height - Height / 3, Width / 4 + naNDelta, Height - Height / 3);
-            graph.DrawLine(_linePen, 2 * (Width / 4) - naNDelta, Height - Height / 3, 2 * (Width / 4) + naNDelta, Height - Height / 3);
-            graph.DrawLine(_linePen, 3 * (Width / 4) - naNDelta, Height - Height / 3, 3 * (Width / 4) + naNDelta, Height - Height / 3);
+            graph.DrawLine(_linePen, Width / 4 - dashHalfLength, Height - Height / 3, Width / 4 + dashHalfLength, Height - Height / 3);
+            graph.DrawLine(_linePen, 2 * (Width / 4) - dashHalfLength, Height - Height / 3, 2 * (Width / 4) + dashHalfLength, Height - Height / 3);
+            graph.DrawLine(_linePen, 3 * (Width / 4) - dashHalfLength, Height - Height / 3, 3 * (Width / 4) + dashHalfLength, Height - Height / 3);
             Graph.DrawImage(memoryBitmapReleased, new Rectangle(_X, _Y, Width, Height), 0, 0, Width, Height, GraphicsUnit.Pixel);
         }
         public void Dispose()

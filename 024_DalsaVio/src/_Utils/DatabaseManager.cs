@@ -101,22 +101,22 @@ namespace DalsaVio._Utils
 					this._error = String.Empty;
 					// An existing client for this login is reused with the new connection string
 					// instead of a second one being created.
-					IManageableDBClient _tempClt = this._HashTable[login] as IManageableDBClient;
-					if (_tempClt != null)
+					IManageableDBClient client = this._HashTable[login] as IManageableDBClient;
+					if (client != null)
 					{
-						if (_tempClt.Login(connectionString))
+						if (client.Login(connectionString))
 						{
 							return true;
 						}
 					}
 					else
 					{
-						_tempClt = this.CreateClientInstance(DbType);
+						client = this.CreateClientInstance(DbType);
 						if (this.StateChange != null)
-							_tempClt.SetConnectionStateModifier(this.StateChange);
-						if (_tempClt.Login(connectionString))
+							client.SetConnectionStateModifier(this.StateChange);
+						if (client.Login(connectionString))
 						{
-							this._ClientList.Add(_tempClt );
+							this._ClientList.Add(client );
 							// The login is stored only after a successful client login, so a
 							// failed first attempt leaves no entry. Hashtable.Add throws on a null
 							// login.
@@ -126,7 +126,7 @@ namespace DalsaVio._Utils
 					}
 					// On failure the client's error is copied so ErrorMessage reports it until the
 					// next login attempt clears it.
-					this._error = _tempClt.Error;
+					this._error = client.Error;
 				}
 
 			return false;
@@ -135,11 +135,11 @@ namespace DalsaVio._Utils
 		{
 			lock (this)
 			{
-				IManageableDBClient _tempClt = this._HashTable[login] as IManageableDBClient;
-				if (_tempClt != null)
+				IManageableDBClient client = this._HashTable[login] as IManageableDBClient;
+				if (client != null)
 				{
-					_tempClt.Logout();
-					this._ClientList.Remove(_tempClt );
+					client.Logout();
+					this._ClientList.Remove(client );
 					this._HashTable.Remove(login);
 					return true;
 				}

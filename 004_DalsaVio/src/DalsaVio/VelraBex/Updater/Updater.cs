@@ -242,22 +242,22 @@ namespace DalsaVio.VelraBex.Updater
     /// <summary>
     /// Lets DisplayWaitMsg marshal itself onto the thread that owns the form.
     /// </summary>
-    private delegate void ProgressFormDelegate(Object pa);
+    private delegate void ProgressFormDelegate(Object show);
 
     [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
-    private static void DisplayWaitMsg(Object pa)
+    private static void DisplayWaitMsg(Object show)
     {
       try
       {
         if (progressForm.InvokeRequired)
         {
-          progressForm.Invoke(new ProgressFormDelegate(DisplayWaitMsg), pa);
+          progressForm.Invoke(new ProgressFormDelegate(DisplayWaitMsg), show);
         }
         else
         {
           // A true value blocks its thread in ShowDialog until Close is called from another
           // thread.
-          if ((bool)pa)
+          if ((bool)show)
             progressForm.ShowDialog();
           else
             progressForm.Close();
