@@ -185,23 +185,23 @@ namespace DalsaVio._Localization
 			// resource folder, so "Acme Corp" looks for
 			// "DalsaVio._Localization.OEM.acme.corp.bg.png". If no company image exists, the
 			// generic OEM bg.png is used, and if that is missing too Emptypanelbg stays null.
-			using (Stream backentregestresource = Assembly.GetExecutingAssembly().GetManifestResourceStream(
+			using (Stream companyBgStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(
 				string.Format(CultureInfo.InvariantCulture, "DalsaVio._Localization.OEM.{0}.bg.png", Messages.Instance.Company.ToLowerInvariant().Replace(" ", "."))))
 			{
-				if (backentregestresource != null)
+				if (companyBgStream != null)
 				{
 					// Bitmap requires its source stream to stay open for the life of the image,
 					// but the using block closes it here. A copy that does not use the stream is kept.
-					using (Bitmap loaded = new Bitmap(backentregestresource))
+					using (Bitmap loaded = new Bitmap(companyBgStream))
 						_emptypanelbg = new Bitmap(loaded);
 				}
 				else
 				{
-					using (Stream backentregestresource2 = Assembly.GetExecutingAssembly().GetManifestResourceStream("DalsaVio._Localization.OEM.bg.png"))
+					using (Stream genericBgStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("DalsaVio._Localization.OEM.bg.png"))
 					{
-						if (backentregestresource2 != null)
+						if (genericBgStream != null)
 						{
-							using (Bitmap loaded = new Bitmap(backentregestresource2))
+							using (Bitmap loaded = new Bitmap(genericBgStream))
 								_emptypanelbg = new Bitmap(loaded);
 						}
 					}
@@ -210,12 +210,12 @@ namespace DalsaVio._Localization
 
 			// The banner has no generic fallback, so Banner is null when the company has no
 			// banner.png.
-			using (Stream backentreprisestresource = Assembly.GetExecutingAssembly().GetManifestResourceStream(
+			using (Stream bannerStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(
 				string.Format(CultureInfo.InvariantCulture, "DalsaVio._Localization.OEM.{0}.banner.png", Messages.Instance.Company.ToLowerInvariant().Replace(" ", "."))))
 			{
-				if (backentreprisestresource != null)
+				if (bannerStream != null)
 				{
-					using (Bitmap loaded = new Bitmap(backentreprisestresource))
+					using (Bitmap loaded = new Bitmap(bannerStream))
 						_banner = new Bitmap(loaded);
 				}
 			}
