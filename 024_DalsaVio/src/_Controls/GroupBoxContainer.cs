@@ -383,25 +383,23 @@ namespace DalsaVio._Controls
 			_CurrentMousePosition	= PointToClient(MousePosition);
 			int CurrentResizeIndex	= IsOnEdge();
 
-			int MaskedIndex		= CurrentResizeIndex;
-
 			if (CurrentResizeIndex >= 0)
 			{
 				if (_LeftButtonDown == true)
 				{
-					if (MaskedIndex == _CurrentResizeIndex) 
+					if (CurrentResizeIndex == _CurrentResizeIndex) 
 					{
 						_resizing = true;
 
 						int DeltaY			= _CurrentMousePosition.Y - _MouseDownPosition.Y;
 
-						_CurrentResizeIndex	= MaskedIndex;
+						_CurrentResizeIndex	= CurrentResizeIndex;
 
 						// Upwards only while above the middle of the header...
-						if (DeltaY >= 0 || _CurrentMousePosition.Y <= _GroupBoxes[MaskedIndex].VirtualBounds.Y + _GroupBoxes[MaskedIndex].HeaderBounds.Y + _GroupBoxes[MaskedIndex].HeaderBounds.Height/2)
+						if (DeltaY >= 0 || _CurrentMousePosition.Y <= _GroupBoxes[CurrentResizeIndex].VirtualBounds.Y + _GroupBoxes[CurrentResizeIndex].HeaderBounds.Y + _GroupBoxes[CurrentResizeIndex].HeaderBounds.Height/2)
 						{
 							// ...downwards only while below it
-							if (DeltaY <= 0 || _CurrentMousePosition.Y >= _GroupBoxes[MaskedIndex].VirtualBounds.Y + _GroupBoxes[MaskedIndex].HeaderBounds.Y + _GroupBoxes[MaskedIndex].HeaderBounds.Height/2)
+							if (DeltaY <= 0 || _CurrentMousePosition.Y >= _GroupBoxes[CurrentResizeIndex].VirtualBounds.Y + _GroupBoxes[CurrentResizeIndex].HeaderBounds.Y + _GroupBoxes[CurrentResizeIndex].HeaderBounds.Height/2)
 							{
 								if (_AutoResize)
 								{

@@ -1124,11 +1124,10 @@ namespace DalsaVio._Controls
                     var under = GetColumnUnderMouse();
                     if (under != null)
                     {
-                        var c = under;
-                        int idx = c.Bounds.Right;
-                        if (_CurrentMousePosition.X < c.Bounds.X + c.Bounds.Width / 2)
-                            idx = c.Bounds.Left;
-                        g.FillRectangle(Drawing.Brushes._HighLight, idx, col.Bounds.Y, 3, _ColumnHeaderHeight);
+                        int barX = under.Bounds.Right;
+                        if (_CurrentMousePosition.X < under.Bounds.X + under.Bounds.Width / 2)
+                            barX = under.Bounds.Left;
+                        g.FillRectangle(Drawing.Brushes._HighLight, barX, col.Bounds.Y, 3, _ColumnHeaderHeight);
                     }
                 }
 
