@@ -119,7 +119,7 @@ namespace DalsaVio.VelraBex._Types
         /// <summary>
         /// Convert to internal.
         /// </summary>
-        public void ConvertFromInternal2(string strhost, eAddressType type, eHostType htype)
+        public void ConvertFromInternal(string strhost, eAddressType type, eHostType htype)
         {
             string errormsg = string.Empty;
             bool isvalid = false;
@@ -358,7 +358,7 @@ namespace DalsaVio.VelraBex._Types
 
             // Validation may throw DalsaVioException from ConvertFromInternal.
             Host host = new Host(string.Empty);
-            host.ConvertFromInternal2(stringhost, type, typehost);
+            host.ConvertFromInternal(stringhost, type, typehost);
             return (host);
         }
 
