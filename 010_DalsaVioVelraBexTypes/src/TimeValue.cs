@@ -336,7 +336,7 @@ namespace DalsaVio.VelraBex._Types
         }
 
         // no days separator
-        private void FromString2(String time)
+        private void FromCompactString(String time)
         {
             // 00j00h00m00s | 00d00h00m00s
             Regex r1 = new Regex("^((\\d\\d?)[dj](\\d\\d?)h(\\d\\d?)m(\\d\\d?)s?)$");
@@ -509,7 +509,7 @@ namespace DalsaVio.VelraBex._Types
             Regex r = new Regex("^(\\d\\d?:\\d\\d?:\\d\\d?:\\d\\d?|\\d\\d?:\\d\\d?:\\d\\d?|\\d\\d?:\\d\\d?|\\d\\d?|\\d+)$");
             if (!r.IsMatch(time))
             {
-                FromString2(time);
+                FromCompactString(time);
                 return;
             }
 
