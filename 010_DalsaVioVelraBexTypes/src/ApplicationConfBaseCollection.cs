@@ -226,8 +226,7 @@ namespace DalsaVio.VelraBex._Types
         }
         public object ToType(Type conversionType, IFormatProvider provider)
         {
-            object result = ReflectionTools.CopyObject(this, conversionType);
-            return result;
+            return ReflectionTools.CopyObject(this, conversionType);
         }
         public uint ToUInt32(IFormatProvider provider)
         {

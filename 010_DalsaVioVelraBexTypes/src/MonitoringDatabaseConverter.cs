@@ -32,8 +32,7 @@ namespace DalsaVio.VelraBex._Types
         {
             if (TypeCore.Instance.DbCredentials != null)
             {
-                TypeConverter.StandardValuesCollection col = new StandardValuesCollection(TypeCore.Instance.DbCredentials);
-                return col;
+                return new StandardValuesCollection(TypeCore.Instance.DbCredentials);
             }
             // With no credential list, no drop-down values are offered.
             return null;
@@ -48,8 +47,7 @@ namespace DalsaVio.VelraBex._Types
         {
             if (TypeCore.Instance.DbKeyCredentials != null)
             {
-                TypeConverter.StandardValuesCollection col = new StandardValuesCollection(TypeCore.Instance.DbKeyCredentials);
-                return col;
+                return new StandardValuesCollection(TypeCore.Instance.DbKeyCredentials);
             }
             return null;
         }

@@ -59,8 +59,7 @@ namespace DalsaVio.VelraBex._Types
 			foreach (eActiveInactive ea in _RealValues) {
 				al.Add (ea);
 			}
-			StandardValuesCollection v = new StandardValuesCollection (al);
-			return v;
+			return new StandardValuesCollection (al);
 		}
 
  

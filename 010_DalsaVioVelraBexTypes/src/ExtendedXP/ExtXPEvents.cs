@@ -34,7 +34,6 @@ namespace DalsaVio.VelraBex._Types.ExtendedXP {
     /// <returns>Labelled status.</returns>
     public static string GetSystemActionStatusLabel(string code) {
 
-      string status = string.Empty;
       // The code has the form "ACTION@STATE". Without an '@' the array has a single element, so
       // the next-but-one line throws IndexOutOfRangeException.
       string[] word = code.Split(new char[] { '@' });
@@ -52,9 +51,7 @@ namespace DalsaVio.VelraBex._Types.ExtendedXP {
       }
       // The state text is shown as received, without translation. For example "READ@BLOCKED" gives
       // the label for READ followed by " (BLOCKED)".
-      string labelState = stateof;
-      status = labelAction + " (" + labelState + ")";
-      return status;
+      return labelAction + " (" + stateof + ")";
 
     }
 
