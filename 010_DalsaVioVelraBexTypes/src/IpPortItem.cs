@@ -136,7 +136,7 @@ namespace DalsaVio.VelraBex._Types
         if (_ipPortReg.IsMatch(value))
         {
           var m = _ipPortReg.Match(value);
-          if (m.Groups[4].Success && int.Parse(m.Groups[4].Value.Substring(1)) > 32767)
+          if (m.Groups[4].Success && int.Parse(m.Groups[4].Value.Substring(1)) > Int16.MaxValue)
             throw new DalsaVioException(Messages.GetString("invalid port") + m.Groups[4].Value);
           _name = value;
         }
