@@ -15,7 +15,7 @@ namespace DalsaVio.VelraBex._Types
 			IWindowsFormsEditorService service = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
 			// Host and IP entries are allowed, with IP as the default kind; a value that is not a
 			// HostCollection is passed as null.
-			using (HostCollectionEditor dialog = new HostCollectionEditor(value as HostCollection, (eAddressType)(eAddressType.Host | eAddressType.IP), eAddressType.IP))
+			using (HostCollectionEditor dialog = new HostCollectionEditor(value as HostCollection, eAddressType.Host | eAddressType.IP, eAddressType.IP))
 			{
 				object val = null;
 				if (service.ShowDialog(dialog) == DialogResult.OK)

@@ -15,7 +15,7 @@ namespace DalsaVio.VelraBex._Types
 			IWindowsFormsEditorService service = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
 			// IP, host and subnet entries are allowed, with IP as the default kind; a value that
 			// is not a HostCollection is passed as null.
-			using (HostCollectionEditor dialog = new HostCollectionEditor(value as HostCollection, (eAddressType)(eAddressType.IP | eAddressType.Host | eAddressType.Subnet), eAddressType.IP))
+			using (HostCollectionEditor dialog = new HostCollectionEditor(value as HostCollection, eAddressType.IP | eAddressType.Host | eAddressType.Subnet, eAddressType.IP))
 			{
 				object val = null;
 				if (service.ShowDialog(dialog) == DialogResult.OK)

@@ -81,7 +81,7 @@ namespace DalsaVio.VelraBex._Types
 			{
 				w.WriteAttributeString("status", ExternalLogging == eExternalLogging.syslog ? "1" : "0");
 				w.WriteAttributeString("smtp", ExternalLogging == eExternalLogging.smtp ? "1" : "0");
-				w.WriteAttributeString("lang", ((object)LocalReporting).ToString().Replace("_", "-")); 
+				w.WriteAttributeString("lang", LocalReporting.ToString().Replace("_", "-")); 
 			}
 			w.WriteEndElement();
 		}
