@@ -118,7 +118,7 @@ namespace DalsaVio.VelraBex._Types
     /// Each octet accepts 0 to 255 without leading zeros; the last octet's first branch stops at
     /// 254.
     /// </summary>
-    private static Regex _ipPortReg = new Regex(@"^((25[0-5]|2[0-4]\d|1\d\d|[1-9]\d|\d)\.){3}(25[0-4]|2[0-4]\d|1\d\d|[1-9]\d|\d)$",
+    private static Regex _ipReg = new Regex(@"^((25[0-5]|2[0-4]\d|1\d\d|[1-9]\d|\d)\.){3}(25[0-4]|2[0-4]\d|1\d\d|[1-9]\d|\d)$",
       RegexOptions.Compiled | RegexOptions.CultureInvariant | RegexOptions.IgnoreCase);
 
     private string _name = default_name;
@@ -133,9 +133,9 @@ namespace DalsaVio.VelraBex._Types
       {
         // Any value that does not match throws, so _name always holds the default or a value that
         // matched.
-        if (_ipPortReg.IsMatch(value))
+        if (_ipReg.IsMatch(value))
         {
-          var m = _ipPortReg.Match(value);
+          var m = _ipReg.Match(value);
           if (m.Groups[4].Success && int.Parse(m.Groups[4].Value.Substring(1)) > Int16.MaxValue)
             throw new DalsaVioException(Messages.GetString("invalid port") + m.Groups[4].Value);
           _name = value;
@@ -189,7 +189,7 @@ namespace DalsaVio.VelraBex._Types
   {
     private List<IpItem> tmp;
 
-    private bool EmptyIpPortItem(IpItem s)
+    private bool EmptyIpItem(IpItem s)
     {
       if (string.IsNullOrEmpty(s.Name))
         return true;
@@ -216,7 +216,7 @@ namespace DalsaVio.VelraBex._Types
 
         // A fresh tmp per edit keeps earlier runs from affecting the duplicate check.
         tmp = new List<IpItem>(list.Count);
-        list.RemoveAll(EmptyIpPortItem);
+        list.RemoveAll(EmptyIpItem);
         tmp.Clear();
 
         return base.EditValue(context, provider, value);
