@@ -201,14 +201,14 @@ namespace DalsaVio.VelraBex.Types.AgentConfiguration
 			XmlUtils.WriteAttribute(this, "SSMonState", SSMonState.ToString(), w);
 			// The Int form inverts the enum value: 1 - value. If On is 0 and Off is 1, then On is
 			// written as 1 and Off as 0.
-			XmlUtils.WriteAttribute(this, "SSMonStateInt", (1 - (int)SSMonState).ToString((IFormatProvider)CultureInfo.InvariantCulture), w);
+			XmlUtils.WriteAttribute(this, "SSMonStateInt", (1 - (int)SSMonState).ToString(CultureInfo.InvariantCulture), w);
 			// Automatic launch of notification 
 			XmlUtils.WriteAttribute(this, "SSMonAutomaticLaunch", SSMonAutomaticLaunch.ToString(), w);
-			XmlUtils.WriteAttribute(this, "SSMonAutomaticLaunchInt", (1 - (int)SSMonAutomaticLaunch).ToString((IFormatProvider)CultureInfo.InvariantCulture), w);
+			XmlUtils.WriteAttribute(this, "SSMonAutomaticLaunchInt", (1 - (int)SSMonAutomaticLaunch).ToString(CultureInfo.InvariantCulture), w);
 
 			// Agent Protection Mode
 			XmlUtils.WriteAttribute(this, "AgentMode", AgentMode, w);
-			XmlUtils.WriteAttribute(this, "AgentModeInt", ((int)AgentMode).ToString((IFormatProvider)CultureInfo.InvariantCulture), w);
+			XmlUtils.WriteAttribute(this, "AgentModeInt", ((int)AgentMode).ToString(CultureInfo.InvariantCulture), w);
 
 		    // The organization is taken from the static SKAgent.OrganizationGuid, not from this
 		    // module's Organization property. "D" format gives 32 hex digits split by hyphens.
@@ -233,19 +233,19 @@ namespace DalsaVio.VelraBex.Types.AgentConfiguration
 			resourceLanguages.Remove(resourceLanguages.Length-1, 1);
 			XmlUtils.WriteAttribute(this, "ResourceLanguages", resourceLanguages.ToString(), w);
 
-			XmlUtils.WriteAttribute(this, "MaxConnectionsPerIp", SKMaster.MaxConnectionsPerIP.ToString((IFormatProvider)CultureInfo.InvariantCulture), w);
-			XmlUtils.WriteAttribute(this, "ListenerTimeout", SKMaster.ListenerTimeout.ToString((IFormatProvider)CultureInfo.InvariantCulture), w);
-			XmlUtils.WriteAttribute(this, "AcceptTimeout", SKMaster.AcceptTimeout.ToString((IFormatProvider)CultureInfo.InvariantCulture), w);
-			XmlUtils.WriteAttribute(this, "DispatchThreadCount", SKMaster.DispatchThreadCount.ToString((IFormatProvider)CultureInfo.InvariantCulture), w);
+			XmlUtils.WriteAttribute(this, "MaxConnectionsPerIp", SKMaster.MaxConnectionsPerIP.ToString(CultureInfo.InvariantCulture), w);
+			XmlUtils.WriteAttribute(this, "ListenerTimeout", SKMaster.ListenerTimeout.ToString(CultureInfo.InvariantCulture), w);
+			XmlUtils.WriteAttribute(this, "AcceptTimeout", SKMaster.AcceptTimeout.ToString(CultureInfo.InvariantCulture), w);
+			XmlUtils.WriteAttribute(this, "DispatchThreadCount", SKMaster.DispatchThreadCount.ToString(CultureInfo.InvariantCulture), w);
 			// The three port numbers are written as fixed values and cannot be set through this
 			// module.
-			XmlUtils.WriteAttribute(this, "UnsecurePort", 16006.ToString((IFormatProvider)CultureInfo.InvariantCulture), w);
-			XmlUtils.WriteAttribute(this, "SecuredPort", 16005.ToString((IFormatProvider)CultureInfo.InvariantCulture), w);
-			XmlUtils.WriteAttribute(this, "SecuredPortLogs", 16004.ToString((IFormatProvider)CultureInfo.InvariantCulture), w);
+			XmlUtils.WriteAttribute(this, "UnsecurePort", 16006.ToString(CultureInfo.InvariantCulture), w);
+			XmlUtils.WriteAttribute(this, "SecuredPort", 16005.ToString(CultureInfo.InvariantCulture), w);
+			XmlUtils.WriteAttribute(this, "SecuredPortLogs", 16004.ToString(CultureInfo.InvariantCulture), w);
 			// This field is read-only and never assigned here, so it always writes its default of
 			// 0.
-			XmlUtils.WriteAttribute(this, "CanListenOnSecurePort", _canListenOnSecurePort.ToString((IFormatProvider)CultureInfo.InvariantCulture), w);
-			XmlUtils.WriteAttribute(this, "ClientCount", SKMaster.ClientCount.ToString((IFormatProvider)CultureInfo.InvariantCulture), w);
+			XmlUtils.WriteAttribute(this, "CanListenOnSecurePort", _canListenOnSecurePort.ToString(CultureInfo.InvariantCulture), w);
+			XmlUtils.WriteAttribute(this, "ClientCount", SKMaster.ClientCount.ToString(CultureInfo.InvariantCulture), w);
 
 			// The drop rules are written last, after all module attributes.
 			Lid4Rid0.ToXml(w);

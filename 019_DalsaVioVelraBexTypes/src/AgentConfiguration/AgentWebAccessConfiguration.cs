@@ -180,11 +180,11 @@ namespace DalsaVio.VelraBex.Types.AgentConfiguration
         {
             XmlUtils.WriteAttribute(this, "WebAccess", WebAccess, w);
             // Written with the same inversion as the module's Int attributes: 1 - value.
-            XmlUtils.WriteAttribute(this, "WebAccessInt", (1 - (int)WebAccess).ToString((IFormatProvider)CultureInfo.InvariantCulture), w);
+            XmlUtils.WriteAttribute(this, "WebAccessInt", (1 - (int)WebAccess).ToString(CultureInfo.InvariantCulture), w);
 
-            XmlUtils.WriteAttribute(this, "Duration", Duration.ToString((IFormatProvider)CultureInfo.InvariantCulture), w);
+            XmlUtils.WriteAttribute(this, "Duration", Duration.ToString(CultureInfo.InvariantCulture), w);
             // Also written in seconds: 5 minutes gives 300.
-            XmlUtils.WriteAttribute(this, "DurationTS", (Duration * 60).ToString((IFormatProvider)CultureInfo.InvariantCulture), w);
+            XmlUtils.WriteAttribute(this, "DurationTS", (Duration * 60).ToString(CultureInfo.InvariantCulture), w);
 
             XmlUtils.WriteAttribute(this, "MaxRequest", MaxRequest, w);
 
