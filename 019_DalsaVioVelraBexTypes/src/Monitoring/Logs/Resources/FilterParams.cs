@@ -217,17 +217,17 @@ namespace DalsaVio.VelraBex.Types.Monitoring.Logs.Resources
         // With no column list set, the result is empty.
         if (null == ColumnText)
           return retList;
-        int optionNumber = (int)0;
+        int optionNumber = 0;
         foreach (string option in ColumnText)
         {
           optionNumber++;
           // The property is found by reflection on its name, so renaming the Option properties
           // breaks this mapping without a compile error.
-          foreach (PropertyInfo FI in GetType().GetProperties())
+          foreach (PropertyInfo property in GetType().GetProperties())
           {
-            if (FI.Name == "Option" + optionNumber)
+            if (property.Name == "Option" + optionNumber)
             {
-              retList.Add(option, FI.GetValue(this, null));
+              retList.Add(option, property.GetValue(this, null));
               break;
             }
           }
@@ -444,7 +444,7 @@ namespace DalsaVio.VelraBex.Types.Monitoring.Logs.Resources
 
     [EnumDisplayControl(new string[] { "policy_script_script" }, typeof(EnumDisplayControl), true, false, false, false)]
     [TypeConverter(typeof(ScriptGuidTypeConverter))]
-    [LocalizableCategory("Properties", (int)0, "generic_action_settings")]
+    [LocalizableCategory("Properties", 0, "generic_action_settings")]
     [Browsable(false)]
     [LocalizableName("__g_column_script_guid__")]
     [Rank(50)]
@@ -461,7 +461,7 @@ namespace DalsaVio.VelraBex.Types.Monitoring.Logs.Resources
     private Hashtable _TranslationCollection = new Hashtable();
 
     [Browsable(false)]
-    [LocalizableCategory("Messages", (int)0, "generic_data_file_log")]
+    [LocalizableCategory("Messages", 0, "generic_data_file_log")]
     [Rank(52)]
     public Hashtable TranslationCollection {
       get {
