@@ -347,7 +347,7 @@ namespace DalsaVio.VelraBex.Types.CommonConfiguration
         }
 
         [SuppressMessage("Microsoft.Globalization", "CA1305:SpecifyIFormatProvider", MessageId = "System.Int32.Parse(System.String)")]
-        private void FromString2(string time)
+        private void FromCompactString(string time)
         {
             // xxdxxhxxmxxs
             Regex re = new Regex("^((\\d\\d?)[dj](\\d\\d?)h(\\d\\d?)m(\\d\\d?)s?)$");
@@ -488,7 +488,7 @@ namespace DalsaVio.VelraBex.Types.CommonConfiguration
             Regex reStandard = new Regex("^(\\d\\d?:\\d\\d?:\\d\\d?:\\d\\d?|\\d\\d?:\\d\\d?:\\d\\d?|\\d\\d?:\\d\\d?|\\d\\d?|\\d+)$");
 
             if (!reStandard.IsMatch(time)){
-                FromString2(time);
+                FromCompactString(time);
                 return;
             }
             // try to parse into days/hours/minutes/seconds
