@@ -239,9 +239,9 @@ namespace DalsaVio.VelraBex.Types.AgentConfiguration
 			XmlUtils.WriteAttribute(this, "DispatchThreadCount", SKMaster.DispatchThreadCount.ToString(CultureInfo.InvariantCulture), w);
 			// The three port numbers are written as fixed values and cannot be set through this
 			// module.
-			XmlUtils.WriteAttribute(this, "UnsecurePort", 16006.ToString(CultureInfo.InvariantCulture), w);
-			XmlUtils.WriteAttribute(this, "SecuredPort", 16005.ToString(CultureInfo.InvariantCulture), w);
-			XmlUtils.WriteAttribute(this, "SecuredPortLogs", 16004.ToString(CultureInfo.InvariantCulture), w);
+			XmlUtils.WriteAttribute(this, "UnsecurePort", SKServer.DefaultUnsecuredPort.ToString(CultureInfo.InvariantCulture), w);
+			XmlUtils.WriteAttribute(this, "SecuredPort", SKServer.DefaultSecuredPort.ToString(CultureInfo.InvariantCulture), w);
+			XmlUtils.WriteAttribute(this, "SecuredPortLogs", SKServer.DefaultSecuredPortLogs.ToString(CultureInfo.InvariantCulture), w);
 			// This field is read-only and never assigned here, so it always writes its default of
 			// 0.
 			XmlUtils.WriteAttribute(this, "CanListenOnSecurePort", _canListenOnSecurePort.ToString(CultureInfo.InvariantCulture), w);

@@ -162,7 +162,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecuri
                     Direction = 2, /*dir_out */
                     OverEthernet = new Ports.Port(ImplicitRuleEthernetPort, -1),
                     OverIP = new Ports.Port(ImplicitRuleIpPort, -1),
-                    PortDst = new Ports.Port(16005, -1),
+                    PortDst = new Ports.Port(ServerConfiguration.SKServer.DefaultSecuredPort, -1),
                 };
                 nfwr.ToConfXml(w);
 
@@ -174,7 +174,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecuri
                     Direction = 2, /*dir_out */
                     OverEthernet = new Ports.Port(ImplicitRuleEthernetPort, -1),
                     OverIP = new Ports.Port(ImplicitRuleIpPort, -1),
-                    PortDst = new Ports.Port(16004, -1),
+                    PortDst = new Ports.Port(ServerConfiguration.SKServer.DefaultSecuredPortLogs, -1),
                 };
                 nfwr.ToConfXml(w);
 
@@ -186,7 +186,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecuri
                     Direction = 2, /* dir_out */
                     OverEthernet = new Ports.Port(ImplicitRuleEthernetPort, -1),
                     OverIP = new Ports.Port(ImplicitRuleIpPort, -1),
-                    PortDst = new Ports.Port(16006, -1),
+                    PortDst = new Ports.Port(ServerConfiguration.SKServer.DefaultUnsecuredPort, -1),
                 };
                 nfwr.ToConfXml(w);
 
@@ -199,7 +199,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecuri
                     Direction = 1, /* dir_in */
                     OverEthernet = new Ports.Port(ImplicitRuleEthernetPort, -1),
                     OverIP = new Ports.Port(ImplicitRuleIpPort, -1),
-                    PortSource = new Ports.Port(16006, -1),
+                    PortSource = new Ports.Port(ServerConfiguration.SKServer.DefaultUnsecuredPort, -1),
                 };
                 nfwr.ToConfXml(w);
 
