@@ -426,7 +426,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecuri
             {
                 // For Ethernet type 0x0800 (IPv4), the ethernet element is closed before the IP
                 // part, so ip comes after ethernet as a sibling rather than inside it.
-                if (WriteOverXx(w, ethernet, 0x0800, ref _ethernettag, true))
+                if (WriteOverXx(w, ethernet, OverXXProtocol.IP, ref _ethernettag, true))
                 {
                     // The ethernet element may never have been opened if no MAC address was
                     // written. In that case _ethernettag is still false and nothing is closed.
@@ -518,7 +518,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecuri
             {
                 // ICMP is protocol 1, TCP is 6 and UDP is 17. The first match wins and its tag
                 // opens after the ip element is closed.
-                if (WriteOverXx(w, ip, 1, ref _iptag, false))
+                if (WriteOverXx(w, ip, OverXXProtocol.ICMP, ref _iptag, false))
                 {
                     if (_iptag)
                     {
@@ -526,7 +526,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecuri
                     }
                     WriteIcmp(w);
                 }
-                else if (WriteOverXx(w, ip, 6, ref _iptag, false))
+                else if (WriteOverXx(w, ip, OverXXProtocol.TCP, ref _iptag, false))
                 {
                     if (_iptag)
                     {
@@ -534,7 +534,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecuri
                     }
                     WriteTcp(w);
                 }
-                else if (WriteOverXx(w, ip, 17, ref _iptag, false))
+                else if (WriteOverXx(w, ip, OverXXProtocol.UDP, ref _iptag, false))
                 {
                     if (_iptag)
                     {
