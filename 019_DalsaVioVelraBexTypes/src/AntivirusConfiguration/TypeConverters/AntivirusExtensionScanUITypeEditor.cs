@@ -233,17 +233,17 @@ namespace DalsaVio.VelraBex.Types.AntivirusConfiguration.TypeConverters
                     {
                         // At 128 entries Add is refused, so the list never grows past 128 through
                         // this button. File lists stop at 64.
-                        if (_mCollection.Count >= 128)
+                        if (_mCollection.Count >= AntivirusProcess.MaximumException)
                         {
-                            DalsaVio._Utils.Logger.Instance.LogUserMessage(string.Format(System.Globalization.CultureInfo.InvariantCulture, DalsaVio._Localization.Messages.GetString("__av_lst_too_long__"), 128), DalsaVio._Utils.eMessageSeverity.eUserInformation);
+                            DalsaVio._Utils.Logger.Instance.LogUserMessage(string.Format(System.Globalization.CultureInfo.InvariantCulture, DalsaVio._Localization.Messages.GetString("__av_lst_too_long__"), AntivirusProcess.MaximumException), DalsaVio._Utils.eMessageSeverity.eUserInformation);
                             return;
                         }
                     }
                     else
                     {
-                        if (_mCollection.Count >= 64)
+                        if (_mCollection.Count >= AntivirusFile.MaximumException)
                         {
-                            DalsaVio._Utils.Logger.Instance.LogUserMessage(string.Format(System.Globalization.CultureInfo.InvariantCulture, DalsaVio._Localization.Messages.GetString("__av_lst_too_long__"), 64), DalsaVio._Utils.eMessageSeverity.eUserInformation);
+                            DalsaVio._Utils.Logger.Instance.LogUserMessage(string.Format(System.Globalization.CultureInfo.InvariantCulture, DalsaVio._Localization.Messages.GetString("__av_lst_too_long__"), AntivirusFile.MaximumException), DalsaVio._Utils.eMessageSeverity.eUserInformation);
                             return;
                         }
                     }
