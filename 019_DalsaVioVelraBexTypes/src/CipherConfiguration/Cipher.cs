@@ -964,12 +964,12 @@ namespace DalsaVio.VelraBex.Types.CipherConfiguration
             // FileEncryptionKey, or whose KeyData is not KeySize (64) bytes or whose Guid is not
             // GuidSize (16) bytes, is ignored. A null KeyData or Guid throws a
             // NullReferenceException here.
-            if (key.KeyData.Length != 64)
+            if (key.KeyData.Length != FileEncryptionKey.KeySize)
             {
                 return;
             }
 
-            if (key.Guid.Length != 16)
+            if (key.Guid.Length != FileEncryptionKey.GuidSize)
             {
                 return;
             }
