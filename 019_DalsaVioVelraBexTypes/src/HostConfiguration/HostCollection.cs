@@ -131,17 +131,17 @@ namespace DalsaVio.VelraBex.Types.HostConfiguration
                 if (oneTrimmed == null || oneTrimmed.Length == 0)
                     continue;
 
-                bool found = true;
+                bool isNew = true;
                 foreach (var oneEntry in l)
                 {
                     string entry = (string)oneEntry;
                     if (entry == oneTrimmed)
                     {
-                        found = false;
+                        isNew = false;
                         break;
                     }
                 }
-                if (found)
+                if (isNew)
                     l.Add(oneTrimmed);
             }
             return l;
