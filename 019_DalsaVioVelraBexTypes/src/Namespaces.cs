@@ -1,4 +1,4 @@
-// Namespaces that 019's files name in using directives and that hold none of their types.
+// Namespaces that files of this assembly name in using directives and that hold none of their types.
 namespace DalsaVio._AntivirusEngine { }
 namespace DalsaVio._ApplicationCore { }
 namespace DalsaVio._Controls.Interfaces { }

@@ -226,7 +226,7 @@ namespace DalsaVio.VelraBex.Plugins
 			_Columns[EDeviceInfo.VendorName] = VendorName;
 			_Columns[EDeviceInfo.ProductName] = ProductName;
 
-			// 010's identification and media ID tests (016's legacy log panel)
+			// Identification and media ID tests of the older enums (the legacy log panel)
 			_Columns[eIdentificationInfo.IP] = IP;
 			_Columns[eIdentificationInfo.HostID] = HostId;
 			_Columns[eIdentificationInfo.HostName] = HostName;
