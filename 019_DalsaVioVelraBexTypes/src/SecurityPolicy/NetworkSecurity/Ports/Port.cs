@@ -20,7 +20,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.Ports {
 		private string _Port2 = string.Empty;
 		private string _PortsRange = string.Empty;
 		private int _iPort1 = -1;
-		private int _port2 = -1;
+		private int _iPort2 = -1;
 		private EPortValidity _portValidity = EPortValidity.Valid;
         #endregion
 
@@ -57,34 +57,34 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.Ports {
             
 			// Default for a single value: -1 means no upper bound.
 			port._Port2 = "-1";
-            port._port2 = -1;
+            port._iPort2 = -1;
 			if (ports.Length == 2) {
 				port._Port2 = ports[1];
 			}
 
 			// A missing or unparsable second part gives -1. Such a port counts as a single port
 			// rather than an error.
-			port._port2 = GetValidPort(port.Port2);
+			port._iPort2 = GetValidPort(port.Port2);
 
 		    // A range with equal ends collapses to one port, so "80-80" gives Name "80" with Port2
 		    // "-1".
-		    if (port._iPort1 == port._port2) {
-				port._port2 = -1;
-				port._Port2 = port._port2.ToString(CultureInfo.InvariantCulture);
+		    if (port._iPort1 == port._iPort2) {
+				port._iPort2 = -1;
+				port._Port2 = port._iPort2.ToString(CultureInfo.InvariantCulture);
 			}
 
-			if (port._port2 != -1 && !IsValidPort(port._port2)) port._portValidity = EPortValidity.InvalidPort2;
+			if (port._iPort2 != -1 && !IsValidPort(port._iPort2)) port._portValidity = EPortValidity.InvalidPort2;
 
             // Range order is only checked when both parts are valid and the second exists.
             // "2000-1000" gives InvalidRange.
-            if (port.PortValidity == EPortValidity.Valid && port._iPort1 > port._port2 && port._port2 != -1)
+            if (port.PortValidity == EPortValidity.Valid && port._iPort1 > port._iPort2 && port._iPort2 != -1)
                 port._portValidity = EPortValidity.InvalidRange;
 
             if (port.PortValidity == EPortValidity.Valid) port._PortsRange = sport;
 
 			// Name is rebuilt from the parsed numbers, so " 080-90" becomes "80-90". PortsRange is
 			// always overwritten with this, whatever the validity.
-			port._Name = port._iPort1.ToString(CultureInfo.InvariantCulture) + (port._port2 > -1 ? "-" + port._port2.ToString(CultureInfo.InvariantCulture) : string.Empty);
+			port._Name = port._iPort1.ToString(CultureInfo.InvariantCulture) + (port._iPort2 > -1 ? "-" + port._iPort2.ToString(CultureInfo.InvariantCulture) : string.Empty);
 			port._PortsRange = port._Name;
 		}
 
@@ -99,7 +99,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.Ports {
 			// IPort1 and IPort2 setters rebuild _Name and _PortsRange; the explicit field copies
 			// that follow then overwrite them with the source's values.
 			IPort1 = port._iPort1;
-			IPort2 = port._port2;
+			IPort2 = port._iPort2;
 			_portValidity = port._portValidity;
 			_Name = port._Name;
 			_Port1 = port._Port1;
@@ -227,7 +227,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.Ports {
 			{
                 _iPort1 = value;
                 _Port1 = value.ToString(CultureInfo.InvariantCulture);
-				_Name = _iPort1.ToString(CultureInfo.InvariantCulture) + (_port2 > -1 ? "-" + _port2.ToString(CultureInfo.InvariantCulture) : string.Empty);
+				_Name = _iPort1.ToString(CultureInfo.InvariantCulture) + (_iPort2 > -1 ? "-" + _iPort2.ToString(CultureInfo.InvariantCulture) : string.Empty);
 				_PortsRange = _Name;
 			}
 		}
@@ -235,12 +235,12 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.Ports {
 		[Browsable(false)]
         public int IPort2
         {
-			get { return _port2; }
+			get { return _iPort2; }
 			set 
 			{
-                _port2 = value;
+                _iPort2 = value;
                 _Port2 = value.ToString(CultureInfo.InvariantCulture);
-				_Name = _iPort1.ToString(CultureInfo.InvariantCulture) + (_port2 > -1 ? "-" + _port2.ToString(CultureInfo.InvariantCulture) : string.Empty);
+				_Name = _iPort1.ToString(CultureInfo.InvariantCulture) + (_iPort2 > -1 ? "-" + _iPort2.ToString(CultureInfo.InvariantCulture) : string.Empty);
 				_PortsRange = _Name;
 			}
 		}
