@@ -138,7 +138,7 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.Ports {
 
                 // Lvalue and Hvalue become the port range; Port turns equal values into a single
                 // value.
-                Port port = new Port((int)protocol.Lvalue, (int)protocol.Hvalue);
+                Port port = new Port(protocol.Lvalue, protocol.Hvalue);
                 port.SName = protocol.Name;
                 port.SDescription = protocol.Description;
                 _protocol.Add(port);
