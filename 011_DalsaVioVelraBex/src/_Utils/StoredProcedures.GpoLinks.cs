@@ -170,8 +170,7 @@ namespace DalsaVio.VelraBex._Utils
                 // The identifier is read by position, so the procedure must return the policy guid
                 // as its first column; a database null in that cell fails the cast and ends up
                 // logged and returned as an empty guid.
-                var rs = (Guid) ds.Tables[0].Rows[0].ItemArray[0];
-                return rs;
+                return (Guid) ds.Tables[0].Rows[0].ItemArray[0];
             }
             catch (Exception e)
             {
@@ -202,8 +201,7 @@ namespace DalsaVio.VelraBex._Utils
                     return Guid.Empty;
                 }
 
-                var rs = (Guid) ds.Tables[0].Rows[0].ItemArray[0];
-                return rs;
+                return (Guid) ds.Tables[0].Rows[0].ItemArray[0];
             }
             catch (Exception e)
             {
