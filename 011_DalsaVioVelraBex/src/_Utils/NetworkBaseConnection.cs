@@ -27,7 +27,7 @@ namespace DalsaVio.VelraBex._Utils
 		/// <summary>
 		/// Keep-alive poll of the derived connection; stopped by Close.
 		/// </summary>
-		protected System.Timers.Timer _t;
+		protected System.Timers.Timer _pollTimer;
 
 		/// <summary>
 		/// Set when the last CreateConnection failed because the server certificate was not issued
@@ -162,11 +162,11 @@ namespace DalsaVio.VelraBex._Utils
 
 		public void Close()
 		{
-			if (_t != null)
+			if (_pollTimer != null)
 			{
-				_t.Stop();
-				_t.Dispose();
-				_t = null;
+				_pollTimer.Stop();
+				_pollTimer.Dispose();
+				_pollTimer = null;
 			}
 			if (_stream != null)
 			{

@@ -32,7 +32,7 @@ namespace DalsaVio.VelraBex._Utils
 		/// Periodic poll started by GetModCertInfo; it takes the same lock so its exchange never
 		/// overlaps another request.
 		/// </summary>
-		private void _t_Tick(object sender, ElapsedEventArgs e)
+		private void _pollTimer_Elapsed(object sender, ElapsedEventArgs e)
 		{
 			lock( m_objLock ) {
 				this.GetCurrentMaster( "" );
@@ -200,7 +200,7 @@ namespace DalsaVio.VelraBex._Utils
 
 		/// <summary>
 		/// Fetches the root certificate information as text. The first successful call also starts
-		/// the 4-second poll timer; later calls reuse it because _t is no longer null.
+		/// the 4-second poll timer; later calls reuse it because _pollTimer is no longer null.
 		/// </summary>
 		public string GetModCertInfo()
 		{
@@ -217,11 +217,11 @@ namespace DalsaVio.VelraBex._Utils
 				{
 					using ModPeers answer = new ModPeers(TryRecvBytes(msglen));
 					checkAnswer(answer);
-					if ( _t == null ) {
-						_t = new System.Timers.Timer( 4000 );
+					if ( _pollTimer == null ) {
+						_pollTimer = new System.Timers.Timer( 4000 );
 						
-					_t.Elapsed += new System.Timers.ElapsedEventHandler( _t_Tick );
-						_t.Start( );
+					_pollTimer.Elapsed += new System.Timers.ElapsedEventHandler( _pollTimer_Elapsed );
+						_pollTimer.Start( );
 					 
 					}
 
@@ -314,12 +314,12 @@ namespace DalsaVio.VelraBex._Utils
 		/// </summary>
 		public void UpdateConfigurationFileV4(ModSynchro sync)
 		{
-			if (_t != null)
+			if (_pollTimer != null)
 			{
-				_t.Stop();
+				_pollTimer.Stop();
 			}
 
-			if (_t != null)
+			if (_pollTimer != null)
 			{
 				// Busy-waits on Enabled. Stop clears Enabled at once, so this loop does not wait
 				// for a tick handler that is already running; that handler is kept out by the lock
@@ -328,7 +328,7 @@ namespace DalsaVio.VelraBex._Utils
 				{
 					// just wait
 				}
-				while (_t.Enabled);
+				while (_pollTimer.Enabled);
 			}
 
 			lock (m_objLock)
