@@ -28,17 +28,17 @@ namespace DalsaVio.VelraBex.Services
         /// <summary>
         /// Builds a query to count alerts within a time range
         /// </summary>
-        /// <param name="_table_name">Table name to query</param>
-        /// <param name="_time_0">Start timestamp</param>
-        /// <param name="_time_1">End timestamp</param>
+        /// <param name="tableName">Table name to query</param>
+        /// <param name="beginTS">Start timestamp</param>
+        /// <param name="endTS">End timestamp</param>
         /// <param name="filter">Additional SQL filter</param>
         /// <returns>SQL query string</returns>
-        public static string BuildQueryCount(string _table_name, long _time_0, long _time_1, string filter)
+        public static string BuildQueryCount(string tableName, long beginTS, long endTS, string filter)
         {
             return "SELECT COUNT(*) FROM (SELECT logs.*, identification.hostname, identification.LDAP, identification.ip " +
-                    " from dbo.db_identification as identification join (SELECT * FROM " + _table_name + " with (nolock)) as logs on logs.[index] = identification.[index]) as viewLog " +
+                    " from dbo.db_identification as identification join (SELECT * FROM " + tableName + " with (nolock)) as logs on logs.[index] = identification.[index]) as viewLog " +
                     " WHERE viewLog.[ltimestamp] BETWEEN " +
-                    _time_0.ToString() + " AND " + _time_1.ToString() + " " + filter;
+                    beginTS.ToString() + " AND " + endTS.ToString() + " " + filter;
         }
 
         /// <summary>
