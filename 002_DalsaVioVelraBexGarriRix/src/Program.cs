@@ -40,8 +40,8 @@ namespace DalsaVio.VelraBex.GarriRix
             srv.ReportDataDao = dao;
 
             // generate the report
-            var interator = new GeneratorSrv { ReportGeneratorSrv = srv };
-            interator.GenerateReport(_reportId, _reportOutputFile, _reportParameters, _reportRecipients);
+            var generator = new GeneratorSrv { ReportGeneratorSrv = srv };
+            generator.GenerateReport(_reportId, _reportOutputFile, _reportParameters, _reportRecipients);
         }
 
         private static void ParseArguments(string[] args)
