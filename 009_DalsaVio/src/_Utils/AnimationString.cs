@@ -49,7 +49,7 @@ namespace DalsaVio._Utils
 		/// Current top of the first line, in pixels; it goes negative as the text scrolls up.
 		/// </summary>
 		private float m_curY=49;
-		private Color m_curColor=Color.FromArgb((int)255,(int)255,(int)255);
+		private Color m_curColor=Color.FromArgb(255,255,255);
 
 		public infoString[] InfoArray 
 		{ 
