@@ -379,7 +379,7 @@ namespace DalsaVio.VelraBex.Plugins
             Configuration.IsSaving = true;
             // Logger user messages from now on are appended to whichever log box _currentTxtBox
             // points at.
-            Logger.Instance._UserMessageEventHandler += Instance__UserMessageEventHandler;
+            Logger.Instance._UserMessageEventHandler += Logger_UserMessageEventHandler;
             try
             {
                 progressBar.Invoke(new ThreadStart(() => { progressBar.Value = 0; }));
@@ -534,7 +534,7 @@ namespace DalsaVio.VelraBex.Plugins
 
                 labelConfAppliedMess.Invoke(new ThreadStart(() => labelConfAppliedMess.Visible = false));
                 Configuration.IsSaving = false;
-                Logger.Instance._UserMessageEventHandler -= Instance__UserMessageEventHandler;
+                Logger.Instance._UserMessageEventHandler -= Logger_UserMessageEventHandler;
             }
 
             return noError;
@@ -543,7 +543,7 @@ namespace DalsaVio.VelraBex.Plugins
         /// <summary>
         /// Appends one line per message, using CRLF because the log boxes are multiline TextBoxes.
         /// </summary>
-        private void Instance__UserMessageEventHandler(UserMessageEventArgs args)
+        private void Logger_UserMessageEventHandler(UserMessageEventArgs args)
         {
             Invoke(new ThreadStart(() => _currentTxtBox.Text += args.Message + "\r\n"));
         }
