@@ -852,9 +852,7 @@ namespace DalsaVio.VelraBex.Plugins
                     return null;
 
                 Point point = treeView1.PointToClient(new Point(e.X, e.Y));
-                TreeNode node = treeView1.GetNodeAt(point);
-
-                return node;
+                return treeView1.GetNodeAt(point);
             }
             catch (Exception error)
             {

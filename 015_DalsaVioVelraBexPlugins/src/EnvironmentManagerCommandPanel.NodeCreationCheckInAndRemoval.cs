@@ -151,7 +151,7 @@ namespace DalsaVio.VelraBex.Plugins
                 // The Create procedure receives the new entity's Guid and its parent's Guid, and
                 // its return value is used as a name. Anything other than a string stops the
                 // method here, leaving the already added node in the tree with DBState NEW.
-                string name = InvokeStoredProc("Create", type, (object)entity.Guid, (object)parententity.Guid) as string;
+                string name = InvokeStoredProc("Create", type, entity.Guid, parententity.Guid) as string;
                 if (name == null)
                     return;
                 // A name already set on the entity, such as one given in the policy dialog, is

@@ -38,7 +38,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
         {
           get
           {
-            return (object) this._currentDashboard;
+            return this._currentDashboard;
           }
           set
           {
@@ -137,8 +137,8 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
           // Reassigning only when the control differs avoids replacing the panel that is already
           // shown.
           if (parentContainer != null && parentContainer.Control != this._dashboardPanel)
-            parentContainer.Control = (Control) this._dashboardPanel;
-          this._dashboardPanel.Object = (object) this._currentDashboard;
+            parentContainer.Control = this._dashboardPanel;
+          this._dashboardPanel.Object = this._currentDashboard;
           // The label needs the node's TreeView for its path separator, so a node not yet in a
           // tree keeps the previous label.
           if (parentContainer != null && currentNode.TreeView != null)

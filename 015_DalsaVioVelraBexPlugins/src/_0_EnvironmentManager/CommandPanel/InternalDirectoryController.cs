@@ -293,7 +293,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
             {
                 if (Server.GetByGuid(masterLink.ServerGuid) != null)
                 {
-                    MasterLink.CreateMasterLink(newAgentGroup, masterLink.ServerGuid, (int)masterLink.LinkOrder);
+                    MasterLink.CreateMasterLink(newAgentGroup, masterLink.ServerGuid, masterLink.LinkOrder);
                 }
             }
 

@@ -22,8 +22,7 @@ namespace DalsaVio.VelraBex.Nep
           using (ModPeers answer = new ModPeers(TryRecvBytes(size)))
           {
             checkAnswer(answer);
-            byte[] key = answer.getParamMessage();
-            return key;
+            return answer.getParamMessage();
           }
         }
       }

@@ -203,7 +203,7 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.DirectoryManager.Serve
             foreach (MasterLinkDatabaseInfo linkInfo in this._appliedServersList)
             {
                 if (linkInfo.LinkOrder > lastLinkOrder)
-                    lastLinkOrder = (int)linkInfo.LinkOrder;
+                    lastLinkOrder = linkInfo.LinkOrder;
             }
 
             if (lastLinkOrder != appliedServersCount)
