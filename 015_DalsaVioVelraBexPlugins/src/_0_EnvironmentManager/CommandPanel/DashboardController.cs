@@ -90,9 +90,9 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel
 
         public TreeNodeBase Create(object obj)
         {
-          skExtXPDashboardContainer obj1 = obj as skExtXPDashboardContainer;
+          skExtXPDashboardContainer dashboard = obj as skExtXPDashboardContainer;
           // Only the type is checked; the node is built from the original object, not the cast.
-          if (obj1 == null)
+          if (dashboard == null)
             throw new ArgumentException("obj");
           // Every dashboard node gets an empty Guid as its key, so all dashboard nodes share the
           // same key.

@@ -119,18 +119,18 @@ namespace DalsaVio.VelraBex.Plugins._0_EnvironmentManager.RemovableMediaPanel.In
 			{
 				// Index 5 is the DeviceEnrollmentType cell, matching the order items are added in
 				// DisplayRule.
-				ListViewItemEx item2 = e.Item.ParentLine.Items[5];
+				ListViewItemEx enrollmentItem = e.Item.ParentLine.Items[5];
 				if (e.NewText != "Usb")
 				{
 					// Leaving Usb resets enrollment to All and hides the cell, so a stale level is
 					// not kept on the rule.
 					currentRule.DeviceEnrollmentType = EDeviceEnrollmentType.All;
-					item2.AddInfo(eItemInfo.InvisibleFlag);
-					item2.GenerateString();
+					enrollmentItem.AddInfo(eItemInfo.InvisibleFlag);
+					enrollmentItem.GenerateString();
 				}
 				else
 				{
-					item2.RemoveInfo(eItemInfo.InvisibleFlag);
+					enrollmentItem.RemoveInfo(eItemInfo.InvisibleFlag);
 				}
 			}
 		}
