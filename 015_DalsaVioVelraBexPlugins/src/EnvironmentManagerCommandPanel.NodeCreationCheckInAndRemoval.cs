@@ -45,8 +45,8 @@ namespace DalsaVio.VelraBex.Plugins
                     entity = new skEnvironment();
                     parent = GetParentNodeFromType(selected, typeof(skPool));
                     destination = parent;
-                    nBaseImageIndex = 1;
-                    nBaseImageSelectedIndex = 1;
+                    nBaseImageIndex = (int)imageindex.environment;
+                    nBaseImageSelectedIndex = (int)imageindex.environment;
                     cProperties = this.contextMenuEnvironment;
                 }
                 else if (type == typeof(skPolicy))
@@ -61,8 +61,8 @@ namespace DalsaVio.VelraBex.Plugins
                     // The destination is the policies collection node found under the selection,
                     // not the pool or environment that owns the policy.
                     destination = GetChildNodeFromType(selected, typeof(PolicyCollection));
-                    nBaseImageIndex = 9;
-                    nBaseImageSelectedIndex = 9;
+                    nBaseImageIndex = (int)imageindex.policy;
+                    nBaseImageSelectedIndex = (int)imageindex.policy;
                     cProperties = this.contextMenuPolicy;
                 }
                 else if (type == typeof(skMaster))
@@ -79,8 +79,8 @@ namespace DalsaVio.VelraBex.Plugins
                     }
                     parent = GetParentNodeFromType(selected, typeof(skEnvironment));
                     destination = parent;
-                    nBaseImageIndex = 4;
-                    nBaseImageSelectedIndex = 4;
+                    nBaseImageIndex = (int)imageindex.master;
+                    nBaseImageSelectedIndex = (int)imageindex.master;
                     cProperties = this.contextMenuMaster;
                     // Without advanced agent collection on the environment, each new master gets a
                     // fresh INSTALL_OR_UPDATE batch bound to the environment's Guid. The cast
@@ -108,8 +108,8 @@ namespace DalsaVio.VelraBex.Plugins
                     else
                         parent = GetParentNodeFromType(selected, typeof(skEnvironment));
                     destination = GetChildNodeFromType(selected, typeof(NetworkCollection));
-                    nBaseImageIndex = 13;
-                    nBaseImageSelectedIndex = 13;
+                    nBaseImageIndex = (int)imageindex.network;
+                    nBaseImageSelectedIndex = (int)imageindex.network;
                     cProperties = this.contextMenuNetwork;
                 }
                 else if (type == typeof(skSlave))
@@ -123,8 +123,8 @@ namespace DalsaVio.VelraBex.Plugins
                     }
                     parent = GetParentNodeFromType(selected, typeof(skMaster));
                     destination = GetChildNodeFromType(selected, typeof(SlaveCollection));
-                    nBaseImageIndex = 17;
-                    nBaseImageSelectedIndex = 17;
+                    nBaseImageIndex = (int)imageindex.slave;
+                    nBaseImageSelectedIndex = (int)imageindex.slave;
                     cProperties = this.contextMenuSlave;
                 }
 
@@ -221,7 +221,7 @@ namespace DalsaVio.VelraBex.Plugins
             try
             {
                 if (pool == null || pool.Name == null) return null;
-                TreeNode node = NewNode(pool.Name, 0, 0, this.contextMenuPool, pool);
+                TreeNode node = NewNode(pool.Name, (int)imageindex.pool, (int)imageindex.pool, this.contextMenuPool, pool);
                 if (node == null) return null;
                 // Pool nodes are expanded at creation so their environments show straight away.
                 node.Expand();
@@ -239,7 +239,7 @@ namespace DalsaVio.VelraBex.Plugins
         {
             try
             {
-                return new TreeNodeEx(1, 1, this.contextMenuEnvironment);
+                return new TreeNodeEx((int)imageindex.environment, (int)imageindex.environment, this.contextMenuEnvironment);
             }
             catch (Exception ex)
             {
@@ -253,7 +253,7 @@ namespace DalsaVio.VelraBex.Plugins
             try
             {
                 if (policies == null) return null;
-                return NewNode(Messages.GetString("Security policies"), 7, 8, this.contextMenuPolicies, policies);
+                return NewNode(Messages.GetString("Security policies"), (int)imageindex.policies, 8, this.contextMenuPolicies, policies);
             }
             catch (Exception ex)
             {
@@ -267,7 +267,7 @@ namespace DalsaVio.VelraBex.Plugins
         {
             try
             {
-                return new TreeNodeEx(9, 9, this.contextMenuPolicy);
+                return new TreeNodeEx((int)imageindex.policy, (int)imageindex.policy, this.contextMenuPolicy);
             }
             catch (Exception ex)
             {
@@ -281,7 +281,7 @@ namespace DalsaVio.VelraBex.Plugins
             try
             {
                 if (collection == null) return null;
-                return NewNode(Messages.GetString("Configurations"), 22, 22, null, collection);
+                return NewNode(Messages.GetString("Configurations"), (int)imageindex.config, (int)imageindex.config, null, collection);
             }
             catch (Exception ex)
             {
@@ -309,7 +309,7 @@ namespace DalsaVio.VelraBex.Plugins
         {
             try
             {
-                return NewNode(Messages.GetString("Encryption policies"), 31, 31, null, this._CipherCollection);
+                return NewNode(Messages.GetString("Encryption policies"), (int)imageindex.cipher, (int)imageindex.cipher, null, this._CipherCollection);
             }
             catch (Exception ex)
             {
@@ -323,7 +323,7 @@ namespace DalsaVio.VelraBex.Plugins
         {
             try
             {
-                return NewNode(Messages.GetString("Scripts"), 25, 25, null, this._BatchCollection);
+                return NewNode(Messages.GetString("Scripts"), (int)imageindex.batchs, (int)imageindex.batchs, null, this._BatchCollection);
             }
             catch (Exception ex)
             {
@@ -337,7 +337,7 @@ namespace DalsaVio.VelraBex.Plugins
         {
             try
             {
-                return NewNode(Messages.GetString("agents_management"), 34, 34, null, this._AgentCollection);
+                return NewNode(Messages.GetString("agents_management"), (int)imageindex.agentmanage, (int)imageindex.agentmanage, null, this._AgentCollection);
             }
             catch (Exception ex)
             {
@@ -351,7 +351,7 @@ namespace DalsaVio.VelraBex.Plugins
         {
             try
             {
-                return new TreeNodeEx(4, 4,this.contextMenuMaster);
+                return new TreeNodeEx((int)imageindex.master, (int)imageindex.master,this.contextMenuMaster);
             }
             catch (Exception ex)
             {
@@ -366,7 +366,7 @@ namespace DalsaVio.VelraBex.Plugins
             {
                 // Each call tags the folder with a new, empty AgentCollection, not with one shared
                 // by the panel.
-                return NewNode(Messages.GetString("agents_collections"), 35, 35, null, new AgentCollection());
+                return NewNode(Messages.GetString("agents_collections"), (int)imageindex.agentcollection, (int)imageindex.agentcollection, null, new AgentCollection());
             }
             catch (Exception ex)
             {
@@ -381,7 +381,7 @@ namespace DalsaVio.VelraBex.Plugins
             try
             {
                 if (slaves == null) return null;
-                return NewNode(Messages.GetString("Slaves"), 16, 16, this.contextMenuSlaves, slaves);
+                return NewNode(Messages.GetString("Slaves"), (int)imageindex.slaves, (int)imageindex.slaves, this.contextMenuSlaves, slaves);
             }
             catch (Exception ex)
             {
@@ -395,7 +395,7 @@ namespace DalsaVio.VelraBex.Plugins
         {
             try
             {
-                return new TreeNodeEx(17, 17, this.contextMenuSlave);
+                return new TreeNodeEx((int)imageindex.slave, (int)imageindex.slave, this.contextMenuSlave);
             }
             catch (Exception ex)
             {
@@ -409,7 +409,7 @@ namespace DalsaVio.VelraBex.Plugins
             try
             {
                 if (networks == null) return null;
-                return NewNode(Messages.GetString("__g_node_grp_agents__"), 12, 12, this.contextMenuNetworks, networks);
+                return NewNode(Messages.GetString("__g_node_grp_agents__"), (int)imageindex.networks, (int)imageindex.networks, this.contextMenuNetworks, networks);
             }
             catch (Exception ex)
             {
@@ -423,7 +423,7 @@ namespace DalsaVio.VelraBex.Plugins
         {
             try
             {
-                return new TreeNodeEx(13, 13, this.contextMenuNetwork);
+                return new TreeNodeEx((int)imageindex.network, (int)imageindex.network, this.contextMenuNetwork);
             }
             catch (Exception ex)
             {

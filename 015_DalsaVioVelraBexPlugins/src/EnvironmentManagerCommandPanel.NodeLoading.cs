@@ -463,7 +463,7 @@ namespace DalsaVio.VelraBex.Plugins
 
                 args.Node.Text = environment.Name;
                 args.Node.Tag = environment;
-                args.Node.ImageIndex = 1+GetImageOffset(args.Node);
+                args.Node.ImageIndex = (int)imageindex.environment+GetImageOffset(args.Node);
                 args.Node.SelectedImageIndex = args.Node.ImageIndex;
                 // An environment without even the free licence shows no children at all.
                 if(TypeCore.Instance.LicManager.isPermitEnv(environment.Guid, eVersion.FreeVersion ) == false ) {
@@ -641,7 +641,7 @@ namespace DalsaVio.VelraBex.Plugins
                 
                 args.Node.Text = master.Name;
                 args.Node.Tag = master;
-                args.Node.ImageIndex = 4+GetImageOffset(args.Node);
+                args.Node.ImageIndex = (int)imageindex.master+GetImageOffset(args.Node);
                 args.Node.SelectedImageIndex = args.Node.ImageIndex;
 
                 TreeNode agentNode = EnvironmentManagerCommandPanel.GetChildNodeFromType(args.Node, typeof(skAgents));
@@ -705,7 +705,7 @@ namespace DalsaVio.VelraBex.Plugins
                     args.Node.ForeColor = Color.Green;
                 if(policy.Status == eStatus.Corrupted)
                     args.Node.ForeColor = Color.OrangeRed;
-                args.Node.ImageIndex = 9+GetImageOffset(args.Node);
+                args.Node.ImageIndex = (int)imageindex.policy+GetImageOffset(args.Node);
                 args.Node.SelectedImageIndex = args.Node.ImageIndex;
                 return args.Node;
             }catch(Exception e)
@@ -736,7 +736,7 @@ namespace DalsaVio.VelraBex.Plugins
                     return null;
                 args.Node.Text = network.Name;
                 args.Node.Tag = network;
-                args.Node.ImageIndex = 13+GetImageOffset(args.Node);
+                args.Node.ImageIndex = (int)imageindex.network+GetImageOffset(args.Node);
                 args.Node.SelectedImageIndex = args.Node.ImageIndex;
 
                 return args.Node;
@@ -767,7 +767,7 @@ namespace DalsaVio.VelraBex.Plugins
                     return null;
                 args.Node.Text = slave.Name;
                 args.Node.Tag = slave;
-                args.Node.ImageIndex = 17+GetImageOffset(args.Node);
+                args.Node.ImageIndex = (int)imageindex.slave+GetImageOffset(args.Node);
                 args.Node.SelectedImageIndex = args.Node.ImageIndex;
                 return args.Node;
             }catch(Exception e)
