@@ -389,7 +389,7 @@ namespace DalsaVio.VelraBex.Plugins
 		                
 		            connection = new NetworkConnection(eSecureProtocol.SecureTLS);
 		            
-		            if (connection.CreateConnection(slaveIP, 16007, Core.Instance.Configuration.CertificateConfiguration))
+		            if (connection.CreateConnection(slaveIP, Services.Master.ServerPort, Core.Instance.Configuration.CertificateConfiguration))
 		            {
 			                System.String serverinfo = connection.GetModCertInfo();
 			                
@@ -531,7 +531,7 @@ namespace DalsaVio.VelraBex.Plugins
 		                {
 		                    // A throwing connect is treated the same as a refused one. Both lead
 		                    // to the "Unable to connect" path below.
-		                    confsendToMaster = connection.CreateConnection(wmasterip, 16007, Core.Instance.Configuration.CertificateConfiguration);
+		                    confsendToMaster = connection.CreateConnection(wmasterip, Services.Master.ServerPort, Core.Instance.Configuration.CertificateConfiguration);
 		                }
 		                catch(Exception)
 		                {

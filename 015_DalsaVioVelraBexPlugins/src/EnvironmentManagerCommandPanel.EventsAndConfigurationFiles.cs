@@ -663,7 +663,7 @@ namespace DalsaVio.VelraBex.Plugins
         string ipaddress = master.WanServerNetworkConfiguration.IPAddress.ToStringWithoutType();
         // The master is tried first on port 16007; if it cannot be reached, each slave is tried in
         // order and the first reachable one is used.
-        if (!connection.CreateConnection(ipaddress, 16007, Core.Instance.Configuration.CertificateConfiguration))
+        if (!connection.CreateConnection(ipaddress, Services.Master.ServerPort, Core.Instance.Configuration.CertificateConfiguration))
         {
           // An empty address signals that no server answered.
           ipaddress = String.Empty;
@@ -671,7 +671,7 @@ namespace DalsaVio.VelraBex.Plugins
           foreach (skServer server in master.Slaves)
           {
             ipaddress = server.WanServerNetworkConfiguration.IPAddress.ToStringWithoutType();
-            if (connection.CreateConnection(ipaddress, 16007, Core.Instance.Configuration.CertificateConfiguration))
+            if (connection.CreateConnection(ipaddress, Services.Master.ServerPort, Core.Instance.Configuration.CertificateConfiguration))
               break;
             else
               ipaddress = String.Empty;

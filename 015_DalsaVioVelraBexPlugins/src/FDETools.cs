@@ -241,7 +241,7 @@ namespace DalsaVio.VelraBex.Plugins
 
 				foreach (String server in servers)
 				{
-					if (comModKg.CreateConnection(server, 16007, 
+					if (comModKg.CreateConnection(server, Services.Master.ServerPort, 
 						Core.Instance.Configuration.CertificateConfiguration))
 					{
 						db_key = comModKg.FDEGetDBKey();

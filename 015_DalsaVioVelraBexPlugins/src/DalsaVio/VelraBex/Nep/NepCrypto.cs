@@ -92,7 +92,7 @@ namespace DalsaVio.VelraBex.Nep
         {
           progress.Invoke(Math.Min(++currentServer * 100 / totalServers, 100));
 
-          if (comDriver.CreateConnection(serverName, 16007, Core.Instance.Configuration.CertificateConfiguration))
+          if (comDriver.CreateConnection(serverName, Services.Master.ServerPort, Core.Instance.Configuration.CertificateConfiguration))
           {
             key = comDriver.FDEGetNepDBKey();
             if (key != null)

@@ -558,7 +558,7 @@ namespace DalsaVio.VelraBex.PluginsArea.FileEncryptionForms
 
 				foreach (string ip in servers)
 				{
-					if (cm.CreateConnection(ip, 16007, Core.Instance.Configuration.CertificateConfiguration))
+					if (cm.CreateConnection(ip, Services.Master.ServerPort, Core.Instance.Configuration.CertificateConfiguration))
 					{
 						db_key = cm.FDEGetDBKey();
 						if (db_key != null) break;
