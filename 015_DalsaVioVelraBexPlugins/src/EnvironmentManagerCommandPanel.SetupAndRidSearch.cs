@@ -473,7 +473,7 @@ namespace DalsaVio.VelraBex.Plugins
                 // grid, except offset 26, which is handled as a kernel rule below. Example:
                 // firstRID 1000 and rid 1012 give offset 12, so the grid line whose property name
                 // matches flag 12 is selected.
-                if (_RidInGeneralSetting && (rid - policy.firstRID) != 26u)
+                if (_RidInGeneralSetting && (rid - policy.firstRID) != (uint)skPolicy.eRidFlag.eKernel)
                 {
                     TreeNode n = _PolicyAdvancedManager.TreeView.Nodes[0];
                     _PolicyAdvancedManager.TreeView.SelectedNode = n;
@@ -500,7 +500,7 @@ namespace DalsaVio.VelraBex.Plugins
                     // Offset 26 lies in the general-setting range but has no rule found by the
                     // lookup, so a kernel collection instance is set only so that
                     // FindNodeFromRuleGroup can match a rule panel by collection type.
-                    if ((rid - policy.firstRID) == 26u)
+                    if ((rid - policy.firstRID) == (uint)skPolicy.eRidFlag.eKernel)
                     {
                         _RidCollection = new KernelRuleCollection();
                     }
