@@ -1112,27 +1112,27 @@ namespace DalsaVio.VelraBex.Plugins
         /// </summary>
         private void LoadComboPage(int count)
         {
-            int num = Core.Instance.Configuration.AlertsPerPage;
-            int num2 = count / num;
+            int alertsPerPage = Core.Instance.Configuration.AlertsPerPage;
+            int pageCount = count / alertsPerPage;
             if (count % Core.Instance.Configuration.AlertsPerPage != 0)
             {
-                num2++;
+                pageCount++;
             }
-            if (num2 <= 1)
+            if (pageCount <= 1)
             {
                 this._no_page = 0;
             }
             else
             {
-                this._no_page = Math.Max(0, Math.Min(this._no_page, num2 - 1));
+                this._no_page = Math.Max(0, Math.Min(this._no_page, pageCount - 1));
             }
             // The combo is rebuilt only when the number of pages changes. Setting SelectedIndex
             // raises comboBoxPages_SelectedIndexChanged, which calls FillAdminLog again.
-            if (num2 != this.comboBoxPages.Items.Count)
+            if (pageCount != this.comboBoxPages.Items.Count)
             {
                 this.comboBoxPages.BeginUpdate();
                 this.comboBoxPages.Items.Clear();
-                for (int i = 1; i <= num2; i++)
+                for (int i = 1; i <= pageCount; i++)
                 {
                     this.comboBoxPages.Items.Add(Messages.FormatString("__page__", new object[]
 					{
