@@ -1169,7 +1169,7 @@ namespace DalsaVio.VelraBex.Plugins
         /// </summary>
         private void comboBoxPages_SelectedIndexChanged(object sender, EventArgs e)
         {
-            this._no_page = (int)this.comboBoxPages.SelectedIndex;
+            this._no_page = this.comboBoxPages.SelectedIndex;
             this.FillAdminLog();
 
         }

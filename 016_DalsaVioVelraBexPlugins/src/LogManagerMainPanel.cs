@@ -1613,7 +1613,7 @@ using DalsaVio.VelraBex.Services;
 			{
 				if (VelraBex.Core.Instance.Permissions.IsPermitted(EPermission.PERM_MANAGE_LOG))
 				{
-					if (CtxStoredProcedures.CheckOutLogs(VelraBex.Core.Instance.DatabaseConnection) == (int)0)
+					if (CtxStoredProcedures.CheckOutLogs(VelraBex.Core.Instance.DatabaseConnection) == 0)
 					{
 					    this.BackupSelectedLines();
 					    this._deletedLog.Clear();
@@ -1771,7 +1771,7 @@ using DalsaVio.VelraBex.Services;
 				// only refreshes to show the current state.
 				if (outDBstate == ELegacyDBState.Outted || bForceCheckOut)
 				{
-					if (CtxStoredProcedures.UndoCheckOutLogs(VelraBex.Core.Instance.DatabaseConnection) == (int)0)
+					if (CtxStoredProcedures.UndoCheckOutLogs(VelraBex.Core.Instance.DatabaseConnection) == 0)
 					{
 					    this.BackupSelectedLines();
 						VelraBex.Core.Instance.CategoriesLog.DBState = ELegacyDBState.None;

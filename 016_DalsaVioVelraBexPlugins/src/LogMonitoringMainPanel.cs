@@ -3320,7 +3320,7 @@ namespace DalsaVio.VelraBex.Plugins
 		{
 			try
 			{
-				MonitoringDatabase db = DalsaVio.VelraBex.Core.Instance.MonitoringDbManager as MonitoringDatabase;
+				MonitoringDatabase db = DalsaVio.VelraBex.Core.Instance.MonitoringDbManager;
 				if (db != null)
 				{
 					db.GetDatabaseList();
@@ -3433,7 +3433,7 @@ namespace DalsaVio.VelraBex.Plugins
 		{
 			try
 			{
-				MonitoringDatabase db = DalsaVio.VelraBex.Core.Instance.MonitoringDbManager as MonitoringDatabase;
+				MonitoringDatabase db = DalsaVio.VelraBex.Core.Instance.MonitoringDbManager;
 				if (db == null || db.Connection == null || (db.Connection.Closed && !db.Connection.TryReconnect()))
 				{
 					groupBox2.Label = Messages.GetString("__g_groupbox_logpanel2__") + Messages.GetString("No Database Connectivity");

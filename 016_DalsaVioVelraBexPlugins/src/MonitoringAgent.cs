@@ -130,10 +130,10 @@ namespace DalsaVio.VelraBex.Plugins
 					// The +0.5f rounds away float error such as 7.2149999. The build part is not
 					// zero-padded, so 7.205f gives "7.2.5".
 					uint v = (uint)(_soft_version * 1000 + 0.5f);
-					uint d = (uint)(v % 100);
-					uint n = (uint)(v / 100);
-					uint d2 = (uint)(n % 10);
-					uint d3 = (uint)(n / 10);
+					uint d = v % 100;
+					uint n = v / 100;
+					uint d2 = n % 10;
+					uint d3 = n / 10;
 					return string.Format(CultureInfo.InvariantCulture, "{0}.{1}.{2}", d3, d2, d);
 				}
 				catch (Exception)
@@ -300,7 +300,7 @@ namespace DalsaVio.VelraBex.Plugins
 					_OS = string.Format("{0}", strOs);
 				}
 				// The raw code is stored only after the display string was built.
-				_os_database = (byte)value;
+				_os_database = value;
 			}
 		}
 

@@ -1119,9 +1119,9 @@ namespace DalsaVio.VelraBex.Plugins
             }
             else // objects containing customTypeConverters may be parsed
             {
-                oldString = (string)GetValueFromCustomTypeConverter(item, pInfo, oldObject);
+                oldString = GetValueFromCustomTypeConverter(item, pInfo, oldObject);
 
-                newString = (string)GetValueFromCustomTypeConverter(item, pInfo, newObject);
+                newString = GetValueFromCustomTypeConverter(item, pInfo, newObject);
             }
             
             // everything not comparable is not taken into account
@@ -1166,7 +1166,7 @@ namespace DalsaVio.VelraBex.Plugins
                 }
             }
 
-            return (string)GetValueFromCustomTypeConverter(item, pInfo, obj);
+            return GetValueFromCustomTypeConverter(item, pInfo, obj);
         }
 
         private static int GetEnumImageIndex(object obj, PropertyInfo pInfo)
@@ -1583,7 +1583,7 @@ namespace DalsaVio.VelraBex.Plugins
                 }
 
                 int rank1 = oldSubList.IndexOf(obj1);
-                int rank2 = (newSubList as XmlGenerableCollection).IndexOf(obj2);
+                int rank2 = newSubList.IndexOf(obj2);
 
                 if ((rank1 == -1) || (rank2 == -1) || (rank1 == rank2)) // added or moved
                 {

@@ -140,7 +140,7 @@ namespace DalsaVio.VelraBex.Plugins
 										// default for that field.
 										if(!row.IsNull(sColumns.id))
 										{
-											log.LogId = (string)row[sColumns.id].ToString();
+											log.LogId = row[sColumns.id].ToString();
 										}
 										
 										if(!row.IsNull(sColumns.timestamp))
@@ -155,15 +155,15 @@ namespace DalsaVio.VelraBex.Plugins
 										}
 										if(!row.IsNull(sColumns.action))
 										{
-											log.ActionType = (string)row[sColumns.action].ToString();
+											log.ActionType = row[sColumns.action].ToString();
 										}
 										if(!row.IsNull(sColumns.xtype))
 										{
-											log.xType = (string)row[sColumns.xtype].ToString();
+											log.xType = row[sColumns.xtype].ToString();
 										}
 										if(!row.IsNull(sColumns.obj))
 										{
-											log.ObjectInfo = (string)row[sColumns.obj].ToString();
+											log.ObjectInfo = row[sColumns.obj].ToString();
 										}
 										
 										m_adminlogs.Add(log);

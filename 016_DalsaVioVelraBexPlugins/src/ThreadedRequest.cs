@@ -334,7 +334,7 @@ namespace DalsaVio.VelraBex.Plugins
 					int count = 0;
 					try
 					{
-						MonitoringDatabase mon_db = Core.Instance.MonitoringDbManager as MonitoringDatabase;
+						MonitoringDatabase mon_db = Core.Instance.MonitoringDbManager;
 						if (mon_db == null || mon_db.Connection == null)
 							return;
 
@@ -513,7 +513,7 @@ namespace DalsaVio.VelraBex.Plugins
 		{
 			try
 			{
-				MonitoringDatabase mon_db = Core.Instance.MonitoringDbManager as MonitoringDatabase;
+				MonitoringDatabase mon_db = Core.Instance.MonitoringDbManager;
 				if (mon_db == null || mon_db.Connection == null)
 					return false;
 
@@ -535,7 +535,7 @@ namespace DalsaVio.VelraBex.Plugins
 					DalsaVioCollectionBase alerts = new DalsaVioCollectionBase();
 					try
 					{
-						MonitoringDatabase mon_db = Core.Instance.MonitoringDbManager as MonitoringDatabase;
+						MonitoringDatabase mon_db = Core.Instance.MonitoringDbManager;
 						if (mon_db == null || mon_db.Connection == null)
 							return;
 
@@ -651,7 +651,7 @@ namespace DalsaVio.VelraBex.Plugins
 						if (_table_name == null || _table_name.Length <= 0 || _media_table_name == null || _media_table_name.Length <= 0 || _index < 0)
 							return;
 
-						MonitoringDatabase mon_db = Core.Instance.MonitoringDbManager as MonitoringDatabase;
+						MonitoringDatabase mon_db = Core.Instance.MonitoringDbManager;
 						if (mon_db == null || mon_db.Connection == null)
 							return;
 

@@ -19,8 +19,8 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.Filters
             _btnClose.BackColor = DalsaVio._Controls.Drawing.Colors.ListView_HeaderBack;
 
             this.Filter = newFilter;
-            // The filter must be a LogFilter; its Label becomes the tag's caption.
-            _lbInfo.Text = ((LogFilter)newFilter).Label;
+            // The filter's Label becomes the tag's caption.
+            _lbInfo.Text = newFilter.Label;
         }
 
         public FilterTest Filter

@@ -132,7 +132,7 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.UI
 			_colDeviceHostId.Visible = false;
 			// The key is assigned before the stored configuration is loaded and before the columns
 			// are registered in LayoutTable.
-			_plLogs.Columns.Key = Core.Instance.GetKey(this, (Control)_plLogs);
+			_plLogs.Columns.Key = Core.Instance.GetKey(this, _plLogs);
 			XmlUtils.LoadSingleConfiguration(_plLogs.Columns, Core.Instance.XmlcoreConfiguration);
 			Core.Instance.LayoutTable.Add(_plLogs.Columns);
 			// Ties LogMode values to the ECnxStates type, and this entry is in place before
