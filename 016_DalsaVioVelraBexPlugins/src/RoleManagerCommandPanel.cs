@@ -104,9 +104,7 @@ namespace DalsaVio.VelraBex.Plugins
 
         public override bool CanClose()
         {
-            bool RetVal = _RoleMainPanel.CanClose();
-            
-            return RetVal;
+            return _RoleMainPanel.CanClose();
         }
 
         private void InitializeComponent()

@@ -2584,13 +2584,11 @@ namespace DalsaVio.VelraBex.Plugins
             {
                 IDatabaseClient dbc = Core.Instance.databaseConnection;
 
-                bool success = dbc.ExecuteStoredProcedure("sk_history_set",
+                return dbc.ExecuteStoredProcedure("sk_history_set",
                     new SqlParameter("@obj_name", objectName),
                     new SqlParameter("@action", action),
                     new SqlParameter("@xtype", xType),
                     new SqlParameter("@diff", diffBuffer));
-
-                return success;
             }
             catch (Exception e)
             {

@@ -34,8 +34,7 @@ namespace DalsaVio.VelraBex.Plugins._5_RoleManager
 		/// </summary>
 		private SolidColorBrush ColorConversion(System.Drawing.Color colorIn)
 		{
-			SolidColorBrush result = new SolidColorBrush(System.Windows.Media.Color.FromArgb(colorIn.A, colorIn.R, colorIn.G, colorIn.B));
-			return result;
+			return new SolidColorBrush(System.Windows.Media.Color.FromArgb(colorIn.A, colorIn.R, colorIn.G, colorIn.B));
 		}
 
 		/// <summary>
