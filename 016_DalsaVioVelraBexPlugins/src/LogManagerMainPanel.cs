@@ -176,15 +176,15 @@ using DalsaVio.VelraBex.Services;
             listViewColumnExScript = new DalsaVio._Controls.ListViewColumnEx();
             topPanel.SuspendLayout();
             bgPanel.SuspendLayout();
-            ((System.Windows.Forms.Control)(splitterPanel1)).SuspendLayout();
-            ((System.Windows.Forms.Control)(groupBoxContainer1)).SuspendLayout();
-            ((System.Windows.Forms.Control)(groupBoxMsg)).SuspendLayout();
+            splitterPanel1.SuspendLayout();
+            groupBoxContainer1.SuspendLayout();
+            groupBoxMsg.SuspendLayout();
             panelMsg.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(propertyListViewMessage)).BeginInit();
-            ((System.Windows.Forms.Control)(splitterPanel2)).SuspendLayout();
-            ((System.Windows.Forms.Control)(groupBoxContainer2)).SuspendLayout();
-            ((System.Windows.Forms.Control)(groupBox1)).SuspendLayout();
-            ((System.Windows.Forms.Control)(skControlBorder1)).SuspendLayout();
+            splitterPanel2.SuspendLayout();
+            groupBoxContainer2.SuspendLayout();
+            groupBox1.SuspendLayout();
+            skControlBorder1.SuspendLayout();
             panel1.SuspendLayout();
             panel2.SuspendLayout();
             searchPanel.SuspendLayout();
@@ -208,7 +208,7 @@ using DalsaVio.VelraBex.Services;
             this.toolBarExButtonCheckIn,
             this.toolBarExButtonUndo,
             this.toolBarExButtonRefresh});
-            this.toolBarEx1.Dock = (System.Windows.Forms.DockStyle)(System.Windows.Forms.DockStyle.Fill);
+            this.toolBarEx1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.toolBarEx1.Location = new System.Drawing.Point(0, 0);
             this.toolBarEx1.Name = "toolBarEx1";
             this.toolBarEx1.Size = new System.Drawing.Size(1062, 25);
@@ -259,9 +259,9 @@ using DalsaVio.VelraBex.Services;
             // splitterPanel1
             // 
             this.splitterPanel1.CommandControl = groupBoxContainer1;
-            ((System.Windows.Forms.Control)(this.splitterPanel1)).Controls.Add(splitterPanel2);
-            ((System.Windows.Forms.Control)(this.splitterPanel1)).Controls.Add(groupBoxContainer1);
-            this.splitterPanel1.Dock = (System.Windows.Forms.DockStyle)(System.Windows.Forms.DockStyle.Fill);
+            this.splitterPanel1.Controls.Add(splitterPanel2);
+            this.splitterPanel1.Controls.Add(groupBoxContainer1);
+            this.splitterPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.splitterPanel1.DockDirection = System.Windows.Forms.DockStyle.Bottom;
             this.splitterPanel1.Location = new System.Drawing.Point(0, 10);
             this.splitterPanel1.MainControl = splitterPanel2;
@@ -272,8 +272,8 @@ using DalsaVio.VelraBex.Services;
             // 
             // groupBoxContainer1
             // 
-            ((System.Windows.Forms.Control)(this.groupBoxContainer1)).Controls.Add(groupBoxMsg);
-            this.groupBoxContainer1.Dock = (System.Windows.Forms.DockStyle)(System.Windows.Forms.DockStyle.Bottom);
+            this.groupBoxContainer1.Controls.Add(groupBoxMsg);
+            this.groupBoxContainer1.Dock = System.Windows.Forms.DockStyle.Bottom;
             this.groupBoxContainer1.GroupBoxes.AddRange(new DalsaVio._Controls.GroupBox[] {
             groupBoxMsg});
             this.groupBoxContainer1.Location = new System.Drawing.Point(0, 321);
@@ -285,8 +285,8 @@ using DalsaVio.VelraBex.Services;
             // groupBoxMsg
             // 
             this.groupBoxMsg.Control = panelMsg;
-            ((System.Windows.Forms.Control)(this.groupBoxMsg)).Controls.Add(panelMsg);
-            ((System.Windows.Forms.Control)(this.groupBoxMsg)).Controls.Add(comboBoxLang);
+            this.groupBoxMsg.Controls.Add(panelMsg);
+            this.groupBoxMsg.Controls.Add(comboBoxLang);
             this.groupBoxMsg.Image = DalsaVio._Resources.Shared.generic_notification_notification_content;
             this.groupBoxMsg.Label = "Messages";
             this.groupBoxMsg.Location = new System.Drawing.Point(0, 0);
@@ -311,7 +311,7 @@ using DalsaVio.VelraBex.Services;
             this.propertyListViewMessage.Columns.AddRange(new DalsaVio._Controls.ListViewColumnEx[] {
             listViewColumnExType,
             listViewColumnExMessage});
-            this.propertyListViewMessage.Dock = (System.Windows.Forms.DockStyle)(System.Windows.Forms.DockStyle.Fill);
+            this.propertyListViewMessage.Dock = System.Windows.Forms.DockStyle.Fill;
             this.propertyListViewMessage.Location = new System.Drawing.Point(0, 0);
             this.propertyListViewMessage.Module = ((uint)(0));
             this.propertyListViewMessage.Name = "propertyListViewMessage";
@@ -319,14 +319,14 @@ using DalsaVio.VelraBex.Services;
             this.propertyListViewMessage.Padding = new System.Windows.Forms.Padding(1, 24, 1, 1);
             this.propertyListViewMessage.Size = new System.Drawing.Size(1062, 172);
             this.propertyListViewMessage.TabIndex = 0;
-            this.propertyListViewMessage.TextBoxLimit = (int)1024;
+            this.propertyListViewMessage.TextBoxLimit = 1024;
             // 
             // listViewColumnExType
             // 
             this.listViewColumnExType.ImageName = "generic_notification_notification";
             this.listViewColumnExType.Text = "Type";
             this.listViewColumnExType.VisibleIndex = 0;
-            this.listViewColumnExType.Width = (int)100;
+            this.listViewColumnExType.Width = 100;
             // 
             // listViewColumnExMessage
             // 
@@ -335,12 +335,12 @@ using DalsaVio.VelraBex.Services;
             this.listViewColumnExMessage.Splitter = "%BR%";
             this.listViewColumnExMessage.Text = "Message";
             this.listViewColumnExMessage.VisibleIndex = 1;
-            this.listViewColumnExMessage.Width = (int)670;
+            this.listViewColumnExMessage.Width = 670;
             // 
             // comboBoxLang
             // 
             this.comboBoxLang.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.comboBoxLang.ItemHeight = (int)15;
+            this.comboBoxLang.ItemHeight = 15;
             this.comboBoxLang.Items.AddRange(new object[] {
             "fr",
             "en",
@@ -356,9 +356,9 @@ using DalsaVio.VelraBex.Services;
             // splitterPanel2
             // 
             this.splitterPanel2.CommandControl = groupBoxContainer2;
-            ((System.Windows.Forms.Control)(this.splitterPanel2)).Controls.Add(panel1);
-            ((System.Windows.Forms.Control)(this.splitterPanel2)).Controls.Add(groupBoxContainer2);
-            this.splitterPanel2.Dock = (System.Windows.Forms.DockStyle)(System.Windows.Forms.DockStyle.Fill);
+            this.splitterPanel2.Controls.Add(panel1);
+            this.splitterPanel2.Controls.Add(groupBoxContainer2);
+            this.splitterPanel2.Dock = System.Windows.Forms.DockStyle.Fill;
             this.splitterPanel2.Location = new System.Drawing.Point(0, 0);
             this.splitterPanel2.MainControl = panel1;
             this.splitterPanel2.Name = "splitterPanel2";
@@ -368,8 +368,8 @@ using DalsaVio.VelraBex.Services;
             // 
             // groupBoxContainer2
             // 
-            ((System.Windows.Forms.Control)(this.groupBoxContainer2)).Controls.Add(groupBox1);
-            this.groupBoxContainer2.Dock = (System.Windows.Forms.DockStyle)(System.Windows.Forms.DockStyle.Left);
+            this.groupBoxContainer2.Controls.Add(groupBox1);
+            this.groupBoxContainer2.Dock = System.Windows.Forms.DockStyle.Left;
             this.groupBoxContainer2.GroupBoxes.AddRange(new DalsaVio._Controls.GroupBox[] {
             groupBox1});
             this.groupBoxContainer2.Location = new System.Drawing.Point(0, 0);
@@ -381,7 +381,7 @@ using DalsaVio.VelraBex.Services;
             // groupBox1
             // 
             this.groupBox1.Control = treeViewListType;
-            ((System.Windows.Forms.Control)(this.groupBox1)).Controls.Add(skControlBorder1);
+            this.groupBox1.Controls.Add(skControlBorder1);
             this.groupBox1.Image = DalsaVio._Resources.Shared.generic_data_file_log;
             this.groupBox1.Label = "Types";
             this.groupBox1.Location = new System.Drawing.Point(0, 0);
@@ -391,8 +391,8 @@ using DalsaVio.VelraBex.Services;
             // 
             // treeViewListType
             // 
-            this.treeViewListType.BorderStyle = (System.Windows.Forms.BorderStyle)(System.Windows.Forms.BorderStyle.None);
-            this.treeViewListType.Dock = (System.Windows.Forms.DockStyle)(System.Windows.Forms.DockStyle.Fill);
+            this.treeViewListType.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.treeViewListType.Dock = System.Windows.Forms.DockStyle.Fill;
             this.treeViewListType.HideSelection = false;
             this.treeViewListType.Indent = 19;
             this.treeViewListType.ItemHeight = 16;
@@ -448,7 +448,7 @@ using DalsaVio.VelraBex.Services;
             // 
             // textBoxSearch
             // 
-            this.textBoxSearch.Dock = (System.Windows.Forms.DockStyle)(System.Windows.Forms.DockStyle.Fill);
+            this.textBoxSearch.Dock = System.Windows.Forms.DockStyle.Fill;
             this.textBoxSearch.Location = new System.Drawing.Point(0, 0);
             this.textBoxSearch.Name = "textBoxSearch";
             this.textBoxSearch.Padding = new System.Windows.Forms.Padding(1, 0, 1, 0);
@@ -495,63 +495,63 @@ using DalsaVio.VelraBex.Services;
             // 
             // toolBarExButtonAdd
             // 
-            toolBarExButtonAdd.Bounds = new Rectangle((int)0, (int)1, (int)27, (int)24);
+            toolBarExButtonAdd.Bounds = new Rectangle(0, 1, 27, 24);
             toolBarExButtonAdd.ImageName = "generic_action_add";
             toolBarExButtonAdd.Parent = toolBarEx2;
             toolBarExButtonAdd.Click += new System.EventHandler(toolBarExButtonAdd_Click);
             // 
             // toolBarExButtonRemove
             // 
-            toolBarExButtonRemove.Bounds = new Rectangle((int)29, (int)1, (int)27, (int)24);
+            toolBarExButtonRemove.Bounds = new Rectangle(29, 1, 27, 24);
             toolBarExButtonRemove.ImageName = "generic_action_delete";
             toolBarExButtonRemove.Parent = toolBarEx2;
             toolBarExButtonRemove.Click += new System.EventHandler(toolBarExButtonRemove_Click);
             // 
             // toolBarExButtonFillUp
             // 
-            toolBarExButtonFillUp.Bounds = new Rectangle((int)58, (int)1, (int)27, (int)24);
+            toolBarExButtonFillUp.Bounds = new Rectangle(58, 1, 27, 24);
             toolBarExButtonFillUp.ImageName = "generic_navigation_arrow_beginning";
             toolBarExButtonFillUp.Parent = toolBarEx2;
             toolBarExButtonFillUp.Click += new System.EventHandler(toolBarExButtonFillUp_Click);
             // 
             // toolBarExButtonUp
             // 
-            toolBarExButtonUp.Bounds = new Rectangle((int)87, (int)1, (int)27, (int)24);
+            toolBarExButtonUp.Bounds = new Rectangle(87, 1, 27, 24);
             toolBarExButtonUp.ImageName = "generic_navigation_arrow_up";
             toolBarExButtonUp.Parent = toolBarEx2;
             toolBarExButtonUp.Click += new System.EventHandler(toolBarExButtonUp_Click);
             // 
             // toolBarExButtonDown
             // 
-            toolBarExButtonDown.Bounds = new Rectangle((int)116, (int)1, (int)27, (int)24);
+            toolBarExButtonDown.Bounds = new Rectangle(116, 1, 27, 24);
             toolBarExButtonDown.ImageName = "generic_navigation_arrow_down";
             toolBarExButtonDown.Parent = toolBarEx2;
             toolBarExButtonDown.Click += new System.EventHandler(toolBarExButtondown_Click);
             // 
             // toolBarExButtonFillDown
             // 
-            toolBarExButtonFillDown.Bounds = new Rectangle((int)145, (int)1, (int)27, (int)24);
+            toolBarExButtonFillDown.Bounds = new Rectangle(145, 1, 27, 24);
             toolBarExButtonFillDown.ImageName = "generic_navigation_arrow_end";
             toolBarExButtonFillDown.Parent = toolBarEx2;
             toolBarExButtonFillDown.Click += new System.EventHandler(toolBarExButtonFillDown_Click);
             // 
             // toolBarExButtonExport
             // 
-            toolBarExButtonExport.Bounds = new Rectangle((int)174, (int)1, (int)27, (int)24);
+            toolBarExButtonExport.Bounds = new Rectangle(174, 1, 27, 24);
             toolBarExButtonExport.ImageName = "generic_action_export";
             toolBarExButtonExport.Parent = toolBarEx2;
             toolBarExButtonExport.Click += new System.EventHandler(toolBarExButtonExport_Click);
             // 
             // toolBarExButtonImport
             // 
-            toolBarExButtonImport.Bounds = new Rectangle((int)203, (int)1, (int)27, (int)24);
+            toolBarExButtonImport.Bounds = new Rectangle(203, 1, 27, 24);
             toolBarExButtonImport.ImageName = "generic_action_import";
             toolBarExButtonImport.Parent = toolBarEx2;
             toolBarExButtonImport.Click += new System.EventHandler(toolBarExButtonImport_Click);
             // 
             // toolBarExButtonSetState
             // 
-            this.toolBarExButtonSetState.Bounds = new Rectangle((int)232, (int)1, (int)27, (int)24);
+            this.toolBarExButtonSetState.Bounds = new Rectangle(232, 1, 27, 24);
             this.toolBarExButtonSetState.CheckImageName = "generic_notification_enabled";
             this.toolBarExButtonSetState.ContextMenuStrip = this.contextMenuStripSetState;
             this.toolBarExButtonSetState.ImageName = "generic_notification_enabled";
@@ -620,7 +620,7 @@ using DalsaVio.VelraBex.Services;
             this.propertyListViewConfig.Padding = new System.Windows.Forms.Padding(1, 24, 1, 1);
             this.propertyListViewConfig.Size = new System.Drawing.Size(887, 288);
             this.propertyListViewConfig.TabIndex = 1;
-            this.propertyListViewConfig.TextBoxLimit = (int)1024;
+            this.propertyListViewConfig.TextBoxLimit = 1024;
             this.propertyListViewConfig.Refreshed += new System.EventHandler(this.propertyListViewConfig_Refreshed);
             this.propertyListViewConfig.SelectedIndexChanged += new System.EventHandler(this.propertyListViewConfig_SelectedIndexChanged);
             this.propertyListViewConfig.DoubleClick += new System.EventHandler(this.propertyListViewConfig_DoubleClick);
@@ -631,55 +631,55 @@ using DalsaVio.VelraBex.Services;
             this.listViewColumnExState.ImageName = "generic_notification_enabled";
             this.listViewColumnExState.Text = "State";
             this.listViewColumnExState.VisibleIndex = 0;
-            this.listViewColumnExState.Width = (int)22;
+            this.listViewColumnExState.Width = 22;
             // 
             // listViewColumnExAction
             // 
             this.listViewColumnExAction.ImageName = "generic_notification_action";
             this.listViewColumnExAction.Text = "Action";
             this.listViewColumnExAction.VisibleIndex = 1;
-            this.listViewColumnExAction.Width = (int)100;
+            this.listViewColumnExAction.Width = 100;
             // 
             // listViewColumnExStatus
             // 
             this.listViewColumnExStatus.ImageName = "generic_notification_information";
             this.listViewColumnExStatus.Text = "Status";
             this.listViewColumnExStatus.VisibleIndex = 2;
-            this.listViewColumnExStatus.Width = (int)100;
+            this.listViewColumnExStatus.Width = 100;
             // 
             // listViewColumnExLog
             // 
             this.listViewColumnExLog.ImageName = "generic_notification_notification";
             this.listViewColumnExLog.Text = "File";
             this.listViewColumnExLog.VisibleIndex = 3;
-            this.listViewColumnExLog.Width = (int)22;
+            this.listViewColumnExLog.Width = 22;
             // 
             // listViewColumnExPop
             // 
             this.listViewColumnExPop.ImageName = "generic_notification_pop_up";
             this.listViewColumnExPop.Text = "Pop up";
             this.listViewColumnExPop.VisibleIndex = 4;
-            this.listViewColumnExPop.Width = (int)22;
+            this.listViewColumnExPop.Width = 22;
             // 
             // listViewColumnExDB
             // 
             this.listViewColumnExDB.ImageName = "generic_data_database";
             this.listViewColumnExDB.Text = "Database";
             this.listViewColumnExDB.VisibleIndex = 5;
-            this.listViewColumnExDB.Width = (int)22;
+            this.listViewColumnExDB.Width = 22;
             // 
             // listViewColumnExSyslog
             // 
             this.listViewColumnExSyslog.ImageName = "generic_data_database_syslog";
             this.listViewColumnExSyslog.Text = "Syslog";
             this.listViewColumnExSyslog.VisibleIndex = 6;
-            this.listViewColumnExSyslog.Width = (int)22;
+            this.listViewColumnExSyslog.Width = 22;
             // 
             // listViewColumnExSmtp
             // 
             this.listViewColumnExSmtp.ImageName = "generic_network_mail";
             this.listViewColumnExSmtp.VisibleIndex = 7;
-            this.listViewColumnExSmtp.Width = (int)22;
+            this.listViewColumnExSmtp.Width = 22;
             // 
             // contextMenuCCPD1
             // 
@@ -700,14 +700,14 @@ using DalsaVio.VelraBex.Services;
             this.listViewColumnExDescription.ImageName = "generic_notification_comment";
             this.listViewColumnExDescription.Parent = null;
             this.listViewColumnExDescription.VisibleIndex = 0;
-            this.listViewColumnExDescription.Width = (int)200;
+            this.listViewColumnExDescription.Width = 200;
             // 
             // listViewColumnExScript
             // 
             this.listViewColumnExScript.ImageName = "policy_script_script";
             this.listViewColumnExScript.Parent = null;
             this.listViewColumnExScript.VisibleIndex = 0;
-            this.listViewColumnExScript.Width = (int)100;
+            this.listViewColumnExScript.Width = 100;
             // 
             // LogManagerMainPanel
             // 
@@ -719,15 +719,15 @@ using DalsaVio.VelraBex.Services;
             this.VisibleChanged += new System.EventHandler(this.LogManagerMainPanel_VisibleChanged);
             topPanel.ResumeLayout(false);
             bgPanel.ResumeLayout(false);
-            ((System.Windows.Forms.Control)(splitterPanel1)).ResumeLayout(false);
-            ((System.Windows.Forms.Control)(groupBoxContainer1)).ResumeLayout(false);
-            ((System.Windows.Forms.Control)(groupBoxMsg)).ResumeLayout(false);
+            splitterPanel1.ResumeLayout(false);
+            groupBoxContainer1.ResumeLayout(false);
+            groupBoxMsg.ResumeLayout(false);
             panelMsg.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(propertyListViewMessage)).EndInit();
-            ((System.Windows.Forms.Control)(splitterPanel2)).ResumeLayout(false);
-            ((System.Windows.Forms.Control)(groupBoxContainer2)).ResumeLayout(false);
-            ((System.Windows.Forms.Control)(groupBox1)).ResumeLayout(false);
-            ((System.Windows.Forms.Control)(skControlBorder1)).ResumeLayout(false);
+            splitterPanel2.ResumeLayout(false);
+            groupBoxContainer2.ResumeLayout(false);
+            groupBox1.ResumeLayout(false);
+            skControlBorder1.ResumeLayout(false);
             panel1.ResumeLayout(false);
             panel2.ResumeLayout(false);
             searchPanel.ResumeLayout(false);
