@@ -156,7 +156,7 @@ namespace DalsaVio.VelraBex.Plugins
                 connection.ExecuteStoredProcedure(ds, "sk_monitoring_getMasters", null);
 
                 // Fixed port used for every server connection.
-                int mport = 16007;
+                int mport = Services.Master.ServerPort;
 
                 if (ds.Tables.Count > 0)
                 {
@@ -378,7 +378,7 @@ namespace DalsaVio.VelraBex.Plugins
             ResetProgressBar();
             CalcProgressMax();
 
-            int mport = 16007;
+            int mport = Services.Master.ServerPort;
 
             foreach (DalsaVio.VelraBex._Types.MHost _agent in agentsCollection_._agents.Values)
             {
