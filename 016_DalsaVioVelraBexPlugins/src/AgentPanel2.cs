@@ -236,7 +236,7 @@ namespace DalsaVio.VelraBex.Plugins
 				// The configured interval is in seconds and the timer takes milliseconds, so 30
 				// becomes 30000.
 				_timer.Interval = Core.Instance.Configuration.AgentMonitoringInterval * 1000;
-				_timer.Elapsed += new System.Timers.ElapsedEventHandler(this.timer__Elapsed);
+				_timer.Elapsed += new System.Timers.ElapsedEventHandler(this._timer_Elapsed);
 				// Setting SelectedIndex in code does not raise SelectionChangeCommitted, so the
 				// status categories are not filled here. They are filled on the first data
 				// callback.
@@ -846,7 +846,7 @@ namespace DalsaVio.VelraBex.Plugins
 		/// Starts at most one monitoring pass at a time. Timer ticks, Refresh, RealTime and search
 		/// edits all arrive here, and any that come while a pass is running are dropped.
 		/// </summary>
-		private void timer__Elapsed(object sender, System.Timers.ElapsedEventArgs e)
+		private void _timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
 		{
 			if (_agentThread == null)
 			{
@@ -881,7 +881,7 @@ namespace DalsaVio.VelraBex.Plugins
 				// The interval is re-read from configuration on each manual start or refresh, so a
 				// changed setting takes effect without reopening the panel.
 				this._timer.Interval = Core.Instance.Configuration.AgentMonitoringInterval * 1000;
-				this.timer__Elapsed(null, null);
+				this._timer_Elapsed(null, null);
 				this.toolBarExButtonRealTime.Enabled = false;
 				this.toolBarExButtonReview.Enabled = true;
 			}
@@ -908,7 +908,7 @@ namespace DalsaVio.VelraBex.Plugins
 		private void toolBarExButtonRefresh_Click(object sender, EventArgs e)
 		{
 			this._timer.Interval = Core.Instance.Configuration.AgentMonitoringInterval * 1000;
-			this.timer__Elapsed(null, null);
+			this._timer_Elapsed(null, null);
 		}
 		#endregion
 
@@ -1253,7 +1253,7 @@ namespace DalsaVio.VelraBex.Plugins
 		/// </summary>
 		private void tbSearch_TextChanged(object sender, EventArgs e)
 		{
-			timer__Elapsed(null, null);
+			_timer_Elapsed(null, null);
 		}
 
 		#region export

@@ -1398,7 +1398,7 @@ namespace DalsaVio.VelraBex.Plugins
 			this.Controls.Add(this.groupBoxContainer1);
 			this.Name = "LogMonitoringMainPanel";
 			this.Size = new System.Drawing.Size(841, 531);
-			this.VisibleChanged += new System.EventHandler(this.AlertMonitoringMainPanelV2_VisibleChanged);
+			this.VisibleChanged += new System.EventHandler(this.LogMonitoringMainPanel_VisibleChanged);
 			this.groupBoxContainer1.ResumeLayout(false);
 			this.groupBox1.ResumeLayout(false);
 			this.panelAlerts.ResumeLayout(false);
@@ -3663,7 +3663,7 @@ namespace DalsaVio.VelraBex.Plugins
 		#region Form Event Handlers
 
 		//******************************************************************
-		private void AlertMonitoringMainPanelV2_VisibleChanged(object sender, System.EventArgs e)
+		private void LogMonitoringMainPanel_VisibleChanged(object sender, System.EventArgs e)
 		{
 			try
 			{
