@@ -555,7 +555,7 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.ActionTypes
             {
                 // The lookup may return null, in which case the enum member name is used as the
                 // label.
-                BatchHelper helper = (BatchHelper)Helpers[(int)_ActionType];
+                BatchHelper helper = Helpers[(int)_ActionType];
                 return helper != null ? helper.InvariantLabel : _ActionType.ToString();
             }
         }
@@ -571,7 +571,7 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.ActionTypes
             get
             {
                 // Try to get the Label from the Helper Object.
-                BatchHelper helper = (BatchHelper)Helpers[(int)_ActionType];
+                BatchHelper helper = Helpers[(int)_ActionType];
 
                 // Actions with no parameters show only the helper name. Otherwise the label reads,
                 // for example, "Name : Whitelist:2 ..." with the parameters after " : ".

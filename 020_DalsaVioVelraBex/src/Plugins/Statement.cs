@@ -207,7 +207,7 @@ namespace DalsaVio.VelraBex.Plugins
         /// </summary>
         public override void FromXml(XmlNode n, XmlGenerableEvent ev)
         {
-            XmlUtils.FillObjectFromXml((object)this, n);
+            XmlUtils.FillObjectFromXml(this, n);
             XmlUtils.CallFromXmlFor(Children, n);
             if (Children != null)
                 foreach (Statement set in Children)

@@ -240,8 +240,7 @@ namespace DalsaVio.VelraBex.Plugins {
             {
                 return null;
             }
-            string[] lst = parameters.Replace(_escapes, new string('\u00A0', 1)).Split('\u00A0');
-            return lst;
+            return parameters.Replace(_escapes, new string('\u00A0', 1)).Split('\u00A0');
         }
 
         /// <summary>

@@ -388,7 +388,7 @@ namespace DalsaVio.VelraBex.Wizards
 							if(currentgroup == null) 
 							{
 								currentgroup = this.AddGroup();
-								currentgroup.Name = (string)rule._GroupName;
+								currentgroup.Name = rule._GroupName;
 							}
 						}
 		
@@ -1006,8 +1006,7 @@ namespace DalsaVio.VelraBex.Wizards
 		{
 			if(label == null || nodes == null || panel == null || images == null)
 				return null;
-			TreeNode node = RulePanel.AddNode(nodes, images, Messages.GetString(label), imageindex, panel, menu);
-			return node;
+			return RulePanel.AddNode(nodes, images, Messages.GetString(label), imageindex, panel, menu);
 		}
 
 		public static void LoadRuleGroups(TreeNodeCollection nodes, IList images, RuleGroupCollection rulegroups, ContextMenu menu)
@@ -1662,7 +1661,7 @@ namespace DalsaVio.VelraBex.Wizards
 								if(currentgroup == null) 
 								{
 									currentgroup = this.AddGroup();
-									currentgroup.Name = (string)rule._GroupName;
+									currentgroup.Name = rule._GroupName;
 								}
 							}
 							rule.ParentRuleGroup = currentgroup;
