@@ -358,9 +358,9 @@ namespace DalsaVio.VelraBex.Plugins {
                 }
                 writer.WriteEndElement();
             }
-            catch (Exception exception2)
+            catch (Exception exception)
             {
-                Logger.Instance.ShowException(exception2);
+                Logger.Instance.ShowException(exception);
             }
         }
     }

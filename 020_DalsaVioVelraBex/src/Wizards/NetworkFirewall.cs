@@ -502,9 +502,9 @@ namespace DalsaVio.VelraBex.Wizards
 
 			// These results are compared with the _lastoip* values captured in ValueChanging
 			// before the edit. That comparison tells whether the protocol actually changed.
-			bool bTEMPICMP = this.IsOverXX ( rule.OverIp , (int) NetworkRule.eOverIp.ICMP) ;
-			bool bTEMPTCP = this.IsOverXX ( rule.OverIp , (int) NetworkRule.eOverIp.TCP) ;
-			bool bTEMPUDP = this.IsOverXX ( rule.OverIp , (int) NetworkRule.eOverIp.UDP) ;
+			bool isOverIcmp = this.IsOverXX ( rule.OverIp , (int) NetworkRule.eOverIp.ICMP) ;
+			bool isOverTcp = this.IsOverXX ( rule.OverIp , (int) NetworkRule.eOverIp.TCP) ;
+			bool isOverUdp = this.IsOverXX ( rule.OverIp , (int) NetworkRule.eOverIp.UDP) ;
 
 
 			// default : PORT
@@ -512,7 +512,7 @@ namespace DalsaVio.VelraBex.Wizards
 			string localportstring  = "PortSRC";
 			string remoteportstring = "PortDST";
 
-			if ( bTEMPICMP == true )
+			if ( isOverIcmp == true )
 			{
 				localportstring = "Type";
 				remoteportstring = "Code";
@@ -521,9 +521,9 @@ namespace DalsaVio.VelraBex.Wizards
 			// Ports are kept only when the edited rule was already a single TCP, UDP or ICMP
 			// protocol and is still that same one. For example, TCP to TCP keeps the ports, but
 			// TCP to UDP, or anything to nothing, clears both port lists.
-			if	( this._lastoipicmp != bTEMPICMP || ! bTEMPICMP ) 
-				if	( this._lastoiptcp != bTEMPTCP || ! bTEMPTCP ) 
-					if	( this._lastoipudp != bTEMPUDP || ! bTEMPUDP ) 
+			if	( this._lastoipicmp != isOverIcmp || ! isOverIcmp ) 
+				if	( this._lastoiptcp != isOverTcp || ! isOverTcp ) 
+					if	( this._lastoipudp != isOverUdp || ! isOverUdp ) 
 						{
 							rule.PortSRC.Clear();
 							rule.PortDST.Clear();
@@ -546,7 +546,7 @@ namespace DalsaVio.VelraBex.Wizards
 
 			// Stateful is reset to Off only on entering TCP, UDP or ICMP from a different state.
 			// Re-editing the same protocol keeps the user's choice.
-			if ( bTEMPTCP == true )
+			if ( isOverTcp == true )
 			{
 				if ( this._lastoiptcp == false ) // desactivate Stateful to default ( Off )
 					rule.Stateful = eOnOff.Off  ;
@@ -554,7 +554,7 @@ namespace DalsaVio.VelraBex.Wizards
 				line.Items[10].RemoveInfo(eItemInfo.Disable);
 			}
 			else
-				if ( bTEMPUDP == true )
+				if ( isOverUdp == true )
 			{
 				if ( this._lastoipudp == false ) // desactivate Stateful to default ( Off )
 					rule.Stateful = eOnOff.Off  ;
@@ -562,7 +562,7 @@ namespace DalsaVio.VelraBex.Wizards
 				line.Items[10].RemoveInfo(eItemInfo.Disable);
 			}
 			else
-				if ( bTEMPICMP == true )
+				if ( isOverIcmp == true )
 			{
 				if( this._lastoipicmp == false)  // desactivate Stateful to default ( Off )
 					rule.Stateful = eOnOff.Off  ;
@@ -580,7 +580,7 @@ namespace DalsaVio.VelraBex.Wizards
 
 			// Port or type/code cells are editable only when over IP is exactly one of TCP, UDP or
 			// ICMP.
-			if ( bTEMPICMP == false && bTEMPTCP == false && bTEMPUDP == false )
+			if ( isOverIcmp == false && isOverTcp == false && isOverUdp == false )
 			{
 					line.Items[11].AddInfo(eItemInfo.Disable);
 					line.Items[12].AddInfo(eItemInfo.Disable);

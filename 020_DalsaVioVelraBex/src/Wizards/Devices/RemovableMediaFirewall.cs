@@ -465,13 +465,13 @@ namespace DalsaVio.VelraBex.Wizards.Devices
             {
               try
               {
-                DialogResult Hello = MessageBoxes.ShowQuestionYesNoCancel(this, string.Format(Messages.GetString("Rule {0} already exists.\r\n\r\nYes: Replace rule\r\nNo : Duplicate rule\r\nElse Cancel"), dRule.rulename));
-                if (Hello == DialogResult.Yes)
+                DialogResult answer = MessageBoxes.ShowQuestionYesNoCancel(this, string.Format(Messages.GetString("Rule {0} already exists.\r\n\r\nYes: Replace rule\r\nNo : Duplicate rule\r\nElse Cancel"), dRule.rulename));
+                if (answer == DialogResult.Yes)
                 {
                   Rules.Remove(Rules.getRule(dRule.rulename));
                   Rules.Add(dRule);
                 }
-                if (Hello == DialogResult.No)
+                if (answer == DialogResult.No)
                 {
                   // Only on No is the rule given a fresh name that does not clash. Cancel leaves
                   // the rule out.
