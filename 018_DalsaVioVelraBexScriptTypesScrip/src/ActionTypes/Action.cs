@@ -334,72 +334,72 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.ActionTypes
             // Each helper key is cast to EAction in BuildAction, so a key must equal the enum
             // value of its action. Keys 6 to 9 are left out, which matches the four avp keywords
             // sitting at positions 6 to 9 of the ActionType converter list.
-            helpers.Add(new BatchHelper(0, ActionKeyWord.sApplyPolicy, ActionDefinition.sApplyPolicy,
+            helpers.Add(new BatchHelper((int)EAction.Policy, ActionKeyWord.sApplyPolicy, ActionDefinition.sApplyPolicy,
                                         typeof(ConfPolicy.ActionPolicy)));
-            helpers.Add(new BatchHelper(1, ActionKeyWord.sRestorePolicy, ActionDefinition.sRestorePolicy,
+            helpers.Add(new BatchHelper((int)EAction.RestorePolicy, ActionKeyWord.sRestorePolicy, ActionDefinition.sRestorePolicy,
                                         typeof(ConfPolicy.ActionRestorePolicy)));
-            helpers.Add(new BatchHelper(2, ActionKeyWord.sReloadPolicy, ActionDefinition.sReloadPolicy,
+            helpers.Add(new BatchHelper((int)EAction.ReloadPolicy, ActionKeyWord.sReloadPolicy, ActionDefinition.sReloadPolicy,
                                         typeof(ConfPolicy.ActionReloadPolicy)));
-            helpers.Add(new BatchHelper(3, ActionKeyWord.sApplyConfiguration, ActionDefinition.sApplyConfiguration,
+            helpers.Add(new BatchHelper((int)EAction.Configuration, ActionKeyWord.sApplyConfiguration, ActionDefinition.sApplyConfiguration,
                                         typeof(ConfPolicy.ActionConfiguration)));
-            helpers.Add(new BatchHelper(4, ActionKeyWord.sRestoreConfiguration,
+            helpers.Add(new BatchHelper((int)EAction.RestoreConfiguration, ActionKeyWord.sRestoreConfiguration,
                                         ActionDefinition.sRestoreConfiguration,
                                         typeof(ConfPolicy.ActionRestoreConfiguration)));
-            helpers.Add(new BatchHelper(5, ActionKeyWord.sReloadConfiguration, ActionDefinition.sReloadConfiguration,
+            helpers.Add(new BatchHelper((int)EAction.ReloadConfiguration, ActionKeyWord.sReloadConfiguration, ActionDefinition.sReloadConfiguration,
                                         typeof(ConfPolicy.ActionReloadConfiguration)));
-            helpers.Add(new BatchHelper(10, ActionKeyWord.sRunProcess, ActionDefinition.sRunProcess,
+            helpers.Add(new BatchHelper((int)EAction.RunProcess, ActionKeyWord.sRunProcess, ActionDefinition.sRunProcess,
                                         typeof(ActionRunProcess)));
-            helpers.Add(new BatchHelper(11, ActionKeyWord.sRunService, ActionDefinition.sRunService,
+            helpers.Add(new BatchHelper((int)EAction.RunService, ActionKeyWord.sRunService, ActionDefinition.sRunService,
                                         typeof(ActionRunService)));
-            helpers.Add(new BatchHelper(12, ActionKeyWord.sReloadBatch, ActionDefinition.sReloadBatch,
+            helpers.Add(new BatchHelper((int)EAction.ReloadBatch, ActionKeyWord.sReloadBatch, ActionDefinition.sReloadBatch,
                                         typeof(ActionReloadBatch)));
-            helpers.Add(new BatchHelper(13, ActionKeyWord.sCopyFile, ActionDefinition.sCopyFile,
+            helpers.Add(new BatchHelper((int)EAction.CopyFile, ActionKeyWord.sCopyFile, ActionDefinition.sCopyFile,
                                         typeof(File.ActionCopyFile)));
-            helpers.Add(new BatchHelper(14, ActionKeyWord.sRenameFile, ActionDefinition.sRenameFile,
+            helpers.Add(new BatchHelper((int)EAction.RenameFile, ActionKeyWord.sRenameFile, ActionDefinition.sRenameFile,
                                         typeof(File.ActionRenameFile)));
-            helpers.Add(new BatchHelper(15, ActionKeyWord.sDeleteFile, ActionDefinition.sDeleteFile,
+            helpers.Add(new BatchHelper((int)EAction.DeleteFile, ActionKeyWord.sDeleteFile, ActionDefinition.sDeleteFile,
                                         typeof(File.ActionDeleteFile)));
-            helpers.Add(new BatchHelper(16, ActionKeyWord.sMessage, ActionDefinition.sMessage,
+            helpers.Add(new BatchHelper((int)EAction.Message, ActionKeyWord.sMessage, ActionDefinition.sMessage,
                                         typeof(ActionMessage)));
-            helpers.Add(new BatchHelper(17, ActionKeyWord.sLog, ActionDefinition.sLog, typeof(ActionLog)));
-            helpers.Add(new BatchHelper(18, ActionKeyWord.sSleep, ActionDefinition.sSleep, typeof(ActionSleep)));
-            helpers.Add(new BatchHelper(19, ActionKeyWord.sDownInterfaces,
+            helpers.Add(new BatchHelper((int)EAction.Log, ActionKeyWord.sLog, ActionDefinition.sLog, typeof(ActionLog)));
+            helpers.Add(new BatchHelper((int)EAction.Sleep, ActionKeyWord.sSleep, ActionDefinition.sSleep, typeof(ActionSleep)));
+            helpers.Add(new BatchHelper((int)EAction.DownInterfaces, ActionKeyWord.sDownInterfaces,
                                         ActionDefinition.sDownInterfaces, typeof(ActionDownInterfaces)));
-            helpers.Add(new BatchHelper(20, ActionKeyWord.sFlushInterfaces,
+            helpers.Add(new BatchHelper((int)EAction.FlushDownInterfaces, ActionKeyWord.sFlushInterfaces,
                                         ActionDefinition.sFlushInterfaces, typeof(ActionFlushDownInterfaces)));
-            helpers.Add(new BatchHelper(21, ActionKeyWord.sNetworkEnforcement,
+            helpers.Add(new BatchHelper((int)EAction.NetworkEnforcement, ActionKeyWord.sNetworkEnforcement,
                                         ActionDefinition.sNetworkEnforcement, typeof(ActionNetworkEnforcement)));
-            helpers.Add(new BatchHelper(22, ActionKeyWord.sLockEncryptFile,
+            helpers.Add(new BatchHelper((int)EAction.LockEncryptFiles, ActionKeyWord.sLockEncryptFile,
                                         ActionDefinition.sLockEncryptFile, typeof(Encryption.ActionLockEncryptFile)));
-            helpers.Add(new BatchHelper(23, ActionKeyWord.sAllowNepboot,
+            helpers.Add(new BatchHelper((int)EAction.AllowNepBoot, ActionKeyWord.sAllowNepboot,
                                         ActionDefinition.sAllowNepboot, typeof(Encryption.ActionAllowNepBoot)));
             #endregion
 
             #region Click to expand (Outline)
             // Add StandAlone  Batch
-            BuiltInActions.Add(BuildAction(helpers[0]));
+            BuiltInActions.Add(BuildAction(helpers[(int)EAction.Policy]));
             // The numbers used here are the helper keys given above, not a running count. Only 20
             // helpers exist, yet the largest number used is 23, and 6 to 9 are skipped because no
             // helper has those keys.
-            BuiltInActions.Add(BuildAction(helpers[1]));
-            BuiltInActions.Add(BuildAction(helpers[2]));
-            BuiltInActions.Add(BuildAction(helpers[3]));
-            BuiltInActions.Add(BuildAction(helpers[4]));
-            BuiltInActions.Add(BuildAction(helpers[5]));
-            BuiltInActions.Add(BuildAction(helpers[10]));
-            BuiltInActions.Add(BuildAction(helpers[11]));
-            BuiltInActions.Add(BuildAction(helpers[12]));
-            BuiltInActions.Add(BuildAction(helpers[13]));
-            BuiltInActions.Add(BuildAction(helpers[14]));
-            BuiltInActions.Add(BuildAction(helpers[15]));
-            BuiltInActions.Add(BuildAction(helpers[16]));
-            BuiltInActions.Add(BuildAction(helpers[17]));
-            BuiltInActions.Add(BuildAction(helpers[18]));
-            BuiltInActions.Add(BuildAction(helpers[19]));
-            BuiltInActions.Add(BuildAction(helpers[20]));
-            BuiltInActions.Add(BuildAction(helpers[21]));
-            BuiltInActions.Add(BuildAction(helpers[22]));
-            BuiltInActions.Add(BuildAction(helpers[23]));
+            BuiltInActions.Add(BuildAction(helpers[(int)EAction.RestorePolicy]));
+            BuiltInActions.Add(BuildAction(helpers[(int)EAction.ReloadPolicy]));
+            BuiltInActions.Add(BuildAction(helpers[(int)EAction.Configuration]));
+            BuiltInActions.Add(BuildAction(helpers[(int)EAction.RestoreConfiguration]));
+            BuiltInActions.Add(BuildAction(helpers[(int)EAction.ReloadConfiguration]));
+            BuiltInActions.Add(BuildAction(helpers[(int)EAction.RunProcess]));
+            BuiltInActions.Add(BuildAction(helpers[(int)EAction.RunService]));
+            BuiltInActions.Add(BuildAction(helpers[(int)EAction.ReloadBatch]));
+            BuiltInActions.Add(BuildAction(helpers[(int)EAction.CopyFile]));
+            BuiltInActions.Add(BuildAction(helpers[(int)EAction.RenameFile]));
+            BuiltInActions.Add(BuildAction(helpers[(int)EAction.DeleteFile]));
+            BuiltInActions.Add(BuildAction(helpers[(int)EAction.Message]));
+            BuiltInActions.Add(BuildAction(helpers[(int)EAction.Log]));
+            BuiltInActions.Add(BuildAction(helpers[(int)EAction.Sleep]));
+            BuiltInActions.Add(BuildAction(helpers[(int)EAction.DownInterfaces]));
+            BuiltInActions.Add(BuildAction(helpers[(int)EAction.FlushDownInterfaces]));
+            BuiltInActions.Add(BuildAction(helpers[(int)EAction.NetworkEnforcement]));
+            BuiltInActions.Add(BuildAction(helpers[(int)EAction.LockEncryptFiles]));
+            BuiltInActions.Add(BuildAction(helpers[(int)EAction.AllowNepBoot]));
             #endregion
 
             return helpers;
