@@ -382,7 +382,7 @@ namespace DalsaVio.VelraBex.Wizards
 
 			// New rules start with every MAC and IP address and over ethernet set to 0x0800. This
 			// is the value OverEthernetValueChanged requires to keep the IP fields enabled.
-			netrule.OverEthernet.Add(new Port(0x0800, 0x0800));
+			netrule.OverEthernet.Add(new Port(Port.ETH_TYPE_IP, Port.ETH_TYPE_IP));
 
 			base.BeforeAddingRule (rule);
 		}
@@ -444,7 +444,7 @@ namespace DalsaVio.VelraBex.Wizards
 			// When over ethernet is not exactly the single value 0x0800, every IP-level field is
 			// reset and disabled. Re-enabling only unlocks IP and over IP. Stateful and ports are
 			// left for OverIpValueChanged.
-			if ( this.IsOverXX(rule.OverEthernet, 0x0800) == false)
+			if ( this.IsOverXX(rule.OverEthernet, Port.ETH_TYPE_IP) == false)
 			{	
 				rule.IPSRC.All();
 				line.Items[7].AddInfo(eItemInfo.Disable);
