@@ -110,7 +110,7 @@ namespace DalsaVio.VelraBex.Plugins
 
                 // The prefix is turned into a dotted mask from host.Mask, so the output is the
                 // address, then the separator, then the mask.
-                return tokens[0].ToString() + TestIP._escapes + NetworkUtils.SlashToIP(host.Mask);
+                return tokens[0] + TestIP._escapes + NetworkUtils.SlashToIP(host.Mask);
             }
             catch (Exception e)
             {

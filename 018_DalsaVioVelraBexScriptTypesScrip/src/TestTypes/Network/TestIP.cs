@@ -81,7 +81,7 @@ namespace DalsaVio.VelraBex.ScriptTypes.ScriptConfiguration.TestTypes.Network
 				return string.Empty;
 
 			// Joins the address and the mask in dotted form with the _escapes separator.
-			return parts[0].ToString() + _escapes +
+			return parts[0] + _escapes +
 				NetworkUtils.SlashToIP(ip.Mask);
 		}
 		#endregion
