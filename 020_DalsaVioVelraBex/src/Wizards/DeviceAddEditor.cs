@@ -60,8 +60,8 @@ namespace DalsaVio.VelraBex.Wizards
         DeviceIdentificationCollection collection = new DeviceIdentificationCollection();
         eDeviceFamily _family;
 
-        ManagementEventWatcher w;
-        WqlEventQuery q;
+        ManagementEventWatcher deviceChangeWatcher;
+        WqlEventQuery deviceChangeQuery;
         #endregion
 
         #region constructor
@@ -159,11 +159,11 @@ namespace DalsaVio.VelraBex.Wizards
 				}
                 // Stops the device watcher so no further events arrive after the form's controls
                 // are disposed.
-                if (w != null)
+                if (deviceChangeWatcher != null)
                 {
-                    w.Stop();
-                    w.Dispose();
-                    w = null;
+                    deviceChangeWatcher.Stop();
+                    deviceChangeWatcher.Dispose();
+                    deviceChangeWatcher = null;
                 }
 			}
 			base.Dispose( disposing );
@@ -940,10 +940,10 @@ namespace DalsaVio.VelraBex.Wizards
                 // Win32_DeviceChangeEvent fires on any device arrival or removal. Its handler
                 // re-runs detection on a WMI thread rather than the UI thread. The watcher is
                 // stopped and disposed in Dispose.
-                q = new WqlEventQuery("Select * from Win32_DeviceChangeEvent");
-                w = new ManagementEventWatcher(q);
-                w.EventArrived += new EventArrivedEventHandler(w_EventArrived);
-                w.Start();
+                deviceChangeQuery = new WqlEventQuery("Select * from Win32_DeviceChangeEvent");
+                deviceChangeWatcher = new ManagementEventWatcher(deviceChangeQuery);
+                deviceChangeWatcher.EventArrived += new EventArrivedEventHandler(deviceChangeWatcher_EventArrived);
+                deviceChangeWatcher.Start();
             }
             catch (Exception e)
             {
@@ -967,7 +967,7 @@ namespace DalsaVio.VelraBex.Wizards
         /// Detection appends to the same collection without clearing it, so each device event can
         /// add duplicate rows for devices already shown.
         /// </summary>
-        private void w_EventArrived(object sender, EventArrivedEventArgs e)
+        private void deviceChangeWatcher_EventArrived(object sender, EventArrivedEventArgs e)
         {
             // handle devices plugged event.
             listViewMedia_Populate();
