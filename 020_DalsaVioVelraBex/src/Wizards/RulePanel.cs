@@ -1090,7 +1090,7 @@ namespace DalsaVio.VelraBex.Wizards
 		}
 
 		#region UI_Action
-		#region HelloFromDalsaVio
+		#region ToolBarButtonHandlers
         protected void toolBarExButtonAdd_Click(object sender, EventArgs e)
         {
             try
@@ -1312,7 +1312,7 @@ namespace DalsaVio.VelraBex.Wizards
                 Logger.Instance.ShowException(exception, Logger.eLogMode.NOTIFY);
             }
         }
-		#endregion HelloFromDalsaVio
+		#endregion ToolBarButtonHandlers
         #region MinimalToolBarmode
         protected void disabledSwitchRuleToolBarButton(bool disabled) {
             this.toolBarExButtonAutoSort.Visible = !disabled;
