@@ -10,7 +10,7 @@ namespace pelvoTro.Forms
 {
     public class FormDeployementParameters : WizardControl
     {
-        #region Con-struction
+        #region Construction
         public FormDeployementParameters()
         {
             this.InitializeComponent();
@@ -190,10 +190,10 @@ namespace pelvoTro.Forms
         {
             try
             {
-                System.Net.IPAddress[] addresss = System.Net.Dns.GetHostEntry(System.Net.Dns.GetHostName()).AddressList;
-                for (int i = 0; i < addresss.Length; i++)
+                System.Net.IPAddress[] addresses = System.Net.Dns.GetHostEntry(System.Net.Dns.GetHostName()).AddressList;
+                for (int i = 0; i < addresses.Length; i++)
                 {
-                    this.comboBoxIp.Items.Add(addresss[i]);
+                    this.comboBoxIp.Items.Add(addresses[i]);
                 }
             }
             catch (Exception ex)

@@ -11,7 +11,7 @@ namespace pelvoTro.Forms
 {
     public class FormStart : WizardControl
     {
-        #region Con-struction
+        #region Construction
         public FormStart()
         {
             this.InitializeComponent();

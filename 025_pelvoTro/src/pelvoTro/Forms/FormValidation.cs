@@ -7,7 +7,7 @@ namespace pelvoTro.Forms
 {
     public class FormValidation : WizardControl
     {
-        #region Con-struction
+        #region Construction
         public FormValidation()
         {
             this.InitializeComponent();
@@ -53,29 +53,29 @@ namespace pelvoTro.Forms
             this.labelValidationTitle.Focus();
             // Set on every show, so ComputeAction always lets the wizard continue from this page.
             this._valid = true;
-            string ipList1 = string.Empty;
+            string ipList = string.Empty;
             // An IpStart of 0 means the addresses come from the explicit list; at most four are
             // shown, joined by " - ", with " ..." added when more exist.
             if (Configuration.IpStart == 0)
             {
                 for (int i = 0; i < (Configuration.IpAddresses.Count >= 4 ? 4 : Configuration.IpAddresses.Count); i++)
                 {
-                    ipList1 += Configuration.IpAddresses[i] + " - ";
+                    ipList += Configuration.IpAddresses[i] + " - ";
                 }
                 // Drops the trailing " - " left by the loop; e.g. "a - b - " becomes "a - b ". An
                 // empty list leaves the string empty.
-                if (ipList1.Length > 0)
+                if (ipList.Length > 0)
                 {
-                    ipList1 = ipList1.Remove(ipList1.LastIndexOf('-'));
+                    ipList = ipList.Remove(ipList.LastIndexOf('-'));
                 }
                 if (Configuration.IpAddresses.Count > 4)
                 {
-                    ipList1 += " ...";
+                    ipList += " ...";
                 }
             }
             // A positive IpStart shows the start and end of a range through the localized format
             // instead of the list.
-            this.labelIpRangeValue.Text = Configuration.IpStart > 0 ? string.Format(Localization.Instance.GetString("_ip_range_value"), DalsaVio._Utils.NetworkUtils.IPIntToString((int)Configuration.IpStart), DalsaVio._Utils.NetworkUtils.IPIntToString((int)Configuration.IpEnd)) : ipList1;
+            this.labelIpRangeValue.Text = Configuration.IpStart > 0 ? string.Format(Localization.Instance.GetString("_ip_range_value"), DalsaVio._Utils.NetworkUtils.IPIntToString((int)Configuration.IpStart), DalsaVio._Utils.NetworkUtils.IPIntToString((int)Configuration.IpEnd)) : ipList;
             // Host count is formatted with group separators, e.g. 1234 shows as "1,234" in an
             // English culture.
             this.labelNbHostValue.Text = string.Format(Localization.Instance.GetString("_nb_host_value"), Configuration.NumberOfIp.ToString("N0"));
