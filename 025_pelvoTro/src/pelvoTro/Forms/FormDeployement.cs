@@ -166,10 +166,10 @@ namespace pelvoTro.Forms
 					// numeric and it runs up to IpEnd inclusive; when IpStart is 0, the ranges are
 					// indices into Configuration.IpAddresses and it runs to the end of the list. In
 					// the example above it covers 7 addresses instead of 2.
-					FormDeployement.AgentDeployementThreadHandle tmp = ((ulong)((long)i) == (ulong)((long)((int)(numberOfThreads - 1U)))) ? new FormDeployement.AgentDeployementThreadHandle(startingIp, Configuration.IpStart > 0U ? Configuration.IpEnd + 1U : Configuration.NumberOfIp) : new FormDeployement.AgentDeployementThreadHandle(startingIp, startingIp + intervalle);
+					FormDeployement.AgentDeployementThreadHandle range = ((ulong)((long)i) == (ulong)((long)((int)(numberOfThreads - 1U)))) ? new FormDeployement.AgentDeployementThreadHandle(startingIp, Configuration.IpStart > 0U ? Configuration.IpEnd + 1U : Configuration.NumberOfIp) : new FormDeployement.AgentDeployementThreadHandle(startingIp, startingIp + intervalle);
 					// Each range waits on the shared event with no timeout and runs only once. All
 					// ranges are queued first and then released together by the Set below.
-					ThreadPool.RegisterWaitForSingleObject(this._threadPoolResetEvent, new WaitOrTimerCallback(tmp.DeployBis), null, -1, true);
+					ThreadPool.RegisterWaitForSingleObject(this._threadPoolResetEvent, new WaitOrTimerCallback(range.DeployRange), null, -1, true);
 					startingIp += intervalle;
 				}
 				// Releases every queued range at the same time. The event is never reset, so any
@@ -343,7 +343,7 @@ namespace pelvoTro.Forms
 		{
 			if (base.InvokeRequired)
 			{
-				base.BeginInvoke(new FormDeployement.myDelegate(this.ShowListView));
+				base.BeginInvoke(new FormDeployement.ShowListViewDelegate(this.ShowListView));
 			}
 			else
 			{
@@ -465,7 +465,7 @@ namespace pelvoTro.Forms
 		{
 			if (base.InvokeRequired)
 			{
-				base.BeginInvoke(new FormDeployement.myDelegateWithParam(this.SetCheckLabelValue), new object[]
+				base.BeginInvoke(new FormDeployement.SetTextDelegate(this.SetCheckLabelValue), new object[]
 				{
 					text
 				});
@@ -484,7 +484,7 @@ namespace pelvoTro.Forms
 		{
 			if (base.InvokeRequired)
 			{
-				base.BeginInvoke(new FormDeployement.myDelegateWithParam(this.SetDeployementInfoLabel), new object[]
+				base.BeginInvoke(new FormDeployement.SetTextDelegate(this.SetDeployementInfoLabel), new object[]
 				{
 					text
 				});
@@ -503,7 +503,7 @@ namespace pelvoTro.Forms
 		{
 			if (base.InvokeRequired)
 			{
-				base.BeginInvoke(new FormDeployement.myDelegateWithParam(this.SetEndDeployementMessage), new object[]
+				base.BeginInvoke(new FormDeployement.SetTextDelegate(this.SetEndDeployementMessage), new object[]
 				{
 					text
 				});
@@ -855,7 +855,7 @@ namespace pelvoTro.Forms
 				this._end = end;
 			}
 
-			public void DeployBis(object O, bool signaled)
+			public void DeployRange(object state, bool signaled)
 			{
 				try
 				{
@@ -866,8 +866,7 @@ namespace pelvoTro.Forms
 						{
 							break;
 						}
-						uint loc = Configuration.IpStart;
-						if (loc > 0U)
+						if (Configuration.IpStart > 0U)
 						{
 							FormDeployement.DeployAgent(NetworkUtils.IPIntToString((int)i));
 						}
@@ -897,8 +896,8 @@ namespace pelvoTro.Forms
 
 		private delegate void marqueeDelegate();
 
-		private delegate void myDelegate();
+		private delegate void ShowListViewDelegate();
 
-		private delegate void myDelegateWithParam(object obj);
+		private delegate void SetTextDelegate(object obj);
 	}
 }
