@@ -151,7 +151,7 @@ namespace pelvoTro.Forms
 				ThreadPool.GetMaxThreads(out workerThreads, out portThreads);
 				// Uses one range per address when there are fewer addresses than worker threads.
 				// For example, 10 workers and 4 addresses give 4 ranges of 1 address each.
-				uint numberOfThreads = (uint)((ulong)((long)workerThreads) > (ulong)Configuration.NumberOfIp ? Configuration.NumberOfIp : ((uint)workerThreads));
+				uint numberOfThreads = (ulong)workerThreads > Configuration.NumberOfIp ? Configuration.NumberOfIp : (uint)workerThreads;
 				uint startingIp = Configuration.IpStart;
 				// With 10 workers and 25 addresses, each range covers 25 / 10 = 2 addresses. The
 				// remaining addresses go to the last range (see below).
@@ -166,7 +166,7 @@ namespace pelvoTro.Forms
 					// numeric and it runs up to IpEnd inclusive; when IpStart is 0, the ranges are
 					// indices into Configuration.IpAddresses and it runs to the end of the list. In
 					// the example above it covers 7 addresses instead of 2.
-					FormDeployement.AgentDeployementThreadHandle range = ((ulong)((long)i) == (ulong)((long)((int)(numberOfThreads - 1U)))) ? new FormDeployement.AgentDeployementThreadHandle(startingIp, Configuration.IpStart > 0U ? Configuration.IpEnd + 1U : Configuration.NumberOfIp) : new FormDeployement.AgentDeployementThreadHandle(startingIp, startingIp + intervalle);
+					FormDeployement.AgentDeployementThreadHandle range = (i == (int)(numberOfThreads - 1U)) ? new FormDeployement.AgentDeployementThreadHandle(startingIp, Configuration.IpStart > 0U ? Configuration.IpEnd + 1U : Configuration.NumberOfIp) : new FormDeployement.AgentDeployementThreadHandle(startingIp, startingIp + intervalle);
 					// Each range waits on the shared event with no timeout and runs only once. All
 					// ranges are queued first and then released together by the Set below.
 					ThreadPool.RegisterWaitForSingleObject(this._threadPoolResetEvent, new WaitOrTimerCallback(range.DeployRange), null, -1, true);
@@ -187,7 +187,7 @@ namespace pelvoTro.Forms
 			// This code is the result when the tool throws before an exit code is read, and also
 			// for the unreachable fallthrough return. 4 is the result for an address that fails
 			// CheckIpValidity. Both are cast to eRPCerror in AddIpToList.
-			int result = 7;
+			int result = (int)Miscelaneous.eRPCerror.eRPCRpcUpExecError;
 			Process prc = new Process();
 			try
 			{
@@ -213,7 +213,7 @@ namespace pelvoTro.Forms
 				}
 				else
 				{
-					result = 4;
+					result = (int)Miscelaneous.eRPCerror.eRPCBadIpAddress;
 				}
 				return result;
 			}
@@ -239,7 +239,7 @@ namespace pelvoTro.Forms
 					FormDeployement.AgentDeployedEventHandler(ip, null);
 				}
 			}
-			return 7;
+			return (int)Miscelaneous.eRPCerror.eRPCRpcUpExecError;
 		}
 
 		private void UpdateFormData(object sender, EventArgs e)
