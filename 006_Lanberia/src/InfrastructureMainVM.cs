@@ -64,13 +64,13 @@ namespace Lanberia.Infrastructure
     }
 
     // Set Field with property changed helper function
-    protected bool SetField<T>(ref T field, T value, [CallerMemberName] string properyName = null)
+    protected bool SetField<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
     {
       // Equal values return false and raise no PropertyChanged, so bindings are not refreshed for
       // unchanged values.
       if (EqualityComparer<T>.Default.Equals(field, value)) return false;
       field = value;
-      OnPropertyChanged(properyName);
+      OnPropertyChanged(propertyName);
       return true;
     }
   }

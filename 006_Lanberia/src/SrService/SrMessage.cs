@@ -22,10 +22,10 @@ namespace Lanberia.SrService
                 byte[] function = Encoding.ASCII.GetBytes(functionName + "\0");
                 Size = ModPeersHeader.ModPeersHeaderSize + (uint)module.Length + (uint)function.Length + dataSize;
 
-                writer.Write(Utils.SwapBits(Size));
+                writer.Write(Utils.SwapBytes(Size));
                 writer.Write(ModPeersHeader.ModPeersProtocolVersion);
                 writer.Write((byte)(compressed ? 1 : 0));
-                writer.Write(Utils.SwapBits(dataSize));
+                writer.Write(Utils.SwapBytes(dataSize));
                 writer.Write(module);
                 writer.Write(function);
                 if (dataSize > 0)

@@ -43,7 +43,7 @@ namespace Lanberia.SrService
             {
                 return null;
             }
-            return Read((int)Utils.SwapBits(BitConverter.ToUInt32(sizeBytes, 0)));
+            return Read((int)Utils.SwapBytes(BitConverter.ToUInt32(sizeBytes, 0)));
         }
 
         private byte[] Read(int size)

@@ -24,17 +24,17 @@ namespace Lanberia.SrService
             {
                 var header = new ModPeersHeader
                 {
-                    MessageSize = Utils.SwapBits(reader.ReadUInt32()),
+                    MessageSize = Utils.SwapBytes(reader.ReadUInt32()),
                     ProtocolVersion = reader.ReadByte(),
                     CompressionVersion = reader.ReadByte(),
-                    ParamSize = Utils.SwapBits(reader.ReadUInt32())
+                    ParamSize = Utils.SwapBytes(reader.ReadUInt32())
                 };
                 header.ModuleName = ReadString(reader);
                 header.FunctionName = ReadString(reader);
 
                 ModuleName = header.ModuleName;
                 FunctionName = header.FunctionName;
-                StatusCode = (EStatusCode)Utils.SwapBits(reader.ReadUInt32());
+                StatusCode = (EStatusCode)Utils.SwapBytes(reader.ReadUInt32());
                 Data = reader.ReadBytes((int)header.ParamSize - 4);
             }
         }

@@ -32,7 +32,7 @@ namespace Lanberia.SrService
         /// SrPipe in that order.
         /// </summary>
         private const string _pipeNameWrite = "sr_servicer";
-        private const string _pipeNameReadead = "sr_servicew";
+        private const string _pipeNameRead = "sr_servicew";
         private const string _moduleName = "traces";
         private const string _functionStartSession = "start_etw_trace";
         private const string _functionStopSession = "stop_etw_trace";
@@ -72,7 +72,7 @@ namespace Lanberia.SrService
         {
             // The size is byte-swapped on little-endian hosts, so a size of 300 goes out as bytes
             // 00 00 01 2C.
-            byte[] dataToSend = BitConverter.GetBytes(Utils.SwapBits(message.Size));
+            byte[] dataToSend = BitConverter.GetBytes(Utils.SwapBytes(message.Size));
 
             byte[] buffer = message.GetBytes();
 
@@ -80,7 +80,7 @@ namespace Lanberia.SrService
 
             try
             {
-                using (var pipe = new SrPipe(_pipeNameWrite, _pipeNameReadead))
+                using (var pipe = new SrPipe(_pipeNameWrite, _pipeNameRead))
                 {
                     pipe.Connect();
                     pipe.Send(dataToSend, iSyncDataSize);

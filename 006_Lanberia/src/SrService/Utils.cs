@@ -8,7 +8,7 @@ namespace Lanberia.SrService
         /// Converts between host order and big-endian order; on big-endian hosts the value is
         /// returned unchanged.
         /// </summary>
-        public static UInt32 SwapBits(UInt32 val)
+        public static UInt32 SwapBytes(UInt32 val)
         {
             if (BitConverter.IsLittleEndian)
             {
