@@ -62,7 +62,7 @@ namespace DalsaVio.VelraBex.DBInstaller
                 {
                     return this._fileTextBox.Text;
                 }
-                return (node.Tag is bool && (bool)node.Tag) ? (string)node.Name : Path.Combine(node.Name, this._fileTextBox.Text);
+                return (node.Tag is bool && (bool)node.Tag) ? node.Name : Path.Combine(node.Name, this._fileTextBox.Text);
             }
         }
 

@@ -42,16 +42,16 @@ namespace DalsaVio.VelraBex.DBInstaller
 		{
 			// Posted asynchronously so the worker never waits on the UI thread; messages sent
 			// before the panel has a window handle are dropped.
-			if (callback_ != null && ((Control)panel_).IsHandleCreated)
-				panel_.BeginInvoke((Delegate)callback_, str, reset, final);
+			if (callback_ != null && panel_.IsHandleCreated)
+				panel_.BeginInvoke(callback_, str, reset, final);
 		}
 
 		private void CallMaxCallback()
 		{
 			// Unlike CallCallback this blocks until the UI has applied the new maximum, so later
 			// progress steps never exceed the range.
-			if (progCall_ != null && ((Control)panel_).IsHandleCreated)
-				panel_.Invoke((Delegate)progCall_, maxProgress_);
+			if (progCall_ != null && panel_.IsHandleCreated)
+				panel_.Invoke(progCall_, maxProgress_);
 		}
 
 		private static string EscapeSqlLiteral(string value)
@@ -68,7 +68,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 		{
 			// Looks up the resource name first so a missing optional script is skipped without an
 			// error box.
-			string resourceName = string.Format((IFormatProvider)CultureInfo.InvariantCulture, "DalsaVio.VelraBex.DBInstaller.Scripts.MSSQL.{0}", (object)filename);
+			string resourceName = string.Format(CultureInfo.InvariantCulture, "DalsaVio.VelraBex.DBInstaller.Scripts.MSSQL.{0}", filename);
 			if (System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceInfo(resourceName) == null)
 				return;
 			ExecuteFile(db, stepName, filename, tsql);
@@ -83,14 +83,14 @@ namespace DalsaVio.VelraBex.DBInstaller
 			bool flag = true;
 			IDatabaseClient databaseClient = db[DbWizardData.Instance.DbLogin];
 			CallCallback(stepName, false, false);
-			string name = string.Format((IFormatProvider)CultureInfo.InvariantCulture, "DalsaVio.VelraBex.DBInstaller.Scripts.MSSQL.{0}", (object)filename);
+			string name = string.Format(CultureInfo.InvariantCulture, "DalsaVio.VelraBex.DBInstaller.Scripts.MSSQL.{0}", filename);
 			using (Stream manifestResourceStream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(name))
 			{
 				// Short-circuit order matters: the message box appears when the resource is
 				// missing or the script fails, and the failure detail is passed only when
 				// ExecuteScript ran and returned false. Any answer other than OK leaves the step
 				// unmarked, so later steps still run.
-				if (manifestResourceStream != null && (flag = databaseClient.ExecuteScript(manifestResourceStream, tsql)) || InfoMessageBox.ShowMessage((IWin32Window)panel_, MessageFormType.Error, string.Format((IFormatProvider)CultureInfo.InvariantCulture, Messages.GetString("There was a problem with the file : {0}. Installation will be aborted.", true), (object)filename), !flag ? databaseClient.Error : string.Empty) != DialogResult.OK)
+				if (manifestResourceStream != null && (flag = databaseClient.ExecuteScript(manifestResourceStream, tsql)) || InfoMessageBox.ShowMessage(panel_, MessageFormType.Error, string.Format(CultureInfo.InvariantCulture, Messages.GetString("There was a problem with the file : {0}. Installation will be aborted.", true), filename), !flag ? databaseClient.Error : string.Empty) != DialogResult.OK)
 					return;
 				// Reached only when the user confirmed the error box with OK; from here every
 				// later ExecuteFile call returns at once because error_ is set.
@@ -221,11 +221,11 @@ namespace DalsaVio.VelraBex.DBInstaller
 				// initialVersion_ and currentVersion_ stay empty unless DoUpdate found a version,
 				// so a fresh install lands in the last branch.
 				if (initialVersion_ != currentVersion_)
-					CallCallback(string.Format((IFormatProvider)CultureInfo.InvariantCulture, Messages.GetString("Successfully updated from version {0} to {1}.", true), (object)initialVersion_, (object)currentVersion_), false, true);
+					CallCallback(string.Format(CultureInfo.InvariantCulture, Messages.GetString("Successfully updated from version {0} to {1}.", true), initialVersion_, currentVersion_), false, true);
 				else if (isNewVersion)
-					CallCallback(string.Format((IFormatProvider)CultureInfo.InvariantCulture, Messages.GetString("Current database version {0}. You don't need to update.", true), (object)initialVersion_), false, true);
+					CallCallback(string.Format(CultureInfo.InvariantCulture, Messages.GetString("Current database version {0}. You don't need to update.", true), initialVersion_), false, true);
 				else
-					CallCallback(string.Format((IFormatProvider)CultureInfo.InvariantCulture, Messages.GetString("Successfully updated to version {0}.", true), (object)currentVersion_), false, true);
+					CallCallback(string.Format(CultureInfo.InvariantCulture, Messages.GetString("Successfully updated to version {0}.", true), currentVersion_), false, true);
 			}
 		}
 
@@ -233,7 +233,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 		{
 			// WITH REPLACE overwrites the target database even when its name or files differ from
 			// the backup set; single quotes in the path are doubled for the T-SQL literal.
-			string str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, "RESTORE DATABASE {0} FROM DISK = '{1}' WITH REPLACE", (object)destination, (object)EscapeSqlLiteral(DbWizardData.Instance.backupMainPath));
+			string str = string.Format(CultureInfo.InvariantCulture, "RESTORE DATABASE {0} FROM DISK = '{1}' WITH REPLACE", destination, EscapeSqlLiteral(DbWizardData.Instance.backupMainPath));
 			// Each MOVE maps a logical file name to the physical path of the database now on the
 			// server, so files are restored over the existing ones instead of the paths recorded
 			// in the backup.
@@ -241,7 +241,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 			{
 				string logName = (string)row["name"];
 				string physicalName = (string)row["physical_name"];
-				str += string.Format((IFormatProvider)CultureInfo.InvariantCulture, ", MOVE '{0}' TO '{1}'", (object)EscapeSqlLiteral(logName), (object)EscapeSqlLiteral(physicalName));
+				str += string.Format(CultureInfo.InvariantCulture, ", MOVE '{0}' TO '{1}'", EscapeSqlLiteral(logName), EscapeSqlLiteral(physicalName));
 			}
 			return str;
 		}
@@ -258,7 +258,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 				ExecuteFileOptional(DbManager, Messages.GetString("Backup users...", true), "Maintenance.backup.sql", false);
 				if (error_)
 					return;
-				str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, "BACKUP DATABASE velrabex3 TO DISK = '{0}' WITH INIT", (object)EscapeSqlLiteral(DbWizardData.Instance.backupMainPath));
+				str = string.Format(CultureInfo.InvariantCulture, "BACKUP DATABASE velrabex3 TO DISK = '{0}' WITH INIT", EscapeSqlLiteral(DbWizardData.Instance.backupMainPath));
 				CallCallback(Messages.GetString("Backup proceeding...", true), false, false);
 			}
 			else
@@ -270,10 +270,10 @@ namespace DalsaVio.VelraBex.DBInstaller
 				using (DataSet queryResult = new DataSet())
 				{
 					queryResult.Locale = CultureInfo.InvariantCulture;
-					string query = string.Format((IFormatProvider)CultureInfo.InvariantCulture, "RESTORE FILELISTONLY FROM DISK = '{0}'", (object)EscapeSqlLiteral(DbWizardData.Instance.backupMainPath));
+					string query = string.Format(CultureInfo.InvariantCulture, "RESTORE FILELISTONLY FROM DISK = '{0}'", EscapeSqlLiteral(DbWizardData.Instance.backupMainPath));
 					if (!databaseClient.ExecuteSelect(30, queryResult, query, ref error))
 					{
-						if (InfoMessageBox.ShowMessage((IWin32Window)panel_, MessageFormType.Error, error, databaseClient.Error) != DialogResult.OK)
+						if (InfoMessageBox.ShowMessage(panel_, MessageFormType.Error, error, databaseClient.Error) != DialogResult.OK)
 							return;
 						status = eWizardState.Error;
 						CallCallback(Messages.GetString("An error occured during the procedure.", true), true, true);
@@ -284,7 +284,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 					// the restore stops before any query is built.
 					if (queryResult.Tables[0].Rows.Count < 1)
 					{
-						if (InfoMessageBox.ShowMessage((IWin32Window)panel_, MessageFormType.Error, Messages.GetString("__dbinstall__backup_files_not_found__", true), databaseClient.Error) != DialogResult.OK)
+						if (InfoMessageBox.ShowMessage(panel_, MessageFormType.Error, Messages.GetString("__dbinstall__backup_files_not_found__", true), databaseClient.Error) != DialogResult.OK)
 							return;
 						status = eWizardState.Error;
 						CallCallback(Messages.GetString("An error occured during the procedure.", true), true, true);
@@ -328,10 +328,10 @@ namespace DalsaVio.VelraBex.DBInstaller
 				using (DataSet queryResult = new DataSet())
 				{
 					queryResult.Locale = CultureInfo.InvariantCulture;
-					string query = string.Format((IFormatProvider)CultureInfo.InvariantCulture, "SELECT name, physical_name FROM sys.master_files WHERE database_id = DB_ID(N'{0}') ORDER BY name", (object)database);
+					string query = string.Format(CultureInfo.InvariantCulture, "SELECT name, physical_name FROM sys.master_files WHERE database_id = DB_ID(N'{0}') ORDER BY name", database);
 					if (!databaseClient.ExecuteSelect(30, queryResult, query, ref error))
 					{
-						if (InfoMessageBox.ShowMessage((IWin32Window)panel_, MessageFormType.Error, error, databaseClient.Error) != DialogResult.OK)
+						if (InfoMessageBox.ShowMessage(panel_, MessageFormType.Error, error, databaseClient.Error) != DialogResult.OK)
 							return;
 						status = eWizardState.Error;
 						CallCallback(Messages.GetString("An error occured during the procedure.", true), true, true);
@@ -340,7 +340,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 					}
 					else if (queryResult.Tables[0].Rows.Count < 1)
 					{
-						if (InfoMessageBox.ShowMessage((IWin32Window)panel_, MessageFormType.Error, Messages.GetString("__dbinstall__database_not_present__", true), databaseClient.Error) != DialogResult.OK)
+						if (InfoMessageBox.ShowMessage(panel_, MessageFormType.Error, Messages.GetString("__dbinstall__database_not_present__", true), databaseClient.Error) != DialogResult.OK)
 							return;
 						status = eWizardState.Error;
 						CallCallback(Messages.GetString("An error occured during the procedure.", true), true, true);
@@ -373,7 +373,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 			// status unchanged.
 			if (!databaseClient.ExecuteQuery(str, false))
 			{
-				if (InfoMessageBox.ShowMessage((IWin32Window)panel_, MessageFormType.Error, Messages.GetString("__dbinstall__database_not_present__", true), databaseClient.Error) != DialogResult.OK)
+				if (InfoMessageBox.ShowMessage(panel_, MessageFormType.Error, Messages.GetString("__dbinstall__database_not_present__", true), databaseClient.Error) != DialogResult.OK)
 					return;
 				status = eWizardState.Error;
 				CallCallback(Messages.GetString("An error occured during the procedure.", true), true, true);
@@ -440,12 +440,12 @@ namespace DalsaVio.VelraBex.DBInstaller
 
 		private void UpdateFiltersFor(DatabaseManager dbManager, string table)
 		{
-			ExecuteFile(dbManager, string.Format((IFormatProvider)CultureInfo.InvariantCulture, Messages.GetString("Adding {0} filters...", true), (object)table), string.Format((IFormatProvider)CultureInfo.InvariantCulture, "Filters.{0}.AddLogs.sql", (object)table), false);
-			ExecuteFile(dbManager, string.Format((IFormatProvider)CultureInfo.InvariantCulture, Messages.GetString("Updating English {0} messages...", true), (object)table), string.Format((IFormatProvider)CultureInfo.InvariantCulture, "Filters.{0}.en.Logs.sql", (object)table));
-			ExecuteFile(dbManager, string.Format((IFormatProvider)CultureInfo.InvariantCulture, Messages.GetString("Updating French {0} messages...", true), (object)table), string.Format((IFormatProvider)CultureInfo.InvariantCulture, "Filters.{0}.fr.Logs.sql", (object)table));
-			ExecuteFile(dbManager, string.Format((IFormatProvider)CultureInfo.InvariantCulture, Messages.GetString("Updating German {0} messages...", true), (object)table), string.Format((IFormatProvider)CultureInfo.InvariantCulture, "Filters.{0}.de.Logs.sql", (object)table));
-			ExecuteFile(dbManager, string.Format((IFormatProvider)CultureInfo.InvariantCulture, Messages.GetString("Updating Spanish {0} messages...", true), (object)table), string.Format((IFormatProvider)CultureInfo.InvariantCulture, "Filters.{0}.es.Logs.sql", (object)table));
-			ExecuteFile(dbManager, string.Format((IFormatProvider)CultureInfo.InvariantCulture, Messages.GetString("Updating Portuguese {0} messages...", true), (object)table), string.Format((IFormatProvider)CultureInfo.InvariantCulture, "Filters.{0}.pt-BR.Logs.sql", (object)table));
+			ExecuteFile(dbManager, string.Format(CultureInfo.InvariantCulture, Messages.GetString("Adding {0} filters...", true), table), string.Format(CultureInfo.InvariantCulture, "Filters.{0}.AddLogs.sql", table), false);
+			ExecuteFile(dbManager, string.Format(CultureInfo.InvariantCulture, Messages.GetString("Updating English {0} messages...", true), table), string.Format(CultureInfo.InvariantCulture, "Filters.{0}.en.Logs.sql", table));
+			ExecuteFile(dbManager, string.Format(CultureInfo.InvariantCulture, Messages.GetString("Updating French {0} messages...", true), table), string.Format(CultureInfo.InvariantCulture, "Filters.{0}.fr.Logs.sql", table));
+			ExecuteFile(dbManager, string.Format(CultureInfo.InvariantCulture, Messages.GetString("Updating German {0} messages...", true), table), string.Format(CultureInfo.InvariantCulture, "Filters.{0}.de.Logs.sql", table));
+			ExecuteFile(dbManager, string.Format(CultureInfo.InvariantCulture, Messages.GetString("Updating Spanish {0} messages...", true), table), string.Format(CultureInfo.InvariantCulture, "Filters.{0}.es.Logs.sql", table));
+			ExecuteFile(dbManager, string.Format(CultureInfo.InvariantCulture, Messages.GetString("Updating Portuguese {0} messages...", true), table), string.Format(CultureInfo.InvariantCulture, "Filters.{0}.pt-BR.Logs.sql", table));
 		}
 
 		private void DoUpdateFilters(DatabaseManager dbManager)
@@ -480,7 +480,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 				if (!dbManager[DbWizardData.Instance.DbLogin].ExecuteQuery("use velrabex3", false) ||
 					!dbManager[DbWizardData.Instance.DbLogin].ExecuteStoredProcedure("velrabex3..sk_version_get", versionParam))
 				{
-					if (MessageBoxes.ShowErrorOK((IWin32Window)panel_, Messages.GetString("__dbinstall__database_not_present__", true)) == DialogResult.OK)
+					if (MessageBoxes.ShowErrorOK(panel_, Messages.GetString("__dbinstall__database_not_present__", true)) == DialogResult.OK)
 					{
 						status = eWizardState.Error;
 						CallCallback(Messages.GetString("An error occured during the procedure.", true), true, true);
@@ -492,7 +492,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 				if (versionParam.Value != null)
 				{
 					string version = versionParam.Value as string;
-					string resourceName = string.Format((IFormatProvider)CultureInfo.InvariantCulture, "DalsaVio.VelraBex.DBInstaller.Scripts.MSSQL.Updates.{0}.sql", (object)version);
+					string resourceName = string.Format(CultureInfo.InvariantCulture, "DalsaVio.VelraBex.DBInstaller.Scripts.MSSQL.Updates.{0}.sql", version);
 
 					using (Stream manifestResourceStream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName))
 					{
@@ -505,10 +505,10 @@ namespace DalsaVio.VelraBex.DBInstaller
 						{
 							maxProgress_++;
 							CallMaxCallback();
-							CallCallback(string.Format((IFormatProvider)CultureInfo.InvariantCulture, Messages.GetString("Updating database version {0}...", true), (object)version), false, false);
+							CallCallback(string.Format(CultureInfo.InvariantCulture, Messages.GetString("Updating database version {0}...", true), version), false, false);
 							if (!dbManager[DbWizardData.Instance.DbLogin].ExecuteScript(manifestResourceStream, false))
 							{
-								if (MessageBoxes.ShowErrorOK((IWin32Window)panel_, string.Format((IFormatProvider)CultureInfo.InvariantCulture, Messages.GetString("There was a problem with the file : {0}. Installation will be aborted.", true), (object)version)) == DialogResult.OK)
+								if (MessageBoxes.ShowErrorOK(panel_, string.Format(CultureInfo.InvariantCulture, Messages.GetString("There was a problem with the file : {0}. Installation will be aborted.", true), version)) == DialogResult.OK)
 								{
 									status = eWizardState.Error;
 									CallCallback(Messages.GetString("Some errors occured during the installation.", true), true, true);
@@ -542,7 +542,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 				dataSet.Locale = CultureInfo.InvariantCulture;
 				// db_id returns NULL for a missing database; ISNULL and the cast turn that into a
 				// bit, so the result reads as a bool.
-				string query = string.Format((IFormatProvider)CultureInfo.InvariantCulture, "use MASTER\r\nSELECT CAST(ISNULL(db_id('{0}'), 0) AS bit)", (object)databaseName);
+				string query = string.Format(CultureInfo.InvariantCulture, "use MASTER\r\nSELECT CAST(ISNULL(db_id('{0}'), 0) AS bit)", databaseName);
 				if (DbManager[DbWizardData.Instance.DbLogin].ExecuteSelect(dataSet, query) && dataSet.Tables.Count != 0 && dataSet.Tables[0].Rows.Count != 0 && dataSet.Tables[0].Rows[0].ItemArray.Length != 0)
 					return (bool)dataSet.Tables[0].Rows[0].ItemArray[0];
 			}
@@ -565,7 +565,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 			{
 				// If the login fails and the user closes the box with anything but OK, work goes
 				// on with the failed connection.
-				if (MessageBoxes.ShowErrorOK((IWin32Window)panel_, "Login information provided to access database is wrong. Please check you entered them correctly") == DialogResult.OK)
+				if (MessageBoxes.ShowErrorOK(panel_, "Login information provided to access database is wrong. Please check you entered them correctly") == DialogResult.OK)
 				{
 					status = eWizardState.Error;
 					CallCallback(Messages.GetString("Incorrect database login information.", true), true, true);

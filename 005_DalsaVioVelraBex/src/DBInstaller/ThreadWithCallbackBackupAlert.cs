@@ -89,16 +89,16 @@ namespace DalsaVio.VelraBex.DBInstaller
 						return;
 
 					// Execute File
-					string filename = string.Format((System.IFormatProvider)System.Globalization.CultureInfo.InvariantCulture, "{1}.{2}.{0}", "sql", "DalsaVio.VelraBex.DBInstaller.Alerts.MSSQL", "first");
+					string filename = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{1}.{2}.{0}", "sql", "DalsaVio.VelraBex.DBInstaller.Alerts.MSSQL", "first");
 					using (Stream res = Assembly.GetExecutingAssembly().GetManifestResourceStream(filename))
 					{
 						if (res != null)
 						{
-							this.CallCallback(String.Format((System.IFormatProvider)System.Globalization.CultureInfo.InvariantCulture, Messages.GetString("Updating database version {0}..."), "1ere"), false, false);
+							this.CallCallback(String.Format(System.Globalization.CultureInfo.InvariantCulture, Messages.GetString("Updating database version {0}..."), "1ere"), false, false);
 
 							if((dbManager[DbWizardData.Instance.DbLogin].ExecuteScript(res, false)) == false)
 							{
-								if (MessageBoxes.ShowErrorOK(this.panel_, string.Format((System.IFormatProvider)System.Globalization.CultureInfo.InvariantCulture, Messages.GetString("There was a problem with the file : {0}. Installation will be aborted."), "first")) == DialogResult.OK)
+								if (MessageBoxes.ShowErrorOK(this.panel_, string.Format(System.Globalization.CultureInfo.InvariantCulture, Messages.GetString("There was a problem with the file : {0}. Installation will be aborted."), "first")) == DialogResult.OK)
 								{
 									this.status = eWizardState.ifcsError;
 									this.CallCallback(Messages.GetString("Some errors occured during the installation."), true, true);
@@ -159,16 +159,16 @@ namespace DalsaVio.VelraBex.DBInstaller
 						return;
 
 					// Execute File
-					string filename = string.Format((System.IFormatProvider)System.Globalization.CultureInfo.InvariantCulture, "{1}.{2}.{0}", "sql", "DalsaVio.VelraBex.DBInstaller.Alerts.MSSQL", "addbulk");
+					string filename = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{1}.{2}.{0}", "sql", "DalsaVio.VelraBex.DBInstaller.Alerts.MSSQL", "addbulk");
 					using (Stream res = Assembly.GetExecutingAssembly().GetManifestResourceStream(filename))
 					{
 						if (res != null)
 						{
-							this.CallCallback(String.Format((System.IFormatProvider)System.Globalization.CultureInfo.InvariantCulture, Messages.GetString("Updating database version {0}..."), "1ere"), false, false);
+							this.CallCallback(String.Format(System.Globalization.CultureInfo.InvariantCulture, Messages.GetString("Updating database version {0}..."), "1ere"), false, false);
 
 							if((dbManager[DbWizardData.Instance.DbLogin].ExecuteScript(res, false)) == false)
 							{
-								if (MessageBoxes.ShowErrorOK(this.panel_, string.Format((System.IFormatProvider)System.Globalization.CultureInfo.InvariantCulture, Messages.GetString("There was a problem with the file : {0}. Installation will be aborted."), "addBulk")) == DialogResult.OK)
+								if (MessageBoxes.ShowErrorOK(this.panel_, string.Format(System.Globalization.CultureInfo.InvariantCulture, Messages.GetString("There was a problem with the file : {0}. Installation will be aborted."), "addBulk")) == DialogResult.OK)
 								{
 									this.status = eWizardState.ifcsError;
 									this.CallCallback(Messages.GetString("Some errors occured during the installation."), true, true);
@@ -233,7 +233,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 				{
 					string res = versionProcParam.Value as string;
 
-					string filename = string.Format((System.IFormatProvider)System.Globalization.CultureInfo.InvariantCulture, "{1}.{2}.{0}", "sql", "DalsaVio.VelraBex.DBInstaller.Alerts.MSSQL", res);
+					string filename = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{1}.{2}.{0}", "sql", "DalsaVio.VelraBex.DBInstaller.Alerts.MSSQL", res);
 					using (Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream(filename))
 					{
 						// currentVersion_ is updated on every pass, but initialVersion_ is set
@@ -250,7 +250,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 							this.maxProgress_++;
 							this.CallMaxCallback();
 
-							this.CallCallback(String.Format((System.IFormatProvider)System.Globalization.CultureInfo.InvariantCulture, Messages.GetString("Updating database version {0}..."), res), false, false);
+							this.CallCallback(String.Format(System.Globalization.CultureInfo.InvariantCulture, Messages.GetString("Updating database version {0}..."), res), false, false);
 							// A failure here aborts the whole update. Later version scripts depend
 							// on this one having run, so the loop must not continue.
 							if ((dbManager[DbWizardData.Instance.DbLogin].ExecuteScript(s, true)) == false)
@@ -364,7 +364,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 
 		private void UpdatePurgeProc(DatabaseManager dbManager)
 		{
-			string filename = string.Format((System.IFormatProvider)System.Globalization.CultureInfo.InvariantCulture, "{1}.{2}.{0}", "sql", "DalsaVio.VelraBex.DBInstaller.Alerts.MSSQL", "purge");
+			string filename = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{1}.{2}.{0}", "sql", "DalsaVio.VelraBex.DBInstaller.Alerts.MSSQL", "purge");
 
 			using(Stream res =  Assembly.GetExecutingAssembly().GetManifestResourceStream(filename))
 			{
@@ -559,7 +559,7 @@ ALTER DATABASE VELRABEX SET MULTI_USER", false);
 		#region Error Function
 		protected void Error_OnProcess(string filename)
 		{
-			if (MessageBoxes.ShowErrorOK(this.panel_, String.Format((System.IFormatProvider)System.Globalization.CultureInfo.InvariantCulture, Messages.GetString("There was a problem with the file : {0}. Installation will be aborted."), filename)) == DialogResult.OK)
+			if (MessageBoxes.ShowErrorOK(this.panel_, String.Format(System.Globalization.CultureInfo.InvariantCulture, Messages.GetString("There was a problem with the file : {0}. Installation will be aborted."), filename)) == DialogResult.OK)
 			{
 				this.status = eWizardState.ifcsError;
 				this.CallCallback(Messages.GetString("Some errors occured during the installation."), true, true);
@@ -651,9 +651,9 @@ ALTER DATABASE VELRABEX SET MULTI_USER", false);
 							// loop reads. Procedure manifests set sk_version_proc instead, so
 							// installing procedures does not change the schema version.
 							if (info == EXmlNodeType.Schema)
-								alterQuery = string.Format((System.IFormatProvider)System.Globalization.CultureInfo.InvariantCulture, "ALTER PROCEDURE [dbo].[sk_version_get] @version nvarchar(8) OUTPUT WITH ENCRYPTION AS BEGIN set @version = '{0}' END ", version);
+								alterQuery = string.Format(System.Globalization.CultureInfo.InvariantCulture, "ALTER PROCEDURE [dbo].[sk_version_get] @version nvarchar(8) OUTPUT WITH ENCRYPTION AS BEGIN set @version = '{0}' END ", version);
 							else
-								alterQuery = string.Format((System.IFormatProvider)System.Globalization.CultureInfo.InvariantCulture, "ALTER PROCEDURE [dbo].[sk_version_proc] @version nvarchar(8) OUTPUT WITH ENCRYPTION AS BEGIN set @version = '{0}' END ", version);
+								alterQuery = string.Format(System.Globalization.CultureInfo.InvariantCulture, "ALTER PROCEDURE [dbo].[sk_version_proc] @version nvarchar(8) OUTPUT WITH ENCRYPTION AS BEGIN set @version = '{0}' END ", version);
 							db[DbWizardData.Instance.DbLogin].ExecuteQuery(alterQuery, false);
 						}
 					}
@@ -667,7 +667,7 @@ ALTER DATABASE VELRABEX SET MULTI_USER", false);
 			if (this.error_)
 				return;
 			this.CallCallback(stepName, false, false);
-			string mfilename = string.Format((System.IFormatProvider)System.Globalization.CultureInfo.InvariantCulture, "{0}.{1}", conf.FilesPath, filename);
+			string mfilename = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}.{1}", conf.FilesPath, filename);
 			using (Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream(mfilename))
 			{
 				// A missing resource and a failed script are reported the same way, both through
