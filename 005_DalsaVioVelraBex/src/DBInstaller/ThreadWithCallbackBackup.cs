@@ -80,7 +80,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 			// chain calls and check error_ once.
 			if (error_)
 				return;
-			bool flag = true;
+			bool scriptSucceeded = true;
 			IDatabaseClient databaseClient = db[DbWizardData.Instance.DbLogin];
 			CallCallback(stepName, false, false);
 			string name = string.Format(CultureInfo.InvariantCulture, "DalsaVio.VelraBex.DBInstaller.Scripts.MSSQL.{0}", filename);
@@ -90,7 +90,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 				// missing or the script fails, and the failure detail is passed only when
 				// ExecuteScript ran and returned false. Any answer other than OK leaves the step
 				// unmarked, so later steps still run.
-				if (manifestResourceStream != null && (flag = databaseClient.ExecuteScript(manifestResourceStream, tsql)) || InfoMessageBox.ShowMessage(panel_, MessageFormType.Error, string.Format(CultureInfo.InvariantCulture, Messages.GetString("There was a problem with the file : {0}. Installation will be aborted.", true), filename), !flag ? databaseClient.Error : string.Empty) != DialogResult.OK)
+				if (manifestResourceStream != null && (scriptSucceeded = databaseClient.ExecuteScript(manifestResourceStream, tsql)) || InfoMessageBox.ShowMessage(panel_, MessageFormType.Error, string.Format(CultureInfo.InvariantCulture, Messages.GetString("There was a problem with the file : {0}. Installation will be aborted.", true), filename), !scriptSucceeded ? databaseClient.Error : string.Empty) != DialogResult.OK)
 					return;
 				// Reached only when the user confirmed the error box with OK; from here every
 				// later ExecuteFile call returns at once because error_ is set.

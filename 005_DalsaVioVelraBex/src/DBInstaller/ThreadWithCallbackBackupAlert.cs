@@ -197,7 +197,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 		{
 			if (this.error_)
 				return;
-			bool ForceExit = true;
+			bool forceReload = true;
 
 			this.maxProgress_+=4;
 			this.CallMaxCallback();
@@ -208,13 +208,13 @@ namespace DalsaVio.VelraBex.DBInstaller
 
 			// Loops once per schema step. Each pass reads the current version from sk_version_get
 			// and runs the embedded script named after that version, for example
-			// "...Alerts.MSSQL.<version>.sql". A successful script sets ForceExit so the version
+			// "...Alerts.MSSQL.<version>.sql". A successful script sets forceReload so the version
 			// is read again. The loop ends when no resource matches the version, the value is
 			// null, or the user stops.
-			while ((ForceExit) && (!this._userStop))
+			while ((forceReload) && (!this._userStop))
 			{
 				SqlParameter versionProcParam = new SqlParameter("@version", SqlDbType.NVarChar, 8);
-				ForceExit = false;				// Stop Reload
+				forceReload = false;				// Stop Reload
 				versionProcParam.Direction = ParameterDirection.Output;
 				if ((dbManager[DbWizardData.Instance.DbLogin].ExecuteQuery("use VELRABEX", false) == false) ||
 					(dbManager[DbWizardData.Instance.DbLogin].ExecuteStoredProcedure("velrabex..sk_version_get", new SqlParameter[] { versionProcParam }) == false))
@@ -231,17 +231,17 @@ namespace DalsaVio.VelraBex.DBInstaller
 				// simply exits.
 				if (versionProcParam.Value != null)
 				{
-					string res = versionProcParam.Value as string;
+					string version = versionProcParam.Value as string;
 
-					string filename = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{1}.{2}.{0}", "sql", "DalsaVio.VelraBex.DBInstaller.Alerts.MSSQL", res);
+					string filename = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{1}.{2}.{0}", "sql", "DalsaVio.VelraBex.DBInstaller.Alerts.MSSQL", version);
 					using (Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream(filename))
 					{
 						// currentVersion_ is updated on every pass, but initialVersion_ is set
 						// only on the first one. The final message compares the two to decide
 						// between "updated from X to Y" and "no update needed".
-						this.currentVersion_ = res;
+						this.currentVersion_ = version;
 						if (string.IsNullOrEmpty(this.initialVersion_))
-							this.initialVersion_ = res;
+							this.initialVersion_ = version;
 						// Is resource exist ?
 						if (s != null)
 						{
@@ -250,12 +250,12 @@ namespace DalsaVio.VelraBex.DBInstaller
 							this.maxProgress_++;
 							this.CallMaxCallback();
 
-							this.CallCallback(String.Format(System.Globalization.CultureInfo.InvariantCulture, Messages.GetString("Updating database version {0}..."), res), false, false);
+							this.CallCallback(String.Format(System.Globalization.CultureInfo.InvariantCulture, Messages.GetString("Updating database version {0}..."), version), false, false);
 							// A failure here aborts the whole update. Later version scripts depend
 							// on this one having run, so the loop must not continue.
 							if ((dbManager[DbWizardData.Instance.DbLogin].ExecuteScript(s, true)) == false)
 							{
-								string errMsg = Messages.FormatString("There was a problem with the file : {0}. Installation will be aborted.", res);
+								string errMsg = Messages.FormatString("There was a problem with the file : {0}. Installation will be aborted.", version);
 								InfoMessageBox.ShowMessage(this.panel_, MessageFormType.Error, errMsg, dbManager[DbWizardData.Instance.DbLogin].Error);
 								this.status = eWizardState.ifcsError;
 								this.CallCallback(Messages.GetString("Some errors occured during the installation."), true, true);
@@ -264,7 +264,7 @@ namespace DalsaVio.VelraBex.DBInstaller
 							}
 							else
 							{
-								ForceExit = true;				// Force Reload
+								forceReload = true;				// Force Reload
 							}
 						}
 					}
