@@ -114,7 +114,7 @@ namespace DalsaVio.VelraBex.DBInstaller
             }
             if (args.IsNextButton)
             {
-                if (((int)DbWizardData.Instance.SQLVersion) < 2 && ((int)DbWizardData.Instance.SQLVersion) != 0)
+                if (DbWizardData.Instance.SQLVersion < ESqlVersion.Sql2005 && DbWizardData.Instance.SQLVersion != ESqlVersion.Unknown)
                 {
                     this.checkBox1.Checked = false;
                     this.checkBox1.Enabled = false;

@@ -507,8 +507,8 @@ namespace DalsaVio.VelraBex.DBInstaller
 
             if (args.IsNextButton)
             {
-                if ((int)DbWizardData.Instance.SQLVersion >= 2 ||
-                    (int)DbWizardData.Instance.SQLVersion == 0)
+                if (DbWizardData.Instance.SQLVersion >= ESqlVersion.Sql2005 ||
+                    DbWizardData.Instance.SQLVersion == ESqlVersion.Unknown)
                 {
                     radioButton_Update.Enabled = true;
                 }

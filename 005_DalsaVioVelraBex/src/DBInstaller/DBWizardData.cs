@@ -23,7 +23,7 @@ namespace DalsaVio.VelraBex.DBInstaller
         public bool DbUseSqlAccount = true;
         public string Path = string.Empty;
         public XmlConfigParserClass XmlConfigParser;
-        public int freqType = 8;
+        public int freqType = (int)FreqTypes.Weekly;
         public int freqInterval = 2;
         public string NewCAFileName = string.Empty;
         public string OldCAFileName = string.Empty;
