@@ -166,10 +166,10 @@ namespace DalsaVio.VelraBex.DBInstaller
                     this._connection.ExecuteQueryString(data, "SELECT SERVERPROPERTY ( 'Edition' )");
                     if ((data.Tables.Count > 0) && (data.Tables[0].Rows.Count > 0) && (data.Tables[0].Rows[0].ItemArray.Length > 0))
                     {
-                        string version = data.Tables[0].Rows[0].ItemArray[0].ToString();
+                        string edition = data.Tables[0].Rows[0].ItemArray[0].ToString();
                         // Every edition except Express is assumed to have SQL Agent; if the query
                         // returns no row the previous value is kept.
-                        this._havingSqlAgent = !version.StartsWith(
+                        this._havingSqlAgent = !edition.StartsWith(
                             "Express Edition",
                             StringComparison.OrdinalIgnoreCase);
                     }
