@@ -88,13 +88,13 @@ namespace DalsaVio.VelraBex.DBInstaller
         Dictionary<MigratedPolicies, GpoConversionInfo> _conversionInfo = 
            new Dictionary<MigratedPolicies, GpoConversionInfo>()
            {
-              { MigratedPolicies.ActionPolicyMigration, new GpoConversionInfo("__g_gpo_enum_Action__", "[sk_migrate_statement]", "A", 9) },
-              { MigratedPolicies.AgentPolicyMigration, new GpoConversionInfo("__g_gpo_enum_AgentConfiguration__", "[sk_migrate_statement]", "C", 2) },
-              { MigratedPolicies.CipherPolicyMigration, new GpoConversionInfo("__g_gpo_enum_Cipher__", "[sk_migrate_cipher]", null, 4) },
-              { MigratedPolicies.ScriptPolicyMigration, new GpoConversionInfo("__g_gpo_enum_Script__", "[sk_migrate_statement]", "B", 5) },
-              { MigratedPolicies.SecurityPolicyMigration, new GpoConversionInfo("__g_gpo_enum_SecurityPolicy__", "[sk_migrate_statement]", "PS", 7) },
-              { MigratedPolicies.ServerPolicyMigration, new GpoConversionInfo("__g_gpo_enum_ServerConfiguration__", "[sk_migrate_master]", null, 1) },
-              { MigratedPolicies.TestPolicyMigration, new GpoConversionInfo("__g_gpo_enum_Test__", "[sk_migrate_statement]", "T", 8) } 
+              { MigratedPolicies.ActionPolicyMigration, new GpoConversionInfo("__g_gpo_enum_Action__", "[sk_migrate_statement]", "A", (int)GpoType.Action) },
+              { MigratedPolicies.AgentPolicyMigration, new GpoConversionInfo("__g_gpo_enum_AgentConfiguration__", "[sk_migrate_statement]", "C", (int)GpoType.AgentConfiguration) },
+              { MigratedPolicies.CipherPolicyMigration, new GpoConversionInfo("__g_gpo_enum_Cipher__", "[sk_migrate_cipher]", null, (int)GpoType.Cipher) },
+              { MigratedPolicies.ScriptPolicyMigration, new GpoConversionInfo("__g_gpo_enum_Script__", "[sk_migrate_statement]", "B", (int)GpoType.Script) },
+              { MigratedPolicies.SecurityPolicyMigration, new GpoConversionInfo("__g_gpo_enum_SecurityPolicy__", "[sk_migrate_statement]", "PS", (int)GpoType.SecurityPolicy) },
+              { MigratedPolicies.ServerPolicyMigration, new GpoConversionInfo("__g_gpo_enum_ServerConfiguration__", "[sk_migrate_master]", null, (int)GpoType.ServerConfiguration) },
+              { MigratedPolicies.TestPolicyMigration, new GpoConversionInfo("__g_gpo_enum_Test__", "[sk_migrate_statement]", "T", (int)GpoType.Test) } 
            };
         #endregion // Attributes and enums
 
