@@ -319,9 +319,7 @@ namespace DalsaVio.VelraBex.DBInstaller
                         hash.AddBuffer(policy);
                         hash.FinalizeHash();
 
-                        bool updated = DatabaseMigration.UpdatePolicyData(conversion.PolicyGuid, policy, (int)mem.Length, hash.GetDigest(), _destinationEnvironment);
-
-                        return updated;
+                        return DatabaseMigration.UpdatePolicyData(conversion.PolicyGuid, policy, (int)mem.Length, hash.GetDigest(), _destinationEnvironment);
                     }
                 }
             }
