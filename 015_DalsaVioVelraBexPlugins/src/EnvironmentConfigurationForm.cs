@@ -77,10 +77,11 @@ namespace DalsaVio.VelraBex.Plugins
                         string pwd = Environment.GetEnvironmentVariable("skenv_db_admin");
 
                         console.StartInfo.FileName = Application.ExecutablePath;
-                        // Credentials are passed on the command line only when both values exist;
-                        // otherwise the console starts with no arguments.
+                        // The login is passed on the command line only when both values exist;
+                        // otherwise the console starts with no arguments. The password stays in
+                        // the inherited environment, where the console reads it.
                         if (!string.IsNullOrEmpty(Addr) && !string.IsNullOrEmpty(pwd))
-                            console.StartInfo.Arguments = "-u" + Addr + " -p" + pwd + " -al";
+                            console.StartInfo.Arguments = "-u" + Addr + " -al";
                         console.Start();
                     }
                     catch (Exception exc)

@@ -52,12 +52,14 @@ namespace DalsaVio.VelraBex.Console
         /// <summary>
         /// Reads the switches the console is restarted with (LoginService, the setup wizard):
         /// -al auto login, -tc Windows authentication, -idb&lt;server&gt;, -u&lt;user&gt;, -p&lt;password&gt;.
-        /// The server defaults to the instance the installer names. Returns true for -al.
+        /// The server defaults to the instance the installer names, and the password to the admin
+        /// password it names. Returns true for -al.
         /// </summary>
         public static bool ParseArguments(string[] args, ReconnectProperty login)
         {
             bool autoLogin = false;
             login.Server = Environment.GetEnvironmentVariable("skenv_db_instance") ?? string.Empty;
+            login.Password = Environment.GetEnvironmentVariable("skenv_db_admin") ?? string.Empty;
             foreach (string arg in args)
             {
                 if (arg == "-al")

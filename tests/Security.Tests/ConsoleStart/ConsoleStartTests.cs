@@ -32,13 +32,16 @@ namespace Security.Tests.ConsoleStart
 			Assert.Equal(@"SRV\SQL", login.Server);
 			Assert.Equal(@"DOM\admin", login.User);
 
-			// the setup wizard's relaunch: SQL login on the instance the installer named
+			// the setup wizard's relaunch: SQL login on the instance the installer named, with the
+			// admin password it named in the environment and not on the command line
 			Environment.SetEnvironmentVariable("skenv_db_instance", @"HOST\VELRABEX");
+			Environment.SetEnvironmentVariable("skenv_db_admin", "s3cret");
 			login = new ReconnectProperty();
-			Assert.True(Program.ParseArguments(new[] { "-uadmin", "-ps3cret", "-al" }, login));
+			Assert.True(Program.ParseArguments(new[] { "-uadmin", "-al" }, login));
 			Assert.Equal(LoginService.EAuthenticationMode.Sql, login.Authentication);
 			Assert.Equal(new[] { @"HOST\VELRABEX", "admin", "s3cret" }, new[] { login.Server, login.User, login.Password });
 			Environment.SetEnvironmentVariable("skenv_db_instance", null);
+			Environment.SetEnvironmentVariable("skenv_db_admin", null);
 
 			Assert.False(Program.ParseArguments(new string[0], new ReconnectProperty()));
 		}
