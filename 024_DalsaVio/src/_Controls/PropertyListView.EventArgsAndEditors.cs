@@ -141,10 +141,7 @@ namespace DalsaVio._Controls
 
         public bool DisableValidation { get; set; }
 
-        /// <summary>
-        /// The private constructor means instances can only be created from inside this class.
-        /// </summary>
-        private EditionComboBox()
+        public EditionComboBox()
         {
         }
 

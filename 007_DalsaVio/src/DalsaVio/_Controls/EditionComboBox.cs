@@ -14,10 +14,7 @@ namespace DalsaVio._Controls
         public Boolean Cancelled { get; set; }
         public Boolean DisableValidation { get; set; }
 
-        /// <summary>
-        /// The only constructor is private, so instances can be made only from inside this class.
-        /// </summary>
-        private EditionComboBox()
+        public EditionComboBox()
         {
         }
 
