@@ -1225,9 +1225,10 @@ namespace DalsaVio._Controls
 				_LastSelectedItem.RemoveInfo(eItemInfo.OnEdit);
 			}
 			
+			// Hiding the focused box raises LostFocus, which may have written the text already.
 			_TextBox.Visible = false;
 
-			if (_TextBox.TextHasChanged && _LastSelectedItem != null && _LastSelectedItem.ParentLine.Tag != null)
+			if (!_TextBox.Cancelled && _TextBox.TextHasChanged && _LastSelectedItem != null && _LastSelectedItem.ParentLine.Tag != null)
 			{
 				// Cancelled is set here for the same reason: focus moves away right after, and
 				// TextBox_LostFocus must not write again.

@@ -1251,12 +1251,13 @@ namespace DalsaVio._Controls
 				_LastSelectedItem.RemoveInfo(eItemInfo.OnEdit);
 			}
 
+			// Hiding the focused box raises LostFocus, which may have written the text already.
 			_TextBox.Visible = false;
 
-			if (_TextBox.TextHasChanged && _LastSelectedItem != null && _LastSelectedItem.ParentLine.Tag != null)
+			if (!_TextBox.Cancelled && _TextBox.TextHasChanged && _LastSelectedItem != null && _LastSelectedItem.ParentLine.Tag != null)
 			{
-				// Marks the edit as finished before committing, so the LostFocus that follows
-				// hiding the text box skips its own commit.
+				// Marks the edit as finished before committing, so a later LostFocus skips its
+				// own commit.
 				_TextBox.Cancelled = true;
 				SetNewValue(_TextBox.Text);
 			}
