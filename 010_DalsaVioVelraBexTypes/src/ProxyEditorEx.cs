@@ -50,6 +50,7 @@ namespace DalsaVio.VelraBex._Types
 			_tag = infos;
 			radioButtonEnabled.Checked	= _tag.State == ProxyConfiguration.eProxyState.Enabled;
 			radioButtonDisabled.Checked = !radioButtonEnabled.Checked;
+			radioButtonSystem.Checked	= _tag.State == ProxyConfiguration.eProxyState.System;
 			textBoxProxy.Text			= _tag.ProxyAdress;
 			textBoxUserName.Text		= _tag.UserName;
 			textBoxPassword.Text		= _tag.Password.PasswordString;
@@ -90,9 +91,7 @@ namespace DalsaVio.VelraBex._Types
 			catch ( Exception ) { }
 			_tag.UserName		= textBoxUserName.Text;
 			_tag.Password.PasswordString = textBoxPassword.Text;
-			// Only the manual choice is stored as Enabled; every other choice is stored as
-			// Disabled.
-			_tag.State			= radioButtonEnabled.Checked? ProxyConfiguration.eProxyState.Enabled: ProxyConfiguration.eProxyState.Disabled;
+			_tag.State			= radioButtonEnabled.Checked? ProxyConfiguration.eProxyState.Enabled: radioButtonSystem.Checked? ProxyConfiguration.eProxyState.System: ProxyConfiguration.eProxyState.Disabled;
 			base.buttonExOk_Click( sender, e );
 		}
 
