@@ -33,6 +33,7 @@ namespace Security.Tests.Programs
                 table.Columns.Add("Source");
                 table.Rows.Add("pc;1", "say \"hi\"; bye");
                 table.Rows.Add("pc2", DBNull.Value);
+                table.Rows.Add("pc\"3", "a\r\nb");
                 var data = new DataSet();
                 data.Tables.Add(table);
                 return new ReportData { Data = data };
@@ -84,7 +85,7 @@ namespace Security.Tests.Programs
             Assert.Equal(new DateTime(2026, 1, 2), dao.Parameters.StartDate);
             Assert.Equal("a=b", dao.Parameters.Host);
             var nl = Environment.NewLine;
-            Assert.Equal("Hostname;Source" + nl + "\"pc;1\";\"say \"\"hi\"\"; bye\"" + nl + "pc2;" + nl, File.ReadAllText(outFile, Encoding.GetEncoding("iso-8859-1")));
+            Assert.Equal("Hostname;Source" + nl + "\"pc;1\";\"say \"\"hi\"\"; bye\"" + nl + "pc2;" + nl + "\"pc\"\"3\";\"a\r\nb\"" + nl, File.ReadAllText(outFile, Encoding.GetEncoding("iso-8859-1")));
         }
 
         [Fact]

@@ -100,12 +100,12 @@ namespace DalsaVio.VelraBex.Excel.Services.Impl
         }
 
         /// <summary>
-        /// Only values containing ';' are wrapped in quotes, with embedded quotes doubled; any
-        /// other value, including one with quotes or line breaks, is written unchanged.
+        /// Values containing ';', quotes or line breaks are wrapped in quotes, with embedded quotes
+        /// doubled; any other value is written unchanged.
         /// </summary>
         private static string FormatCSV(string value)
         {
-            if (value.IndexOf(';') < 0)
+            if (value.IndexOfAny(new[] { ';', '"', '\r', '\n' }) < 0)
                 return value;
             else
                 return '\"' + value.Replace("\"", "\"\"") + '\"';
