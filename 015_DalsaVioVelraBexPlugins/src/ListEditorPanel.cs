@@ -571,9 +571,6 @@ namespace DalsaVio.VelraBex.Plugins
 			// The line is created with the list's Lines collection and the statement; the
 			// statement is later read back through the line's Tag.
 			ListViewLineEx lvi = new ListViewLineEx(1, propertyListViewStatements.Lines, statement);
-            // Displaying a statement resets its DBState to NotModified, so every redisplay clears
-            // the state that RefreshBatchs copied from the database.
-            statement.DBState = skStatement.eDBState.NotModified;
 			lvi.Items.Add(new ListViewItemEx("DBState", eItemInfo.Image));
             lvi.Items.Add(new ListViewItemEx("Name", eItemInfo.Text));
 		}
