@@ -45,7 +45,7 @@ public class ApplicationIdentifierMainPanel : SkyUserControl, IBrowsableListView
 		{
 			this._locked = value;
 			// The entries panel keeps its own lock flag, so it is set on both; a later selection
-			// change overwrites the panel's flag from the group's state.
+			// change sets the panel's flag from this lock and the group's state.
 			this.identifierEntriesPanel.Locked = value;
 		}
 	}
@@ -149,8 +149,9 @@ public class ApplicationIdentifierMainPanel : SkyUserControl, IBrowsableListView
 				this._IdentifiersController.RefreshEntriesFromDatabase(e.SelectedIdentifier);
 			}
 			this.identifierEntriesPanel.Object = e.SelectedIdentifier;
-			// Editing stays locked unless the group is in sync, even after the reload above.
-			this.identifierEntriesPanel.Locked = (e.SelectedIdentifier.DBState != EDBState.CheckedOut);
+			// Editing stays locked while this panel is locked or the group is not in sync, even
+			// after the reload above.
+			this.identifierEntriesPanel.Locked = this._locked || (e.SelectedIdentifier.DBState != EDBState.CheckedOut);
 			return;
 		}
 		// With no selection the entries list is cleared and locked, so nothing can be edited or
