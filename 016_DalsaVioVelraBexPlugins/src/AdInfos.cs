@@ -89,11 +89,11 @@ namespace DalsaVio.VelraBex.Plugins
           switch (extension)
           {
             case ".txt":
-              this.ToCsvFormat(filename, ",");
+              this.ToCsvFormat(filename, "\t");
               break;
 
             case ".csv":
-              this.ToCsvFormat(filename, "\t");
+              this.ToCsvFormat(filename, ",");
               break;
 
             // Any other extension, or none at all, is written as XML.

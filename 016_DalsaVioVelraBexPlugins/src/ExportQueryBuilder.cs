@@ -93,10 +93,10 @@ namespace DalsaVio.VelraBex.Plugins
                     switch (extension)
                     {
                         case ".txt":
-                            _ExportAlerts(logs, filename, ",");
+                            _ExportAlerts(logs, filename, "\t");
                             break;
                         case ".csv":
-                            _ExportAlerts(logs, filename, "\t");
+                            _ExportAlerts(logs, filename, ",");
                             break;
                         default:
                             // Any other extension, including none, is written as XML.

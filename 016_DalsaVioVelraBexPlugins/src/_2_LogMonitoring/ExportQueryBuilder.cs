@@ -98,8 +98,8 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring
                 {
                     switch (extension)
                     {
-                        case ".txt":    _ExportAlerts(logs, filename, ",");     break;
-                        case ".csv":    _ExportAlerts(logs, filename, "\t");    break;
+                        case ".txt":    _ExportAlerts(logs, filename, "\t");    break;
+                        case ".csv":    _ExportAlerts(logs, filename, ",");     break;
                         default:        logs.WriteXml(filename);                break;
                     }
                     return true;

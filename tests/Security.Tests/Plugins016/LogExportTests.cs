@@ -32,7 +32,7 @@ namespace Security.Tests.Plugins016
 			try
 			{
 				Assert.True(request.ExportAlert(file));
-				Assert.Equal("pc1\tBLOCK\t\n", File.ReadAllText(file));
+				Assert.Equal("pc1,BLOCK,\n", File.ReadAllText(file));
 
 				monitoring.Connection = new RecordingDatabase().Client;	// the select fails
 				Assert.False(request.ExportAlert(file));
