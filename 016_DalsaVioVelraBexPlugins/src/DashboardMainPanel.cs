@@ -1106,9 +1106,9 @@ namespace DalsaVio.VelraBex.Plugins
             _TagChartList.Add(DashboardConfiguration.ChartType.AgentStatus,
                 _AgentStatusChart.Tag as DashboardChartTag);
             _TagChartList.Add(DashboardConfiguration.ChartType.MostEvents,
-                _LastEventsChart.Tag as DashboardChartTag);
-            _TagChartList.Add(DashboardConfiguration.ChartType.LastEvents,
                 _MostEventsChart.Tag as DashboardChartTag);
+            _TagChartList.Add(DashboardConfiguration.ChartType.LastEvents,
+                _LastEventsChart.Tag as DashboardChartTag);
             _TagChartList.Add(DashboardConfiguration.ChartType.LastDays,
                 _LastDaysChart.Tag as DashboardChartTag);
             _TagChartList.Add(DashboardConfiguration.ChartType.CommonLegend,
