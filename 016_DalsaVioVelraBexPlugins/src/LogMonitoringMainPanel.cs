@@ -2258,8 +2258,8 @@ namespace DalsaVio.VelraBex.Plugins
 					
 					if (token >= 0)
 					{
-						if (((parent.FilterType == ECondition.IF_OR  && token == 0)) || 
-							((parent.FilterType == ECondition.IF_AND && token == 1)))
+						if (((parent.FilterType == ECondition.IF_OR  && token == 1)) || 
+							((parent.FilterType == ECondition.IF_AND && token == 0)))
 						{
 							return token;
 						}
@@ -2268,7 +2268,7 @@ namespace DalsaVio.VelraBex.Plugins
 					}
 				}
 
-				return parent.FilterType == ECondition.IF_OR ? has ? 1 : 0 : 0;
+				return parent.FilterType == ECondition.IF_AND ? has ? 1 : 0 : 0;
 			}
 			catch (Exception exc)
 			{
