@@ -185,11 +185,11 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.UI
 			}
 
 			// Server filters compare the host name; otherwise the AD field is used, by containment
-			// for a container and by difference for anything else.
+			// for a container and by equality for anything else.
 			if (isServer)
 			{
 				AddFilterItem(_RootFilterOperator, ENetworkInfo.HostName,
-					            EComparison.NOT_EQUALS, filteredName);
+					            EComparison.EQUALS, filteredName);
 				return;
 			}
 
@@ -200,7 +200,7 @@ namespace DalsaVio.VelraBex.Plugins._2_LogMonitoring.UI
 				return;
 			}
 
-			AddFilterItem(_RootFilterOperator, ENetworkInfo.AD, EComparison.NOT_EQUALS,
+			AddFilterItem(_RootFilterOperator, ENetworkInfo.AD, EComparison.EQUALS,
 				            filteredName);
 		}
 
