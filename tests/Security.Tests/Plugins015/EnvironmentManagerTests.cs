@@ -3,12 +3,15 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using DalsaVio._Controls;
+using DalsaVio.VelraBex.Plugins;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.BasePanels;
 using DalsaVio.VelraBex.Plugins._0_EnvironmentManager.CommandPanel;
 using DalsaVio.VelraBex.Services;
 using DalsaVio.VelraBex.Types;
 using DalsaVio.VelraBex.Types.SecurityPolicy.SystemBehaviorConfiguration.KernelComponents;
 using Xunit;
+using AgentConfiguration = DalsaVio.VelraBex._Types.AgentConfiguration;
+using skEntity = DalsaVio.VelraBex._Types.skEntity;
 
 namespace Security.Tests.Plugins015
 {
@@ -40,6 +43,19 @@ namespace Security.Tests.Plugins015
 					.Invoke(panel, new object[] { list, new KeyEventArgs(Keys.C | Keys.Alt) });
 			}
 			Assert.Same(policyRules, rule.ParentCollection);
+		}
+
+		[Fact]
+		public void StatementListRedisplayKeepsTheDatabaseState()
+		{
+			ListEditorPanel panel = Uninitialized<ListEditorPanel>();
+			using (var list = new PropertyListView())
+			{
+				typeof(ListEditorPanel).GetField("propertyListViewStatements", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(panel, list);
+				var deleted = new AgentConfiguration { DBState = skEntity.eDBState.Deleted };
+				typeof(ListEditorPanel).GetMethod("DisplayLine", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { deleted });
+				Assert.Equal(skEntity.eDBState.Deleted, deleted.DBState);
+			}
 		}
 
 		[Fact]

@@ -95,6 +95,30 @@ namespace Security.Tests.Plugins016
 		}
 
 		[Fact]
+		public void ColourGroupMatchesAnyTestUnderOrAndEveryTestUnderAnd()
+		{
+			FieldInfo shown = typeof(LogMonitoringMainPanel).GetField("_system_log", BindingFlags.NonPublic | BindingFlags.Static);
+			object log = Activator.CreateInstance(shown.FieldType);
+			shown.FieldType.GetProperty("Action").SetValue(log, "BLOCK");
+			shown.SetValue(null, log);
+			var group = new IFFilter { FilterType = ECondition.IF_OR };
+			group.Items.Add(new SystemFilterTest { Info = ESystemInfo.Action, Comparison = EComparison.EQUALS, Name = "ALLOW", State = ELogState.Enabled });
+			group.Items.Add(new SystemFilterTest { Info = ESystemInfo.Action, Comparison = EComparison.EQUALS, Name = "BLOCK", State = ELogState.Enabled });
+			var panel = (LogMonitoringMainPanel)FormatterServices.GetUninitializedObject(typeof(LogMonitoringMainPanel));
+			GC.SuppressFinalize(panel);
+			try
+			{
+				Assert.Equal(1, Call(panel, "ChildrenMatch", group));
+				group.FilterType = ECondition.IF_AND;
+				Assert.Equal(0, Call(panel, "ChildrenMatch", group));
+			}
+			finally
+			{
+				shown.SetValue(null, null);
+			}
+		}
+
+		[Fact]
 		public void ContainerDroppedOntoItsOwnTestStaysInTheTree()
 		{
 			var test = new SystemFilterTest();

@@ -43,5 +43,22 @@ namespace Security.Tests.Plugins016
 				File.Delete(file);
 			}
 		}
+
+		[Fact]
+		public void DirectoryListCsvExportIsCommaSeparated()
+		{
+			var list = new AdInfos();
+			list.Add("PC1", new AdInfo("PC1"));
+			string file = Path.Combine(Path.GetTempPath(), "LogExportTests.directory.csv");
+			try
+			{
+				list.ExportToFile(null, file);
+				Assert.Equal("PC1, 0", File.ReadAllText(file).TrimEnd());
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
 	}
 }
