@@ -24,13 +24,14 @@ namespace DalsaVio.VelraBex._Types
     }
 
     /// <summary>
-    /// Reports a match if either the display name or the filename matches, ignoring case.
+    /// Reports a match if either the display name or the filename matches, ignoring case. An
+    /// empty display name means the entry has none, so it is matched by its filename only.
     /// </summary>
     public bool Exists(ApplicationFilename Conf)
     {
       foreach (ApplicationFilename filename in List)
       {
-        if (filename.Equals(Conf) || filename.ApplicationName.ToLower() == Conf.ApplicationName.ToLower() || filename.ApplicationRealFilename.ToLower() == Conf.ApplicationRealFilename.ToLower() )
+        if (filename.Equals(Conf) || (Conf.ApplicationName.Length != 0 && filename.ApplicationName.ToLower() == Conf.ApplicationName.ToLower()) || filename.ApplicationRealFilename.ToLower() == Conf.ApplicationRealFilename.ToLower() )
           return true;
       }
       return false;

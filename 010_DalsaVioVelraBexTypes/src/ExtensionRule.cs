@@ -149,7 +149,7 @@ namespace DalsaVio.VelraBex._Types
                 return true;
 
             eColumn column = (eColumn)filter.Params;
-            if (column == eColumn.all || column == eColumn.application)
+            if (column == eColumn.all || column == eColumn.extension)
             {
                 if (filter.Matching(rulename)) return true;
             }
@@ -158,7 +158,7 @@ namespace DalsaVio.VelraBex._Types
                 if (filter.Matching(_Description)) return true;
             }
             
-            if (column == eColumn.all || column == eColumn.extension)
+            if (column == eColumn.all || column == eColumn.application)
             {
                 if (Applications.ContainString(filter)) return true;
             }

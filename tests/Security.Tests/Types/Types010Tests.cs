@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Xml;
+using DalsaVio._Controls;
 using DalsaVio._Utils;
 using DalsaVio.VelraBex._Types;
 using Xunit;
@@ -75,6 +77,30 @@ namespace Security.Tests.Types
 			Assert.Equal(eLicenceInfo.invalid_file, LicenceManager.Instance.Add(Encoding.ASCII.GetBytes("no licence here"), null, Guid.NewGuid()));
 			Assert.Equal(eVersion.none, LicenceManager.Instance.GlobalVersion);
 			Assert.False(TypeCore.Instance.isPermitLicenceAccess(eVersion.EndpointSecurityAgentExtension));
+		}
+
+		[Fact]
+		public void ExtensionRuleFilterSearchesTheChosenColumn()
+		{
+			ExtensionRule rule = new ExtensionRule("doc", null, "letters");
+			rule.Applications.Add(new ExtensionApplication("winword.exe", "", rule));
+			MethodInfo contain = typeof(ExtensionRule).GetMethod("ContainString", BindingFlags.NonPublic | BindingFlags.Instance);
+			Func<string, ExtensionRule.eColumn, bool> shown = (text, column) =>
+				(bool)contain.Invoke(rule, new object[] { new TextBoxSearchArgs(text, TextBoxSearchArgs.eSearchOptions.None, column) });
+
+			Assert.True(shown("doc", ExtensionRule.eColumn.extension));
+			Assert.False(shown("winword", ExtensionRule.eColumn.extension));
+			Assert.True(shown("winword", ExtensionRule.eColumn.application));
+			Assert.False(shown("doc", ExtensionRule.eColumn.application));
+		}
+
+		[Fact]
+		public void ApplicationFilenamesWithoutNameAreMatchedByFile()
+		{
+			ApplicationFilenameCollection names = new ApplicationFilenameCollection();
+			names.Add(new ApplicationFilename("", @"c:\app\one.exe"));
+			Assert.False(names.Exists(new ApplicationFilename("", @"c:\app\two.exe")));
+			Assert.True(names.Exists(new ApplicationFilename("", @"C:\APP\ONE.EXE")));
 		}
 	}
 }
