@@ -66,12 +66,12 @@ namespace DalsaVio._Controls
 		public int DefaultWidth { get; set; } = 90;
 
 		/// <summary>
-		/// A column marked Invisible is never shown and never offered in the column menu.
+		/// A column marked Invisible is never offered in the column menu; Visible alone shows or hides it.
 		/// </summary>
 		[DefaultValue(true)]
 		public bool Visible
 		{
-			get { return _Visible && !_Invisible; }
+			get { return _Visible; }
 			set { _Visible = value; Relayout(); }
 		}
 

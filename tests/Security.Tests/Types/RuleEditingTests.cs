@@ -1,5 +1,10 @@
+using System;
+using System.Globalization;
+using System.Threading;
+using System.Windows.Forms;
 using DalsaVio._Utils;
 using DalsaVio.VelraBex._Types;
+using DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeRuleMembers;
 using DalsaVio.VelraBex.Types.SecurityPolicy.NetworkSecurity.SKNetworkSecurityComponents;
 using Xunit;
 
@@ -17,6 +22,38 @@ namespace Security.Tests.Types
 				ip.info.SetValue(rule, ip.ConvertFromString(rule, "10.0.0.1"), null);
 				Assert.Contains("10.0.0.1", ip.ConvertToString(rule));
 			}
+		}
+
+		public class ProfileEntry
+		{
+			public ApplicationFileName ApplicationName { get; set; } = new ApplicationFileName("Notepad", "*\\notepad.exe");
+		}
+
+		[Fact]
+		public void RetypingAnEntryFromAProfileAsksFirst()
+		{
+			// The confirmation box is closed here; without it the entry would be rewritten silently.
+			string title = null;
+			var closer = new Thread(() =>
+			{
+				for (int i = 0; i < 50 && title == null; i++)
+				{
+					Thread.Sleep(100);
+					try
+					{
+						foreach (Form form in Application.OpenForms)
+						{
+							title = form.Text;
+							form.BeginInvoke(new Action(form.Close));
+						}
+					}
+					catch (InvalidOperationException) { } // the list changed while the box opened: look again
+				}
+			});
+			closer.Start();
+			new ApplicationFileNameTypeConverter().ConvertFrom(new TypeDescriptorContext(new ProfileEntry()), CultureInfo.InvariantCulture, "calc");
+			closer.Join();
+			Assert.NotNull(title);
 		}
 
 		[Fact]

@@ -86,15 +86,16 @@ namespace DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeR
                         ("Invalid Filename : {0}\\r\\n", fileName));
                 }
                 var appearedValue = new ApplicationFileName();
+                var currentValue = TypeDescriptor.GetProperties(context.Instance)["ApplicationName"]?.GetValue(context.Instance) as ApplicationFileName;
 
-                // A new ApplicationFileName is checked here, so the confirmation only appears if
-                // its default ApplicationName is non-empty. Answering No returns the original
-                // string unchanged.
-                if ((appearedValue.ApplicationName.Length != 0)
+                // The entry being edited is checked here, so the confirmation appears when it
+                // came from a profile (its ApplicationName is non-empty). Answering No returns
+                // the original string unchanged.
+                if ((currentValue != null) && (currentValue.ApplicationName.Length != 0)
                     && (MessageBox.Show(_Localization.Messages.FormatString(
                                             _Localization.Messages.GetString(
                                                 "The entry {0} comes from a profile\\r\\nEditing it without using the editor (Side button) will modify it to *\\{0}.exe\\r\\nAre you sure that you want to do this ?",
-                                                true), appearedValue.ApplicationName),
+                                                true), currentValue.ApplicationName),
                                         _Localization.Messages.Instance.Company, MessageBoxButtons.YesNo,
                                         MessageBoxIcon.Exclamation,
                                         MessageBoxDefaultButton.Button2) == DialogResult.No))
