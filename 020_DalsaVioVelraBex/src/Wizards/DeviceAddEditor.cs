@@ -133,15 +133,16 @@ namespace DalsaVio.VelraBex.Wizards
             {
                 radioButtonPlugged.Enabled = true;
             }
-            // Items[0] is always present: it is either RemovableMedia or the single
-            // family-specific type. Setting the text raises SelectedIndexChanged, which loads the
-            // custom device from the fields.
-            comboBoxType.Text = comboBoxType.Items[0].ToString();
-
             comboBoxEnrollment.Items.Add(new KeyValuePair<eDeviceEnrollmentType, string>(eDeviceEnrollmentType.all, DalsaVio._Localization.Messages.GetString("enrollmenttype_all")));
             comboBoxEnrollment.Items.Add(new KeyValuePair<eDeviceEnrollmentType, string>(eDeviceEnrollmentType.enrolled, DalsaVio._Localization.Messages.GetString("enrollmenttype_enrolled")));
             comboBoxEnrollment.Items.Add(new KeyValuePair<eDeviceEnrollmentType, string>(eDeviceEnrollmentType.trusted, DalsaVio._Localization.Messages.GetString("enrollmenttype_trusted")));
             comboBoxEnrollment.SelectedIndex = 0;
+
+            // Items[0] is always present: it is either RemovableMedia or the single
+            // family-specific type. Setting the text raises SelectedIndexChanged, which loads the
+            // custom device from the fields; it comes after the enrollment items, which that
+            // handler selects for the non-removable types.
+            comboBoxType.Text = comboBoxType.Items[0].ToString();
         }
         #endregion
 
@@ -937,8 +938,8 @@ namespace DalsaVio.VelraBex.Wizards
             {
                 collection.AfterAdd += new DeviceIdentificationAddEventHandler(collection_AfterAdd);
 
-                // Win32_DeviceChangeEvent fires on any device arrival or removal. Its handler
-                // re-runs detection on a WMI thread rather than the UI thread. The watcher is
+                // Win32_DeviceChangeEvent fires on any device arrival or removal. It arrives on a
+                // WMI thread; its handler posts detection to the UI thread. The watcher is
                 // stopped and disposed in Dispose.
                 deviceChangeQuery = new WqlEventQuery("Select * from Win32_DeviceChangeEvent");
                 deviceChangeWatcher = new ManagementEventWatcher(deviceChangeQuery);
@@ -969,8 +970,9 @@ namespace DalsaVio.VelraBex.Wizards
         /// </summary>
         private void deviceChangeWatcher_EventArrived(object sender, EventArrivedEventArgs e)
         {
-            // handle devices plugged event.
-            listViewMedia_Populate();
+            // handle devices plugged event on the UI thread, which owns the list and the collection.
+            if (IsHandleCreated)
+                BeginInvoke(new MethodInvoker(listViewMedia_Populate));
         }
     }
 }

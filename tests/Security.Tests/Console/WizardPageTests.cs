@@ -1,6 +1,9 @@
 extern alias wizards;
+using System;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Text;
+using System.Windows.Forms;
 using DalsaVio._Controls;
 using DalsaVio._Utils;
 using DalsaVio.VelraBex._Types;
@@ -27,6 +30,47 @@ namespace Security.Tests.Console
 			string xml = Encoding.UTF8.GetString(XmlUtils.SaveConfigurationToByteArray(policy));
 			Assert.Contains("ExtensionRule", xml);
 			Assert.Contains(rule.ExtensionName, xml);
+		}
+
+		[Fact]
+		public void DeviceAddEditor_OpensWithoutErrorForTheFamiliesWithoutEnrollment()
+		{
+			var shown = new System.Collections.Generic.List<string>();
+			UserMessageEventHandler handler = args => shown.Add(args.Message);
+			Logger.Instance.Create("WizardPageTests.log", Logger.eLogMode.UserMessage);
+			Logger.Instance._UserMessageEventHandler += handler;
+			try
+			{
+				foreach (eDeviceFamily family in new[] { eDeviceFamily.Wireless, eDeviceFamily.pcmcia, eDeviceFamily.ExpressCard })
+				{
+					// the form is a SkyForm, whose title is a WPF resource: its fields are set as its designer does
+					var editor = (DeviceAddEditor)FormatterServices.GetUninitializedObject(typeof(DeviceAddEditor));
+					GC.SuppressFinalize(editor);
+					Set(editor, "_family", family);
+					Set(editor, "_CustomDeviceIdentification", new DeviceIdentification());
+					var type = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
+					type.SelectedIndexChanged += (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), editor, "comboBoxType_Leave");
+					Set(editor, "comboBoxType", type);
+					Set(editor, "comboBoxEnrollment", new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList });
+					Set(editor, "radioButtonPlugged", new RadioButton());
+					Set(editor, "buttonExOK", new ButtonEx());
+					foreach (string box in new[] { "textBoxVendorID", "textBoxProductID", "textBoxSerialID", "textBoxDescription" })
+						Set(editor, box, new TextBox());
+					typeof(DeviceAddEditor).GetMethod("InitComboBox", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, null);
+				}
+			}
+			finally
+			{
+				Logger.Instance._UserMessageEventHandler -= handler;
+				Logger.Instance.Create("WizardPageTests.log", Logger.eLogMode.LogFile);
+			}
+
+			Assert.Empty(shown);
+		}
+
+		private static void Set(object target, string field, object value)
+		{
+			typeof(DeviceAddEditor).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
 		}
 
 		[Fact]
