@@ -182,7 +182,7 @@ namespace DalsaVio._Controls
             init.Msg = DalsaVio._Utils.Win32.ACM_OPEN;
             init.LParam = Marshal.StringToBSTR(@"D:\Dalsavio\Resources\Animations\CopyVideo\Copy.avi");
             WndProc(ref init);
-            DalsaVio._Utils.Win32.PostMessage(init.HWnd, init.Msg, (int)init.WParam, (int)init.LParam);
+            DalsaVio._Utils.Win32.PostMessage(init.HWnd, init.Msg, init.WParam, init.LParam);
             Message play = new Message();
             play.HWnd = this.Handle;
             play.Msg = DalsaVio._Utils.Win32.ACM_PLAY;

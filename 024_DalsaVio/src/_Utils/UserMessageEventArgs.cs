@@ -23,10 +23,14 @@ namespace DalsaVio._Utils
 
         public UserMessageEventArgs(CsvImportResult severity_, string message_)
         {
-            // Stores the CsvImportResult number, 0 to 3. Severity cannot tell this apart from an
-            // int given to the other constructor; for example, Error gives 3, the value of
-            // eMessageSeverity.Warning.
-            severity = (int)severity_;
+            // Stores the eMessageSeverity that matches the import result: Success is a Notification,
+            // Warning a Warning, Abort (too many line errors) and Error an Error.
+            switch (severity_)
+            {
+                case CsvImportResult.Success: severity = (int)eMessageSeverity.Notification; break;
+                case CsvImportResult.Warning: severity = (int)eMessageSeverity.Warning; break;
+                default: severity = (int)eMessageSeverity.Error; break;
+            }
             message = message_;
         }
 

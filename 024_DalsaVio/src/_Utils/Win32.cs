@@ -45,7 +45,7 @@ namespace DalsaVio._Utils
 		public static extern IntPtr SendMessage(IntPtr hWnd, int msg, int wParam, int lParam);
 
 		[DllImport("user32.dll")]
-		public static extern bool PostMessage(IntPtr hWnd, int msg, int wParam, int lParam);
+		public static extern bool PostMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
 
 		[DllImport("user32.dll")]
 		public static extern int GetScrollPos(int hWnd, int nBar);

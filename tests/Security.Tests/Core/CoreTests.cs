@@ -182,6 +182,7 @@ namespace Security.Tests.CoreAssembly
 			Assert.Equal(CsvImportResult.Error, Import(importer, "a;b\r\nc;d;e\r\nf;g\r\n"));
 			Assert.Equal("c;d", importer.InvalidData);
 			Assert.Equal(CsvImportResult.Error, Import(importer, "a;b;c\r\n"));
+			Assert.Equal((int)eMessageSeverity.Error, new UserMessageEventArgs(Import(importer, "a;b;c\r\n"), "bad file").Severity);
 		}
 
 		[Fact]

@@ -200,9 +200,8 @@ namespace pelvoTro.Forms
 					prc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
 					prc.StartInfo.CreateNoWindow = true;
 					prc.Start();
-					// Runs synchronously, one address at a time on this pool thread.
-					prc.WaitForExit();
-					result = prc.ExitCode;
+					// The output is read to its end before the wait: a tool writing more than the pipe
+					// holds would otherwise block and never exit.
 					using (StreamReader streamReader = prc.StandardOutput)
 					{
 						string reslt = streamReader.ReadToEnd();
@@ -210,6 +209,9 @@ namespace pelvoTro.Forms
 						strb.Append(reslt);
 						Logger.LogException(new Exception(strb.ToString()));
 					}
+					// Runs synchronously, one address at a time on this pool thread.
+					prc.WaitForExit();
+					result = prc.ExitCode;
 				}
 				else
 				{
