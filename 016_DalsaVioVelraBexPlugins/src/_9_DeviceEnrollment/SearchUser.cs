@@ -137,12 +137,13 @@ namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment
 
         private void ldapThread_QueryLdap(object sender, DoWorkEventArgs e)
         {
-            // Empty text boxes become null, so that criterion is left unset in the filter rather
-            // than matching an empty string.
+            // The texts were read on the UI thread by runSearch. Empty text boxes become null, so
+            // that criterion is left unset in the filter rather than matching an empty string.
+            var texts = (string[])e.Argument;
             var filter = new UserFilter
             {
-                Name = String.IsNullOrEmpty(textName.Text) ? null : textName.Text,
-                Department = String.IsNullOrEmpty(textDepartment.Text) ? null : textDepartment.Text,
+                Name = String.IsNullOrEmpty(texts[0]) ? null : texts[0],
+                Department = String.IsNullOrEmpty(texts[1]) ? null : texts[1],
             };
 
             // This runs on the worker thread. An exception thrown by the search reaches
@@ -205,7 +206,7 @@ namespace DalsaVio.VelraBex.Plugins._9_DeviceEnrollment
             clearResultList();
             searchInfoLabel.Text = _Localization.Messages.GetString("__g_enrollment_hidden_label_loading_please_wait__", true);
             searchInfoLabel.Visible = true;
-            _ldapThread.RunWorkerAsync();
+            _ldapThread.RunWorkerAsync(new[] { textName.Text, textDepartment.Text });
         }
 
         #endregion

@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using DalsaVio._Utils;
 
 namespace DalsaVio.VelraBex.Nep
 {
@@ -146,9 +147,16 @@ namespace DalsaVio.VelraBex.Nep
 
         void Worker()
         {
-            // Any exception thrown by the method escapes on the worker thread and OnFinished is
-            // skipped.
-            m_method.DynamicInvoke(m_args);
+            // An exception thrown by the method is logged, so it neither ends the process nor
+            // skips OnFinished.
+            try
+            {
+                m_method.DynamicInvoke(m_args);
+            }
+            catch (Exception ex)
+            {
+                Logger.Instance.ShowException(ex, Logger.eLogMode.Dev);
+            }
 
             // Determine if we have to fire the OnFinished event!
             if (m_onFinished != null)

@@ -400,7 +400,8 @@ namespace DalsaVio.VelraBex.Nep
                             return;
                     }
 
-                    using (DataSet ds = ExecuteNepStoredProcedure(queryType, hostname, 0))
+                    // Backups are asked for the expanded disk, whose id is passed with its host name.
+                    using (DataSet ds = ExecuteNepStoredProcedure(queryType, hostname, queryType == "GETBCKP" ? _ni.Id : 0))
                     {
                         if (ds == null)
                             return;

@@ -413,8 +413,9 @@ namespace DalsaVio.VelraBex.Nep
 		}
 
 		/// <summary>
-		/// Called when extraction ends. Invoke is skipped if the form was never created or has
-		/// already been destroyed, since it would throw without a handle.
+		/// Called when extraction ends. BeginInvoke is skipped if the form was never created or has
+		/// already been destroyed, since it would throw without a handle. It does not wait, as
+		/// Dispose joins this thread on the UI thread.
 		/// </summary>
 		void OnFinished()
 		{
@@ -423,7 +424,7 @@ namespace DalsaVio.VelraBex.Nep
 		    if (!Created)
 				return;
 
-			this.Invoke(new ThreadStart(delegate
+			this.BeginInvoke(new ThreadStart(delegate
 			                            	{
 			                            		groupSelectComputers.Enabled = true;
 
