@@ -88,6 +88,21 @@ namespace Security.Tests.Plugins016
 			Assert.Null(new DiffContext().LaunchDifferentialComparison(before, same));
 		}
 
+		[Fact]
+		public void LogManagerShowsAsManyOptionColumnsAsTheCategoryHas()
+		{
+			var panel = (LogManagerMainPanel)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(LogManagerMainPanel));
+			GC.SuppressFinalize(panel);
+			var options = new ArrayList();
+			for (int i = 0; i < 3; i++)
+				options.Add(new DalsaVio._Controls.ListViewColumnEx { Invisible = true });
+			typeof(LogManagerMainPanel).GetField("_listViewColumnExOption", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(panel, options);
+
+			typeof(LogManagerMainPanel).GetMethod("ShowCategoryColumn", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(panel, new object[] { 2 });
+
+			Assert.Equal(new[] { true, true, false }, options.Cast<DalsaVio._Controls.ListViewColumnEx>().Select(c => c.Visible));
+		}
+
 		private static IEnumerable<ISkyDiffItem> Flatten(ISkyDiffItem item)
 		{
 			return new[] { item }.Concat(item.GetChildren().SelectMany(Flatten));
