@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Reflection;
-using System.Threading;
-using System.Windows.Forms;
 using Xunit;
 
 namespace Security.Tests.Programs
@@ -56,26 +54,7 @@ namespace Security.Tests.Programs
         public void SwitchesSetTheGlobalFlagsBeforeTheFileCheck()
         {
             // The native libraries are missing next to the test's copy: Main shows their list and returns, the box is closed here.
-            string message = null;
-            var closer = new Thread(() =>
-            {
-                for (int i = 0; i < 100 && message == null; i++)
-                {
-                    Thread.Sleep(100);
-                    try
-                    {
-                        foreach (Form form in Application.OpenForms)
-                        {
-                            message = form.Text;
-                            form.BeginInvoke(new Action(form.Close));
-                        }
-                    }
-                    catch (InvalidOperationException) { } // the list changed while the box opened: look again
-                }
-            });
-            closer.Start();
-            Nep.GetType("NepRecovery.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new[] { "-simulation", "-unknown", "-logwrites", "-lng" } });
-            closer.Join();
+            string message = OpenForms.CloseTheBoxOpenedBy(() => Nep.GetType("NepRecovery.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new[] { "-simulation", "-unknown", "-logwrites", "-lng" } }));
             var flags = Nep.GetType("NepRecovery.NepRecoveryFile").GetProperty("GlobalFlags").GetValue(null);
             Assert.Equal("Simulation, LogWrites", flags.ToString());
             Assert.Equal("somes files are missing ...", message);

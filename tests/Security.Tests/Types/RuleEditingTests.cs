@@ -1,7 +1,4 @@
-using System;
 using System.Globalization;
-using System.Threading;
-using System.Windows.Forms;
 using DalsaVio._Utils;
 using DalsaVio.VelraBex._Types;
 using DalsaVio.VelraBex.Types.SecurityPolicy.ApplicationControl.ApplicativeRuleMembers;
@@ -33,26 +30,7 @@ namespace Security.Tests.Types
 		public void RetypingAnEntryFromAProfileAsksFirst()
 		{
 			// The confirmation box is closed here; without it the entry would be rewritten silently.
-			string title = null;
-			var closer = new Thread(() =>
-			{
-				for (int i = 0; i < 50 && title == null; i++)
-				{
-					Thread.Sleep(100);
-					try
-					{
-						foreach (Form form in Application.OpenForms)
-						{
-							title = form.Text;
-							form.BeginInvoke(new Action(form.Close));
-						}
-					}
-					catch (InvalidOperationException) { } // the list changed while the box opened: look again
-				}
-			});
-			closer.Start();
-			new ApplicationFileNameTypeConverter().ConvertFrom(new TypeDescriptorContext(new ProfileEntry()), CultureInfo.InvariantCulture, "calc");
-			closer.Join();
+			string title = OpenForms.CloseTheBoxOpenedBy(() => new ApplicationFileNameTypeConverter().ConvertFrom(new TypeDescriptorContext(new ProfileEntry()), CultureInfo.InvariantCulture, "calc"));
 			Assert.NotNull(title);
 		}
 
