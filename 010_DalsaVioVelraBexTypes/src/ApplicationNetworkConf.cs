@@ -78,8 +78,7 @@ namespace DalsaVio.VelraBex._Types
 			) : base(parentRule, null)
 		{
 			_NetworkMode = networkMode;
-			// The port argument is ignored, so the entry starts with no ports.
-			_Port = new PortsCollection();
+			_Port = new PortsCollection(new Port(port));
 			_Description = description;
 
 			Init();

@@ -3126,6 +3126,10 @@ namespace DalsaVio.VelraBex.Plugins
 							Logger.Instance.ShowException(exc);
 						}
 					}
+					else if (!this.toolBarExButtonRealTime.Enabled)
+					{
+						_Timer.Start();
+					}
 				}
 			}
 			catch (Exception exc)

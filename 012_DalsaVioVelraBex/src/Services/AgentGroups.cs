@@ -315,12 +315,12 @@ namespace DalsaVio.VelraBex.Services
             {
                 _LastErrorSeverity = eMessageSeverity.Critical;
                 _LastErrorMessage = Messages.GetString("__err__network_failed_remove__");
+                return false;
             }
 
             if (conf != null)
             {                
-                // The configuration batch is removed after the group and regardless of whether the
-                // group removal succeeded.
+                // The configuration batch is removed after the group.
                 CtxStoredProcedures.removeBatch(Core.Instance.databaseConnection, conf.Guid, eBatchType.agentConfiguration);                
             }
 

@@ -60,22 +60,22 @@ namespace DalsaVio.VelraBex.Types.CustomTypeConverters
 			return ConvertTo((Guid)value);
 		}
 		/// <summary>
-		/// Converts a string to a SKGpo.Name.
+		/// Converts a SKGpo.Name to its Guid.
 		/// </summary>
 		/// <param name="value"></param>
 		/// <returns></returns>
-		static private string ConvertFrom(string value)
+		static private Guid ConvertFrom(string value)
 		{
 			if (ScriptList == null || value == null)
-				return "";
+				return Guid.Empty;
 
 			foreach (SKGpo script in ScriptList)
 			{
 				if (script.Name.Equals(value))
-					return script.Name;
+					return script.Guid;
 			}
 
-			return "";
+			return Guid.Empty;
 		}
 		/// <summary>
 		/// Converts a SKGpo.Name or a guid converted string to a guid.

@@ -565,7 +565,7 @@ namespace DalsaVio._Utils
 
         /// <summary>
         /// Parameters are added as given, nulls included. A transaction that is not a
-        /// SqlTransaction becomes null.
+        /// SqlTransaction becomes null; a given one runs the procedure on its own connection.
         /// </summary>
         public bool ExecuteStoredProcedureWithPool(DataSet toFill, IDbTransaction transaction, string procName, params SqlParameter[] parameters)
         {
@@ -574,10 +574,11 @@ namespace DalsaVio._Utils
                 try
                 {
                     cnx.Open();
-                    using (SqlDataAdapter dataAdapter = new SqlDataAdapter(procName, cnx))
+                    SqlTransaction tran = transaction as SqlTransaction;
+                    using (SqlDataAdapter dataAdapter = new SqlDataAdapter(procName, tran != null ? tran.Connection : cnx))
                     {
                         dataAdapter.SelectCommand.CommandType = System.Data.CommandType.StoredProcedure;
-                        dataAdapter.SelectCommand.Transaction = transaction as SqlTransaction;
+                        dataAdapter.SelectCommand.Transaction = tran;
                         if (parameters != null)
                             foreach (SqlParameter param in parameters)
                                 dataAdapter.SelectCommand.Parameters.Add(param);
@@ -603,11 +604,12 @@ namespace DalsaVio._Utils
                 try
                 {
                     cnx.Open();
-                    using (SqlCommand cmd = cnx.CreateCommand())
+                    SqlTransaction tran = transaction as SqlTransaction;
+                    using (SqlCommand cmd = (tran != null ? tran.Connection : cnx).CreateCommand())
                     {
                         cmd.CommandText = procName;
                         cmd.CommandType = CommandType.StoredProcedure;
-                        cmd.Transaction = transaction as SqlTransaction;
+                        cmd.Transaction = tran;
                         if (parameters != null)
                             foreach (SqlParameter param in parameters)
                                 if (param != null)

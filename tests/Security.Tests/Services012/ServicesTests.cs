@@ -169,6 +169,23 @@ namespace Security.Tests.Services012
 		}
 
 		[Fact]
+		public void AgentGroupTheDatabaseKeepsIsNotReportedDeleted()
+		{
+			Logger.Instance.Create("ServicesTests.log", Logger.eLogMode.LogFile);
+			var database = new RecordingDatabase();
+			IDatabaseClient previous = Core.Instance.DatabaseConnection;
+			Core.Instance.DatabaseConnection = database.Client;
+			try
+			{
+				Assert.False(AgentGroups.Delete(new skNetwork { Guid = Guid.NewGuid() }));
+			}
+			finally
+			{
+				Core.Instance.DatabaseConnection = previous;
+			}
+		}
+
+		[Fact]
 		public void PolicyNameWithFileSystemCharactersIsRefused()
 		{
 			Assert.True((bool)Gpo.IsGpoNameValid("Base policy"));

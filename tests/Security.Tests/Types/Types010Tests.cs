@@ -102,5 +102,12 @@ namespace Security.Tests.Types
 			Assert.False(names.Exists(new ApplicationFilename("", @"c:\app\two.exe")));
 			Assert.True(names.Exists(new ApplicationFilename("", @"C:\APP\ONE.EXE")));
 		}
+
+		[Fact]
+		public void NetworkConfigurationKeepsItsGivenPort()
+		{
+			ApplicationNetworkConf conf = new ApplicationNetworkConf(eApplicationNetworkMode.Server, "8080", "web", null);
+			Assert.Single(conf.Port);
+		}
 	}
 }

@@ -24,6 +24,17 @@ namespace Security.Tests.TypesModel
 			Assert.Empty(copy.ColumnText);
 		}
 
+		// The log manager lists the scripts by name; the filter keeps the chosen one's Guid.
+		[Fact]
+		public void ScriptChosenByNameIsKeptAsItsGuid()
+		{
+			var script = new DalsaVio.VelraBex.Types.SKGpo { Guid = Guid.NewGuid(), Name = "Logon" };
+			DalsaVio.VelraBex.Types.CustomTypeConverters.ScriptGuidTypeConverter.ScriptList = new System.Collections.Generic.List<DalsaVio.VelraBex.Types.SKGpo> { script };
+			var converter = System.ComponentModel.TypeDescriptor.GetProperties(typeof(FilterParams))["Script"].Converter;
+
+			Assert.Equal(script.Guid, converter.ConvertFrom("Logon"));
+		}
+
 		[Fact]
 		public void HostNameWithLetterXIsAcceptedAsName()
 		{
