@@ -573,8 +573,9 @@ namespace DalsaVio._Utils
             {
                 try
                 {
-                    cnx.Open();
                     SqlTransaction tran = transaction as SqlTransaction;
+                    if (tran == null)
+                        cnx.Open();
                     using (SqlDataAdapter dataAdapter = new SqlDataAdapter(procName, tran != null ? tran.Connection : cnx))
                     {
                         dataAdapter.SelectCommand.CommandType = System.Data.CommandType.StoredProcedure;
@@ -603,8 +604,9 @@ namespace DalsaVio._Utils
             {
                 try
                 {
-                    cnx.Open();
                     SqlTransaction tran = transaction as SqlTransaction;
+                    if (tran == null)
+                        cnx.Open();
                     using (SqlCommand cmd = (tran != null ? tran.Connection : cnx).CreateCommand())
                     {
                         cmd.CommandText = procName;
